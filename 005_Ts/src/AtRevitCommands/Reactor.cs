@@ -1,0 +1,74 @@
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Events;
+using System;
+
+namespace AtRevitCommands
+{
+	/// <summary>
+	/// Application entry point; it registers the updater and the document and view events at
+	/// startup and removes the handlers at shutdown.
+	/// </summary>
+	[Regeneration((RegenerationOption)0)]
+	[Transaction(TransactionMode.Manual)]
+	public class Reactor : IExternalApplication
+	{
+		public unsafe virtual Result OnStartup(UIControlledApplication pApp)
+		{
+			Result result;
+			// Startup fails on the two excluded product types, so nothing is registered and the
+			// add-in does not load there.
+			if (pApp.ControlledApplication.Product != (ProductType)1 && pApp.ControlledApplication.Product != (ProductType)2)
+			{
+				CTsReactor cTsReactor = new CTsReactor(pApp.ActiveAddInId);
+				// The true argument marks the updater as optional, so documents stay editable when
+				// the add-in is absent.
+				UpdaterRegistry.RegisterUpdater(cTsReactor, true);
+				ElementIsCurveDrivenFilter filter = new ElementIsCurveDrivenFilter();
+				ChangeType changeTypeAny = Element.GetChangeTypeAny();
+				// Fires on any change to a curve-driven element, which covers the path elements
+				// that simulations follow.
+				UpdaterRegistry.AddTrigger(cTsReactor.GetUpdaterId(), filter, changeTypeAny);
+				EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.vmp);
+				pApp.ViewActivated += value;
+				EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.vmr);
+				pApp.ControlledApplication.DocumentChanged += value2;
+				EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.vms);
+				pApp.ControlledApplication.DocumentOpened += value3;
+				EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.vmt);
+				pApp.ControlledApplication.DocumentCreated += value4;
+				// Called for its side effect of setting up native state; the returned pointer is
+				// discarded here.
+				Module1.vmi();
+				result = Result.Succeeded;
+			}
+			else
+			{
+				result = Result.Failed;
+			}
+			return result;
+		}
+
+		public unsafe virtual Result OnShutdown(UIControlledApplication pApp)
+		{
+			// Native cleanup runs before the handlers are removed, so one of them could still fire
+			// in between.
+			Module1.vmk(Module1.vmi());
+			// Removal works with new delegate instances because delegates to the same static
+			// method compare equal.
+			EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.vmp);
+			pApp.ViewActivated -= value;
+			EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.vmr);
+			pApp.ControlledApplication.DocumentChanged -= value2;
+			EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.vms);
+			pApp.ControlledApplication.DocumentOpened -= value3;
+			EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.vmt);
+			pApp.ControlledApplication.DocumentCreated -= value4;
+			// Shutdown always reports success, even on products where startup registered nothing.
+			return Result.Succeeded;
+		}
+	}
+}

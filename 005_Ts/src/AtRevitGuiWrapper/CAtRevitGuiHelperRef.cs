@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace AtRevitGuiWrapper
+{
+    /// <summary>
+    /// Helper with no state of its own; the view creates a new instance for each call.
+    /// </summary>
+    public unsafe class CAtRevitGuiHelperRef : IDisposable
+    {
+        // Constructor
+        public CAtRevitGuiHelperRef()
+        {
+            
+        }
+        /// <summary>
+        /// Returns the position of the name in the fixed list, starting at 0 for "BodyFrontToPivot"
+        /// and ending at 16 for "RearAxleCenterToRearConnector". An unknown name or null gives -1,
+        /// and the match is case sensitive. Callers depend on these positions, so add new names
+        /// only at the end.
+        /// </summary>
+        public int GetPropertyItemIndex(string propertyItem)
+        {
+            List<string> list = new List<string>();
+            // The list is rebuilt on every call, so the order below is the whole contract.
+            list.Clear();
+            
+            list.Add("BodyFrontToPivot");
+            list.Add("BodyWidth");
+            list.Add("BodyLength");
+            list.Add("BodyWheelBase");
+            list.Add("RearConnectorToPivot");
+            list.Add("TowbarLength");
+            list.Add("FrontTireSpacing");
+            list.Add("FrontTireDiameter");
+            list.Add("FrontTireWidth");
+            list.Add("FrontAxleTrackWidth");
+            list.Add("FrontAxleSpacing");
+            list.Add("RearTireSpacing");
+            list.Add("RearTireDiameter");
+            list.Add("RearTireWidth");
+            list.Add("RearAxleTrackWidth");
+            list.Add("RearAxleSpacing");
+            list.Add("RearAxleCenterToRearConnector");
+            return list.IndexOf(propertyItem);
+        }
+		#region IDisposable Members
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		#endregion
+
+		// Dispose(bool disposing) executes in two distinct scenarios.
+		// If disposing equals true, the method has been called directly
+		// or indirectly by a user's code. Managed and unmanaged resources
+		// can be disposed.
+		// If disposing equals false, the method has been called by the
+		// runtime from inside the finalizer and you should not reference
+		// other objects. Only unmanaged resources can be disposed.
+		protected virtual void Dispose(bool disposing)
+		{
+		}
+    }
+}

@@ -1,0 +1,68 @@
+using Autodesk.Revit.DB;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Revit dynamic updater; the warning id and the simulation id list are static, so they are shared
+/// across every instance.
+/// </summary>
+internal class CTsReactor : IUpdater
+{
+	private AddInId m_pAddinID;
+
+	private static bool s_showLicensingErrorMessage;
+
+	private UpdaterId m_pUpdaterID;
+
+	private static FailureDefinitionId m_pWarnId;
+
+	private static List<string> m_pSimIdList;
+
+	static CTsReactor()
+	{
+		CTsReactor.s_showLicensingErrorMessage = true;
+		CTsReactor.m_pSimIdList = new List<string>();
+	}
+
+	/// <summary>
+	/// A new random GUID per instance means the updater id differs every session and on every
+	/// construction.
+	/// </summary>
+	public CTsReactor(AddInId pId)
+	{
+		m_pAddinID = pId;
+		Guid guid = Guid.NewGuid();
+		m_pUpdaterID = new UpdaterId(m_pAddinID, guid);
+	}
+
+	public virtual void SetWarnId(FailureDefinitionId pId)
+	{
+		CTsReactor.m_pWarnId = pId;
+	}
+
+	public virtual FailureDefinitionId GetWarnId()
+	{
+		return CTsReactor.m_pWarnId;
+	}
+
+	public virtual UpdaterId GetUpdaterId()
+	{
+		return m_pUpdaterID;
+	}
+
+	public virtual string GetUpdaterName()
+	{
+		return "AutoTURN Updater";
+	}
+
+	public virtual string GetAdditionalInformation()
+	{
+		return "Updates AutoTURN simulations when path elements are changed";
+	}
+
+	public virtual ChangePriority GetChangePriority()
+	{
+		// Raw enum value cast, because the change priority is given as a number here.
+		return (ChangePriority)14;
+	}
+}

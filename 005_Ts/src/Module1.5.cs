@@ -1,0 +1,912 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+
+using std;
+using boost;
+using ATL;
+using Ts;
+using Ts.Math;
+using Ts.Vehicle;
+using Ts.Engine;
+using AtRevitGuiNative;
+
+internal partial class Module1
+{
+	internal static unsafe void FreeUnitData([In] NativeValueBoxC* _Alval, [In] CAsmUnitData* _Ptr, [In] uint count)
+	{
+		delete(_Ptr);
+	}
+
+	internal static unsafe ra._Node** GetRootNodePointer([In] qn* _Tree)
+	{
+		// The tree stores its head node pointer at byte 4, and the head's parent link, one pointer
+		// in, serves as the root.
+		return (ra._Node**)(*(ra._Node**)((byte*)_Tree + 4)) + 1;
+	}
+
+	internal static unsafe sbyte* GetNodeColorFlag([In] ra._Node* _Pnode)
+	{
+		return (sbyte*)_Pnode + 56;
+	}
+
+	internal static unsafe sbyte* GetNodeIsNilFlag([In] ra._Node* _Pnode)
+	{
+		return (sbyte*)_Pnode + 57;
+	}
+
+	internal static unsafe ra._Node** GetNodeLeftLink([In] ra._Node* _Pnode)
+	{
+		return (ra._Node**)_Pnode;
+	}
+
+	internal static unsafe ra._Node** GetNodeParentLink([In] ra._Node* _Pnode)
+	{
+		return (ra._Node**)_Pnode + 1;
+	}
+
+	internal static unsafe ra._Node** GetNodeRightLink([In] ra._Node* _Pnode)
+	{
+		return (ra._Node**)_Pnode + 2;
+	}
+
+	/// <summary>
+	/// Frees one subtree: it recurses into the right link, then walks down the left links, so
+	/// recursion depth follows right branches only. A node whose nil flag at byte 57 is nonzero
+	/// ends the walk, so passing the head sentinel frees nothing.
+	/// </summary>
+	internal static unsafe void ClearTreeNodes([In] qn* _Tree, [In] ra._Node* _Rootnode)
+	{
+		ra._Node* _Pnode;
+		if (*(sbyte*)((byte*)_Rootnode + 57) == 0)
+		{
+			do
+			{
+				ClearTreeNodes(_Tree, *((ra._Node**)_Rootnode + 2));
+				_Pnode = *(ra._Node**)_Rootnode;
+				qq* _Val = (qq*)((byte*)_Rootnode + 16);
+				qq* _Paldest = (qq*)((byte*)_Val + 20);
+				// The string at byte 16 holds its capacity at byte 20 of the value; a capacity of
+				// 8 or more means the text lives in a separate heap block that must be freed
+				// before the node is.
+				if (8 <= *(int*)_Paldest)
+				{
+					delete(*(void**)_Val);
+				}
+				*((int*)_Paldest) = 7;
+				*((int*)_Val + 4) = 0;
+				*(short*)_Val = 0;
+				// The left link was read into _Pnode before this delete, because the node's memory
+				// is gone afterwards.
+				delete(_Rootnode);
+				_Rootnode = _Pnode;
+			}
+			while (*(sbyte*)((byte*)_Pnode + 57) == 0);
+		}
+	}
+
+	internal static unsafe qj* ReleaseTreeHead([In] qj* e)
+	{
+		xkv((rd*)(e));
+		return e;
+	}
+
+	internal static unsafe StdString* AsStringRef([In] qq* _Val)
+	{
+		return (StdString*)_Val;
+	}
+
+	internal static unsafe qm* SearchRangeForPointer([In] qo* _Tree, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
+	{
+		_Nonscalar_ptr_iterator_tag _Iter_cat;
+		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
+		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)_Tree + 12), 0, _Iter_cat);
+	}
+
+	internal static unsafe CAsmUnitData* SearchUnitRangeForPointer([In] qp* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
+	{
+		_Nonscalar_ptr_iterator_tag _Iter_cat;
+		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
+		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)_Tree + 12), 0, _Iter_cat);
+	}
+
+	internal static unsafe qq* GetValueAddress([In] qq* _Val)
+	{
+		return _Val;
+	}
+
+	/// <summary>
+	/// Resets a string to its empty inline state: it frees a heap buffer only when the capacity is
+	/// 8 or more, then sets capacity 7, length 0 and a zero first character. The same sequence
+	/// appears in ResetNameBuffer and ResetNameValueBuffer and must stay identical to the check
+	/// used in the tree clearing loops.
+	/// </summary>
+	internal static unsafe void ClearStringBuffer([In] NativeValueBoxD* _Alval, [In] qq* _Pdest)
+	{
+		qq* _Val = (qq*)((byte*)_Pdest + 20);
+		if (8 <= *(int*)_Val)
+		{
+			delete(*(void**)_Pdest);
+		}
+		*((int*)_Val) = 7;
+		*((int*)_Pdest + 4) = 0;
+		*(short*)_Pdest = 0;
+	}
+
+	internal static unsafe qj* ReleaseVectorHead([In] qj* e)
+	{
+		xlg((rd*)(e));
+		return e;
+	}
+
+	/// <summary>
+	/// Copies records of 496 bytes each from [_First, _Last) into _Dest and returns the slot just
+	/// past the last written record; an empty range returns _Dest unchanged. Bytes 0-3 of each
+	/// record are never copied, so they keep whatever the destination already held.
+	/// </summary>
+	internal static unsafe CAsmUnitData* CopyVehicleUnitRecords([In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Dest, [In] _Nonscalar_ptr_iterator_tag iteratorTag)
+	{
+		for (byte* src = (byte*)_First; src != (byte*)_Last; src += 496)
+		{
+			byte* dest = (byte*)_Dest;
+			*(int*)(dest + 4) = *(int*)(src + 4);
+			*(int*)(dest + 8) = *(int*)(src + 8);
+			*(int*)(dest + 12) = *(int*)(src + 12);
+			*(int*)(dest + 16) = *(int*)(src + 16);
+			*(sbyte*)(dest + 20) = *(sbyte*)(src + 20);
+			// The double runs 24-56, 72-152, 192-232, 248-360, 384-440 are inclusive; for example
+			// 24 to 56 in steps of 8 moves five doubles. Changing a bound shifts every later
+			// field's boundary.
+			for (int offset = 24; offset <= 56; offset += 8)
+			{
+				*(double*)(dest + offset) = *(double*)(src + offset);
+			}
+			*(int*)(dest + 64) = *(int*)(src + 64);
+			for (int offset = 72; offset <= 152; offset += 8)
+			{
+				*(double*)(dest + offset) = *(double*)(src + offset);
+			}
+			*(int*)(dest + 160) = *(int*)(src + 160);
+			*(int*)(dest + 164) = *(int*)(src + 164);
+			*(double*)(dest + 168) = *(double*)(src + 168);
+			*(double*)(dest + 176) = *(double*)(src + 176);
+			*(int*)(dest + 184) = *(int*)(src + 184);
+			*(int*)(dest + 188) = *(int*)(src + 188);
+			for (int offset = 192; offset <= 232; offset += 8)
+			{
+				*(double*)(dest + offset) = *(double*)(src + offset);
+			}
+			*(int*)(dest + 240) = *(int*)(src + 240);
+			*(sbyte*)(dest + 244) = *(sbyte*)(src + 244);
+			for (int offset = 248; offset <= 360; offset += 8)
+			{
+				*(double*)(dest + offset) = *(double*)(src + offset);
+			}
+			// The int runs 368-376, 448-456 and 472-492 step by 4, so they copy three, three and
+			// six ints; 492 + 4 reaches the 496-byte record end.
+			for (int offset = 368; offset <= 376; offset += 4)
+			{
+				*(int*)(dest + offset) = *(int*)(src + offset);
+			}
+			for (int offset = 384; offset <= 440; offset += 8)
+			{
+				*(double*)(dest + offset) = *(double*)(src + offset);
+			}
+			for (int offset = 448; offset <= 456; offset += 4)
+			{
+				*(int*)(dest + offset) = *(int*)(src + offset);
+			}
+			*(double*)(dest + 464) = *(double*)(src + 464);
+			for (int offset = 472; offset <= 492; offset += 4)
+			{
+				*(int*)(dest + offset) = *(int*)(src + offset);
+			}
+			// The destination advances by the same 496-byte stride as the source, so both ranges
+			// must hold records of that exact size.
+			_Dest = (CAsmUnitData*)(dest + 496);
+		}
+		return _Dest;
+	}
+
+	internal static unsafe void CopyConstructString([In] NativeValueBoxD* _Alval, [In] qq* _Pdest, [In] qq* _Src)
+	{
+		xlu(_Alval, _Pdest, _Src);
+	}
+
+	internal static unsafe void ClearTreeHead([In] NativeValueBoxB* _Alval, [In] qm* _Pdest)
+	{
+		xji((qn*)_Pdest);
+	}
+
+	/// <summary>
+	/// Copy-constructs a unit record in place. A null destination is skipped but still counts as
+	/// complete; if the copy throws, the storage is released and the exception continues.
+	/// </summary>
+	internal static unsafe void ConstructVehicleUnitData([In] NativeValueBoxC* _Alval, [In] CAsmUnitData* _Pdest, [In] CAsmUnitData* _Src)
+	{
+		CAsmUnitData* _P;
+		bool completed = false;
+
+		_P = _Pdest;
+		try
+		{
+			if (_Pdest != null)
+			{
+				vjv(_Pdest, _Src);
+			}
+			completed = true;
+		}
+		finally
+		{
+			if (!completed)
+			{
+				delete((void*)_P, _Pdest);
+			}
+		}
+	}
+
+	internal static unsafe void CopyInitString([In] NativeValueBoxD* _Alval, [In] qq* _Pdest, [In] qq* _Src)
+	{
+		xly(_Alval, _Pdest, _Src);
+	}
+
+	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* e)
+	{
+		xjd((CDrawProfile*)(e));
+	}
+
+	/// <summary>
+	/// Both profile kinds run xjf only when xje returns 0; the table form also runs xmh on that
+	/// path, and the xje result is returned in every case.
+	/// </summary>
+	internal static unsafe int UpdateDrawProfileTable([In] CDrawProfileTable* e)
+	{
+		int result = xje((CDrawProfile*)(e));
+		if (result == 0)
+		{
+			xjf((CDrawProfile*)(e));
+			xmh(e);
+		}
+		return result;
+	}
+
+	internal static unsafe int UpdateDrawProfileVehicle([In] CDrawProfileVehicle* e)
+	{
+		int result = xje((CDrawProfile*)(e));
+		if (result == 0)
+		{
+			xjf((CDrawProfile*)(e));
+		}
+		return result;
+	}
+
+	internal static unsafe void ClearNameTreeHead([In] rj* t)
+	{
+		yks((rk*)(t));
+	}
+
+	internal static unsafe rl* GetNameTreeSizeInto([In] rk* e, [In] rl* t)
+	{
+		*(int*)t = *((int*)e + 1);
+		return t;
+	}
+
+	internal static unsafe void ResetNameBuffer([In] rm* _Pobj)
+	{
+		rm* _Val = (rm*)((byte*)_Pobj + 20);
+		if (8 <= *(int*)_Val)
+		{
+			delete(*(void**)_Pobj);
+		}
+		*((int*)_Val) = 7;
+		*((int*)_Pobj + 4) = 0;
+		*(short*)_Pobj = 0;
+	}
+
+	/// <summary>
+	/// Same walk as ClearTreeNodes for the name tree, whose nodes keep the nil flag at byte 45 and
+	/// the string value at byte 12 instead of 57 and 16.
+	/// </summary>
+	internal static unsafe void DestroyNameTreeNodes([In] rk* e, [In] rq._Node* _Rootnode)
+	{
+		rq._Node* _Pnode;
+
+		if (*(sbyte*)((byte*)_Rootnode + 45) == 0)
+		{
+			do
+			{
+				DestroyNameTreeNodes(e, *((rq._Node**)_Rootnode + 2));
+				_Pnode = *(rq._Node**)_Rootnode;
+				rm* _Val = (rm*)((byte*)_Rootnode + 12);
+				rm* _Paldest = (rm*)((byte*)_Val + 20);
+				if (8 <= *(int*)_Paldest)
+				{
+					delete(*(void**)_Val);
+				}
+				*((int*)_Paldest) = 7;
+				*((int*)_Val + 4) = 0;
+				*(short*)_Val = 0;
+				delete(_Rootnode);
+				_Rootnode = _Pnode;
+			}
+			while (*(sbyte*)((byte*)_Pnode + 45) == 0);
+		}
+	}
+
+	internal static unsafe rq._Node** GetNameTreeRootPointer([In] rk* e)
+	{
+		return (rq._Node**)(*(rq._Node**)((byte*)e + 4)) + 1;
+	}
+
+	internal static unsafe void ReleaseNameTreeNode([In] rr* e)
+	{
+		delete(*((void**)e + 1));
+	}
+
+	internal static unsafe StdString* GetNodeNameString([In] rq._Node* _Pnode)
+	{
+		return (StdString*)((byte*)_Pnode + 12);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsEqualAddress([In] ri* e, [In] ri* _Right)
+	{
+		return *(int*)e == *(int*)_Right;
+	}
+
+	internal static unsafe rq._Node* GetNameNodeFromPointer([In] rs* e)
+	{
+		return (rq._Node*)(*((int*)e));
+	}
+
+	internal static unsafe sbyte* GetNameNodeColorFlag([In] rq._Node* _Pnode)
+	{
+		return (sbyte*)_Pnode + 45;
+	}
+
+	internal static unsafe rq._Node** GetNameNodeLeftLink([In] rq._Node* _Pnode)
+	{
+		return (rq._Node**)_Pnode;
+	}
+
+	internal static unsafe rq._Node** GetNameNodeParentLink([In] rq._Node* _Pnode)
+	{
+		return (rq._Node**)_Pnode + 1;
+	}
+
+	internal static unsafe rq._Node** GetNameNodeRightLink([In] rq._Node* _Pnode)
+	{
+		return (rq._Node**)_Pnode + 2;
+	}
+
+	internal static unsafe rm* GetNameNodeValueAddress([In] rq._Node* _Pnode)
+	{
+		return (rm*)((byte*)_Pnode + 12);
+	}
+
+	internal static unsafe void FreeNameTreeNode([In] rt* e, [In] rq._Node* _Ptr, [In] uint count)
+	{
+		delete(_Ptr);
+	}
+
+	internal static unsafe ri* ReleaseNameTreeIterator([In] ri* e)
+	{
+		ylm((rs*)(e));
+		return e;
+	}
+
+	internal static unsafe sbyte* GetNameNodeIsNilFlag([In] rq._Node* _Pnode)
+	{
+		return (sbyte*)_Pnode + 44;
+	}
+
+	internal static unsafe rm* ReturnNameValue([In] rm* _Val)
+	{
+		return _Val;
+	}
+
+	internal static unsafe void ResetNameValueBuffer([In] NativeValueBoxE* _Alval, [In] rm* _Pdest)
+	{
+		rm* _Val = (rm*)((byte*)_Pdest + 20);
+		if (8 <= *(int*)_Val)
+		{
+			delete(*(void**)_Pdest);
+		}
+		*((int*)_Val) = 7;
+		*((int*)_Pdest + 4) = 0;
+		*(short*)_Pdest = 0;
+	}
+
+	internal static unsafe StdString* AsNameStringRef([In] rm* _Val)
+	{
+		return (StdString*)_Val;
+	}
+
+	internal static unsafe ri* ReleaseNameTreeView([In] ri* e)
+	{
+		ylx((rs*)(e));
+		return e;
+	}
+
+	internal static unsafe void CopyNameValue([In] NativeValueBoxE* _Alval, [In] rm* _Pdest, [In] rm* _Src)
+	{
+		ymb(_Alval, _Pdest, _Src);
+	}
+
+	internal static unsafe CAtRevitGuiModel* ResetModelFields([In] CAtRevitGuiModel* t)
+	{
+		*(int*)t = 0;
+		*((int*)(t) + 1) = 0;
+		*((int*)(t) + 2) = 0;
+		return t;
+	}
+
+	/// <summary>
+	/// Copies the detail fields field by field rather than the whole block; the first int, ints 7
+	/// and 29-31 and doubles 13-14 and 27-28 are left as they were in e.
+	/// </summary>
+	internal static unsafe CAsmUnitDrawDetails* CopyUnitDrawDetails([In] CAsmUnitDrawDetails* e, [In] CAsmUnitDrawDetails* t)
+	{
+		*((int*)(e) + 1) = *((int*)(t) + 1);
+		*((int*)(e) + 2) = *((int*)(t) + 2);
+		*((int*)(e) + 3) = *((int*)(t) + 3);
+		*((int*)(e) + 4) = *((int*)(t) + 4);
+		*((int*)(e) + 5) = *((int*)(t) + 5);
+		*((int*)(e) + 6) = *((int*)(t) + 6);
+		*((double*)(e) + 4) = *((double*)(t) + 4);
+		*((double*)(e) + 5) = *((double*)(t) + 5);
+		*((double*)(e) + 6) = *((double*)(t) + 6);
+		*((double*)(e) + 7) = *((double*)(t) + 7);
+		*((double*)(e) + 8) = *((double*)(t) + 8);
+		*((double*)(e) + 9) = *((double*)(t) + 9);
+		*((double*)(e) + 10) = *((double*)(t) + 10);
+		*((double*)(e) + 11) = *((double*)(t) + 11);
+		*((double*)(e) + 12) = *((double*)(t) + 12);
+		*((int*)(e) + 26) = *((int*)(t) + 26);
+		*((int*)(e) + 27) = *((int*)(t) + 27);
+		*((int*)(e) + 28) = *((int*)(t) + 28);
+		*((double*)(e) + 15) = *((double*)(t) + 15);
+		*((double*)(e) + 16) = *((double*)(t) + 16);
+		*((double*)(e) + 17) = *((double*)(t) + 17);
+		*((double*)(e) + 18) = *((double*)(t) + 18);
+		*((double*)(e) + 19) = *((double*)(t) + 19);
+		*((double*)(e) + 20) = *((double*)(t) + 20);
+		*((double*)(e) + 21) = *((double*)(t) + 21);
+		*((double*)(e) + 22) = *((double*)(t) + 22);
+		*((double*)(e) + 23) = *((double*)(t) + 23);
+		*((double*)(e) + 24) = *((double*)(t) + 24);
+		*((double*)(e) + 25) = *((double*)(t) + 25);
+		*((double*)(e) + 26) = *((double*)(t) + 26);
+		*((int*)(e) + 54) = *((int*)(t) + 54);
+		*((int*)(e) + 55) = *((int*)(t) + 55);
+		*((int*)(e) + 56) = *((int*)(t) + 56);
+		*((int*)(e) + 57) = *((int*)(t) + 57);
+		*((double*)(e) + 29) = *((double*)(t) + 29);
+		return e;
+	}
+
+	internal static unsafe void ReleaseRxTreeHead([In] rw* e)
+	{
+		zil((rx*)(e));
+	}
+
+	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
+	{
+		ysa(*(CAtRevitGuiModel**)(e), dbPath);
+	}
+
+	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* e, [In] StdString* dbPass)
+	{
+		ysb(*(CAtRevitGuiModel**)(e), dbPass);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
+	{
+		return ysi(*(CAtRevitGuiModel**)(e), vehicle, library, vehicleData);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
+	{
+		return ysj(*(CAtRevitGuiModel**)(e), vehicle, library, unitIndex, unitData);
+	}
+
+	internal static unsafe StdString* AppendCharToString([In] StdString* e, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
+	{
+		return qky(e, 1, _Ch);
+	}
+
+	internal static unsafe ry* ReadTreeSizeInto([In] rx* e, [In] ry* t)
+	{
+		*(int*)(t) = *((int*)(e) + 1);
+		return t;
+	}
+
+	/// <summary>
+	/// Same walk for the set tree, whose nodes hold no string, so each node is deleted directly;
+	/// the nil flag here is at byte 21.
+	/// </summary>
+	internal static unsafe void DestroySetNodes([In] rx* e, [In] sb._Node* _Rootnode)
+	{
+		sb._Node* _Pnode;
+
+		if (*(sbyte*)((byte*)_Rootnode + 21) == 0)
+		{
+			do
+			{
+				DestroySetNodes(e, *((sb._Node**)_Rootnode + 2));
+				_Pnode = *(sb._Node**)_Rootnode;
+				delete(_Rootnode);
+				_Rootnode = _Pnode;
+			}
+			while (*(sbyte*)((byte*)_Pnode + 21) == 0);
+		}
+	}
+
+	/// <summary>
+	/// The head's right link, one of the two extreme-node links kept in the head alongside the
+	/// root.
+	/// </summary>
+	internal static unsafe sb._Node** GetSetHeadRightLink([In] rx* e)
+	{
+		return (sb._Node**)(*(sb._Node**)((byte*)e + 4)) + 2;
+	}
+
+	internal static unsafe sb._Node** GetSetHeadLeftLink([In] rx* e)
+	{
+		return (sb._Node**)(*(sb._Node**)((byte*)e + 4)) + 1;
+	}
+
+	internal static unsafe void ReleaseSetHead([In] sc* e)
+	{
+		delete(*((void**)(e) + 1));
+	}
+
+	internal static unsafe int* GetSetNodeValueAddress([In] sb._Node* _Pnode)
+	{
+		return (int*)((byte*)_Pnode + 12);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsSetIteratorEqual([In] rv* e, [In] rv* _Right)
+	{
+		return *(int*)(e) == *(int*)(_Right);
+	}
+
+	internal static unsafe sb._Node* GetSetNodeFromPointer([In] sd* e)
+	{
+		return *(sb._Node**)(e);
+	}
+
+	internal static unsafe sbyte* GetSetNodeIsNilFlag([In] sb._Node* _Pnode)
+	{
+		return (sbyte*)_Pnode + 21;
+	}
+
+	internal static unsafe sb._Node** GetSetNodeLeftLink([In] sb._Node* _Pnode)
+	{
+		return (sb._Node**)_Pnode;
+	}
+
+	internal static unsafe sb._Node** GetSetNodeParentLink([In] sb._Node* _Pnode)
+	{
+		return (sb._Node**)_Pnode + 1;
+	}
+
+	internal static unsafe sb._Node** GetSetNodeRightLink([In] sb._Node* _Pnode)
+	{
+		return (sb._Node**)_Pnode + 2;
+	}
+
+	internal static unsafe void FreeSetNode([In] se* e, [In] sb._Node* _Ptr, [In] uint count)
+	{
+		delete(_Ptr);
+	}
+
+	internal static unsafe rv* ReleaseSetIteratorView([In] rv* e)
+	{
+		zjf((sd*)(e));
+		return e;
+	}
+
+	internal static unsafe sbyte* GetSetNodeColorFlag([In] sb._Node* _Pnode)
+	{
+		return (sbyte*)_Pnode + 20;
+	}
+
+	internal static unsafe int* AsIntPointer([In] rz* _Val)
+	{
+		return (int*)(_Val);
+	}
+
+	internal static unsafe rv* ReleaseSetViewHandle([In] rv* e)
+	{
+		zjo((sd*)(e));
+		return e;
+	}
+
+	/// <summary>
+	/// Copies the two ints of a pair into place; null destinations are skipped as in
+	/// ConstructVehicleUnitData.
+	/// </summary>
+	internal static unsafe void ConstructPairValue([In] NativeValueBoxF* _Alval, [In] rz* _Pdest, [In] rz* _Src)
+	{
+		rz* _P;
+		bool completed = false;
+
+		_P = _Pdest;
+		try
+		{
+			if (_Pdest != null)
+			{
+				*(int*)(_Pdest) = *((int*)(_Src));
+				*((int*)(_Pdest) + 1) = *((int*)(_Src) + 1);
+			}
+			completed = true;
+		}
+		finally
+		{
+			if (!completed)
+			{
+				delete((void*)_P, _Pdest);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The view keeps its presenter pointer at byte 4, and every notification and setting below is
+	/// forwarded through it, so that slot must be set before any dialog event arrives.
+	/// </summary>
+	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* e)
+	{
+		zhw(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+	}
+
+	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* e)
+	{
+		zhx(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+	}
+
+	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* e)
+	{
+		zhy(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+	}
+
+	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* e)
+	{
+		zhz(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+	}
+
+	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* e)
+	{
+		zia(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+	}
+
+	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* e)
+	{
+		zib(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+	}
+
+	/// <summary>
+	/// Byte 8 of the view holds a GC handle to the managed dialog view; these list setters fail if
+	/// that handle was freed or never given a target.
+	/// </summary>
+	internal static unsafe void SetViewGroupList(CAtRevitGuiView* e, fa* inGroupList)
+	{
+		GetViewHandleTarget((sg*)((byte*)e + 8)).SetGroupListToDialog(inGroupList);
+	}
+
+	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* e, fa* inList)
+	{
+		GetViewHandleTarget((sg*)((byte*)e + 8)).SetTypeIdListToDialog(inList);
+	}
+
+	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* e, fa* inList)
+	{
+		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeListToDialog(inList);
+	}
+
+	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* e, fa* inList)
+	{
+		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeIdListToDialog(inList);
+	}
+
+	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* e, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
+	{
+		zif(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, unitCode);
+	}
+
+	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* e, StdString* vehicle, StdString* library, CAssembly* vehicleData)
+	{
+		ValidateVehicleAssembly(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, vehicleData);
+	}
+
+	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* e, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
+	{
+		ValidateUnitIndexAndDetails(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, unit, unitData);
+	}
+
+	internal static unsafe void SetViewDbPath(CAtRevitGuiView* e, StdString* dbPath)
+	{
+		SetPresenterDbPath(*(CAtRevitGuiPresenter**)((byte*)e + 4), dbPath);
+	}
+
+	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* e, StdString* dbPass)
+	{
+		SetPresenterDbPassword(*(CAtRevitGuiPresenter**)((byte*)e + 4), dbPass);
+	}
+
+	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* e, StdString* helpFile)
+	{
+		zhu(*(CAtRevitGuiPresenter**)((byte*)e + 4), helpFile);
+	}
+
+	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* e, int* dialogId, int* helpId)
+	{
+		zhv(*(CAtRevitGuiPresenter**)((byte*)e + 4), dialogId, helpId);
+	}
+
+	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* e, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
+	{
+		zig(*(CAtRevitGuiPresenter**)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
+	}
+
+	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* e, StdString* vehicle, StdString* library, StdString* infoTag)
+	{
+		zii(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, infoTag);
+	}
+
+	internal static unsafe void OpenViewUrl(CAtRevitGuiView* e, StdString* urlTag, StdString* strUrl)
+	{
+		zij(*(CAtRevitGuiPresenter**)((byte*)e + 4), urlTag, strUrl);
+	}
+
+	[System.Security.SecuritySafeCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal static unsafe sg* AllocateViewHandle(sg* e)
+	{
+		IntPtr _VoidPtr = (IntPtr)GCHandle.Alloc(null);
+		*(int*)e = (int)_VoidPtr.ToPointer();
+		return e;
+	}
+
+	[System.Security.SecurityCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal static unsafe void FreeViewHandle(sg* e)
+	{
+		// After Free the slot is zeroed so the stale handle value is not reused.
+		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		GCHandle _GcHandle = (GCHandle)_VoidPtr;
+		_GcHandle.Free();
+		*(int*)e = 0;
+	}
+
+	[System.Security.SecurityCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal static unsafe sg* SetViewHandleTarget(sg* e, AtRevitGuiWrapper.CAtRevitGuiViewRef t)
+	{
+		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		GCHandle _GcHandle = (GCHandle)_VoidPtr;
+		_GcHandle.Target = t;
+		return e;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(sg* e)
+	{
+		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		GCHandle _GcHandle = (GCHandle)_VoidPtr;
+		return (AtRevitGuiWrapper.CAtRevitGuiViewRef)_GcHandle.Target;
+	}
+
+	internal static unsafe void ClearTransactionHandle([In] CAtRevitApp* e)
+	{
+		// The transaction handle sits at byte 32 of the app object; clearing sets its target to
+		// null but keeps the handle itself allocated.
+		SetTransactionHandleTarget((nw*)((byte*)e + 32), null);
+	}
+
+	[System.Security.SecurityCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal static unsafe nw* SetTransactionHandleTarget(nw* e, Autodesk.Revit.DB.Transaction t)
+	{
+		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		GCHandle _GcHandle = (GCHandle)_VoidPtr;
+		_GcHandle.Target = t;
+		return e;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(nw* e)
+	{
+		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		GCHandle _GcHandle = (GCHandle)_VoidPtr;
+		return (Autodesk.Revit.DB.Transaction)_GcHandle.Target;
+	}
+
+	internal static unsafe CDirectorPathFollowReverse* CreatePathFollowReverse()
+	{
+		// Allocates 32 bytes and constructs in place; if construction throws, the raw block is
+		// deleted before the exception continues, and a null allocation yields null.
+		CDirectorPathFollowReverse* _Ptr = (CDirectorPathFollowReverse*)(@new(32));
+		bool completed = false;
+		CDirectorPathFollowReverse* result;
+
+		try
+		{
+			if (_Ptr != null)
+			{
+				result = wyv(_Ptr);
+			}
+			else
+			{
+				result = null;
+			}
+			completed = true;
+		}
+		finally
+		{
+			if (!completed)
+			{
+				delete((void*)_Ptr);
+			}
+		}
+		return result;
+	}
+
+	internal static unsafe void RegisterExitCleanup()
+	{
+		_atexit_m(zwv);
+	}
+
+	/// <summary>
+	/// Passes the director ID stored in the fifth int, at byte 16, to SetCommandNumber.
+	/// </summary>
+	internal static unsafe void DisposeDirectorBase([In] CTsDirectorBase* e)
+	{
+		int directorID = *((int*)e + 4);
+		SetCommandNumber(aaam(), directorID);
+	}
+
+	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* e)
+	{
+		abml((exception*)(e));
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsFunctionEmpty([In] function_base* f, boost.detail.function.useless_clear_type* unused)
+	{
+		// Returns true when the stored function pointer is nonzero, that is when the function is
+		// not empty, despite the name.
+		return *(int*)f != 0;
+	}
+
+	/// <summary>
+	/// A capacity of 8 or more at byte 20 means the prompt text is on the heap behind the stored
+	/// pointer; otherwise the characters are inline at the start of the string.
+	/// </summary>
+	internal static unsafe void SetEventPickPrompt([In] CTsEvent* e, [In] StdString* pickPrompt)
+	{
+		char* _Ptr;
+
+		if (8 <= *(int*)((byte*)pickPrompt + 20))
+		{
+			_Ptr = *(char**)pickPrompt;
+		}
+		else
+		{
+			_Ptr = (char*)pickPrompt;
+		}
+		abom((NarrowString*)((byte*)e + 144), _Ptr);
+	}
+
+	/// <summary>
+	/// The event state lives in the 102nd int, at byte 404, and 2 is the value this routine writes
+	/// for an active event.
+	/// </summary>
+	internal static unsafe void MarkEventStateActive([In] CTsEvent* e)
+	{
+		*((int*)e + 101) = 2;
+	}
+}

@@ -1,0 +1,1279 @@
+using System;
+using System.Linq;
+
+using Autodesk.Revit;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+
+unsafe static partial class Module1
+{
+    /// <summary>
+    /// Maps one design-model element to a newly allocated native drawing item, or returns null.
+    /// Types are matched with Type.Equals, so a subclass of a listed type is not converted. Any
+    /// other type, a failed allocation, or any managed exception during conversion also gives null.
+    /// The caller owns the returned item.
+    /// </summary>
+    internal static CGrElement* CreateNativeElement(CGrRevitFactory* revitFactory, Autodesk.Revit.DB.Element pElement)
+    {
+        CGrElement* outGrElement = null;
+
+        try
+        {
+            Type elementType = pElement.GetType();
+            // Detail lines become 176-byte line items built from the element's geometry curve.
+            if (elementType.Equals(typeof(Autodesk.Revit.DB.DetailLine)))
+            {
+                CGrLine* grLine = null;
+                CurveElement detailCurve = (CurveElement)pElement;
+                Curve revitLine = detailCurve.GeometryCurve;
+                // The raw block is freed in the finally only if the constructor throws. Once
+                // construction returns, ownership passes to the returned pointer.
+                CGrLine* lineMemory = (CGrLine*)@new(176u);
+                bool exception = false;
+                try
+                {
+                    if (lineMemory != null)
+                    {
+                        grLine = ConstructLine(lineMemory, pElement, revitLine);
+                    }
+                    else
+                    {
+                        grLine = null;
+                    }
+                    // The flag is set only after construction returns normally, so the finally
+                    // frees the memory only on the exception path.
+                    exception = true;
+                }
+                finally
+                {
+                    if (!exception)
+                    {
+                        delete((void*)lineMemory);
+                    }
+                }
+                outGrElement = (CGrElement*)grLine;
+            }
+            else if (elementType.Equals(typeof(Autodesk.Revit.DB.DetailArc)))
+            {
+                CurveElement detailCurve = (CurveElement)pElement;
+                Curve curve = detailCurve.GeometryCurve;
+                // A bound arc becomes an arc item. An unbound curve on a detail arc is a full
+                // circle, so it becomes a circle item of the same 176-byte size.
+                if (curve.IsBound)
+                {
+                    ArcElement* grArc = null;
+                    ArcElement* arcMemory = (ArcElement*)@new(176u);
+                    bool exception = false;
+                    try
+                    {
+                        if (arcMemory != null)
+                        {
+                            grArc = ConstructArc(arcMemory, pElement, curve);
+                        }
+                        else
+                        {
+                            grArc = null;
+                        }
+                        exception = true;
+                    }
+                    finally
+                    {
+                        if (!exception)
+                        {
+                            delete((void*)arcMemory);
+                        }
+                    }
+                    outGrElement = (CGrElement*)grArc;
+                }
+                else
+                {
+                    CGrCircle* grCircle = null;
+                    CGrCircle* circleMemory = (CGrCircle*)@new(176u);
+                    bool exception = false;
+                    try
+                    {
+                        if (circleMemory != null)
+                        {
+                            grCircle = ConstructCircle(circleMemory, pElement, curve);
+                        }
+                        else
+                        {
+                            grCircle = null;
+                        }
+                        exception = true;
+                    }
+                    finally
+                    {
+                        if (!exception)
+                        {
+                            delete((void*)circleMemory);
+                        }
+                    }
+                    outGrElement = (CGrElement*)grCircle;
+                }
+            }
+            else if (elementType.Equals(typeof(Autodesk.Revit.DB.Group)))
+            {
+                CGrElementBlock* grElementBlock = null;
+                Group instance = (Group)pElement;
+                // Group blocks need 216 bytes, which is larger than the curve items.
+                CGrElementBlock* blockMemory = (CGrElementBlock*)@new(216u);
+                bool exception = false;
+                try
+                {
+                    if (blockMemory != null)
+                    {
+                        grElementBlock = ConstructElementBlock(blockMemory, instance);
+                    }
+                    else
+                    {
+                        grElementBlock = null;
+                    }
+                    exception = true;
+                }
+                finally
+                {
+                    if (!exception)
+                    {
+                        delete((void*)blockMemory);
+                    }
+                }
+                outGrElement = (CGrElement*)grElementBlock;
+            }
+            else if (elementType.Equals(typeof(Autodesk.Revit.DB.TextNote)))
+            {
+                CGrText* grText = null;
+                TextNote revitTextNote = (TextNote)pElement;
+                // Text items use 168 bytes.
+                CGrText* textMemory = (CGrText*)@new(168u);
+                bool exception = false;
+                try
+                {
+                    if (textMemory != null)
+                    {
+                        grText = ConstructText(textMemory, revitTextNote);
+                    }
+                    else
+                    {
+                        grText = null;
+                    }
+                    exception = true;
+                }
+                finally
+                {
+                    if (!exception)
+                    {
+                        delete((void*)textMemory);
+                    }
+                }
+                outGrElement = (CGrElement*)grText;
+            }
+        }
+        catch (System.Exception ex)
+        {
+            // The exception is only turned into a string and dropped. The method then returns
+            // whatever was assigned before the throw, usually null.
+            string tmp = ex.ToString();
+        }
+
+        return outGrElement;
+    }
+
+    /// <summary>
+    /// Frees the element storage of the three-word list header, if any, and zeroes begin, end and
+    /// capacity. It always reports 1. An empty list (begin 0) skips the free but is still zeroed.
+    /// </summary>
+    internal static int ResetColorList(CGrRevitFactory* revitFactory, ColorList* colorList)
+    {
+        if (*(int*)colorList != 0)
+        {
+            EraseContainerElements((std._Container_base0*)colorList);
+            delete((void*)*(int*)colorList);
+        }
+
+        *(int*)colorList = 0;
+        *(int*)((int)colorList + 4) = 0;
+        *(int*)((int)colorList + 8) = 0;
+
+        return 1;
+    }
+
+    /// <summary>
+    /// Allocates an 8-byte units object. Returns null if allocation fails. If the constructor
+    /// throws, the memory is released and the exception propagates.
+    /// </summary>
+    internal static CGrUnits* CreateRevitUnits(CGrRevitFactory* revitFactory)
+    {
+        CGrRevitUnits* revitUnits = null;
+        CGrRevitUnits* unitsMemory = (CGrRevitUnits*)@new(8u);
+        bool exception = false;
+        try
+        {
+            if (unitsMemory != null)
+            {
+                revitUnits = ConstructRevitUnits(unitsMemory);
+            }
+            else
+            {
+                revitUnits = null;
+            }
+            exception = true;
+        }
+        finally
+        {
+            if (!exception)
+            {
+                delete((void*)unitsMemory);
+            }
+        }
+
+        CGrUnits* units = (CGrUnits*)revitUnits;
+
+        return units;
+    }
+
+    /// <summary>
+    /// The handle slot holds a GCHandle as a 32-bit integer. It is zeroed after Free so the slot no
+    /// longer refers to the released handle. Calling this again on a zeroed slot throws, because
+    /// casting IntPtr.Zero to GCHandle raises InvalidOperationException.
+    /// </summary>
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void FreeSchemaHandle(SchemaHandle* pHandle)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        _Handle.Free();
+        *(int*)pHandle = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static SchemaHandle* SetSchemaHandleTarget(SchemaHandle* pHandle, Autodesk.Revit.DB.ExtensibleStorage.Schema pVal)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        _Handle.Target = pVal;
+        return pHandle;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static Autodesk.Revit.DB.ExtensibleStorage.Schema GetSchemaFromHandle(SchemaHandle* pHandle)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        return (Autodesk.Revit.DB.ExtensibleStorage.Schema)_Handle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void FreeDocumentHandle(DocumentHandle* pHandle)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        _Handle.Free();
+        *(int*)pHandle = 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static Autodesk.Revit.DB.Document GetDocumentFromHandle(DocumentHandle* pHandle)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        return (Autodesk.Revit.DB.Document)_Handle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void FreeTargetHandle(TargetHandle* pHandle)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        _Handle.Free();
+        *(int*)pHandle = 0;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void FreeObjectHandle(ObjectHandle* pHandle)
+    {
+        IntPtr handlePointer = new IntPtr(*(int*)pHandle);
+        System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+        _Handle.Free();
+        *(int*)pHandle = 0;
+    }
+
+    /// <summary>
+    /// Both keys are 64-bit values stored next to each other at offsets 8 and 16 of the context.
+    /// </summary>
+    internal static ulong GetDcPrimaryKey(DrawingContext* graphic)
+    {
+        return (ulong)*(long*)((int)graphic + 8);
+    }
+
+    internal static ulong GetDcSecondaryKey(DrawingContext* graphic)
+    {
+        return (ulong)*(long*)((int)graphic + 16);
+    }
+
+    /// <summary>
+    /// Always returns null, whatever the context holds.
+    /// </summary>
+    internal static Autodesk.Revit.DB.Element GetDcElement(CGrRevitDc* graphics)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Copies the whole id string, from position 0 with count uint.MaxValue, into the string member
+    /// at offset 32.
+    /// </summary>
+    internal static void SetDcUniqueId(CGrRevitDc* graphics, StdString* uniqueId)
+    {
+        AssignString((StdString*)((int)graphics + 32), uniqueId, 0u, uint.MaxValue);
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool HasLineBreak(char* begin, char* end)
+    {
+        if (begin < end)
+        {
+            do
+            {
+                ushort val = *(ushort*)begin;
+                if (val == 0xA || val == 0xD)
+                {
+                    return true;
+                }
+
+                ++begin;
+
+            } while (begin < end);
+        }
+
+        return false;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ReadDocument(GrJson.Reader* reader, StdString* document, GrJson.Value* root, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool collectComments)
+    {
+        StdString* arString = (StdString*)((int)reader + 48);
+        AssignString(arString, document, 0u, uint.MaxValue);
+
+        char* arCharPt;
+
+        // A capacity of 8 or more means the characters are on the heap and the first word is the
+        // pointer. A smaller capacity means they sit inline in the string object.
+        if (8u <= (uint)*(int*)((int)arString + 20))
+        {
+            arCharPt = (char*)*(int*)arString;
+        }
+        else
+        {
+            arCharPt = (char*)arString;
+        }
+
+        uint documentLength = (uint)*(int*)((int)reader + 64);
+        // The end pointer is advanced in bytes, so length is doubled for 2-byte characters. For
+        // example, 10 characters from 0x1000 end at 0x1014.
+        char* end_doc = (char*)((int)(documentLength * 2u) + (int)arCharPt);
+
+        return ReadDocument(reader, arCharPt, end_doc, root, collectComments);
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ConsumePattern(GrJson.Reader* reader, char* pattern, int patternLength)
+    {
+        int patlen = patternLength;
+
+        int currentPosition = *(int*)((int)reader + 84);
+
+        // The byte distance from the current position to the stream end, shifted right by one,
+        // gives the characters left. 12 bytes left means 6 characters.
+        int streamRemaining = *(int*)((int)reader + 80) - currentPosition >> 1;
+
+        if (streamRemaining < patlen)
+        {
+            return false;
+        }
+
+        if (patlen != 0)
+        {
+            int patlen2 = patlen;
+            // Compares from the last character back to the first. A zero-length pattern always
+            // matches and leaves the position unchanged.
+            do
+            {
+                patlen2 = patlen2 - 1;
+
+                ushort val1 = *(ushort*)(currentPosition + patlen2 * 2);
+                ushort val2 = *(ushort*)((int)pattern + patlen2 * 2);
+
+                if (val1 != val2)
+                {
+                    return false;
+                }
+
+            } while (patlen2 != 0);
+        }
+
+        *(int*)((int)reader + 84) = patlen * 2 + currentPosition;
+
+        return true;
+    }
+
+    /// <summary>
+    /// Resets the message string to empty inline state: length 0, capacity 7, and a terminating
+    /// zero in the buffer. Nothing is freed, so any heap buffer must already be released.
+    /// </summary>
+    internal static GrJson.Reader.ErrorInfo* ResetErrorInfo(GrJson.Reader.ErrorInfo* ret)
+    {
+        StdString* pString = (StdString*)((int)ret + 12);
+        *(int*)((int)pString + 20) = 7;
+        *(int*)((int)pString + 16) = 0;
+        *(short*)pString = 0;
+        return ret;
+    }
+
+    /// <summary>
+    /// These two have empty bodies. Iterators over string storage own nothing.
+    /// </summary>
+    internal static void NoOpRelease(std.ConstStringIterator* pairString)
+    {
+    }
+
+    internal static void NoOpDestroy(std.StringIterator* pairString)
+    {
+    }
+
+    /// <summary>
+    /// Builds an iterator at the start of the data, with offset 12 as its position and no container
+    /// proxy.
+    /// </summary>
+    internal static std.StringIterator* CreateRangeFromBegin(std.StringStorage* pair, std.StringIterator* other)
+    {
+        uint second_uint = (uint)*(int*)((int)pair + 12);
+        *(int*)((int)other + 4) = 0;
+        *(int*)other = *(int*)pair;
+        *(int*)((int)other + 8) = (int)second_uint;
+
+        return other;
+    }
+
+    internal static std.StringIterator* CreateRangeToEnd(std.StringStorage* pair, std.StringIterator* other)
+    {
+        // The end position is the start offset plus the length. Start 3 with length 5 gives 8.
+        uint second_uint = (uint)(*(int*)((int)pair + 16) + *(int*)((int)pair + 12));
+        *(int*)((int)other + 4) = 0;
+        *(int*)(other) = *(int*)pair;
+        *(int*)((int)other + 8) = (int)second_uint;
+
+        return other;
+    }
+
+    internal static std.WideStringIterator* CreateRangeToEndWide(std.WideStringStorage* kmpair, std.WideStringIterator* ret)
+    {
+        int first_second = *(int*)((int)kmpair + 16) + *(int*)((int)kmpair + 12);
+        *(int*)((int)ret + 4) = 0;
+        *(int*)ret = *(int*)kmpair;
+        *(int*)((int)ret + 8) = first_second;
+        return ret;
+    }
+
+    /// <summary>
+    /// The container pointer stays 0 when pair is null. The position is always taken from other2.
+    /// </summary>
+    internal static std.StringIterator* CreateRangeFromIterator(std.StringStorage* pair, std.StringIterator* other, std.ConstStringIterator* other2)
+    {
+        int first_uint = *(int*)((int)other2 + 8);
+        *(int*)other = 0;
+        *(int*)((int)other + 4) = 0;
+
+        if (pair != null)
+        {
+            *(int*)other = *(int*)pair;
+        }
+
+        *(int*)((int)other + 8) = first_uint;
+
+        return other;
+    }
+
+    internal static void CopyErrorInfo(MapEntry* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
+    {
+        ConstructErrorInfoCopy(_Alval, _Pdest, _Src);
+    }
+
+    /// <summary>
+    /// Sets flag value 2048 inside mask 3584. Bits in the mask outside 2048 are cleared, and bits
+    /// outside the mask are kept.
+    /// </summary>
+    internal static std.ios_base* SetFixedFormat(std.ios_base* _Iosbase)
+    {
+        SetFormatFlags(_Iosbase, 2048, 3584);
+        return _Iosbase;
+    }
+
+    internal static std.ios_base* SetStreamFlag(std.ios_base* _Iosbase)
+    {
+        SetFormatFlags(_Iosbase, 4);
+        return _Iosbase;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool ContainsControlCharacter(char* str)
+    {
+        uint str_v1 = *(ushort*)str;
+
+        if (str_v1 != 0)
+        {
+            do
+            {
+                byte val_bool;
+                uint str_v2 = str_v1;
+
+                if ((ushort)(str_v2 + 65535) <= 30)
+                {
+                    val_bool = 1;
+                }
+                else
+                {
+                    val_bool = 0;
+                }
+
+                ++str;
+
+                if (val_bool != 0)
+                {
+                    return true;
+                }
+
+                str_v1 = *(ushort*)str;
+
+            } while (str_v1 != 0);
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// The nested container sits at offset 80. Its items are destroyed before its base is reset, so
+    /// the base never points at live items.
+    /// </summary>
+    internal static void ClearNestedContainer(std.NestedContainer* container)
+    {
+        std.NestedContainer* nested = (std.NestedContainer*)((int)container + 80);
+        DestroyNestedItems(nested);
+        ResetContainerBase((std.ContainerBase*)nested);
+    }
+
+    internal static void WriteValue(GrJson.StyledWriter* writer, StdString* value)
+    {
+        // A nonzero flag at offset 84 sends output straight to the stream. Otherwise it is
+        // buffered in the document string at offset 20.
+        if (*(byte*)((int)writer + 84) != 0)
+        {
+            WriteToStream((std.OutputStream*)((int)writer + 4), value);
+        }
+        else
+        {
+            AppendString((StdString*)((int)writer + 20), value, 0u, uint.MaxValue);
+        }
+    }
+
+    internal static void WriteTrailingNewline(GrJson.StyledWriter* writer)
+    {
+        // Before the indent is appended, the output is made to end on a line break, unless it is
+        // empty or ends with a space.
+        StdString* str = (StdString*)((int)writer + 20);
+
+        uint str_uint = (uint)*(int*)((int)writer + 36);
+
+        if (str_uint != 0)
+        {
+            char* text;
+            if (8u <= (uint)*(int*)((int)str + 20))
+            {
+                text = (char*)*(int*)str;
+            }
+            else
+            {
+                text = (char*)str;
+            }
+
+            /* last character written so far */
+            char char_before_last_tag = (char)*(ushort*)((int)(str_uint * 2u) + (int)text - 2);
+
+            /* a trailing space means nothing more is written */
+            if (char_before_last_tag == ' ')
+            {
+                return;
+            }
+
+            /* make sure the output ends with a newline */
+            if (char_before_last_tag != '\n')
+            {
+                AppendString(str, 1u, '\n');
+            }
+        }
+
+        // Appended in every case that does not return early, including when the buffer is still
+        // empty.
+        AppendString(str, (StdString*)((int)writer + 48), 0u, uint.MaxValue);
+    }
+
+    /// <summary>
+    /// Resizes the indent string to the value at offset 64 minus the one at offset 80. For example,
+    /// 8 minus 4 gives 4 characters. Growth pads with zero characters, not spaces.
+    /// </summary>
+    internal static void WriteIndentation(GrJson.StyledWriter* writer)
+    {
+        /* get length of indent */
+        uint length_indent_remaining = (uint)(*(int*)((int)writer + 64) - *(int*)((int)writer + 80));
+
+        StdString* indentString = (StdString*)((int)writer + 48);
+
+        uint indentLength = (uint)*(int*)((int)indentString + 16);
+
+        /* if indent is too long, truncate indent string */
+        if (length_indent_remaining <= indentLength)
+        {
+            EraseString(indentString, length_indent_remaining, uint.MaxValue);
+        }
+        /* otherwise extend indent string */
+        else
+        {
+            AppendString(indentString, length_indent_remaining - indentLength, '\0');
+        }
+    }
+
+    /// <summary>
+    /// Returns the direction from toPoint to fromPoint in radians, in [0, 2π), using only X and Y.
+    /// Points closer than 1e-6 on both axes give 0 instead of Atan2's sign-dependent result.
+    /// </summary>
+    internal static double GetAngleBetweenPoints(CTsPoint* fromPoint, CTsPoint* toPoint)
+    {
+        double dpx = (*(double*)fromPoint) - (*(double*)toPoint);
+        double dpy = *(double*)((int)fromPoint + 8) - *(double*)((int)toPoint + 8);
+
+        if (System.Math.Abs(dpx) < 0.000001 && System.Math.Abs(dpy) < 0.000001)
+        {
+            return 0;
+        }
+
+        double angle = System.Math.Atan2(dpy, dpx);
+
+        // Atan2 returns values in (-π, π]. Adding 2π turns -π/2 into 3π/2.
+        if (angle < 0.0)
+        {
+            return angle + System.Math.PI * 2;
+        }
+        else
+        {
+            return angle;
+        }
+    }
+
+    internal static CTsPoint* GetLineStartPoint(CGrLine* grLine, CTsPoint* outPoint)
+    {
+        CTsPoint* _CTsPoint_08 = (CTsPoint*)((int)grLine + 8);
+
+        *(double*)outPoint = *(double*)_CTsPoint_08;
+        *(double*)((int)outPoint + 8) = *(double*)((int)_CTsPoint_08 + 8);
+        *(double*)((int)outPoint + 16) = *(double*)((int)_CTsPoint_08 + 16);
+        return outPoint;
+    }
+
+    internal static CTsPoint* GetLineEndPoint(CGrLine* grLine, CTsPoint* outPoint)
+    {
+        CTsPoint* _CTsPoint_20 = (CTsPoint*)((int)grLine + 32);
+
+        *(double*)outPoint = *(double*)_CTsPoint_20;
+        *(double*)((int)outPoint + 8) = *(double*)((int)_CTsPoint_20 + 8);
+        *(double*)((int)outPoint + 16) = *(double*)((int)_CTsPoint_20 + 16);
+        return outPoint;
+    }
+
+    internal static CGrElement.ElementType GetLineElementType(CGrLine* grLine)
+    {
+        return CGrElement.ElementType.grLine;
+    }
+
+    internal static IGrCurve.eCurveType GetCurveType(CGrLine* grLine)
+    {
+        return IGrCurve.eCurveType.grLineCurve;
+    }
+
+    /// <summary>
+    /// Returns a new 176-byte copy, or null if allocation fails. CopyElementId decides from copyId
+    /// whether the id is carried over.
+    /// </summary>
+    internal static CGrElement* CloneLine(CGrLine* grLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+    {
+        CGrLine* clonedLine;
+
+        CGrLine* _clonedLine = (CGrLine*)@new(176u);
+
+        bool exception = false;
+        try
+        {
+            if (_clonedLine != null)
+            {
+                clonedLine = ConstructLine(_clonedLine, grLine);
+            }
+            else
+            {
+                clonedLine = null;
+            }
+            exception = true;
+        }
+        finally
+        {
+            if (!exception)
+            {
+                delete((void*)_clonedLine);
+            }
+        }
+
+        CopyElementId((CGrElement*)grLine, copyId, (CGrElement*)clonedLine);
+        return (CGrElement*)clonedLine;
+    }
+
+    internal static CTsElement* AsTsElement(CGrLine* grLine)
+    {
+        return (CTsElement*)GetLineElement(grLine);
+    }
+
+    /// <summary>
+    /// The start point is stored at offset 128 and the end point at 152, each as three doubles. The
+    /// address check skips a self-copy when the argument is the stored point itself.
+    /// </summary>
+    internal static void SetLineEndpoints(CGrLine* grLine, CTsPoint* startPt, CTsPoint* endPt)
+    {
+        CTsPoint* _CTsPoint_128 = (CTsPoint*)((int)grLine + 128);
+        if ((int)_CTsPoint_128 != (int)startPt)
+        {
+            *(double*)_CTsPoint_128 = *(double*)startPt;
+            *(double*)((int)_CTsPoint_128 + 8) = *(double*)((int)startPt + 8);
+            *(double*)((int)_CTsPoint_128 + 16) = *(double*)((int)startPt + 16);
+        }
+        CTsPoint* _CTsPoint_152 = (CTsPoint*)((int)grLine + 128 + 24);
+        if ((int)_CTsPoint_152 != (int)endPt)
+        {
+            *(double*)_CTsPoint_152 = *(double*)endPt;
+            *(double*)((int)_CTsPoint_152 + 8) = *(double*)((int)endPt + 8);
+            *(double*)((int)_CTsPoint_152 + 16) = *(double*)((int)endPt + 16);
+        }
+
+        *(sbyte*)((int)grLine + 80) = 1;
+        *(sbyte*)((int)grLine + 16) = 1;
+    }
+
+    internal static void SetLineStartPoint(CGrLine* grLine, CTsPoint* pt)
+    {
+        CTsPoint* _CTsPoint_128 = (CTsPoint*)((int)grLine + 128);
+        if ((int)_CTsPoint_128 != (int)pt)
+        {
+            *(double*)_CTsPoint_128 = *(double*)pt;
+            *(double*)((int)_CTsPoint_128 + 8) = *(double*)((int)pt + 8);
+            *(double*)((int)_CTsPoint_128 + 16) = *(double*)((int)pt + 16);
+        }
+
+        *(sbyte*)((int)grLine + 80) = 1;
+        *(sbyte*)((int)grLine + 16) = 1;
+    }
+
+    internal static void SetLineEndPoint(CGrLine* grLine, CTsPoint* pt)
+    {
+        CTsPoint* _CTsPoint_152 = (CTsPoint*)((int)grLine + 128 + 24);
+        if ((int)_CTsPoint_152 != (int)pt)
+        {
+            *(double*)_CTsPoint_152 = *(double*)pt;
+            *(double*)((int)_CTsPoint_152 + 8) = *(double*)((int)pt + 8);
+            *(double*)((int)_CTsPoint_152 + 16) = *(double*)((int)pt + 16);
+        }
+        *(sbyte*)((int)grLine + 80) = 1;
+        *(sbyte*)((int)grLine + 16) = 1;
+    }
+
+    internal static double GetLineLength(CGrLine* grLine)
+    {
+        return GetAngleBetweenPoints((CTsPoint*)((int)grLine + 32), (CTsPoint*)((int)grLine + 8));
+    }
+
+    internal static double GetLineOriginAngle(CGrLine* grLine)
+    {
+        return GetAngleBetweenPoints((CTsPoint*)((int)grLine + 8), (CTsPoint*)((int)grLine + 8));
+    }
+
+    /// <summary>
+    /// Moves both endpoints by the same vector on all three axes.
+    /// </summary>
+    internal static void TranslateLine(CGrLine* grLine, CTsVector* inputVector)
+    {
+        *(double*)((int)grLine + 128) = *(double*)inputVector + *(double*)((int)grLine + 128);
+        *(double*)((int)grLine + 128 + 8) = *(double*)((int)inputVector + 8) + *(double*)((int)grLine + 128 + 8);
+        *(double*)((int)grLine + 128 + 16) = *(double*)((int)inputVector + 16) + *(double*)((int)grLine + 128 + 16);
+        *(double*)((int)grLine + 152) = *(double*)inputVector + *(double*)((int)grLine + 152);
+        *(double*)((int)grLine + 152 + 8) = *(double*)((int)inputVector + 8) + *(double*)((int)grLine + 152 + 8);
+        *(double*)((int)grLine + 152 + 16) = *(double*)((int)inputVector + 16) + *(double*)((int)grLine + 152 + 16);
+        *(sbyte*)((int)grLine + 80) = 1;
+        *(sbyte*)((int)grLine + 16) = 1;
+    }
+
+    /// <summary>
+    /// Scales about the origin, not about the line's midpoint. A start of (2,0,0) scaled by 3
+    /// becomes (6,0,0).
+    /// </summary>
+    internal static void ScaleLine(CGrLine* grLine, double scale)
+    {
+        *(double*)((int)grLine + 128) = *(double*)((int)grLine + 128) * scale;
+        *(double*)((int)grLine + 128 + 8) = scale * *(double*)((int)grLine + 128 + 8);
+        *(double*)((int)grLine + 128 + 16) = scale * *(double*)((int)grLine + 128 + 16);
+        *(double*)((int)grLine + 128 + 24) = *(double*)((int)grLine + 128 + 24) * scale;
+        *(double*)((int)grLine + 128 + 24 + 8) = scale * *(double*)((int)grLine + 128 + 24 + 8);
+        *(double*)((int)grLine + 128 + 24 + 16) = scale * *(double*)((int)grLine + 128 + 24 + 16);
+        *(sbyte*)((int)grLine + 80) = 1;
+        *(sbyte*)((int)grLine + 16) = 1;
+    }
+
+    /// <summary>
+    /// Per-axis scaling, with X by scale.X, Y by scale.Y and Z by scale.Z, applied to both
+    /// endpoints.
+    /// </summary>
+    internal static void ScaleLine(CGrLine* grLine, CTsVector* scale)
+    {
+        *(double*)((int)grLine + 128) = *(double*)((int)grLine + 128) * *(double*)scale;
+        *(double*)((int)grLine + 128 + 8) = *(double*)((int)scale + 8) * *(double*)((int)grLine + 128 + 8);
+        *(double*)((int)grLine + 128 + 16) = *(double*)((int)scale + 16) * *(double*)((int)grLine + 128 + 16);
+        *(double*)((int)grLine + 128 + 24) = *(double*)((int)grLine + 128 + 24) * *(double*)scale;
+        *(double*)((int)grLine + 128 + 24 + 8) = *(double*)((int)scale + 8) * *(double*)((int)grLine + 128 + 24 + 8);
+        *(double*)((int)grLine + 128 + 24 + 16) = *(double*)((int)scale + 16) * *(double*)((int)grLine + 128 + 24 + 16);
+        *(sbyte*)((int)grLine + 80) = 1;
+        *(sbyte*)((int)grLine + 16) = 1;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static bool IsLineEqual(CGrLine* grLine, CGrLine* rhs)
+    {
+        byte val_byte;
+
+        // Style and both endpoints must match, and endpoint order counts. A reversed line is not
+        // equal.
+        if (HasSameStyle((CGrElement*)grLine, (CGrElement*)rhs) && PointEqual((CTsPoint*)((int)grLine + 128), (CTsPoint*)((int)rhs + 128)) && PointEqual((CTsPoint*)((int)grLine + 128 + 24), (CTsPoint*)((int)rhs + 128 + 24)))
+        {
+            val_byte = 1;
+        }
+        else
+        {
+            val_byte = 0;
+        }
+
+        return val_byte != 0;
+    }
+
+    /// <summary>
+    /// The argument points at the curve interface, which is 120 bytes into the line object. The
+    /// line is recovered by subtracting 120, and the clone's interface is returned at +120. A null
+    /// clone must stay null rather than become 120.
+    /// </summary>
+    internal static IGrCurve* CloneAsCurve(CGrLine* grLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+    {
+        CGrLine* clonedLine;
+
+        CGrLine* _clonedLine = (CGrLine*)@new(176u);
+        bool exception = false;
+        try
+        {
+            if (_clonedLine != null)
+            {
+                clonedLine = ConstructLine(_clonedLine, (CGrLine*)((int)grLine - 120));
+            }
+            else
+            {
+                clonedLine = null;
+            }
+            exception = true;
+        }
+        finally
+        {
+            if (!exception)
+            {
+                delete((void*)_clonedLine);
+            }
+        }
+
+        CopyElementId((CGrElement*)((int)grLine - 120), copyId, (CGrElement*)clonedLine);
+
+        int returnInt;
+        if (clonedLine != null)
+        {
+            returnInt = (int)clonedLine + 120;
+        }
+        else
+        {
+            returnInt = 0;
+        }
+
+        return (IGrCurve*)returnInt;
+    }
+
+    internal static CGrRect* GetLineBounds(CGrLine* grLine, CGrRect* grRect)
+    {
+        // The cached box is recomputed when the dirty flag is set or when it is degenerate,
+        // meaning under 0.001 in both width and height. This rebuilds it lazily after edits.
+        CGrRect* _grRect_ptr = (CGrRect*)((int)grLine + 24);
+
+        if (*(byte*)((int)grLine + 80) != 0 || (GetBoundingBoxWidth(_grRect_ptr) < 0.001 && GetBoundingBoxHeight(_grRect_ptr) < 0.001))
+        {
+            InitEmptyRect(_grRect_ptr);
+            ExpandBoundingBox(_grRect_ptr, (CTsPoint*)((int)grLine + 128)); // start pt
+            ExpandBoundingBox(_grRect_ptr, (CTsPoint*)((int)grLine + 152)); // end pt
+            *(sbyte*)((int)grLine + 80) = 0;
+        }
+
+        CopyRect(grRect, _grRect_ptr);
+        return grRect;
+    }
+
+    internal static int GetPointCount(CGrPolyline* polyLine)
+    {
+        // The point list holds 4-byte pointers. 40 bytes between begin and end means 10 points.
+        return *(int*)((int)polyLine + 124 + 4) - *(int*)((int)polyLine + 124) >> 2;
+    }
+
+    internal static CGrElement.ElementType GetPolylineElementType(CGrPolyline* polyLine)
+    {
+        return CGrElement.ElementType.grPolyline;
+    }
+
+    internal static CGrElement* ClonePolyline(CGrPolyline* polyLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+    {
+        CGrPolyline* ret;
+        // Polylines use a 144-byte block, not the 176 bytes used for lines and circles.
+        CGrPolyline* _ret = (CGrPolyline*)@new(144u);
+        bool exception = false;
+        try
+        {
+            if (_ret != null)
+            {
+                ret = ConstructPolyline(_ret, polyLine);
+            }
+            else
+            {
+                ret = null;
+            }
+            exception = true;
+        }
+        finally
+        {
+            if (!exception)
+            {
+                delete((void*)_ret);
+            }
+        }
+        CopyElementId((CGrElement*)polyLine, copyId, (CGrElement*)ret);
+        return (CGrElement*)ret;
+    }
+
+    internal static CTsElement* AsPolylineTsElement(CGrPolyline* polyLine)
+    {
+        return (CTsElement*)GetPolylineElement(polyLine);
+    }
+
+    /// <summary>
+    /// Vector header words: begin at 0, end at 4, capacity end at 8. The pointed-to curves are not
+    /// deleted here, only the pointer storage.
+    /// </summary>
+    internal static void ClearCurveList(std.CurveVector* vec)
+    {
+        /* resetting vector */
+        if (*(int*)vec != 0)
+        {
+            EraseContainerElements((std._Container_base0*)vec);
+            delete((void*)*(int*)vec);
+        }
+
+        *(int*)vec = 0;
+        *(int*)((int)vec + 4) = 0;
+        *(int*)((int)vec + 8) = 0;
+    }
+
+    /// <summary>
+    /// Appends one pointer at the end. If position points into the vector's own storage, its index
+    /// is saved first, because ReserveCurves may move the storage and invalidate it.
+    /// </summary>
+    internal static void InsertCurveAt(std.CurveVector* vec, IGrCurve** position)
+    {
+        /* end of vector */
+        uint vec_last = (uint)*(int*)((int)vec + 4);
+
+        /* check if position points inside the vector itself */
+        int valid_416 = 0;
+        // In range means begin <= position < end.
+        if (!((uint)position >= vec_last) && !((uint)*(int*)vec > (uint)position))
+        {
+            valid_416 = 1;
+        }
+
+        if (valid_416 != 0)
+        {
+            /* index of input position */
+            int position_offset = (int)position - *(int*)vec >> 2;
+            // End equal to capacity means the vector is full.
+            if ((int)vec_last == *(int*)((int)vec + 8))
+            {
+                /* grow if no room in vector */
+                ReserveCurves(vec, 1u);
+            }
+
+            /* position may have moved when the vector grew */
+            IGrCurve** _position = (IGrCurve**)(position_offset * 4 + *(int*)vec);
+
+            /* slot after the last element */
+            IGrCurve** m = (IGrCurve**)*(int*)((int)vec + 4);
+            IGrCurve** p = m;
+
+            bool exception = false;
+            try
+            {
+                if (m != null)
+                {
+                    /* copy value from curve */
+                    *(int*)m = *(int*)_position;
+                }
+                exception = true;
+            }
+            finally
+            {
+                if (!exception)
+                {
+                    delete((void*)p, (void*)m);
+                }
+            }
+
+            *(int*)((int)vec + 4) = *(int*)((int)vec + 4) + 4;
+        }
+        else
+        {
+            if ((int)vec_last == *(int*)((int)vec + 8))
+            {
+                ReserveCurves(vec, 1u);
+            }
+            void* temp = (void*)*(int*)((int)vec + 4);
+            IGrCurve** ptr = (IGrCurve**)temp;
+
+            bool exception = false;
+            try
+            {
+                if (temp != null)
+                {
+                    *(int*)temp = *(int*)position;
+                }
+                exception = true;
+            }
+            finally
+            {
+                if (!exception)
+                {
+                    delete((void*)ptr, temp);
+                }
+            }
+
+            *(int*)((int)vec + 4) = *(int*)((int)vec + 4) + 4;
+        }
+    }
+
+    internal static void DeallocateCurve(std.CurveAllocator* alloc, IGrCurve** _Ptr, uint unnamed)
+    {
+        delete((void*)_Ptr);
+    }
+
+    /// <summary>
+    /// Moves the pointer range with memmove, so overlapping ranges work, and returns the end of the
+    /// destination. Moving 3 pointers is 12 bytes.
+    /// </summary>
+    internal static IGrCurve** MoveCurveRange(std.CurveVector* v, IGrCurve** _First, IGrCurve** _Last, IGrCurve** _Ptr)
+    {
+        /* bytes */
+        uint copy_size_bytes = (uint)(((int)_Last - (int)_First >> 2) * 4);
+        return (IGrCurve**)((int)memmove((void*)_Ptr, (void*)_First, copy_size_bytes) + (int)copy_size_bytes);
+    }
+
+    /// <summary>
+    /// Rotates [First, Last) in place so that Mid becomes the first element, by following gcd(n, k)
+    /// swap cycles. With n = 6 and k = 2, the gcd is 2, giving two cycles of three moves.
+    /// </summary>
+    internal static void RotateCurveRange(IGrCurve** _First, IGrCurve** _Mid, IGrCurve** _Last, int* unnamed_param_3, IGrCurve** unnamed_param_4)
+    {
+        /* number of curve ptrs from first to mid */
+        int curve_size_first_to_mid = (int)_Mid - (int)_First >> 2;
+
+        /* number of curve ptrs from first to last */
+        int dist_first_to_last = (int)_Last - (int)_First >> 2;
+
+        /* greatest common divisor of both counts */
+        int std_gcd = dist_first_to_last;
+        int divisor = curve_size_first_to_mid;
+        // If k is 0 the gcd stays n, and the guard below makes this a no-op. The same happens when
+        // k equals n.
+        if (curve_size_first_to_mid != 0)
+        {
+            int remainder;
+            do
+            {
+                remainder = std_gcd % divisor;
+                std_gcd = divisor;
+                divisor = remainder;
+            } while (remainder != 0);
+        }
+
+        if (std_gcd < dist_first_to_last && 0 < std_gcd)
+        {
+            IGrCurve** cycleStart = (IGrCurve**)(std_gcd * 4 + (int)_First);
+
+            do
+            {
+                IGrCurve** _Ptr = cycleStart;
+                IGrCurve** next = (IGrCurve**)(curve_size_first_to_mid * 4 + (int)cycleStart);
+
+                IGrCurve** _Ptr_offset;
+                if ((int)next == (int)_Last)
+                {
+                    _Ptr_offset = _First;
+                }
+                else
+                {
+                    _Ptr_offset = next;
+                }
+
+                IGrCurve** nextOffset;
+                do
+                {
+                    /* swap the hole with the element shifted into it */
+                    int _Ptr_val = *(int*)_Ptr;
+                    *(int*)_Ptr = *(int*)_Ptr_offset;
+                    *(int*)_Ptr_offset = _Ptr_val;
+
+                    _Ptr = _Ptr_offset;
+
+                    int remaining = (int)_Last - (int)_Ptr_offset >> 2;
+
+                    // Steps k ahead, wrapping past Last back into the range from First.
+                    if (curve_size_first_to_mid < remaining)
+                    {
+                        nextOffset = (IGrCurve**)(curve_size_first_to_mid * 4 + (int)_Ptr_offset);
+                    }
+                    else
+                    {
+                        nextOffset = (IGrCurve**)((curve_size_first_to_mid - remaining) * 4 + (int)_First);
+                    }
+
+                    _Ptr_offset = nextOffset;
+
+                } while ((int)nextOffset != (int)cycleStart);
+
+                std_gcd = std_gcd - 1;
+                cycleStart = (IGrCurve**)((int)cycleStart - 4);
+
+            } while (std_gcd > 0);
+        }
+    }
+
+    internal static CGrElement.ElementType GetCircleElementType(CGrCircle* grCircle)
+    {
+        return (CGrElement.ElementType.grCircle);
+    }
+
+    internal static CGrElement* CloneCircle(CGrCircle* grCircle, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+    {
+        CGrCircle* ret_grCircle;
+
+        CGrCircle* _grCircle_ptr = (CGrCircle*)@new(176u);
+        bool exception = false;
+        try
+        {
+            if (_grCircle_ptr != null)
+            {
+                ret_grCircle = ConstructCircle(_grCircle_ptr, grCircle);
+            }
+            else
+            {
+                ret_grCircle = null;
+            }
+            exception = true;
+        }
+        finally
+        {
+            if (!exception)
+            {
+                delete((void*)(_grCircle_ptr));
+            }
+        }
+
+        CopyElementId((CGrElement*)grCircle, copyId, (CGrElement*)ret_grCircle);
+        return (CGrElement*)ret_grCircle;
+    }
+
+    internal static CTsElement* AsCircleTsElement(CGrCircle* grCircle)
+    {
+        return (CTsElement*)GetCircleElement(grCircle);
+    }
+
+    /// <summary>
+    /// The center is three doubles at offset 120 and the radius is at 168. Each edit sets the same
+    /// two flags as the line setters.
+    /// </summary>
+    internal static void SetCircleCenter(CGrCircle* grCircle, CTsPoint* center)
+    {
+        CTsPoint* pt = (CTsPoint*)((int)grCircle + 120);
+        if ((int)pt != (int)center)
+        {
+            *(double*)pt = *(double*)center;
+            *(double*)((int)pt + 8) = *(double*)((int)center + 8);
+            *(double*)((int)pt + 16) = *(double*)((int)center + 16);
+        }
+        *(sbyte*)((int)grCircle + 80) = 1;
+        *(sbyte*)((int)grCircle + 16) = 1;
+    }
+
+    internal static void SetCircleCenter(CGrCircle* grCircle, double x, double y, double z)
+    {
+        *(double*)((int)grCircle + 120) = x;
+        *(double*)((int)grCircle + 128) = y;
+        *(double*)((int)grCircle + 136) = z;
+        *(sbyte*)((int)grCircle + 80) = 1;
+        *(sbyte*)((int)grCircle + 16) = 1;
+    }
+
+    internal static void SetCircleRadius(CGrCircle* grCircle, double radius)
+    {
+        *(double*)((int)grCircle + 168) = radius;
+        *(sbyte*)((int)grCircle + 80) = 1;
+        *(sbyte*)((int)grCircle + 16) = 1;
+    }
+
+    internal static void TranslateCircle(CGrCircle* grCircle, CTsVector* inputVector)
+    {
+        *(double*)((int)grCircle + 120) = *(double*)((int)grCircle + 120) + *(double*)inputVector;
+        *(double*)((int)grCircle + 120 + 8) = *(double*)((int)inputVector + 8) + *(double*)((int)grCircle + 120 + 8);
+        *(double*)((int)grCircle + 120 + 16) = *(double*)((int)inputVector + 16) + *(double*)((int)grCircle + 120 + 16);
+        *(sbyte*)((int)grCircle + 80) = 1;
+        *(sbyte*)((int)grCircle + 16) = 1;
+    }
+
+    /// <summary>
+    /// Center and radius both scale about the origin. A center at (1,1,0) with radius 2, scaled by
+    /// 2, gives (2,2,0) and radius 4. A negative scale makes the stored radius negative.
+    /// </summary>
+    internal static void ScaleCircle(CGrCircle* grCircle, double scale)
+    {
+        *(double*)((int)grCircle + 120) = *(double*)((int)grCircle + 120) * scale;
+        *(double*)((int)grCircle + 120 + 8) = scale * *(double*)((int)grCircle + 120 + 8);
+        *(double*)((int)grCircle + 120 + 16) = scale * *(double*)((int)grCircle + 120 + 16);
+        *(double*)((int)grCircle + 168) = scale * *(double*)((int)grCircle + 168);
+        *(sbyte*)((int)grCircle + 80) = 1;
+        *(sbyte*)((int)grCircle + 16) = 1;
+    }
+}
