@@ -1,0 +1,609 @@
+// Plain stand-in for the CAD host's API (the assembly RevitAPI): only the types and members that the
+// plug-in calls. The application records the ribbon tabs, panels and buttons made, raises its events
+// and calls the registered updaters; a document holds elements and transactions; a selection returns
+// the elements that the host's user picks (the example sets them). It is not the host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.Attributes
+{
+    public enum TransactionMode { Automatic, Manual, ReadOnly }
+    public enum RegenerationOption { Manual }
+    public enum JournalingMode { UsingCommandData, NoCommandData }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class TransactionAttribute : Attribute
+    {
+        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
+        public TransactionMode Mode { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class RegenerationAttribute : Attribute
+    {
+        public RegenerationAttribute(RegenerationOption option) { Option = option; }
+        public RegenerationOption Option { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class JournalingAttribute : Attribute
+    {
+        public JournalingAttribute(JournalingMode mode) { Mode = mode; }
+        public JournalingMode Mode { get; }
+    }
+}
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.DB.Events;
+
+    /// <summary>The product editions; the add-in skips Structure (1) and MEP (2).</summary>
+    public enum ProductType { Architecture, Structure, MEP, LT, Vasari, Revit }
+
+    public class Application
+    {
+        public ProductType Product { get; set; } = ProductType.Architecture;
+        public string VersionNumber { get; set; } = "2014";
+    }
+
+    public class ControlledApplication
+    {
+        private readonly Application m_app;
+        public ControlledApplication(Application app) { m_app = app; }
+        public ProductType Product => m_app.Product;
+        public string VersionNumber => m_app.VersionNumber;
+        public event EventHandler<DocumentChangedEventArgs> DocumentChanged;
+        public event EventHandler<DocumentOpenedEventArgs> DocumentOpened;
+        public event EventHandler<DocumentCreatedEventArgs> DocumentCreated;
+
+        public void RaiseDocumentOpened(Document doc) => DocumentOpened?.Invoke(this, new DocumentOpenedEventArgs(doc));
+        public void RaiseDocumentCreated(Document doc) => DocumentCreated?.Invoke(this, new DocumentCreatedEventArgs(doc));
+        public void RaiseDocumentChanged(Document doc, ICollection<ElementId> modified) => DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(doc, modified));
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public class AddInId
+    {
+        public AddInId(Guid id) { Guid = id; }
+        public Guid Guid { get; }
+    }
+
+    public class ElementId : IEquatable<ElementId>
+    {
+        public ElementId(int id) { IntegerValue = id; }
+        public int IntegerValue { get; }
+        public static ElementId InvalidElementId { get; } = new ElementId(-1);
+        public bool Equals(ElementId other) => other != null && other.IntegerValue == IntegerValue;
+        public override bool Equals(object obj) => Equals(obj as ElementId);
+        public override int GetHashCode() => IntegerValue;
+        public override string ToString() => IntegerValue.ToString();
+    }
+
+    /// <summary>Any change counts; the stand-in has one kind of change.</summary>
+    public class ChangeType { }
+
+    public class Element
+    {
+        public Document Document { get; internal set; }
+        public ElementId Id { get; internal set; }
+        public string Name { get; set; } = "";
+        public static ChangeType GetChangeTypeAny() => new ChangeType();
+    }
+
+    public class ElementSet : List<Element> { }
+
+    public abstract class ElementFilter
+    {
+        public abstract bool PassesFilter(Element element);
+    }
+
+    /// <summary>Passes the elements driven by a curve: lines and arcs.</summary>
+    public class ElementIsCurveDrivenFilter : ElementFilter
+    {
+        public override bool PassesFilter(Element element) => element is CurveElement;
+    }
+
+    public class XYZ
+    {
+        public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+        public override string ToString() => $"({X:0.###}, {Y:0.###}, {Z:0.###})";
+    }
+
+    public abstract class GeometryObject { }
+
+    public class Reference
+    {
+        public Reference(Element element) { ElementId = element.Id; }
+        public ElementId ElementId { get; }
+    }
+
+    public abstract class Curve : GeometryObject
+    {
+        public bool IsBound { get; protected set; } = true;
+        public abstract XYZ GetEndPoint(int index);
+    }
+
+    public class Line : Curve
+    {
+        private readonly XYZ m_start, m_end;
+        private Line(XYZ start, XYZ end) { m_start = start; m_end = end; }
+        public static Line CreateBound(XYZ start, XYZ end) => new Line(start, end);
+        public override XYZ GetEndPoint(int index) => index == 0 ? m_start : m_end;
+    }
+
+    public class Arc : Curve
+    {
+        private Arc(XYZ center, double radius, double startAngle, double endAngle)
+        {
+            Center = center; Radius = radius; StartAngle = startAngle; EndAngle = endAngle;
+        }
+        public XYZ Center { get; }
+        public double Radius { get; }
+        public double StartAngle { get; }
+        public double EndAngle { get; }
+        public static Arc Create(XYZ center, double radius, double startAngle, double endAngle) => new Arc(center, radius, startAngle, endAngle);
+        public override XYZ GetEndPoint(int index)
+        {
+            double a = index == 0 ? StartAngle : EndAngle;
+            return new XYZ(Center.X + Radius * Math.Cos(a), Center.Y + Radius * Math.Sin(a), Center.Z);
+        }
+    }
+
+    public class CurveElement : Element
+    {
+        public Curve GeometryCurve { get; set; }
+        public GraphicsStyle LineStyle { get; set; }
+    }
+
+    public class DetailCurve : CurveElement { }
+    public class DetailLine : DetailCurve { }
+    public class DetailArc : DetailCurve { }
+
+    public class TextNote : Element
+    {
+        public XYZ Coord { get; set; }
+        public string Text { get; set; } = "";
+    }
+
+    public class Group : Element
+    {
+        public List<ElementId> Members { get; } = new List<ElementId>();
+    }
+
+    public class View : Element { }
+
+    public enum GraphicsStyleType { Projection, Cut }
+
+    public class GraphicsStyle : Element
+    {
+        public Category GraphicsStyleCategory { get; internal set; }
+    }
+
+    public class CategoryNameMap : Dictionary<string, Category>
+    {
+        public bool Contains(string name) => ContainsKey(name);
+        public Category get_Item(string name) => this[name];
+    }
+
+    /// <summary>A category and its subcategories (line styles are subcategories of Lines).</summary>
+    public class Category
+    {
+        private readonly GraphicsStyle m_style;
+        public Category(string name, Category parent)
+        {
+            Name = name; Parent = parent;
+            m_style = new GraphicsStyle { Name = name, GraphicsStyleCategory = this };
+        }
+        public string Name { get; }
+        public Category Parent { get; }
+        public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
+        public GraphicsStyle GetGraphicsStyle(GraphicsStyleType type) => m_style;
+    }
+
+    public class Categories
+    {
+        public Category NewSubcategory(Category parent, string name)
+        {
+            var sub = new Category(name, parent);
+            parent.SubCategories[name] = sub;
+            return sub;
+        }
+    }
+
+
+    public enum FailureSeverity { None, Warning, Error }
+    public enum FailureProcessingResult { Continue, ProceedWithCommit, ProceedWithRollBack }
+
+    public class FailureDefinitionId
+    {
+        public FailureDefinitionId(Guid guid) { Guid = guid; }
+        public Guid Guid { get; }
+        public override bool Equals(object obj) => obj is FailureDefinitionId other && other.Guid == Guid;
+        public override int GetHashCode() => Guid.GetHashCode();
+        public static bool operator ==(FailureDefinitionId a, FailureDefinitionId b) => Equals(a, b);
+        public static bool operator !=(FailureDefinitionId a, FailureDefinitionId b) => !Equals(a, b);
+    }
+
+    public static class BuiltInFailures
+    {
+        public static class GroupFailures
+        {
+            public static FailureDefinitionId AtomViolationWhenOnePlaceInstance { get; } = new FailureDefinitionId(new Guid("11111111-0000-0000-0000-000000000001"));
+        }
+    }
+
+    public class FailureMessageAccessor
+    {
+        private readonly FailureDefinitionId m_id;
+        public FailureMessageAccessor(FailureDefinitionId id, FailureSeverity severity) { m_id = id; Severity = severity; }
+        public FailureSeverity Severity { get; }
+        public FailureDefinitionId GetFailureDefinitionId() => m_id;
+    }
+
+    public class FailuresAccessor
+    {
+        private readonly List<FailureMessageAccessor> m_messages;
+        public FailuresAccessor(List<FailureMessageAccessor> messages) { m_messages = messages; }
+        public IList<FailureMessageAccessor> GetFailureMessages(FailureSeverity severity) => m_messages.Where(m => m.Severity == severity).ToList();
+        public void DeleteWarning(FailureMessageAccessor message) => m_messages.Remove(message);
+    }
+
+    public interface IFailuresPreprocessor
+    {
+        FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
+    }
+
+    public class FailureHandlingOptions
+    {
+        public IFailuresPreprocessor Preprocessor { get; private set; }
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
+    }
+
+    public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed }
+
+    /// <summary>Changes made while it is started are committed or rolled back as one.</summary>
+    public class Transaction : IDisposable
+    {
+        private readonly Document m_doc;
+        private FailureHandlingOptions m_options = new FailureHandlingOptions();
+        public Transaction(Document doc, string name) { m_doc = doc; Name = name; }
+        public string Name { get; }
+        public TransactionStatus Status { get; private set; }
+        public FailureHandlingOptions GetFailureHandlingOptions() => m_options;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => m_options = options;
+        public TransactionStatus Start() { Status = m_doc.Begin(this); return Status; }
+        public TransactionStatus Commit() { Status = m_doc.End(this, true, m_options.Preprocessor); return Status; }
+        public TransactionStatus RollBack() { Status = m_doc.End(this, false, null); return Status; }
+        public void Dispose() { if (Status == TransactionStatus.Started) RollBack(); }
+    }
+
+    /// <summary>Holds elements by id; changes need a started transaction.</summary>
+    public class Document
+    {
+        private readonly Dictionary<int, Element> m_elements = new Dictionary<int, Element>();
+        private int m_nextId = 1;
+        private Transaction m_current;
+        private List<Element> m_added, m_removed;
+        private HashSet<ElementId> m_modified;
+
+        public Document(Autodesk.Revit.ApplicationServices.Application app, string title) { Application = app; Title = title; }
+        public Autodesk.Revit.ApplicationServices.Application Application { get; }
+        public string Title { get; }
+        public View ActiveView { get; set; }
+        public IEnumerable<Element> Elements => m_elements.Values;
+        public List<string> TransactionLog { get; } = new List<string>();
+        public List<FailureMessageAccessor> PendingFailures { get; } = new List<FailureMessageAccessor>();
+        /// <summary>Set by the host application: called with the ids that a committed transaction modified.</summary>
+        public Action<Document, ICollection<ElementId>> Committed { get; set; }
+
+        public Element GetElement(ElementId id) => id != null && m_elements.TryGetValue(id.IntegerValue, out var e) ? e : null;
+
+        public T Add<T>(T element) where T : Element
+        {
+            element.Document = this;
+            element.Id = new ElementId(m_nextId++);
+            m_elements[element.Id.IntegerValue] = element;
+            m_added?.Add(element);
+            return element;
+        }
+
+        public void Delete(ElementId id)
+        {
+            if (m_current == null) throw new InvalidOperationException("Modifying a document needs a started transaction.");
+            if (m_elements.TryGetValue(id.IntegerValue, out var e)) { m_elements.Remove(id.IntegerValue); m_removed.Add(e); }
+        }
+
+        /// <summary>Marks an element as changed (the host's user edited it).</summary>
+        public void MarkModified(ElementId id)
+        {
+            if (m_current == null) throw new InvalidOperationException("Modifying a document needs a started transaction.");
+            m_modified.Add(id);
+        }
+
+        internal TransactionStatus Begin(Transaction t)
+        {
+            if (m_current != null) throw new InvalidOperationException("A transaction is already started.");
+            m_current = t; m_added = new List<Element>(); m_removed = new List<Element>(); m_modified = new HashSet<ElementId>();
+            return TransactionStatus.Started;
+        }
+
+        internal TransactionStatus End(Transaction t, bool commit, IFailuresPreprocessor preprocessor)
+        {
+            if (m_current != t) throw new InvalidOperationException("The transaction is not started.");
+            if (!commit)
+            {
+                foreach (var e in m_added) m_elements.Remove(e.Id.IntegerValue);
+                foreach (var e in m_removed) m_elements[e.Id.IntegerValue] = e;
+            }
+            else if (preprocessor != null && PendingFailures.Count > 0)
+            {
+                preprocessor.PreprocessFailures(new FailuresAccessor(PendingFailures));
+            }
+            var modified = m_modified;
+            m_current = null; m_added = m_removed = null; m_modified = null;
+            if (!commit) return TransactionStatus.RolledBack;
+            TransactionLog.Add(t.Name);
+            if (modified.Count > 0) Committed?.Invoke(this, modified);
+            return TransactionStatus.Committed;
+        }
+    }
+
+    public enum ChangePriority { Annotations = 14 }
+
+    public class UpdaterId
+    {
+        public UpdaterId(AddInId addInId, Guid guid) { AddInId = addInId; Guid = guid; }
+        public AddInId AddInId { get; }
+        public Guid Guid { get; }
+    }
+
+    public class UpdaterData
+    {
+        private readonly ICollection<ElementId> m_modified;
+        public UpdaterData(Document doc, ICollection<ElementId> modified) { m_doc = doc; m_modified = modified; }
+        private readonly Document m_doc;
+        public Document GetDocument() => m_doc;
+        public ICollection<ElementId> GetModifiedElementIds() => m_modified;
+    }
+
+    public interface IUpdater
+    {
+        void Execute(UpdaterData data);
+        UpdaterId GetUpdaterId();
+        string GetUpdaterName();
+        string GetAdditionalInformation();
+        ChangePriority GetChangePriority();
+    }
+
+    /// <summary>The updaters and their triggers; the host calls an updater for the modified elements that pass its filter.</summary>
+    public static class UpdaterRegistry
+    {
+        private class Entry { public IUpdater Updater; public bool Optional; public List<ElementFilter> Filters = new List<ElementFilter>(); }
+        private static readonly List<Entry> s_entries = new List<Entry>();
+
+        public static void RegisterUpdater(IUpdater updater, bool isOptional) => s_entries.Add(new Entry { Updater = updater, Optional = isOptional });
+
+        public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change) => s_entries.First(e => e.Updater.GetUpdaterId() == id).Filters.Add(filter);
+
+        public static bool IsUpdaterRegistered(UpdaterId id) => s_entries.Any(e => e.Updater.GetUpdaterId() == id);
+
+        /// <summary>Host side: runs every updater whose trigger passes one of the modified elements.</summary>
+        public static void Run(Document doc, ICollection<ElementId> modified)
+        {
+            foreach (var e in s_entries.ToList())
+            {
+                var hit = modified.Where(id => e.Filters.Any(f => doc.GetElement(id) is Element el && f.PassesFilter(el))).ToList();
+                if (hit.Count > 0) e.Updater.Execute(new UpdaterData(doc, hit));
+            }
+        }
+
+        public static void Clear() => s_entries.Clear();
+    }
+
+    public class Rectangle
+    {
+        public Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public int Left { get; }
+        public int Top { get; }
+        public int Right { get; }
+        public int Bottom { get; }
+    }
+}
+
+namespace Autodesk.Revit.DB.Events
+{
+    public class DocumentChangedEventArgs : EventArgs
+    {
+        private readonly Document m_doc;
+        private readonly ICollection<ElementId> m_modified;
+        public DocumentChangedEventArgs(Document doc, ICollection<ElementId> modified) { m_doc = doc; m_modified = modified; }
+        public Document GetDocument() => m_doc;
+        public ICollection<ElementId> GetModifiedElementIds() => m_modified;
+    }
+
+    public class DocumentOpenedEventArgs : EventArgs
+    {
+        public DocumentOpenedEventArgs(Document doc) { Document = doc; }
+        public Document Document { get; }
+    }
+
+    public class DocumentCreatedEventArgs : EventArgs
+    {
+        public DocumentCreatedEventArgs(Document doc) { Document = doc; }
+        public Document Document { get; }
+    }
+}
+
+namespace Autodesk.Revit.UI
+{
+    using Autodesk.Revit.ApplicationServices;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI.Events;
+
+    public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
+
+    public interface IExternalApplication
+    {
+        Result OnStartup(UIControlledApplication application);
+        Result OnShutdown(UIControlledApplication application);
+    }
+
+    public interface IExternalCommand
+    {
+        Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+    }
+
+    public class PushButtonData
+    {
+        public PushButtonData(string name, string text, string assemblyName, string className)
+        {
+            Name = name; Text = text; AssemblyName = assemblyName; ClassName = className;
+        }
+        public string Name { get; }
+        public string Text { get; }
+        public string AssemblyName { get; }
+        public string ClassName { get; }
+    }
+
+    public class PushButton
+    {
+        internal PushButton(PushButtonData data) { Data = data; }
+        public PushButtonData Data { get; }
+        public string Name => Data.Name;
+        public string ToolTip { get; set; }
+        /// <summary>An image; the stand-in keeps it as it is given.</summary>
+        public object LargeImage { get; set; }
+        public object ToolTipImage { get; set; }
+    }
+
+    public class RibbonPanel
+    {
+        internal RibbonPanel(string tab, string name) { Tab = tab; Name = name; }
+        public string Tab { get; }
+        public string Name { get; }
+        public List<PushButton> Items { get; } = new List<PushButton>();
+        public object AddItem(PushButtonData data)
+        {
+            var button = new PushButton(data);
+            Items.Add(button);
+            return button;
+        }
+    }
+
+    /// <summary>What the host hands to an application at startup; it keeps the tabs and panels made.</summary>
+    public class UIControlledApplication
+    {
+        public UIControlledApplication(UIApplication app, AddInId addInId)
+        {
+            UIApplication = app; ActiveAddInId = addInId; ControlledApplication = new ControlledApplication(app.Application);
+        }
+        public UIApplication UIApplication { get; }
+        public AddInId ActiveAddInId { get; }
+        public ControlledApplication ControlledApplication { get; }
+        public List<string> Tabs { get; } = new List<string>();
+        public List<RibbonPanel> Panels { get; } = new List<RibbonPanel>();
+        public event EventHandler<ViewActivatedEventArgs> ViewActivated;
+
+        public void CreateRibbonTab(string tabName)
+        {
+            if (Tabs.Contains(tabName)) throw new ArgumentException("The tab exists already: " + tabName);
+            Tabs.Add(tabName);
+        }
+
+        public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
+        {
+            if (!Tabs.Contains(tabName)) throw new ArgumentException("No such tab: " + tabName);
+            var panel = new RibbonPanel(tabName, panelName);
+            Panels.Add(panel);
+            return panel;
+        }
+
+        public void RaiseViewActivated(Document doc, View previous, View current) => ViewActivated?.Invoke(this, new ViewActivatedEventArgs(doc, previous, current));
+    }
+
+    public class UIApplication
+    {
+        public UIApplication(Application app) { Application = app; }
+        public Application Application { get; }
+        public UIDocument ActiveUIDocument { get; set; }
+        public Autodesk.Revit.DB.Rectangle MainWindowExtents { get; set; } = new Autodesk.Revit.DB.Rectangle(0, 0, 1280, 800);
+    }
+
+    public class UIDocument
+    {
+        public UIDocument(Document doc) { Document = doc; Selection = new Selection.Selection(doc); }
+        public Document Document { get; }
+        public Selection.Selection Selection { get; }
+    }
+
+    public class ExternalCommandData
+    {
+        public ExternalCommandData(UIApplication app) { Application = app; }
+        public UIApplication Application { get; }
+    }
+}
+
+namespace Autodesk.Revit.UI.Selection
+{
+    using Autodesk.Revit.DB;
+
+    /// <summary>Returns what the host's user picks: the example queues the picks beforehand.</summary>
+    public class Selection
+    {
+        private readonly Document m_doc;
+        public Selection(Document doc) { m_doc = doc; }
+        public Queue<ElementId> PickedElements { get; } = new Queue<ElementId>();
+        public Queue<XYZ> PickedPoints { get; } = new Queue<XYZ>();
+    }
+}
+
+namespace Autodesk.Revit.UI.Events
+{
+    using Autodesk.Revit.DB;
+
+    public class ViewActivatedEventArgs : EventArgs
+    {
+        public ViewActivatedEventArgs(Document doc, View previous, View current) { Document = doc; PreviousActiveView = previous; CurrentActiveView = current; }
+        public Document Document { get; }
+        public View PreviousActiveView { get; }
+        public View CurrentActiveView { get; }
+    }
+}
+
+namespace Autodesk.Revit.DB.ExtensibleStorage
+{
+    /// <summary>A data layout that elements can carry (entities).</summary>
+    public class Schema
+    {
+        private static readonly Dictionary<Guid, Schema> s_schemas = new Dictionary<Guid, Schema>();
+        public Schema(Guid guid, string name, IEnumerable<string> fields) { GUID = guid; SchemaName = name; FieldNames = fields.ToList(); s_schemas[guid] = this; }
+        public Guid GUID { get; }
+        public string SchemaName { get; }
+        public IList<string> FieldNames { get; }
+        public static Schema Lookup(Guid guid) => s_schemas.TryGetValue(guid, out var s) ? s : null;
+    }
+
+    /// <summary>The values of one schema on one element.</summary>
+    public class Entity
+    {
+        private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
+        public Entity(Schema schema) { Schema = schema; }
+        public Schema Schema { get; }
+        public bool IsValid() => Schema != null;
+        public T Get<T>(string field) => m_values.TryGetValue(field, out var v) ? (T)v : default(T);
+        public void Set<T>(string field, T value) => m_values[field] = value;
+    }
+}
+
+namespace Autodesk.Revit.DB.Structure
+{
+    /// <summary>Imported by the plug-in; nothing of it is used.</summary>
+    public enum StructuralType { NonStructural }
+}
