@@ -1,3 +1,8 @@
+using Point2dAllocator = std.Point2dAllocator;
+using ExtSweepPathVector = std.ExtSweepPathVector;
+using FragmentAllocator = std.FragmentAllocator;
+using PathFragment = std.PathFragment;
+using PointAllocator = std.PointAllocator;
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,3 +1,8 @@
+using CError = Ts.CError;
+using StreamState = std.StreamState;
+using ContainerProxy = std.ContainerProxy;
+using PolylineVector = std.PolylineVector;
+using StdString = std.StdString;
 using System.Runtime.InteropServices;
 internal partial class Module1 {
     /// <summary>

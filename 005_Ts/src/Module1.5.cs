@@ -1,3 +1,4 @@
+using fa = std.TStringVector;
 using System;
 using System.Runtime.InteropServices;
 using System.Security;

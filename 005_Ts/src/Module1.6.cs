@@ -1,3 +1,4 @@
+using StdString = std.StdString;
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,3 +1,6 @@
+using ColorList = std.ColorList;
+using MapEntry = std.MapEntry;
+using StdString = std.StdString;
 using System;
 using System.Linq;
 

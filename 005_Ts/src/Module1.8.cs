@@ -1,3 +1,4 @@
+using StdString = std.StdString;
 using AcWrapper;
 using Autodesk.Revit.DB;
 using System;

@@ -1,3 +1,5 @@
+using ColorList = std.ColorList;
+using StdString = std.StdString;
 #pragma warning disable 1591
 
 internal static partial class Module1

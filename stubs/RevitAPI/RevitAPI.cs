@@ -179,6 +179,12 @@ namespace Autodesk.Revit.DB
 
     public class View : Element { }
 
+    public enum DisplayUnitType
+    {
+        DUT_METERS, DUT_CENTIMETERS, DUT_MILLIMETERS, DUT_DECIMAL_FEET, DUT_FEET_FRACTIONAL_INCHES,
+        DUT_FRACTIONAL_INCHES, DUT_DECIMAL_INCHES, DUT_METERS_CENTIMETERS,
+    }
+
     public enum GraphicsStyleType { Projection, Cut }
 
     public class GraphicsStyle : Element

@@ -20,6 +20,8 @@ namespace AtRevitGuiWrapper
         /// and the match is case sensitive. Callers depend on these positions, so add new names
         /// only at the end.
         /// </summary>
+        public void TStringVectorToStringList(std.TStringVector* vector, List<string> list) => throw new NotImplementedException("TStringVectorToStringList");
+        public int GetDialogId(string dialogTag) => throw new NotImplementedException("GetDialogId");
         public int GetPropertyItemIndex(string propertyItem)
         {
             List<string> list = new List<string>();

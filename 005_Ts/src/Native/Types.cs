@@ -1,0 +1,367 @@
+// Native types of the plug-in, as C# structs in the namespaces the files name (a type only used through pointers has no fields).
+
+
+public unsafe partial struct AString { }
+public unsafe partial struct AcDbEntity { }
+public unsafe partial struct AcDbObject { }
+public unsafe partial struct AcDbObjectId { }
+public unsafe partial struct ArcElement { }
+public unsafe partial struct AssemblyPositionAllocator { }
+public unsafe partial struct AssemblyPositionVector { }
+public unsafe partial struct AssemblyUnitAllocator { }
+public unsafe partial struct AssemblyUnitVector { }
+public unsafe partial struct CAsmUnitData { }
+public unsafe partial struct CAtRevitApp { }
+public unsafe partial struct CAtRevitDoc { }
+public unsafe partial struct CAtRevitDrawContext { }
+public unsafe partial struct CAtRevitGuiModel { }
+public unsafe partial struct CAtRevitGuiPresenter { }
+public unsafe partial struct CAtRevitSettings { }
+public unsafe partial struct CBitmap { }
+public unsafe partial struct CCore { }
+public unsafe partial struct CDC { }
+public unsafe partial struct CDirectorPathFollowReverse { }
+public unsafe partial struct CDrawProfile { }
+public unsafe partial struct CDrawProfileTable { }
+public unsafe partial struct CDrawProfileVehicle { }
+public unsafe partial struct CGrArc { }
+public unsafe partial struct CGrBlockLibrary { }
+public unsafe partial struct CGrCircle { }
+public unsafe partial struct CGrCliDcParams { }
+public unsafe partial struct CGrColor { }
+public unsafe partial struct CGrDcParams { }
+public unsafe partial struct CGrElement
+{
+    public enum ElementType
+    {
+        Arc,
+        Block,
+        Circle,
+        Dimension,
+        ElementBlock,
+        Group,
+        Line,
+        Polyline,
+        Text,
+        grCircle,
+        grLine,
+        grPolyline,
+    }
+    public enum ElementTypeBitmap
+    {
+        Arc,
+        Circle,
+        Dimension,
+        ElementBlock,
+        Group,
+        Line,
+        Polyline,
+        Text,
+    }
+}
+public unsafe partial struct CGrElementBlock { }
+public unsafe partial struct CGrFactory { }
+public unsafe partial struct CGrGroup { }
+public unsafe partial struct CGrHatch { }
+public unsafe partial struct CGrLayer { }
+public unsafe partial struct CGrLayerTable { }
+public unsafe partial struct CGrLine { }
+public unsafe partial struct CGrLineArc { }
+public unsafe partial struct CGrPolyline { }
+public unsafe partial struct CGrRect { }
+public unsafe partial struct CGrRevitArcDc { }
+public unsafe partial struct CGrRevitBlockDc { }
+public unsafe partial struct CGrRevitCircleDc { }
+public unsafe partial struct CGrRevitDc { }
+public unsafe partial struct CGrRevitFactory { }
+public unsafe partial struct CGrRevitLineDc { }
+public unsafe partial struct CGrRevitLineStyle { }
+public unsafe partial struct CGrRevitPolylineDc { }
+public unsafe partial struct CGrRevitTextDc { }
+public unsafe partial struct CGrRevitUnits { }
+public unsafe partial struct CGrText { }
+public unsafe partial struct CGrTextStyle { }
+public unsafe partial struct CGrUnits
+{
+    public enum eUnitType
+    {
+        Centimeters,
+        Feet,
+        Inches,
+        Meters,
+        Millimeters,
+    }
+}
+public unsafe partial struct CPoint { }
+public unsafe partial struct CRevitAuthorizationView { }
+public unsafe partial struct CRevitMapRenewalView { }
+public unsafe partial struct CRevitRentalView { }
+public unsafe partial struct CRevitRequestAuthView { }
+public unsafe partial struct CRevitSecurityPresenter { }
+public unsafe partial struct CThreadConfigureEnvelope2d { }
+public unsafe partial struct CThreadConfigureSplit { }
+public unsafe partial struct CThreadUnionEnvelope2d { }
+public unsafe partial struct CTs2DBicycleFirstPositionFollowBackward { }
+public unsafe partial struct CTs2DBicycleFirstPositionFollowForward { }
+public unsafe partial struct CTsCommandManager { }
+public unsafe partial struct CTsCommandPlatform { }
+public unsafe partial struct CTsDirectorBase { }
+public unsafe partial struct CTsElement { }
+public unsafe partial struct CTsEvent { }
+public unsafe partial struct CTsEventHandler { }
+public unsafe partial struct CTsPathEnvelope2d { }
+public unsafe partial struct CTsPoint { }
+public unsafe partial struct CTsPolyline { }
+public unsafe partial struct CTsRevitCommandPlatform { }
+public unsafe partial struct CTsRevitEvent { }
+public unsafe partial struct CTsTransform { }
+public unsafe partial struct CTsVector { }
+public unsafe partial struct CanvasHandle { }
+public unsafe partial struct CategoriesHandle { }
+public unsafe partial struct CategoryHandle { }
+public unsafe partial struct DocumentHandle { }
+public unsafe partial struct DrawingContext { }
+public enum ELineType
+{
+}
+public unsafe partial struct ElementList { }
+public unsafe partial struct ElementPointer { }
+public unsafe partial struct ErrorInfo2 { }
+public unsafe partial struct HandleSlot { }
+public unsafe partial struct IGrCurve
+{
+    public enum eCurveType
+    {
+        Arc,
+        Line,
+        grLineCurve,
+    }
+}
+public unsafe partial struct IMapRenewalView
+{
+    public enum eMapRenewalViewResult
+    {
+    }
+}
+public unsafe partial struct IRentalView
+{
+    public enum eRentalViewResult
+    {
+    }
+}
+public unsafe partial struct IRequestAuthView { }
+public unsafe partial struct ITsCurve { }
+public partial class ManagedToNativeParameter { }
+public unsafe partial struct NarrowString { }
+public unsafe partial struct NativeAllocator { }
+public unsafe partial struct NativeBlockA { }
+public unsafe partial struct NativeBlockB { }
+public unsafe partial struct NativeBlockC { }
+public unsafe partial struct NativeBuffer { }
+public unsafe partial struct NativeCString { }
+public unsafe partial struct NativeGCHandle { }
+public unsafe partial struct NativeObserver { }
+public unsafe partial struct NativeValueBoxB { }
+public unsafe partial struct NativeValueBoxC { }
+public unsafe partial struct NativeValueBoxD { }
+public unsafe partial struct NativeValueBoxE { }
+public unsafe partial struct NativeValueBoxF { }
+public unsafe partial struct ObjectHandle { }
+public partial class ObserverId { }
+public unsafe partial struct PathPositionAllocator { }
+public unsafe partial struct PointerHolder { }
+public partial class PublicAPICreator { }
+public partial class PublicAPIRuntimeMap { }
+public unsafe partial struct SchemaHandle { }
+public unsafe partial struct StyleHandle { }
+public unsafe partial struct SweepPathVector { }
+public unsafe partial struct TargetHandle { }
+public unsafe partial struct _api_publictype_tag_commontype { }
+public unsafe partial struct _api_publictype_tag_enum { }
+public unsafe partial struct _api_publictype_tag_implicit { }
+public unsafe partial struct _api_type_tag_astring { }
+public unsafe partial struct _api_type_tag_enum { }
+public unsafe partial struct _api_type_tag_guid { }
+public unsafe partial struct _api_type_tag_implicit { }
+public unsafe partial struct _api_type_tag_refclass { }
+public unsafe partial struct _iobuf { }
+public unsafe partial struct _tagEnvelopePathPosition2D { }
+public unsafe partial struct function_base { }
+public unsafe partial struct kg { }
+public unsafe partial struct kh { }
+public unsafe partial struct ki { }
+public unsafe partial struct nw { }
+public unsafe partial struct nx { }
+public unsafe partial struct ob { }
+public unsafe partial struct qj { }
+public unsafe partial struct qm { }
+public unsafe partial struct qn { }
+public unsafe partial struct qo { }
+public unsafe partial struct qp { }
+public unsafe partial struct qq { }
+public unsafe partial struct ra
+{
+    public unsafe partial struct _Node { }
+}
+public unsafe partial struct rd { }
+public unsafe partial struct ri { }
+public unsafe partial struct rj { }
+public unsafe partial struct rk { }
+public unsafe partial struct rl { }
+public unsafe partial struct rm { }
+public unsafe partial struct rq
+{
+    public unsafe partial struct _Node { }
+}
+public unsafe partial struct rr { }
+public unsafe partial struct rs { }
+public unsafe partial struct rt { }
+public unsafe partial struct rv { }
+public unsafe partial struct rw { }
+public unsafe partial struct rx { }
+public unsafe partial struct ry { }
+public unsafe partial struct rz { }
+public unsafe partial struct sb
+{
+    public unsafe partial struct _Node { }
+}
+public unsafe partial struct sc { }
+public unsafe partial struct sd { }
+public unsafe partial struct sl { }
+public unsafe partial struct tagPOINT { }
+public unsafe partial struct wo { }
+public unsafe partial struct xq { }
+public unsafe partial struct xr { }
+public unsafe partial struct xs { }
+public unsafe partial struct xt { }
+
+
+namespace AtRevitGuiNative
+{
+    public unsafe partial struct CAtRevitGuiView { }
+}
+
+
+
+namespace Ts
+{
+    public unsafe partial struct CDirectory
+    {
+        public unsafe partial struct eType { }
+    }
+    public unsafe partial struct CErrHandler { }
+    public unsafe partial struct CErrMsg
+    {
+        public unsafe partial struct ErrType { }
+    }
+    public partial class CErrMsgCli { }
+    public unsafe partial struct CError { }
+}
+
+
+namespace Ts.Data
+{
+    public unsafe partial struct DataAccessor { }
+}
+
+
+namespace Ts.Draw
+{
+    public unsafe partial struct CAssembly2d { }
+    public unsafe partial struct CDrawableObj { }
+}
+
+
+namespace Ts.Engine
+{
+    public unsafe partial struct CAssembly { }
+    public unsafe partial struct CAssemblyUnit { }
+    public unsafe partial struct CAssemblyUnitPosition { }
+    public unsafe partial struct CEnvelopeArea2d { }
+    public unsafe partial struct CEnvelopeRegion2d { }
+    public unsafe partial struct CMoveDescPathFollowBackward { }
+    public unsafe partial struct CMoveDescPathFollowForward { }
+    public unsafe partial struct CPathGeomPosition2d { }
+    public unsafe partial struct CPoint2d { }
+    public unsafe partial struct CRect2d { }
+    public unsafe partial struct CSweepEnvelope2d { }
+    public unsafe partial struct CSweepParameter2d { }
+    public unsafe partial struct CSweepPath2d { }
+    public unsafe partial struct CSweepPathExt2d { }
+    public unsafe partial struct CTurnSectionBicyclePathFollowBackward { }
+    public unsafe partial struct CTurnSectionBicyclePathFollowForward { }
+    public unsafe partial struct CTurnSectionSteering { }
+    public unsafe partial struct CTurnSimulation2d { }
+    public unsafe partial struct CVirtualDC2d { }
+    public unsafe partial struct IAssemblyDetails { }
+    public unsafe partial struct IAssemblyUnitDetails { }
+    public unsafe partial struct IEnvelope2d { }
+    public unsafe partial struct IMovementDescription { }
+    public unsafe partial struct IObjectDetails { }
+    public unsafe partial struct ITurnSection { }
+    public unsafe partial struct ITurnSimulation { }
+    public unsafe partial struct _tagGeometryObjectPosition2D { }
+}
+
+
+namespace Ts.Engine.Bicycle2d
+{
+    public unsafe partial struct _tagBicyclePart { }
+    public unsafe partial struct _tagVehPosition2d { }
+}
+
+
+namespace Ts.Math
+{
+    public enum enumLengthUnitsType
+    {
+        lutInch,
+        lutMM,
+        lutFoot,
+        lutMeter,
+        lutCM,
+    }
+}
+
+
+namespace Ts.Thread
+{
+    public unsafe partial struct CParameters { }
+    public unsafe partial struct _tagInfo { }
+}
+
+
+namespace Ts.Vehicle
+{
+    public unsafe partial struct CAsm { }
+    public unsafe partial struct CAsmDetails { }
+    public unsafe partial struct CAsmUnitDrawDetails { }
+}
+
+
+namespace Ts.Vehicle.Draw
+{
+    public unsafe partial struct CVehicle2d { }
+    public unsafe partial struct CVehicleAxle2d { }
+    public unsafe partial struct CVehicleAxleGroup2d { }
+    public unsafe partial struct CVehicleBody2d { }
+    public unsafe partial struct CVehicleFrontConnector2d { }
+    public unsafe partial struct CVehicleRearConnector2d { }
+    public unsafe partial struct CVehicleSteeringAngle2d { }
+    public unsafe partial struct CVehicleTire2d { }
+    public unsafe partial struct CVehicleTrackingLine2d { }
+}
+
+
+namespace Ts.Vehicle.RevitDB
+{
+    public unsafe partial struct CDbAsmAccessorStatic { }
+    public unsafe partial struct CDbAsmUnitAccessorStatic { }
+}
+
+
+
+
+
+// Imported by Module1.8.cs; nothing of it is used.
+namespace AcWrapper { }

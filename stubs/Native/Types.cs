@@ -1,0 +1,206 @@
+// Outside native code (C++ standard library, boost, ATL, the JSON library): the types that the plug-in's native routines name.
+
+namespace ATL
+{
+    public unsafe partial struct AccessorBase { }
+    public unsafe partial struct fu { }
+    public unsafe partial struct fv { }
+}
+
+namespace GrJson
+{
+    public unsafe partial struct CommentPlacement { }
+    public unsafe partial struct DefaultValueAllocator { }
+    public unsafe partial struct Reader
+    {
+        public unsafe partial struct ErrorInfo { }
+    }
+    public unsafe partial struct StyledWriter { }
+    public unsafe partial struct Value
+    {
+        public unsafe partial struct CZString { }
+        public unsafe partial struct CommentInfo { }
+    }
+    public unsafe partial struct ValueIteratorBase { }
+    public enum ValueType
+    {
+        arrayValue,
+        booleanValue,
+        intValue,
+        objectValue,
+        realValue,
+        stringValue,
+        uintValue,
+    }
+}
+
+namespace boost
+{
+    public unsafe partial struct bad_function_call { }
+    public unsafe partial struct ph { }
+    public unsafe partial struct us { }
+}
+
+namespace boost.detail.function
+{
+    public unsafe partial struct useless_clear_type { }
+}
+
+namespace std
+{
+    public unsafe partial struct BufferHandle { }
+    public unsafe partial struct ByteAllocator { }
+    public unsafe partial struct ByteVector { }
+    public unsafe partial struct ColorList { }
+    public unsafe partial struct ConstStringIterator { }
+    public unsafe partial struct ContainerBase { }
+    public unsafe partial struct ContainerProxy { }
+    public unsafe partial struct CurveAllocator { }
+    public unsafe partial struct CurveVector { }
+    public unsafe partial struct DoubleAllocator { }
+    public unsafe partial struct DoubleList { }
+    public unsafe partial struct DoubleVector { }
+    public unsafe partial struct ErrorListBase { }
+    public unsafe partial struct ErrorVector { }
+    public unsafe partial struct ExtSweepPathVector { }
+    public unsafe partial struct FragmentAllocator { }
+    public unsafe partial struct GeometryPositionAllocator { }
+    public unsafe partial struct GeometryPositionVector { }
+    public unsafe partial struct IntAllocator { }
+    public unsafe partial struct ListNode { }
+    public unsafe partial struct MapEntry { }
+    public unsafe partial struct MapHead { }
+    public unsafe partial struct MapIteratorBase { }
+    public unsafe partial struct MapKey { }
+    public unsafe partial struct MapLessCompare { }
+    public unsafe partial struct MapNodeAllocator { }
+    public unsafe partial struct MapValue { }
+    public unsafe partial struct NestedContainer { }
+    public unsafe partial struct NodeAllocator { }
+    public unsafe partial struct OptionalValue { }
+    public unsafe partial struct OutputStream { }
+    public unsafe partial struct PairBox { }
+    public unsafe partial struct PathFragment { }
+    public unsafe partial struct Point2dAllocator { }
+    public unsafe partial struct PointAllocator { }
+    public unsafe partial struct PointAllocator2 { }
+    public unsafe partial struct PointVector { }
+    public unsafe partial struct PointerAllocator { }
+    public unsafe partial struct PointerVector { }
+    public unsafe partial struct PolylineAllocator { }
+    public unsafe partial struct PolylineVector { }
+    public unsafe partial struct PositionListAllocator { }
+    public unsafe partial struct PositionListVector { }
+    public unsafe partial struct QueueSlot { }
+    public unsafe partial struct RefHolder { }
+    public unsafe partial struct StdString { }
+    public unsafe partial struct StreamBase { }
+    public unsafe partial struct StreamState { }
+    public unsafe partial struct StringAllocator { }
+    public unsafe partial struct StringBase { }
+    public unsafe partial struct StringIterator { }
+    public unsafe partial struct StringStorage { }
+    public unsafe partial struct TStringVector { }
+    public unsafe partial struct TableBase { }
+    public unsafe partial struct TableView { }
+    public unsafe partial struct TreeBase
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct TreeHeadBase { }
+    public unsafe partial struct TurnSectionPtrVector { }
+    public unsafe partial struct ValueHolder { }
+    public unsafe partial struct VehiclePositionAllocator { }
+    public unsafe partial struct VehiclePositionVector { }
+    public unsafe partial struct WideStringIterator { }
+    public unsafe partial struct WideStringStorage { }
+    public unsafe partial struct _Container_base0 { }
+    public partial class _Nonscalar_ptr_iterator_tag { }
+    public unsafe partial struct aq { }
+    public unsafe partial struct exception { }
+    public unsafe partial struct ios_base { }
+    public unsafe partial struct iw { }
+    public unsafe partial struct ix { }
+    public unsafe partial struct ja { }
+    public unsafe partial struct jd { }
+    public unsafe partial struct je { }
+    public unsafe partial struct jk { }
+    public unsafe partial struct jl { }
+    public unsafe partial struct jm { }
+    public unsafe partial struct jx { }
+    public unsafe partial struct kv { }
+    public unsafe partial struct sa { }
+    public unsafe partial struct se { }
+    public unsafe partial struct sg
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct si { }
+    public unsafe partial struct sj { }
+    public unsafe partial struct tw { }
+    public unsafe partial struct tx { }
+    public unsafe partial struct uc { }
+    public unsafe partial struct ud { }
+    public unsafe partial struct ue
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct uh { }
+    public unsafe partial struct ui
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct um { }
+    public unsafe partial struct up { }
+    public unsafe partial struct uq { }
+    public unsafe partial struct ut { }
+    public unsafe partial struct uu { }
+    public unsafe partial struct uv { }
+    public unsafe partial struct ux { }
+    public unsafe partial struct uy { }
+    public unsafe partial struct uz { }
+    public unsafe partial struct va { }
+    public unsafe partial struct vd
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct ve { }
+    public unsafe partial struct vf { }
+    public unsafe partial struct vh
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct vj { }
+    public unsafe partial struct vk
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct vm { }
+    public unsafe partial struct vn { }
+    public unsafe partial struct vo
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct vu { }
+    public unsafe partial struct vv { }
+    public unsafe partial struct vw { }
+    public unsafe partial struct vx { }
+    public unsafe partial struct vy { }
+    public unsafe partial struct vz { }
+    public unsafe partial struct wb { }
+    public unsafe partial struct we { }
+    public unsafe partial struct wf
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct wg { }
+    public unsafe partial struct wh
+    {
+        public unsafe partial struct _Node { }
+    }
+    public unsafe partial struct wj { }
+    public unsafe partial struct wy { }
+    public unsafe partial struct wz { }
+    public unsafe partial struct xi { }
+    public unsafe partial struct xp { }
+}
