@@ -31,7 +31,6 @@ internal unsafe partial class Module1
     internal static void abav(CGrFactory* p0) => throw new NotImplementedException("abav");
     internal static void abml(std.exception* p0) => throw new NotImplementedException("abml");
     internal static GrJson.Value* abxw(GrJson.Value* p0, char* p1) => throw new NotImplementedException("abxw");
-    internal static void free(char* p0) => throw new NotImplementedException("free");
     internal static std.StdString* qky(std.StdString* p0, int p1, char p2) => throw new NotImplementedException("qky");
     internal static std.StdString* qky(std.StdString* p0, char* p1, uint p2) => throw new NotImplementedException("qky");
     internal static std.StdString* qky(std.StdString* p0, std.StdString* p1, uint p2, uint p3) => throw new NotImplementedException("qky");

@@ -3,7 +3,6 @@ using System;
 
 internal unsafe partial class Module1
 {
-    internal static void _atexit_m(delegate*<void> p0) => throw new NotImplementedException("_atexit_m");
     internal static int aawc(CGrElement* p0, bool p1, CGrDcParams* p2) => throw new NotImplementedException("aawc");
     internal static nint abmr(std.StringBase* p0) => throw new NotImplementedException("abmr");
     internal static int abmv(std.StringBase* p0) => throw new NotImplementedException("abmv");
@@ -31,11 +30,8 @@ internal unsafe partial class Module1
     internal static int GetUnitTotal(Ts.Engine.CAssembly* p0) => throw new NotImplementedException("GetUnitTotal");
     internal static void InitPoint(CTsPoint* p0) => throw new NotImplementedException("InitPoint");
     internal static bool local_SaveBitmapToBMPFile(CBitmap* p0, char* p1) => throw new NotImplementedException("local_SaveBitmapToBMPFile");
-    internal static nint memmove(void* p0, void* p1, uint p2) => throw new NotImplementedException("memmove");
     internal static std.PathFragment* MoveFragmentsUninitialized(std.PathFragment* p0, std.PathFragment* p1, std.PathFragment* p2, std.FragmentAllocator* p3, int p4, std._Nonscalar_ptr_iterator_tag p5) => throw new NotImplementedException("MoveFragmentsUninitialized");
     internal static Ts.Engine._tagGeometryObjectPosition2D* MoveGeometryPositionsUninitialized(Ts.Engine._tagGeometryObjectPosition2D* p0, Ts.Engine._tagGeometryObjectPosition2D* p1, Ts.Engine._tagGeometryObjectPosition2D* p2, std.GeometryPositionAllocator* p3, int p4, std._Nonscalar_ptr_iterator_tag p5) => throw new NotImplementedException("MoveGeometryPositionsUninitialized");
-    internal static void* @new(int p0) => throw new NotImplementedException("new");
-    internal static void* @new(uint p0) => throw new NotImplementedException("new");
     internal static void OrphanAll(std._Container_base0* p0) => throw new NotImplementedException("OrphanAll");
     internal static void pex(std.StdString* p0, std.StdString* p1) => throw new NotImplementedException("pex");
     internal static void pex(std.StdString* p0, std.StdString* p1, uint p2, uint p3) => throw new NotImplementedException("pex");

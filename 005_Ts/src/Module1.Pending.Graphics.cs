@@ -49,9 +49,6 @@ internal unsafe partial class Module1
     internal static CGrRevitUnits* ConstructRevitUnits(CGrRevitUnits* p0) => throw new NotImplementedException("ConstructRevitUnits");
     internal static CGrText* ConstructText(CGrText* p0, Autodesk.Revit.DB.TextNote p1) => throw new NotImplementedException("ConstructText");
     internal static void CopyRect(CGrRect* p0, CGrRect* p1) => throw new NotImplementedException("CopyRect");
-    internal static void delete(int p0) => throw new NotImplementedException("delete");
-    internal static void delete(void* p0) => throw new NotImplementedException("delete");
-    internal static void delete(void* p0, void* p1) => throw new NotImplementedException("delete");
     internal static void DestroyNestedItems(std.NestedContainer* p0) => throw new NotImplementedException("DestroyNestedItems");
     internal static void EraseContainerElements(std._Container_base0* p0) => throw new NotImplementedException("EraseContainerElements");
     internal static void EraseString(std.StdString* p0, uint p1, uint p2) => throw new NotImplementedException("EraseString");
@@ -76,4 +73,7 @@ internal unsafe partial class Module1
     internal static void SetPoint3(CTsPoint* p0, int p1) => throw new NotImplementedException("SetPoint3");
     internal static void SetVectorComponents(CTsVector* p0) => throw new NotImplementedException("SetVectorComponents");
     internal static void WriteToStream(std.OutputStream* p0, std.StdString* p1) => throw new NotImplementedException("WriteToStream");
+    internal static CTsElement* GetCircleElement(CGrCircle* e) => throw new NotImplementedException("GetCircleElement");
+    internal static CTsElement* GetLineElement(CGrLine* e) => throw new NotImplementedException("GetLineElement");
+    internal static CTsElement* GetPolylineElement(CGrPolyline* e) => throw new NotImplementedException("GetPolylineElement");
 }
