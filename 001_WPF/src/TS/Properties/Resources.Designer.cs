@@ -259,6 +259,87 @@ namespace TS.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Request Authorization sends your details and this installation code to the license server. Continue starts an evaluation. Purchase buys a license for this installation.
+        /// </summary>
+        internal static string SECURITY_AUTHORIZATION_HELP {
+            get {
+                return ResourceManager.GetString("SECURITY_AUTHORIZATION_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The license server did not start an evaluation for this installation.
+        /// </summary>
+        internal static string SECURITY_EVALUATION_REFUSED {
+            get {
+                return ResourceManager.GetString("SECURITY_EVALUATION_REFUSED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The license server did not renew the map subscription.
+        /// </summary>
+        internal static string SECURITY_MAP_RENEWAL_REFUSED {
+            get {
+                return ResourceManager.GetString("SECURITY_MAP_RENEWAL_REFUSED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This installation is not authorized.
+        /// </summary>
+        internal static string SECURITY_NOT_AUTHORIZED {
+            get {
+                return ResourceManager.GetString("SECURITY_NOT_AUTHORIZED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Building design host.
+        /// </summary>
+        internal static string SECURITY_PLATFORM {
+            get {
+                return ResourceManager.GetString("SECURITY_PLATFORM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Swept Path Analysis.
+        /// </summary>
+        internal static string SECURITY_PRODUCT_NAME {
+            get {
+                return ResourceManager.GetString("SECURITY_PRODUCT_NAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The license server did not take a purchase for this installation.
+        /// </summary>
+        internal static string SECURITY_PURCHASE_REFUSED {
+            get {
+                return ResourceManager.GetString("SECURITY_PURCHASE_REFUSED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter the e-mail address your license is registered to and your contact details, then choose OK to send the request to the license server.
+        /// </summary>
+        internal static string SECURITY_REQUEST_AUTH_HELP {
+            get {
+                return ResourceManager.GetString("SECURITY_REQUEST_AUTH_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The license server refused the authorization request.
+        /// </summary>
+        internal static string SECURITY_REQUEST_REFUSED {
+            get {
+                return ResourceManager.GetString("SECURITY_REQUEST_REFUSED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Select Current Vehicle.
         /// </summary>
         internal static string SELECT_CURRENT_VEHICLE {

@@ -7,7 +7,7 @@ namespace Ts.Security
     /// Static entry points into the native security presenter; instances hold no state of their
     /// own.
     /// </summary>
-    public unsafe class CRevitSecurityPresenterRef : IDisposable
+    public unsafe partial class CRevitSecurityPresenterRef : IDisposable
     {
         public CRevitSecurityPresenterRef()
         {

@@ -1,0 +1,13 @@
+// Members still to be written (skeleton) that the security start-up calls and other helpers write:
+// Module1.vmi (the application core) and RevitApp (the ribbon). Delete each line when the real one lands.
+using System;
+
+internal unsafe partial class Module1
+{
+    internal static long vmi() => throw new NotImplementedException("vmi");
+}
+
+public partial class RevitApp
+{
+    public static string m_imagePath => throw new NotImplementedException("RevitApp.m_imagePath");
+}
