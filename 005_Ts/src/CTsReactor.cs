@@ -40,6 +40,32 @@ internal class CTsReactor : IUpdater
 		CTsReactor.m_pWarnId = pId;
 	}
 
+	/// <summary>
+	/// Called by the host with the changed path elements (the trigger set in Reactor.OnStartup). With auto update on,
+	/// the simulations that follow them are regenerated; when that fails the edit stands and the warning is posted.
+	/// </summary>
+	public virtual void Execute(UpdaterData data)
+	{
+		Document doc = data.GetDocument();
+		bool autoUpdate;
+		using (CSettingsRef settings = new CSettingsRef())
+		{
+			autoUpdate = settings.AutoUpdate();
+		}
+		if (!autoUpdate)
+		{
+			return;
+		}
+		try
+		{
+			new AtRevitCommands.CRegenerate().Regenerate(doc, data.GetModifiedElementIds());
+		}
+		catch (Exception)
+		{
+			doc.PostFailure(new FailureMessage(CTsReactor.m_pWarnId));
+		}
+	}
+
 	public virtual FailureDefinitionId GetWarnId()
 	{
 		return CTsReactor.m_pWarnId;

@@ -291,7 +291,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>Holds elements by id; changes need a started transaction.</summary>
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<int, Element> m_elements = new Dictionary<int, Element>();
         private int m_nextId = 1;
@@ -389,7 +389,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>The updaters and their triggers; the host calls an updater for the modified elements that pass its filter.</summary>
-    public static class UpdaterRegistry
+    public static partial class UpdaterRegistry
     {
         private class Entry { public IUpdater Updater; public bool Optional; public List<ElementFilter> Filters = new List<ElementFilter>(); }
         private static readonly List<Entry> s_entries = new List<Entry>();
@@ -612,4 +612,92 @@ namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>Imported by the plug-in; nothing of it is used.</summary>
     public enum StructuralType { NonStructural }
+}
+
+// The document's units, failures posted by an updater and the list of registered updaters (the application's
+// document state and its updater).
+namespace Autodesk.Revit.DB
+{
+    public enum UnitType { UT_Length }
+
+    public class FormatOptions
+    {
+        public FormatOptions(DisplayUnitType displayUnits) { DisplayUnits = displayUnits; }
+        public DisplayUnitType DisplayUnits { get; set; }
+    }
+
+    /// <summary>How a document shows its values; lengths start in decimal feet.</summary>
+    public class Units
+    {
+        private readonly Dictionary<UnitType, FormatOptions> m_options = new Dictionary<UnitType, FormatOptions>
+        {
+            [UnitType.UT_Length] = new FormatOptions(DisplayUnitType.DUT_DECIMAL_FEET),
+        };
+        public FormatOptions GetFormatOptions(UnitType unitType) => m_options[unitType];
+        public void SetFormatOptions(UnitType unitType, FormatOptions options) => m_options[unitType] = options;
+    }
+
+    public partial class Document
+    {
+        private Units m_units = new Units();
+        public Units GetUnits() => m_units;
+        public void SetUnits(Units units) => m_units = units;
+
+        /// <summary>Queues the failure for the end of the transaction, as a warning or an error by its definition.</summary>
+        public void PostFailure(FailureMessage message)
+        {
+            PendingFailures.Add(new FailureMessageAccessor(message.GetFailureDefinitionId(), FailureDefinition.GetSeverity(message.GetFailureDefinitionId())));
+        }
+    }
+
+    public class FailureMessage
+    {
+        private readonly FailureDefinitionId m_id;
+        public FailureMessage(FailureDefinitionId id) { m_id = id; }
+        public FailureDefinitionId GetFailureDefinitionId() => m_id;
+    }
+
+    /// <summary>The failures an application defines at start-up.</summary>
+    public class FailureDefinition
+    {
+        private static readonly Dictionary<FailureDefinitionId, FailureDefinition> s_registry = new Dictionary<FailureDefinitionId, FailureDefinition>();
+        private FailureDefinition(FailureSeverity severity, string messageString) { Severity = severity; MessageString = messageString; }
+        public FailureSeverity Severity { get; }
+        public string MessageString { get; }
+
+        public static FailureDefinition CreateFailureDefinition(FailureDefinitionId id, FailureSeverity severity, string messageString)
+        {
+            if (s_registry.ContainsKey(id)) throw new ArgumentException("The failure is defined already.");
+            return s_registry[id] = new FailureDefinition(severity, messageString);
+        }
+
+        /// <summary>The text of a defined failure (what the host shows).</summary>
+        public static string GetMessage(FailureDefinitionId id) => s_registry.TryGetValue(id, out var definition) ? definition.MessageString : id.Guid.ToString();
+
+        internal static FailureSeverity GetSeverity(FailureDefinitionId id)
+        {
+            if (!s_registry.TryGetValue(id, out var definition)) throw new ArgumentException("The failure is not defined.");
+            return definition.Severity;
+        }
+    }
+
+    /// <summary>What the host tells of a registered updater; Triggers names the filter of each trigger.</summary>
+    public class UpdaterInfo
+    {
+        public string UpdaterName { get; internal set; }
+        public string AdditionalInformation { get; internal set; }
+        public bool IsOptional { get; internal set; }
+        public IList<string> Triggers { get; internal set; }
+    }
+
+    public static partial class UpdaterRegistry
+    {
+        public static IList<UpdaterInfo> GetRegisteredUpdaterInfos() => s_entries.Select(e => new UpdaterInfo
+        {
+            UpdaterName = e.Updater.GetUpdaterName(),
+            AdditionalInformation = e.Updater.GetAdditionalInformation(),
+            IsOptional = e.Optional,
+            Triggers = e.Filters.Select(f => f.GetType().Name).ToList(),
+        }).ToList();
+    }
 }

@@ -24,6 +24,13 @@ namespace AtRevitCommands
 			if (pApp.ControlledApplication.Product != (ProductType)1 && pApp.ControlledApplication.Product != (ProductType)2)
 			{
 				CTsReactor cTsReactor = new CTsReactor(pApp.ActiveAddInId);
+				// The warning that the updater posts when it cannot regenerate; its id is shared by every
+				// updater, so it is defined once a session.
+				if (cTsReactor.GetWarnId() == null)
+				{
+					cTsReactor.SetWarnId(new FailureDefinitionId(new Guid("b1d3f0a2-6c4e-4f7a-9e35-2d8c1a7f6e90")));
+					FailureDefinition.CreateFailureDefinition(cTsReactor.GetWarnId(), FailureSeverity.Warning, "The simulations that follow the changed path could not be regenerated.");
+				}
 				// The true argument marks the updater as optional, so documents stay editable when
 				// the add-in is absent.
 				UpdaterRegistry.RegisterUpdater(cTsReactor, true);

@@ -72,5 +72,22 @@ namespace AtRevitGuiWrapper
 		{
             return CUtils.ConvertLengthBetweenUnits(value, (Ts.Math.enumLengthUnitsType)fromUnit, (Ts.Math.enumLengthUnitsType)toUnit);
 		}
+
+		/// <summary>
+		/// The decimal places a length shows with in the unit: none in millimetres, one in centimetres and inches,
+		/// two otherwise.
+		/// </summary>
+		public int GetDecimal(int unitCode)
+		{
+            if (unitCode == MM())
+            {
+                return 0;
+            }
+            if (unitCode == CM() || unitCode == Inches())
+            {
+                return 1;
+            }
+            return 2;
+		}
 	}
 }
