@@ -40,7 +40,10 @@ internal static class Program
             var ui = new UIControlledApplication(uiApp, new AddInId(a.Id));
             var instance = Create<IExternalApplication>(a.Assembly, a.ClassName);
             if (instance == null) continue;
+            int updaters = UpdaterRegistry.GetRegisteredUpdaterInfos().Count;
             Console.WriteLine($"start {a.ClassName}: {Run(() => instance.OnStartup(ui))}");
+            foreach (var u in UpdaterRegistry.GetRegisteredUpdaterInfos().Skip(updaters))
+                Console.WriteLine($"  updater '{u.UpdaterName}'{(u.IsOptional ? " (optional)" : "")}, triggers: {string.Join(", ", u.Triggers)}");
             started.Add((instance, ui, a.ClassName));
             foreach (var tab in ui.Tabs) Console.WriteLine($"  tab '{tab}'");
             foreach (var panel in ui.Panels)
@@ -75,9 +78,11 @@ internal static class Program
         Console.WriteLine($"document '{doc.Title}': {curves.Count} curves");
         foreach (var s in started)
         {
+            s.Ui.ControlledApplication.RaiseDocumentCreated(doc);
             s.Ui.ControlledApplication.RaiseDocumentOpened(doc);
             s.Ui.RaiseViewActivated(doc, null, doc.ActiveView);
         }
+        ShowDocumentUnit(addIns.Select(a => a.Assembly).FirstOrDefault());
 
         if (command != null)
         {
@@ -105,6 +110,8 @@ internal static class Program
                 }
                 Report(doc, before);
             }
+            if (doc.PendingFailures.Count > 0)
+                Console.WriteLine("warnings posted: " + string.Join(", ", doc.PendingFailures.Select(f => FailureDefinition.GetMessage(f.GetFailureDefinitionId()))));
         }
 
         foreach (var s in Enumerable.Reverse(started))
@@ -128,6 +135,22 @@ internal static class Program
             Console.WriteLine($"  group {g.Id} '{g.Name}': {members.OfType<DetailLine>().Count()} lines, {members.OfType<DetailArc>().Count()} arcs, {members.OfType<TextNote>().Count()} texts");
         }
         Console.WriteLine($"  elements: {before} -> {doc.Elements.Count()}");
+    }
+
+    /// <summary>The length unit that the add-in took from the active document, when the add-in tells it.</summary>
+    private static void ShowDocumentUnit(string assembly)
+    {
+        var type = assembly == null ? null : Assembly.LoadFrom(assembly).GetType("AtRevitGuiWrapper.CDocumentRef");
+        if (type == null) return;
+        try
+        {
+            var document = Activator.CreateInstance(type);
+            Console.WriteLine($"  add-in's document unit: {type.GetMethod("CurrentUnitTypeStr").Invoke(document, null)}");
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine($"  add-in's document unit: {Inner(e)}");
+        }
     }
 
     private static T Create<T>(string assembly, string className) where T : class
