@@ -21,7 +21,7 @@ public unsafe class SecurityTests : IDisposable
         CRevitSecurityPresenterRef.UnloadSecurity();
     }
 
-    [Fact(Skip = "Module1.vmi (the application core, another branch) holds the splash slot that start-up fills")]
+    [Fact]
     public void StartUpRegistersTheFactoryTheAppInfoAndTheStringHandler()
     {
         ITsSecurityRevitAppInfo.AppInfo = null;
