@@ -31,6 +31,9 @@ internal static class Program
             Id = new Guid((string)a.Element("AddInId")),
         }).ToList();
         Console.WriteLine($"manifest: {addIns.Count(a => a.Type == "Application")} applications, {addIns.Count(a => a.Type == "Command")} commands");
+        // The desktop's part: a file or page that the add-in opens (help, web pages) is printed, not launched.
+        foreach (var assembly in addIns.Select(a => a.Assembly).Distinct())
+            Assembly.LoadFrom(assembly).GetType("WPF.HelpProvider")?.GetField("Open")?.SetValue(null, new Action<string>(target => Console.WriteLine($"  opens {target}")));
 
         var app = new Application();
         var uiApp = new UIApplication(app);

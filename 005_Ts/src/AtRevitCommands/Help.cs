@@ -1,4 +1,5 @@
 using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace AtRevitCommands
@@ -12,6 +13,15 @@ namespace AtRevitCommands
 	{
 		public Help()
 		{
+		}
+
+		/// <summary>
+		/// Opens the help file at its first page.
+		/// </summary>
+		public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+		{
+			WPF.HelpProvider.ShowHelp();
+			return Result.Succeeded;
 		}
 	}
 }

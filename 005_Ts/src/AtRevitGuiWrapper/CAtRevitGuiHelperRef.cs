@@ -21,7 +21,20 @@ namespace AtRevitGuiWrapper
         /// only at the end.
         /// </summary>
         public void TStringVectorToStringList(std.TStringVector* vector, List<string> list) => throw new NotImplementedException("TStringVectorToStringList");
-        public int GetDialogId(string dialogTag) => throw new NotImplementedException("GetDialogId");
+        /// <summary>
+        /// Returns the position of the dialog's tag in the fixed list: "IP" (insert profile) 0,
+        /// "RE" (regenerate) 1, "VEHI" (vehicle library) 2, "VD" (vehicle details) 3; an unknown tag
+        /// gives -1. CAtRevitGuiViewRef.GetHelpTopicId takes this id.
+        /// </summary>
+        public int GetDialogId(string dialogTag)
+        {
+            List<string> list = new List<string>();
+            list.Add("IP");
+            list.Add("RE");
+            list.Add("VEHI");
+            list.Add("VD");
+            return list.IndexOf(dialogTag);
+        }
         public int GetPropertyItemIndex(string propertyItem)
         {
             List<string> list = new List<string>();
