@@ -29,7 +29,7 @@ namespace Ts.Security
 
         public override string GetProgramIconPath()
         {
-            return RevitApp.m_imagePath + "ATicon.ico";
+            return WPF.RevitApp.m_imagePath + "ATicon.ico";
         }
     }
 }
