@@ -200,6 +200,63 @@ public unsafe class EngineNativeTests
         Assert.Equal(0, Module1.GetPathPointCount(path));
     }
 
+    /// <summary>A map node: left 0, parent 4, right 8, key 12, nil flag at 45.</summary>
+    private static int Node(int head, int key)
+    {
+        int* node = Block(48);
+        node[0] = node[1] = node[2] = head;
+        node[3] = key;
+        return (int)node;
+    }
+
+    [Fact]
+    public void MapIteratorsStepInKeyOrderAndStopAtTheEnds()
+    {
+        int head = Node(0, 0);
+        *((byte*)head + 45) = 1;
+        int one = Node(head, 1), two = Node(head, 2), three = Node(head, 3);
+        ((int*)two)[0] = one;
+        ((int*)two)[2] = three;
+        ((int*)one)[1] = ((int*)three)[1] = two;
+        ((int*)head)[0] = one;
+        ((int*)head)[1] = two;
+        ((int*)head)[2] = three;
+        int* iterator = Block(4);
+        *iterator = one;
+        var keys = new System.Collections.Generic.List<int>();
+        for (; *iterator != head; Module1.Increment((std.MapKey*)iterator))
+        {
+            keys.Add(*(int*)Module1.GetKey((std.TreeBase._Node*)*iterator));
+        }
+        Module1.Increment((std.MapKey*)iterator);
+        Assert.Equal(head, *iterator);
+        for (int i = 0; i < 3; i++)
+        {
+            Module1.Decrement((std.MapKey*)iterator);
+            keys.Add(((int*)*iterator)[3]);
+        }
+        Assert.Equal(new[] { 1, 2, 3, 3, 2, 1 }, keys);
+    }
+
+    [Fact]
+    public void ClosingAFileBufferClosesTheFileAndResetsTheBuffer()
+    {
+        byte* buffer = (byte*)Block(88);
+        string path = System.IO.Path.GetTempFileName();
+        var stream = System.IO.File.OpenWrite(path);
+        int* file = Block(4);
+        *file = (int)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(stream));
+        *(int*)(buffer + 84) = (int)file;
+        *(buffer + 80) = 1;
+        Assert.True(Module1.CloseFile((std.StreamBase*)buffer) == (std.StreamBase*)buffer);
+        Assert.False(stream.CanWrite);
+        Assert.Equal(0, *(int*)(buffer + 84) | *(buffer + 80));
+        // The get area is empty and its pointers point at the buffer's own fields.
+        Assert.Equal((int)(buffer + 8), *(int*)(buffer + 16));
+        Assert.True(Module1.CloseFile((std.StreamBase*)buffer) == null);
+        System.IO.File.Delete(path);
+    }
+
     private static int[] Read(int* fields, int count)
     {
         var values = new int[count];
