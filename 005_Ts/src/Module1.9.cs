@@ -11,14 +11,14 @@ internal static partial class Module1
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.Category GetCategoryFromHandle(CategoryHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(void**)e);
+                System.IntPtr f = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
                 return (global::Autodesk.Revit.DB.Category)gCHandle.Target;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.Category ReadCategoryHandle(CategoryHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(void**)e);
+                System.IntPtr f = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
                 return (global::Autodesk.Revit.DB.Category)gCHandle.Target;
         }
@@ -32,7 +32,7 @@ internal static partial class Module1
         internal unsafe static HandleSlot* AllocateHandleSlot(HandleSlot* e)
         {
                 System.IntPtr f = (System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
-                *(void**)e = f.ToPointer();
+                *(int*)e = f.ToInt32();
                 return e;
         }
         /// <summary>
@@ -43,10 +43,10 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeHandleSlot(HandleSlot* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(void**)e);
+                System.IntPtr iptr = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
                 gCHandle.Free();
-                *(void**)e = (void*)0;
+                *(int*)e = 0;
         }
         /// <summary>
         /// Replaces the target of the existing handle instead of allocating a new one, so the
@@ -56,7 +56,7 @@ internal static partial class Module1
         [System.Diagnostics.DebuggerStepThrough]
         internal unsafe static HandleSlot* StoreCategoryNameMap(HandleSlot* e, global::Autodesk.Revit.DB.CategoryNameMap t)
         {
-                System.IntPtr intPtr = new System.IntPtr(*(void**)e);
+                System.IntPtr intPtr = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
                 gCHandle.Target = t;
                 return e;
@@ -64,7 +64,7 @@ internal static partial class Module1
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.CategoryNameMap LoadCategoryNameMap(HandleSlot* e)
         {
-                System.IntPtr f = new System.IntPtr(*(void**)e);
+                System.IntPtr f = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
                 return (global::Autodesk.Revit.DB.CategoryNameMap)gCHandle.Target;
         }
@@ -75,15 +75,15 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeStyleHandle(StyleHandle* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(void**)e);
+                System.IntPtr iptr = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
                 gCHandle.Free();
-                *(void**)e = (void*)0;
+                *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle> LoadGraphicsStyleMap(StyleHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(void**)e);
+                System.IntPtr f = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
                 return (global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle>)gCHandle.Target;
         }
@@ -253,15 +253,15 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeCanvasHandle(CanvasHandle* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(void**)e);
+                System.IntPtr iptr = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
                 gCHandle.Free();
-                *(void**)e = (void*)0;
+                *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas GetCanvasFromHandle(CanvasHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(void**)e);
+                System.IntPtr f = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
                 return (global::System.Windows.Controls.Canvas)gCHandle.Target;
         }
@@ -529,7 +529,7 @@ internal static partial class Module1
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas ReadCanvasHandle(CanvasHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(void**)e);
+                System.IntPtr f = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
                 return (global::System.Windows.Controls.Canvas)gCHandle.Target;
         }
@@ -547,6 +547,7 @@ internal static partial class Module1
         }
         internal unsafe static void SetPolylineElement(CGrRevitPolylineDc* e, global::Autodesk.Revit.DB.Element pElement)
         {
+                SetDcHostElement(e, pElement);
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetPolylineElement(CGrRevitPolylineDc* e)
         {
@@ -998,7 +999,7 @@ internal static partial class Module1
                         int offset = 0;
                         do
                         {
-                                CTsPoint* ptr = (CTsPoint*)(*points + offset);
+                                CTsPoint* ptr = (CTsPoint*)(*(int*)points + offset);
                                 *(double*)ptr = *(double*)ptr + *(double*)inputVector;
                                 *(double*)((byte*)ptr + 8) = *(double*)ptr2 + *(double*)((byte*)ptr + 8);
                                 *(double*)((byte*)ptr + 16) = *(double*)ptr3 + *(double*)((byte*)ptr + 16);
@@ -1023,7 +1024,7 @@ internal static partial class Module1
                         int offset = 0;
                         do
                         {
-                                CTsPoint* ptr = (CTsPoint*)(*points + offset);
+                                CTsPoint* ptr = (CTsPoint*)(*(int*)points + offset);
                                 *(double*)ptr = *(double*)ptr * scale;
                                 *(double*)((byte*)ptr + 8) = scale * *(double*)((byte*)ptr + 8);
                                 *(double*)((byte*)ptr + 16) = scale * *(double*)((byte*)ptr + 16);
@@ -1058,7 +1059,7 @@ internal static partial class Module1
                                 int offset = 0;
                                 do
                                 {
-                                        ExpandBoundingBox(ptr, (CTsPoint*)(*points + offset));
+                                        ExpandBoundingBox(ptr, (CTsPoint*)(*(int*)points + offset));
                                         num++;
                                         offset += 24;
                                 }
@@ -1077,7 +1078,7 @@ internal static partial class Module1
         {
                 if ((uint)(*(int*)((byte*)e + 60)) > 0u)
                 {
-                        CTsPoint* ptr = *(CTsPoint**)((byte*)e + 56);
+                        CTsPoint* ptr = (CTsPoint*)*(int*)((byte*)e + 56);
                         *(double*)f = *(double*)ptr;
                         *(double*)((byte*)f + 8) = *(double*)((byte*)ptr + 8);
                         *(double*)((byte*)f + 16) = *(double*)((byte*)ptr + 16);

@@ -128,6 +128,8 @@ namespace Autodesk.Revit.DB
     {
         public bool IsBound { get; protected set; } = true;
         public abstract XYZ GetEndPoint(int index);
+        /// <summary>Drops the curve's ends: an unbound arc is a full circle.</summary>
+        public void MakeUnbound() { IsBound = false; }
     }
 
     public class Line : Curve
@@ -187,6 +189,14 @@ namespace Autodesk.Revit.DB
 
     public enum GraphicsStyleType { Projection, Cut }
 
+    public class Color
+    {
+        public Color(byte red, byte green, byte blue) { Red = red; Green = green; Blue = blue; }
+        public byte Red { get; }
+        public byte Green { get; }
+        public byte Blue { get; }
+    }
+
     public class GraphicsStyle : Element
     {
         public Category GraphicsStyleCategory { get; internal set; }
@@ -210,6 +220,7 @@ namespace Autodesk.Revit.DB
         public string Name { get; }
         public Category Parent { get; }
         public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
+        public Color LineColor { get; set; }
         public GraphicsStyle GetGraphicsStyle(GraphicsStyleType type) => m_style;
     }
 

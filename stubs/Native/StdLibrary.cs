@@ -1,0 +1,259 @@
+// Stand-in for the C++ standard library pieces that the graphics, JSON and vector routines call: wide string
+// append/erase/grow, vector growth and uninitialized copies, the iterator-debug container base, ios_base format
+// flags and a wide output stream. Each works in the 32-bit layout its callers read:
+//   wstring: characters inline at 0 (capacity below 8) or a heap pointer at 0, size at 16, capacity at 20;
+//   vector: begin at 0, end at 4, capacity end at 8;
+//   ios_base: format flags at 16;
+//   wostream (stand-in): a GCHandle of the TextWriter it writes to, at 0.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+    /// <summary>An iterator over a vector of pointers: the pointer it stands on.</summary>
+    public unsafe partial struct je
+    {
+        public int _Ptr;
+    }
+}
+
+/// <summary>The wide string internals (std::wstring of the 32-bit library).</summary>
+internal static unsafe class StdWideString
+{
+    internal static char* Data(std.StdString* s) => 8u <= *(uint*)((byte*)s + 20) ? (char*)*(int*)s : (char*)s;
+
+    internal static uint Size(std.StdString* s) => *(uint*)((byte*)s + 16);
+
+    /// <summary>Sets the size and writes the terminating zero.</summary>
+    internal static void Eos(std.StdString* s, uint size)
+    {
+        *(uint*)((byte*)s + 16) = size;
+        Data(s)[size] = '\0';
+    }
+
+    /// <summary>Moves the characters to a heap block of the new capacity, keeping the first oldSize of them.</summary>
+    internal static void Copy(std.StdString* s, uint newSize, uint oldSize)
+    {
+        uint oldCapacity = *(uint*)((byte*)s + 20);
+        uint capacity = newSize | 7;
+        if (capacity / 3 < oldCapacity / 2) capacity = oldCapacity + oldCapacity / 2;
+        char* block = (char*)Module1.@new((capacity + 1) * 2);
+        if (oldSize != 0) Buffer.MemoryCopy(Data(s), block, oldSize * 2, oldSize * 2);
+        if (8u <= oldCapacity) Module1.delete((void*)*(int*)s);
+        *(int*)s = (int)block;
+        *(uint*)((byte*)s + 20) = capacity;
+        Eos(s, oldSize);
+    }
+
+    /// <summary>Brings a heap string back inline, keeping its first newSize characters.</summary>
+    internal static void Tidy(std.StdString* s, uint newSize)
+    {
+        if (8u <= *(uint*)((byte*)s + 20))
+        {
+            char* heap = (char*)*(int*)s;
+            if (newSize != 0) Buffer.MemoryCopy(heap, s, 16, newSize * 2);
+            Module1.delete(heap);
+        }
+        *(uint*)((byte*)s + 20) = 7;
+        Eos(s, newSize);
+    }
+}
+
+/// <summary>Vector growth (std::vector::_Reserve of the 32-bit library).</summary>
+internal static unsafe class StdVector
+{
+    /// <summary>The capacity to grow to so that count more elements fit, or 0 when they fit already.</summary>
+    internal static uint GrowTo(void* v, uint count, int elementSize)
+    {
+        int* words = (int*)v;
+        uint size = (uint)((words[1] - words[0]) / elementSize);
+        uint capacity = (uint)((words[2] - words[0]) / elementSize);
+        if (capacity - size >= count) return 0;
+        if ((uint)(int.MaxValue / elementSize) - size < count) throw new InvalidOperationException("vector<T> too long");
+        uint grown = capacity + capacity / 2;
+        return grown < size + count ? size + count : grown;
+    }
+
+    /// <summary>Puts the new storage in place of the old, which is freed.</summary>
+    internal static void Replace(void* v, void* block, void* end, uint capacityBytes)
+    {
+        int* words = (int*)v;
+        if (words[0] != 0) Module1.delete(words[0]);
+        words[0] = (int)block;
+        words[1] = (int)end;
+        words[2] = (int)block + (int)capacityBytes;
+    }
+}
+
+internal static unsafe partial class Module1
+{
+    // wstring::append(right, pos, count)
+    internal static void AppendString(std.StdString* s, std.StdString* right, uint pos, uint count)
+    {
+        uint rightSize = StdWideString.Size(right);
+        if (rightSize < pos) throw new ArgumentOutOfRangeException(nameof(pos), "invalid string position");
+        uint num = Math.Min(rightSize - pos, count);
+        uint size = StdWideString.Size(s);
+        if (uint.MaxValue - size <= num) throw new InvalidOperationException("string too long");
+        if (num != 0 && pfc(s, size + num, false))
+        {
+            Buffer.MemoryCopy(StdWideString.Data(right) + pos, StdWideString.Data(s) + size, num * 2, num * 2);
+            StdWideString.Eos(s, size + num);
+        }
+    }
+
+    // wstring::append(count, ch)
+    internal static void AppendString(std.StdString* s, uint count, char ch)
+    {
+        uint size = StdWideString.Size(s);
+        if (uint.MaxValue - size <= count) throw new InvalidOperationException("string too long");
+        if (count != 0 && pfc(s, size + count, false))
+        {
+            char* data = StdWideString.Data(s);
+            for (uint i = 0; i < count; i++) data[size + i] = ch;
+            StdWideString.Eos(s, size + count);
+        }
+    }
+
+    // wstring::erase(pos, count)
+    internal static void EraseString(std.StdString* s, uint pos, uint count)
+    {
+        uint size = StdWideString.Size(s);
+        if (size < pos) throw new ArgumentOutOfRangeException(nameof(pos), "invalid string position");
+        if (size - pos < count) count = size - pos;
+        if (count != 0)
+        {
+            char* data = StdWideString.Data(s);
+            uint tail = size - pos - count;
+            Buffer.MemoryCopy(data + pos + count, data + pos, tail * 2, tail * 2);
+            StdWideString.Eos(s, size - count);
+        }
+    }
+
+    /// <summary>wstring::_Grow: makes room for newSize characters; true when there is something to write.</summary>
+    internal static bool pfc(std.StdString* s, uint newSize, bool trim)
+    {
+        if (*(uint*)((byte*)s + 20) < newSize)
+        {
+            StdWideString.Copy(s, newSize, StdWideString.Size(s));
+        }
+        else if (trim && newSize < 8)
+        {
+            StdWideString.Tidy(s, Math.Min(newSize, StdWideString.Size(s)));
+        }
+        else if (newSize == 0)
+        {
+            StdWideString.Eos(s, 0);
+        }
+        return 0 < newSize;
+    }
+
+    // wstring::c_str
+    internal static char* pgp(std.StdString* s) => StdWideString.Data(s);
+
+    // The iterator-debug base of the release library holds nothing: orphaning and swapping its iterators do nothing.
+    internal static void abnl(std._Container_base0* p0, std._Container_base0* p1)
+    {
+    }
+
+    internal static void EraseContainerElements(std._Container_base0* p0)
+    {
+    }
+
+    internal static void ResetContainerBase(std.ContainerBase* p0)
+    {
+    }
+
+    /// <summary>Frees the storage of the nested vector and leaves it empty.</summary>
+    internal static void DestroyNestedItems(std.NestedContainer* container)
+    {
+        StdVector.Replace(container, null, null, 0);
+    }
+
+    // ios_base::setf(flags) and setf(flags, mask)
+    internal static void SetFormatFlags(std.ios_base* stream, int flags)
+    {
+        *(int*)((byte*)stream + 16) |= flags;
+    }
+
+    internal static void SetFormatFlags(std.ios_base* stream, int flags, int mask)
+    {
+        int* formatFlags = (int*)((byte*)stream + 16);
+        *formatFlags = (*formatFlags & ~mask) | (flags & mask);
+    }
+
+    // wostream << wstring
+    internal static void WriteToStream(std.OutputStream* stream, std.StdString* text)
+    {
+        var writer = (TextWriter)GCHandle.FromIntPtr(new IntPtr(*(int*)stream)).Target;
+        writer.Write(new string(StdWideString.Data(text), 0, (int)StdWideString.Size(text)));
+    }
+
+    // vector<IEnvelope2d*>::_Reserve
+    internal static void qkk(std.jk* vector, uint count)
+    {
+        uint capacity = StdVector.GrowTo(vector, count, 4);
+        if (capacity == 0) return;
+        var block = (Ts.Engine.IEnvelope2d**)@new(capacity * 4);
+        var end = CopyEnvelopeRange(vector, (Ts.Engine.IEnvelope2d**)*(int*)vector, (Ts.Engine.IEnvelope2d**)*(int*)((byte*)vector + 4), block);
+        StdVector.Replace(vector, block, end, capacity * 4);
+    }
+
+    // vector<_tagEnvelopePathPosition2D>::_Reserve (40-byte elements)
+    internal static void qkn(std.jm* vector, uint count)
+    {
+        uint capacity = StdVector.GrowTo(vector, count, 40);
+        if (capacity == 0) return;
+        var block = (_tagEnvelopePathPosition2D*)@new(capacity * 40);
+        var end = CopyPathPositionRange(vector, (_tagEnvelopePathPosition2D*)*(int*)vector, (_tagEnvelopePathPosition2D*)*(int*)((byte*)vector + 4), block);
+        StdVector.Replace(vector, block, end, capacity * 40);
+    }
+
+    // vector<_tagVehPosition2d>::_Reserve (64-byte elements)
+    internal static void qnh(std.ix* vector, uint count)
+    {
+        uint capacity = StdVector.GrowTo(vector, count, 64);
+        if (capacity == 0) return;
+        var block = (Ts.Engine.Bicycle2d._tagVehPosition2d*)@new(capacity * 64);
+        var end = CopyVehPositionRange(vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)*(int*)vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)*(int*)((byte*)vector + 4), block);
+        StdVector.Replace(vector, block, end, capacity * 64);
+    }
+
+    // The uninitialized copies and moves: each element is built in place at the destination; the end is returned.
+    internal static Ts.Engine.ITurnSection** qlw(std.je first, std.je last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)
+    {
+        for (; first._Ptr != last._Ptr; first._Ptr += 4, dest++)
+            ConstructTurnSection(al, dest, (Ts.Engine.ITurnSection**)first._Ptr);
+        return dest;
+    }
+
+    internal static std.jm* qma(std.jm* first, std.jm* last, std.jm* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    {
+        for (; first != last; first = (std.jm*)((byte*)first + 16), dest = (std.jm*)((byte*)dest + 16))
+            ConstructVectorBlock(al, dest, first);
+        return dest;
+    }
+
+    internal static _tagEnvelopePathPosition2D* qmb(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    {
+        for (; first != last; first = (_tagEnvelopePathPosition2D*)((byte*)first + 40), dest = (_tagEnvelopePathPosition2D*)((byte*)dest + 40))
+            ConstructPathPosition(al, dest, first);
+        return dest;
+    }
+
+    // The vectors of vehicle positions are moved like any 16-byte vector: the storage changes owner.
+    internal static std.ix* qnw(std.ix* first, std.ix* last, std.ix* dest, std.ja* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    {
+        for (; first != last; first = (std.ix*)((byte*)first + 16), dest = (std.ix*)((byte*)dest + 16))
+            ConstructVectorBlock((std.BufferHandle*)al, (std.jm*)dest, (std.jm*)first);
+        return dest;
+    }
+
+    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* qnx(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.jd* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    {
+        for (; first != last; first = (Ts.Engine.Bicycle2d._tagVehPosition2d*)((byte*)first + 64), dest = (Ts.Engine.Bicycle2d._tagVehPosition2d*)((byte*)dest + 64))
+            ConstructVehPosition(al, dest, first);
+        return dest;
+    }
+}
