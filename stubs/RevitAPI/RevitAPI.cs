@@ -291,7 +291,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>Holds elements by id; changes need a started transaction.</summary>
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<int, Element> m_elements = new Dictionary<int, Element>();
         private int m_nextId = 1;
@@ -597,7 +597,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     }
 
     /// <summary>The values of one schema on one element.</summary>
-    public class Entity
+    public partial class Entity
     {
         private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
         public Entity(Schema schema) { Schema = schema; }
@@ -612,4 +612,141 @@ namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>Imported by the plug-in; nothing of it is used.</summary>
     public enum StructuralType { NonStructural }
+}
+
+// ---- The host's internal proxies and the public types that the plug-in's marshalling layer (004_part) converts.
+// A proxy wraps its public object and hands it back; the other types carry only what the marshalling reads.
+
+namespace Autodesk.Revit.Proxy
+{
+    /// <summary>The host's internal side of a public API object: it wraps the public object and hands it back.</summary>
+    public abstract class ObjectProxy
+    {
+        protected ObjectProxy(object publicObject) { PublicObject = publicObject; }
+        public object PublicObject { get; }
+    }
+}
+
+namespace Autodesk.Revit.Proxy.DB
+{
+    public class DocumentProxy : ObjectProxy { public DocumentProxy(Autodesk.Revit.DB.Document document) : base(document) { } }
+    public class UnitsProxy : ObjectProxy { public UnitsProxy(Autodesk.Revit.DB.Units units) : base(units) { } }
+    public class ExternalResourceLoadDataProxy : ObjectProxy { public ExternalResourceLoadDataProxy(Autodesk.Revit.DB.ExternalResourceLoadData data) : base(data) { } }
+    /// <summary>Numbered as the public ExternalResourceUIBrowseResultType.</summary>
+    public enum ExternalResourceUIBrowseResultTypeProxy { }
+}
+
+namespace Autodesk.Revit.Proxy.DB.ExtensibleStorage
+{
+    public class EntityProxy : ObjectProxy { public EntityProxy(Autodesk.Revit.DB.ExtensibleStorage.Entity entity) : base(entity) { } }
+}
+
+namespace Autodesk.Revit.Proxy.DB.Mechanical
+{
+    public class DuctFittingAndAccessoryDataProxy : ObjectProxy { public DuctFittingAndAccessoryDataProxy(Autodesk.Revit.DB.Mechanical.DuctFittingAndAccessoryData data) : base(data) { } }
+}
+
+namespace Autodesk.Revit.Proxy.DB.Plumbing
+{
+    public class PipeFittingAndAccessoryDataProxy : ObjectProxy { public PipeFittingAndAccessoryDataProxy(Autodesk.Revit.DB.Plumbing.PipeFittingAndAccessoryData data) : base(data) { } }
+}
+
+namespace Autodesk.Revit.Proxy.UI.Mechanical
+{
+    public class DuctFittingAndAccessoryPressureDropUIDataProxy : ObjectProxy { public DuctFittingAndAccessoryPressureDropUIDataProxy(Autodesk.Revit.UI.Mechanical.DuctFittingAndAccessoryPressureDropUIData data) : base(data) { } }
+    public class DuctFittingAndAccessoryPressureDropUIDataItemProxy : ObjectProxy { public DuctFittingAndAccessoryPressureDropUIDataItemProxy(Autodesk.Revit.UI.Mechanical.DuctFittingAndAccessoryPressureDropUIDataItem item) : base(item) { } }
+}
+
+namespace Autodesk.Revit.Proxy.UI.Plumbing
+{
+    public class PipeFittingAndAccessoryPressureDropUIDataProxy : ObjectProxy { public PipeFittingAndAccessoryPressureDropUIDataProxy(Autodesk.Revit.UI.Plumbing.PipeFittingAndAccessoryPressureDropUIData data) : base(data) { } }
+}
+
+namespace Autodesk.Revit.DB
+{
+    using Autodesk.Revit.Proxy.DB;
+
+    public partial class Document
+    {
+        public DocumentProxy getProxy() => new DocumentProxy(this);
+    }
+
+    public class ElementType : Element { }
+    public class TableView : View { }
+    public class FabricationServiceButton { }
+    public class Units { }
+    public enum SectionType { }
+    public enum ExternalResourceUIBrowseResultType { }
+
+    public class ExternalResourceLoadData
+    {
+        public ExternalResourceLoadDataProxy getProxy() => new ExternalResourceLoadDataProxy(this);
+    }
+}
+
+namespace Autodesk.Revit.DB.ExtensibleStorage
+{
+    using Autodesk.Revit.Proxy.DB.ExtensibleStorage;
+
+    public partial class Entity
+    {
+        public EntityProxy getProxy() => new EntityProxy(this);
+    }
+}
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public class DuctFittingAndAccessoryData { }
+}
+
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public class PipeFittingAndAccessoryData { }
+}
+
+namespace Autodesk.Revit.UI
+{
+    public class DockablePaneId
+    {
+        public DockablePaneId(Guid guid) { Guid = guid; }
+        public Guid Guid { get; }
+    }
+
+    /// <summary>A rectangle on the screen, in pixels (the same sides as the document rectangle).</summary>
+    public class Rectangle : Autodesk.Revit.DB.Rectangle
+    {
+        public Rectangle(int left, int top, int right, int bottom) : base(left, top, right, bottom) { }
+    }
+
+    public class DockablePane { }
+    public class DockablePaneState { }
+    public class PromptForFamilyInstancePlacementOptions { }
+    public class UISaveAsOptions { }
+    public enum DockPosition { }
+    public enum DoubleClickTarget { }
+    public enum DoubleClickAction { }
+    public enum SetupEnergySimulationDialogResult { }
+    public enum UITheme { }
+}
+
+namespace Autodesk.Revit.UI.Mechanical
+{
+    using Autodesk.Revit.Proxy.UI.Mechanical;
+
+    public class DuctFittingAndAccessoryPressureDropUIData
+    {
+        public DuctFittingAndAccessoryPressureDropUIDataProxy getProxy() => new DuctFittingAndAccessoryPressureDropUIDataProxy(this);
+    }
+
+    public class DuctFittingAndAccessoryPressureDropUIDataItem { }
+}
+
+namespace Autodesk.Revit.UI.Plumbing
+{
+    using Autodesk.Revit.Proxy.UI.Plumbing;
+
+    public class PipeFittingAndAccessoryPressureDropUIData
+    {
+        public PipeFittingAndAccessoryPressureDropUIDataProxy getProxy() => new PipeFittingAndAccessoryPressureDropUIDataProxy(this);
+    }
 }

@@ -4,6 +4,7 @@ namespace AtRevitCommands
     using Autodesk.Revit.DB;
     using Autodesk.Revit.DB.ExtensibleStorage;
     using Autodesk.Revit.UI;
+    using Rectangle = Autodesk.Revit.DB.Rectangle;
     using WPF;
     using System.Windows.Forms;
     using Ts;
