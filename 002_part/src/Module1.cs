@@ -17,7 +17,7 @@ internal partial class Module1
 
 	internal static unsafe std.sa* PrepareString(std.sa* self)
 	{
-		abat((std.si*)self);
+		qxa((std.MapHead*)self);
 		return self;
 	}
 
@@ -28,7 +28,7 @@ internal partial class Module1
 
 	internal static unsafe std.sa* ResetString(std.sa* self)
 	{
-		abbc((std.si*)self);
+		qxb((std.MapHead*)self);
 		return self;
 	}
 
@@ -109,7 +109,7 @@ internal partial class Module1
 			{
 				// The constructor result becomes the owned object. If the constructor throws, flag
 				// stays false and the raw block is deleted below.
-				result = yqo(ptr);
+				result = wyv(ptr);
 				flag = true;
 			}
 			else
@@ -132,12 +132,12 @@ internal partial class Module1
 	{
 		// Registers the static cleanup to run at process exit. Each RegisterStaticCleanup must run
 		// only once per static, or the cleanup runs twice.
-		_atexit_m(&aboj);
+		_atexit_m(zwv);
 	}
 
 	internal static unsafe void DestroyBadFunctionCall(boost.bad_function_call* self)
 	{
-		addi((std.exception*)self);
+		abml((std.exception*)self);
 	}
 
 	internal static unsafe void DeallocateElementPointers(std.uc* self, CGrElement** _Ptr, ulong count)
@@ -152,7 +152,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRevitEvent(CTsRevitEvent* self)
 	{
-		aboz((CTsEvent*)self);
+		zxm((CTsEvent*)self);
 	}
 
 	[SecuritySafeCritical]
@@ -165,7 +165,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRevitCommandPlatform(CTsRevitCommandPlatform* self)
 	{
-		abti((CTsCommandPlatform*)self);
+		aack((CTsCommandPlatform*)self);
 	}
 
 	/// <summary>
@@ -201,7 +201,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup2()
 	{
-		_atexit_m(&abrb);
+		_atexit_m(&zzr);
 	}
 
 	internal static unsafe void DeallocateEventPointers(std.um* self, CTsEvent** _Ptr, ulong count)
@@ -211,17 +211,17 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup3()
 	{
-		_atexit_m(&abrr);
+		_atexit_m(&aaag);
 	}
 
 	internal static unsafe void DestroyStream(std.ut* self)
 	{
-		absc((std.uz*)self);
+		aaas((std.uv*)self);
 	}
 
 	internal static unsafe void DestroyStream(std.uu* self)
 	{
-		absb((std.ux*)self);
+		aaar((std.ut*)self);
 	}
 
 	internal static unsafe std.vh._Node** GetNodeLink(std.vh._Node* _Pnode)
@@ -256,33 +256,22 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, int* val)
 	{
-		*val = abuv(aeow(root, key));
+		*val = aadx(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, uint* val)
 	{
-		*val = abuw(aeow(root, key));
+		*val = (uint)aady(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, double* val)
 	{
-		*val = abux(aeow(root, key));
+		*val = aadz(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, bool* val)
 	{
-		*val = abuy(aeow(root, key));
-	}
-
-	/// <summary>
-	/// Null is accepted and ignored, so releasing an empty string value is harmless.
-	/// </summary>
-	internal static unsafe void ReleaseStringValue(GrJson.DefaultValueAllocator* self, char* value)
-	{
-		if (value != null)
-		{
-			free(value);
-		}
+		*val = aaea(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal static unsafe GrJson.Value* DereferenceIterator(GrJson.ValueIteratorBase* self)
@@ -294,7 +283,7 @@ internal partial class Module1
 
 	internal static unsafe void IncrementIterator(GrJson.ValueIteratorBase* self)
 	{
-		abwo((std.vz*)self);
+		aafr((std.vx*)self);
 	}
 
 	/// <summary>
@@ -315,28 +304,28 @@ internal partial class Module1
 
 	internal unsafe static GrJson.Value* MemberByKey(GrJson.Value* self, char* key)
 	{
-		// The false argument is passed to abvd as is; the returned value belongs to self.
-		return abvd(self, key, false);
+		// The false argument is passed to aaef as is; the returned value belongs to self.
+		return aaef(self, key, false);
 	}
 
 	/// <summary>
-	/// The new element's key is the current size, as returned by abuz, so it is appended at the
+	/// The new element's key is the current size, as returned by aaeb, so it is appended at the
 	/// end. The value's entry is created by lookup and then assigned.
 	/// </summary>
 	internal unsafe static GrJson.Value* AppendValue(GrJson.Value* self, GrJson.Value* value)
 	{
-		return abur(MemberByKey(self, abuz(self)), value);
+		return aadt(aaec(self, aaeb(self)), value);
 	}
 
 	internal static unsafe std.vw* IncrementListIterator(std.vw* self)
 	{
-		abwo((std.vz*)self);
+		aafr((std.vx*)self);
 		return self;
 	}
 
 	internal static unsafe std.vw* DecrementListIterator(std.vw* self)
 	{
-		abwp((std.vz*)self);
+		aafs((std.vx*)self);
 		return self;
 	}
 
@@ -355,7 +344,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool CompareKeys(std.vy* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
 	{
-		return abun(_Left, _Right);
+		return aadp(_Left, _Right);
 	}
 
 	internal static unsafe void DeallocateMapNode(std.wj* self, std.wh._Node* _Ptr, ulong count)
@@ -396,7 +385,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = abxi(ptr, self);
+				ptr2 = aagl(ptr, self);
 				flag = true;
 			}
 			else
@@ -420,17 +409,17 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetBlockTsElement(CGrElementBlock* self)
 	{
-		return (CTsElement*)abxm(self);
+		return (CTsElement*)aagp(self);
 	}
 
 	internal unsafe static void RegisterStaticCleanup4()
 	{
-		_atexit_m(&abys);
+		_atexit_m(&aahv);
 	}
 
 	internal unsafe static void DestroyRevitFactory(CGrRevitFactory* self)
 	{
-		acrt((CGrFactory*)self);
+		abav((CGrFactory*)self);
 	}
 
 	/// <summary>
@@ -455,7 +444,7 @@ internal partial class Module1
 				{
 					if (ptr != null)
 					{
-						ptr2 = acee(ptr, pElement, geometryCurve);
+						ptr2 = ConstructLine(ptr, pElement, geometryCurve);
 					}
 					else
 					{
@@ -490,7 +479,7 @@ internal partial class Module1
 					{
 						if (ptr4 != null)
 						{
-							ptr5 = acjv(ptr4, pElement, geometryCurve2);
+							ptr5 = (CGrArc*)ConstructArc((ArcElement*)ptr4, pElement, geometryCurve2);
 						}
 						else
 						{
@@ -516,7 +505,7 @@ internal partial class Module1
 					{
 						if (ptr7 != null)
 						{
-							ptr8 = achs(ptr7, pElement, geometryCurve2);
+							ptr8 = ConstructCircle(ptr7, pElement, geometryCurve2);
 						}
 						else
 						{
@@ -544,7 +533,7 @@ internal partial class Module1
 				{
 					if (ptr10 != null)
 					{
-						ptr11 = abxi(ptr10, group);
+						ptr11 = ConstructElementBlock(ptr10, group);
 					}
 					else
 					{
@@ -571,7 +560,7 @@ internal partial class Module1
 				{
 					if (ptr13 != null)
 					{
-						ptr14 = acio(ptr13, textNote);
+						ptr14 = ConstructText(ptr13, textNote);
 					}
 					else
 					{
@@ -607,7 +596,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = acvx(ptr);
+				ptr2 = ConstructRevitUnits(ptr);
 				flag = true;
 			}
 			else
@@ -692,14 +681,6 @@ internal partial class Module1
 		*(long*)self = 0L;
 	}
 
-	/// <summary>
-	/// No host element is ever returned from this device context.
-	/// </summary>
-	internal unsafe static Element GetDcElement(CGrRevitDc* self)
-	{
-		return null;
-	}
-
 	internal unsafe static void DestroyTrivial(std.wy* self)
 	{
 	}
@@ -710,24 +691,19 @@ internal partial class Module1
 
 	internal static unsafe void ConstructErrorInfo(std.kv* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
 	{
-		acct(_Alval, _Pdest, _Src);
+		ConstructErrorInfoCopy((std.MapEntry*)_Alval, _Pdest, _Src);
 	}
 
 	internal static unsafe std.ios_base* HexManipulator(std.ios_base* _Iosbase)
 	{
-		adkk(_Iosbase, 2048, 3584);
+		SetFormatFlags(_Iosbase, 2048, 3584);
 		return _Iosbase;
 	}
 
 	internal static unsafe std.ios_base* UppercaseManipulator(std.ios_base* _Iosbase)
 	{
-		adkk(_Iosbase, 4);
+		SetFormatFlags(_Iosbase, 4);
 		return _Iosbase;
-	}
-
-	internal unsafe static CGrElement.ElementType GetLineElementType(CGrLine* self)
-	{
-		return CGrElement.ElementType.Line;
 	}
 
 	internal unsafe static IGrCurve.eCurveType GetLineCurveType(CGrLine* self)
@@ -735,77 +711,14 @@ internal partial class Module1
 		return IGrCurve.eCurveType.Line;
 	}
 
-	internal unsafe static CGrElement* CloneLine(CGrLine* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
-	{
-		CGrLine* ptr = (CGrLine*)@new(192uL);
-		bool flag = false;
-		CGrLine* ptr2;
-		try
-		{
-			if (ptr != null)
-			{
-				ptr2 = acee(ptr, self);
-				flag = true;
-			}
-			else
-			{
-				ptr2 = null;
-				flag = true;
-			}
-		}
-		finally
-		{
-			if (!flag)
-			{
-				delete(ptr);
-			}
-		}
-		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)ptr2);
-		return (CGrElement*)ptr2;
-	}
-
 	internal unsafe static CTsElement* GetLineTsElement(CGrLine* self)
 	{
-		return (CTsElement*)acei(self);
-	}
-
-	internal unsafe static CGrElement.ElementType GetPolylineElementType(CGrPolyline* self)
-	{
-		return CGrElement.ElementType.Polyline;
-	}
-
-	internal unsafe static CGrElement* ClonePolyline(CGrPolyline* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
-	{
-		CGrPolyline* ptr = (CGrPolyline*)@new(184uL);
-		bool flag = false;
-		CGrPolyline* ptr2;
-		try
-		{
-			if (ptr != null)
-			{
-				ptr2 = acfq(ptr, self);
-				flag = true;
-			}
-			else
-			{
-				ptr2 = null;
-				flag = true;
-			}
-		}
-		finally
-		{
-			if (!flag)
-			{
-				delete(ptr);
-			}
-		}
-		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)ptr2);
-		return (CGrElement*)ptr2;
+		return (CTsElement*)GetLineElement(self);
 	}
 
 	internal unsafe static CTsElement* GetPolylineTsElement(CGrPolyline* self)
 	{
-		return (CTsElement*)acfu(self);
+		return (CTsElement*)GetPolylineElement(self);
 	}
 
 	internal static unsafe void DeallocateCurvePointers(std.xi* self, IGrCurve** _Ptr, ulong count)
@@ -813,43 +726,9 @@ internal partial class Module1
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static CGrElement.ElementType GetCircleElementType(CGrCircle* self)
-	{
-		return CGrElement.ElementType.Circle;
-	}
-
-	internal unsafe static CGrElement* CloneCircle(CGrCircle* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
-	{
-		CGrCircle* ptr = (CGrCircle*)@new(192uL);
-		bool flag = false;
-		CGrCircle* ptr2;
-		try
-		{
-			if (ptr != null)
-			{
-				ptr2 = achs(ptr, self);
-				flag = true;
-			}
-			else
-			{
-				ptr2 = null;
-				flag = true;
-			}
-		}
-		finally
-		{
-			if (!flag)
-			{
-				delete(ptr);
-			}
-		}
-		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)ptr2);
-		return (CGrElement*)ptr2;
-	}
-
 	internal unsafe static CTsElement* GetCircleTsElement(CGrCircle* self)
 	{
-		return (CTsElement*)achw(self);
+		return (CTsElement*)GetCircleElement(self);
 	}
 
 	internal unsafe static CGrElement.ElementType GetTextElementType(CGrText* self)
@@ -866,45 +745,16 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static CGrElement* CloneText(CGrText* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
-	{
-		CGrText* ptr = (CGrText*)@new(192uL);
-		bool flag = false;
-		CGrText* ptr2;
-		try
-		{
-			if (ptr != null)
-			{
-				ptr2 = acio(ptr, self);
-				flag = true;
-			}
-			else
-			{
-				ptr2 = null;
-				flag = true;
-			}
-		}
-		finally
-		{
-			if (!flag)
-			{
-				delete(ptr);
-			}
-		}
-		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)ptr2);
-		return (CGrElement*)ptr2;
-	}
-
 	internal unsafe static CTsElement* GetTextTsElement(CGrText* self)
 	{
-		return (CTsElement*)acis(self);
+		return (CTsElement*)aarv(self);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool StringsEqual(ATL.fu* str1, ATL.fu* str2)
 	{
 		// The strings are equal when the comparison returns 0.
-		return adka(str1, adeb((ATL.fv*)str2)) == 0;
+		return abtd((NarrowString*)str1, abne((NativeCString*)str2)) == 0;
 	}
 
 	internal unsafe static CGrElement.ElementType GetArcElementType(CGrArc* self)
@@ -919,7 +769,7 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetArcTsElement(CGrArc* self)
 	{
-		return (CTsElement*)acjy(self);
+		return (CTsElement*)aatb((ArcElement*)self);
 	}
 
 	internal unsafe static CGrElement* CloneArc(CGrArc* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
@@ -931,7 +781,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = acjv(ptr, self);
+				ptr2 = (CGrArc*)aasy((ArcElement*)ptr, (ArcElement*)self);
 				flag = true;
 			}
 			else
@@ -960,34 +810,6 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static CGrTextStyle* CloneTextStyle(CGrTextStyle* self)
-	{
-		CGrTextStyle* ptr = (CGrTextStyle*)@new(40uL);
-		bool flag = false;
-		CGrTextStyle* ptr2;
-		try
-		{
-			if (ptr != null)
-			{
-				ptr2 = aclu(ptr, self);
-				flag = true;
-			}
-			else
-			{
-				ptr2 = null;
-				flag = true;
-			}
-		}
-		finally
-		{
-			if (!flag)
-			{
-				delete(ptr);
-			}
-		}
-		return ptr2;
-	}
-
 	internal static unsafe int TextStyleIndex(CGrTextStyle* self)
 	{
 		return 0;
@@ -1001,7 +823,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup5()
 	{
-		_atexit_m(&acmf);
+		_atexit_m(&aavi);
 	}
 
 	/// <summary>
@@ -1103,23 +925,23 @@ internal partial class Module1
 	{
 		if (copyId)
 		{
-			acmv(pElement, self);
+			aavy(pElement, self);
 		}
 	}
 
 	internal unsafe static void RegisterStaticCleanup6()
 	{
-		_atexit_m(&acoh);
+		_atexit_m(&aaxk);
 	}
 
 	internal static unsafe void DeleteLineStyle(std.xp* self)
 	{
-		// The slot holds an owned line-style pointer. It is torn down by acpg before its memory is
+		// The slot holds an owned line-style pointer. It is torn down by aayj before its memory is
 		// released, and a null slot is skipped.
 		CGrRevitLineStyle* ptr = (CGrRevitLineStyle*)*(long*)self;
 		if (ptr != null)
 		{
-			acpg(ptr);
+			aayj(ptr);
 			delete(ptr);
 		}
 	}
