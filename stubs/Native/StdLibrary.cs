@@ -18,48 +18,6 @@ namespace std
     }
 }
 
-/// <summary>The wide string internals (std::wstring of the 32-bit library).</summary>
-internal static unsafe class StdWideString
-{
-    internal static char* Data(std.StdString* s) => 8u <= *(uint*)((byte*)s + 20) ? (char*)*(int*)s : (char*)s;
-
-    internal static uint Size(std.StdString* s) => *(uint*)((byte*)s + 16);
-
-    /// <summary>Sets the size and writes the terminating zero.</summary>
-    internal static void Eos(std.StdString* s, uint size)
-    {
-        *(uint*)((byte*)s + 16) = size;
-        Data(s)[size] = '\0';
-    }
-
-    /// <summary>Moves the characters to a heap block of the new capacity, keeping the first oldSize of them.</summary>
-    internal static void Copy(std.StdString* s, uint newSize, uint oldSize)
-    {
-        uint oldCapacity = *(uint*)((byte*)s + 20);
-        uint capacity = newSize | 7;
-        if (capacity / 3 < oldCapacity / 2) capacity = oldCapacity + oldCapacity / 2;
-        char* block = (char*)Module1.@new((capacity + 1) * 2);
-        if (oldSize != 0) Buffer.MemoryCopy(Data(s), block, oldSize * 2, oldSize * 2);
-        if (8u <= oldCapacity) Module1.delete((void*)*(int*)s);
-        *(int*)s = (int)block;
-        *(uint*)((byte*)s + 20) = capacity;
-        Eos(s, oldSize);
-    }
-
-    /// <summary>Brings a heap string back inline, keeping its first newSize characters.</summary>
-    internal static void Tidy(std.StdString* s, uint newSize)
-    {
-        if (8u <= *(uint*)((byte*)s + 20))
-        {
-            char* heap = (char*)*(int*)s;
-            if (newSize != 0) Buffer.MemoryCopy(heap, s, 16, newSize * 2);
-            Module1.delete(heap);
-        }
-        *(uint*)((byte*)s + 20) = 7;
-        Eos(s, newSize);
-    }
-}
-
 /// <summary>Vector growth (std::vector::_Reserve of the 32-bit library).</summary>
 internal static unsafe class StdVector
 {
@@ -91,35 +49,35 @@ internal static unsafe partial class Module1
     // wstring::append(right, pos, count)
     internal static void AppendString(std.StdString* s, std.StdString* right, uint pos, uint count)
     {
-        uint rightSize = StdWideString.Size(right);
+        uint rightSize = StdWideString.Length(right);
         if (rightSize < pos) throw new ArgumentOutOfRangeException(nameof(pos), "invalid string position");
         uint num = Math.Min(rightSize - pos, count);
-        uint size = StdWideString.Size(s);
+        uint size = StdWideString.Length(s);
         if (uint.MaxValue - size <= num) throw new InvalidOperationException("string too long");
         if (num != 0 && pfc(s, size + num, false))
         {
             Buffer.MemoryCopy(StdWideString.Data(right) + pos, StdWideString.Data(s) + size, num * 2, num * 2);
-            StdWideString.Eos(s, size + num);
+            StdWideString.SetLength(s, size + num);
         }
     }
 
     // wstring::append(count, ch)
     internal static void AppendString(std.StdString* s, uint count, char ch)
     {
-        uint size = StdWideString.Size(s);
+        uint size = StdWideString.Length(s);
         if (uint.MaxValue - size <= count) throw new InvalidOperationException("string too long");
         if (count != 0 && pfc(s, size + count, false))
         {
             char* data = StdWideString.Data(s);
             for (uint i = 0; i < count; i++) data[size + i] = ch;
-            StdWideString.Eos(s, size + count);
+            StdWideString.SetLength(s, size + count);
         }
     }
 
     // wstring::erase(pos, count)
     internal static void EraseString(std.StdString* s, uint pos, uint count)
     {
-        uint size = StdWideString.Size(s);
+        uint size = StdWideString.Length(s);
         if (size < pos) throw new ArgumentOutOfRangeException(nameof(pos), "invalid string position");
         if (size - pos < count) count = size - pos;
         if (count != 0)
@@ -127,7 +85,7 @@ internal static unsafe partial class Module1
             char* data = StdWideString.Data(s);
             uint tail = size - pos - count;
             Buffer.MemoryCopy(data + pos + count, data + pos, tail * 2, tail * 2);
-            StdWideString.Eos(s, size - count);
+            StdWideString.SetLength(s, size - count);
         }
     }
 
@@ -136,15 +94,15 @@ internal static unsafe partial class Module1
     {
         if (*(uint*)((byte*)s + 20) < newSize)
         {
-            StdWideString.Copy(s, newSize, StdWideString.Size(s));
+            StdWideString.Reallocate(s, newSize, StdWideString.Length(s));
         }
         else if (trim && newSize < 8)
         {
-            StdWideString.Tidy(s, Math.Min(newSize, StdWideString.Size(s)));
+            StdWideString.Tidy(s, Math.Min(newSize, StdWideString.Length(s)));
         }
         else if (newSize == 0)
         {
-            StdWideString.Eos(s, 0);
+            StdWideString.SetLength(s, 0);
         }
         return 0 < newSize;
     }
@@ -187,7 +145,7 @@ internal static unsafe partial class Module1
     internal static void WriteToStream(std.OutputStream* stream, std.StdString* text)
     {
         var writer = (TextWriter)GCHandle.FromIntPtr(new IntPtr(*(int*)stream)).Target;
-        writer.Write(new string(StdWideString.Data(text), 0, (int)StdWideString.Size(text)));
+        writer.Write(new string(StdWideString.Data(text), 0, (int)StdWideString.Length(text)));
     }
 
     // vector<IEnvelope2d*>::_Reserve

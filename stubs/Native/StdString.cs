@@ -24,7 +24,7 @@ internal static unsafe class StdWideString
     }
 
     /// <summary>Frees a heap block and returns to the inline form holding the first keep characters.</summary>
-    private static void Tidy(std.StdString* s, uint keep)
+    internal static void Tidy(std.StdString* s, uint keep)
     {
         if (8u <= Capacity(s))
         {
@@ -43,7 +43,7 @@ internal static unsafe class StdWideString
     /// Moves to a heap block of at least newSize characters (rounded up to 8n - 1, or half as much again as now),
     /// keeping the first keep characters.
     /// </summary>
-    private static void Reallocate(std.StdString* s, uint newSize, uint keep)
+    internal static void Reallocate(std.StdString* s, uint newSize, uint keep)
     {
         uint capacity = newSize | InlineCapacity;
         uint current = Capacity(s);

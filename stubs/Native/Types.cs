@@ -24,13 +24,14 @@ namespace GrJson
     public unsafe partial struct ValueIteratorBase { }
     public enum ValueType
     {
-        arrayValue,
-        booleanValue,
+        nullValue,
         intValue,
-        objectValue,
+        uintValue,
         realValue,
         stringValue,
-        uintValue,
+        booleanValue,
+        arrayValue,
+        objectValue,
     }
 }
 
