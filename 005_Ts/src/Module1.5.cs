@@ -493,24 +493,24 @@ internal partial class Module1
 
 	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
 	{
-		ysa(*(CAtRevitGuiModel**)(e), dbPath);
+		ysa((CAtRevitGuiModel*)*(int*)(e), dbPath);
 	}
 
 	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* e, [In] StdString* dbPass)
 	{
-		ysb(*(CAtRevitGuiModel**)(e), dbPass);
+		ysb((CAtRevitGuiModel*)*(int*)(e), dbPass);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
 	{
-		return ysi(*(CAtRevitGuiModel**)(e), vehicle, library, vehicleData);
+		return ysi((CAtRevitGuiModel*)*(int*)(e), vehicle, library, vehicleData);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
 	{
-		return ysj(*(CAtRevitGuiModel**)(e), vehicle, library, unitIndex, unitData);
+		return ysj((CAtRevitGuiModel*)*(int*)(e), vehicle, library, unitIndex, unitData);
 	}
 
 	internal static unsafe StdString* AppendCharToString([In] StdString* e, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
@@ -661,32 +661,32 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* e)
 	{
-		zhw(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+		zhw((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* e)
 	{
-		zhx(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+		zhx((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* e)
 	{
-		zhy(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+		zhy((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* e)
 	{
-		zhz(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+		zhz((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* e)
 	{
-		zia(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+		zia((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* e)
 	{
-		zib(*(CAtRevitGuiPresenter**)((byte*)e + 4));
+		zib((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	/// <summary>
@@ -715,52 +715,52 @@ internal partial class Module1
 
 	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* e, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
 	{
-		zif(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, unitCode);
+		zif((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unitCode);
 	}
 
 	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* e, StdString* vehicle, StdString* library, CAssembly* vehicleData)
 	{
-		ValidateVehicleAssembly(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, vehicleData);
+		ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, vehicleData);
 	}
 
 	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* e, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
 	{
-		ValidateUnitIndexAndDetails(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, unit, unitData);
+		ValidateUnitIndexAndDetails((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unit, unitData);
 	}
 
 	internal static unsafe void SetViewDbPath(CAtRevitGuiView* e, StdString* dbPath)
 	{
-		SetPresenterDbPath(*(CAtRevitGuiPresenter**)((byte*)e + 4), dbPath);
+		SetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dbPath);
 	}
 
 	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* e, StdString* dbPass)
 	{
-		SetPresenterDbPassword(*(CAtRevitGuiPresenter**)((byte*)e + 4), dbPass);
+		SetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dbPass);
 	}
 
 	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* e, StdString* helpFile)
 	{
-		zhu(*(CAtRevitGuiPresenter**)((byte*)e + 4), helpFile);
+		zhu((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), helpFile);
 	}
 
 	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* e, int* dialogId, int* helpId)
 	{
-		zhv(*(CAtRevitGuiPresenter**)((byte*)e + 4), dialogId, helpId);
+		zhv((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dialogId, helpId);
 	}
 
 	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* e, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
 	{
-		zig(*(CAtRevitGuiPresenter**)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
+		zig((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
 	}
 
 	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* e, StdString* vehicle, StdString* library, StdString* infoTag)
 	{
-		zii(*(CAtRevitGuiPresenter**)((byte*)e + 4), vehicle, library, infoTag);
+		zii((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, infoTag);
 	}
 
 	internal static unsafe void OpenViewUrl(CAtRevitGuiView* e, StdString* urlTag, StdString* strUrl)
 	{
-		zij(*(CAtRevitGuiPresenter**)((byte*)e + 4), urlTag, strUrl);
+		zij((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), urlTag, strUrl);
 	}
 
 	[System.Security.SecuritySafeCritical]

@@ -8,7 +8,7 @@ namespace AtRevitGuiWrapper
 	/// rear axle groups. Nothing shown assigns these fields after construction, so the getters
 	/// return the defaults until another part of this class fills them.
 	/// </summary>
-	public unsafe class CAsmUnitDetailsRef : IDisposable
+	public unsafe partial class CAsmUnitDetailsRef : IDisposable
 	{
         #region Data Members
         /// <summary>

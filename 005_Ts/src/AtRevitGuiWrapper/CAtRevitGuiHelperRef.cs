@@ -20,7 +20,15 @@ namespace AtRevitGuiWrapper
         /// and the match is case sensitive. Callers depend on these positions, so add new names
         /// only at the end.
         /// </summary>
-        public void TStringVectorToStringList(std.TStringVector* vector, List<string> list) => throw new NotImplementedException("TStringVectorToStringList");
+        public void TStringVectorToStringList(std.TStringVector* vector, List<string> list)
+        {
+            // The vector's elements are 28-byte wide strings from its begin pointer up to its end
+            // pointer; each is copied into the list in order.
+            for (int item = *(int*)vector; item != *((int*)vector + 1); item += 28)
+            {
+                list.Add(Module1.marshal_as((std.StdString*)item));
+            }
+        }
         public int GetDialogId(string dialogTag) => throw new NotImplementedException("GetDialogId");
         public int GetPropertyItemIndex(string propertyItem)
         {
