@@ -34,6 +34,7 @@ public class LibraryTests
             view.RetrieveVehicleUnitData("VEHICLE", "DEMO", 1, trailer);
             Assert.Equal((0, 1, 4, "Articulated Trailer"), (trailer.GetFrontAxleNumber(), trailer.GetRearAxleNumber(), trailer.GetRearTireNumber(), trailer.GetTrailerType()));
             Assert.Equal(3, view.GetCreationUnitCode("VEHICLE", "DEMO"));
+            Assert.StartsWith("Demonstration vehicle", view.GetVehicleInfo("VEHICLE", "DEMO"));
         }
     }
 

@@ -115,16 +115,24 @@ internal unsafe partial class Module1
     {
         string data = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Module1).Assembly.CodeBase).LocalPath), "data");
         string file = Path.Combine(data, "vehicles.db");
-        if (!File.Exists(file))
+        string script = Path.Combine(data, "vehicles.sql");
+        if (!File.Exists(file) || File.GetLastWriteTimeUtc(file) < File.GetLastWriteTimeUtc(script))
         {
             string building = file + "." + Guid.NewGuid().ToString("N");
             SqlCeConnection conn = new SqlCeConnection("Data Source=" + building);
             conn.Open();
-            new SqlCeCommand(File.ReadAllText(Path.Combine(data, "vehicles.sql")), conn).ExecuteNonQuery();
+            new SqlCeCommand(File.ReadAllText(script), conn).ExecuteNonQuery();
             conn.Close();
             // Another process may have built it meanwhile; its copy is as good.
-            try { File.Move(building, file); }
-            catch (IOException) { File.Delete(building); }
+            try
+            {
+                File.Delete(file);
+                File.Move(building, file);
+            }
+            catch (IOException)
+            {
+                File.Delete(building);
+            }
         }
         return file;
     }
@@ -318,6 +326,18 @@ internal unsafe partial class Module1
         ReleaseStringVector(names);
         delete(ids);
         delete(names);
+    }
+
+    /// <summary>The library's information text on a vehicle; infoTag is left as it is for a vehicle the library lacks.</summary>
+    internal static void zii(CAtRevitGuiPresenter* presenter, StdString* vehicle, StdString* library, StdString* infoTag)
+    {
+        DataTable rows = QueryLibrary((CAtRevitGuiModel*)*(int*)presenter, "SELECT Info FROM Assemblies WHERE Name = @name AND Library = @library",
+            marshal_as(vehicle), marshal_as(library));
+        if (rows.Rows.Count != 0)
+        {
+            DestroyString(null, infoTag);
+            marshal_as(rows.Rows[0][0].ToString(), infoTag);
+        }
     }
 
     /// <summary>The unit a vehicle was made in; unitCode is left as it is for a vehicle the library lacks.</summary>

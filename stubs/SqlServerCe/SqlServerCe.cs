@@ -12,7 +12,7 @@ namespace System.Data.SqlServerCe
         public SqlCeException(string message, Exception inner) : base(message, inner) { }
     }
 
-    public sealed class SqlCeConnection : IDisposable
+    public sealed class SqlCeConnection
     {
         internal readonly SqliteConnection Connection;
 
@@ -28,8 +28,6 @@ namespace System.Data.SqlServerCe
         }
 
         public void Close() => Connection.Close();
-
-        public void Dispose() => Connection.Dispose();
     }
 
     public sealed class SqlCeParameterCollection
@@ -41,7 +39,7 @@ namespace System.Data.SqlServerCe
         public void AddWithValue(string parameterName, object value) => m_command.Parameters.AddWithValue(parameterName, value);
     }
 
-    public sealed class SqlCeCommand : IDisposable
+    public sealed class SqlCeCommand
     {
         internal readonly SqliteCommand Command;
 
@@ -58,11 +56,9 @@ namespace System.Data.SqlServerCe
             try { return Command.ExecuteNonQuery(); }
             catch (SqliteException ex) { throw new SqlCeException(ex.Message, ex); }
         }
-
-        public void Dispose() => Command.Dispose();
     }
 
-    public sealed class SqlCeDataAdapter : IDisposable
+    public sealed class SqlCeDataAdapter
     {
         private readonly SqliteDataAdapter m_adapter;
 
@@ -77,7 +73,5 @@ namespace System.Data.SqlServerCe
             try { return m_adapter.Fill(dataSet, srcTable); }
             catch (SqliteException ex) { throw new SqlCeException(ex.Message, ex); }
         }
-
-        public void Dispose() => m_adapter.Dispose();
     }
 }

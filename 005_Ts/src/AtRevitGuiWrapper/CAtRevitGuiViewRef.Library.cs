@@ -49,6 +49,20 @@ namespace AtRevitGuiWrapper
             return (int)unitCode;
         }
 
+        /// <summary>The library's information text on the vehicle, empty for a vehicle the library lacks.</summary>
+        public string GetVehicleInfo(string vehicleName, string libraryName)
+        {
+            std.StdString* vehicle = Module1.NewStdString(vehicleName);
+            std.StdString* library = Module1.NewStdString(libraryName);
+            std.StdString* infoTag = Module1.NewStdString("");
+            Module1.ShowViewInfoTag(m_pView, vehicle, library, infoTag);
+            string info = Module1.marshal_as(infoTag);
+            Module1.DeleteStdString(vehicle);
+            Module1.DeleteStdString(library);
+            Module1.DeleteStdString(infoTag);
+            return info;
+        }
+
         public void OnGroupByLibraryChecked()
         {
             Module1.NotifyViewPropertiesChanged(m_pView);
