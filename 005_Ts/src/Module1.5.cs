@@ -63,8 +63,8 @@ internal partial class Module1
 		{
 			do
 			{
-				ClearTreeNodes(_Tree, *((ra._Node**)_Rootnode + 2));
-				_Pnode = *(ra._Node**)_Rootnode;
+				ClearTreeNodes(_Tree, (ra._Node*)*((int*)_Rootnode + 2));
+				_Pnode = (ra._Node*)*(int*)_Rootnode;
 				qq* _Val = (qq*)((byte*)_Rootnode + 16);
 				qq* _Paldest = (qq*)((byte*)_Val + 20);
 				// The string at byte 16 holds its capacity at byte 20 of the value; a capacity of
@@ -316,8 +316,8 @@ internal partial class Module1
 		{
 			do
 			{
-				DestroyNameTreeNodes(e, *((rq._Node**)_Rootnode + 2));
-				_Pnode = *(rq._Node**)_Rootnode;
+				DestroyNameTreeNodes(e, (rq._Node*)*((int*)_Rootnode + 2));
+				_Pnode = (rq._Node*)*(int*)_Rootnode;
 				rm* _Val = (rm*)((byte*)_Rootnode + 12);
 				rm* _Paldest = (rm*)((byte*)_Val + 20);
 				if (8 <= *(int*)_Paldest)
@@ -536,8 +536,8 @@ internal partial class Module1
 		{
 			do
 			{
-				DestroySetNodes(e, *((sb._Node**)_Rootnode + 2));
-				_Pnode = *(sb._Node**)_Rootnode;
+				DestroySetNodes(e, (sb._Node*)*((int*)_Rootnode + 2));
+				_Pnode = (sb._Node*)*(int*)_Rootnode;
 				delete(_Rootnode);
 				_Rootnode = _Pnode;
 			}

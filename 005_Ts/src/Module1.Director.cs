@@ -1,0 +1,74 @@
+// The director side of the native routines: the command manager and command platform singletons (each built on
+// first use and registered for teardown at unload, as a function-local static is), the events' teardown, and the
+// destructors of the command platform and graphics factory bases.
+using System;
+
+internal unsafe partial class Module1
+{
+    private static CTsCommandManager* s_commandManager;
+    private static CTsRevitCommandPlatform* s_commandPlatform;
+
+    /// <summary>The unload step RegisterExitCleanup registers: the command manager's teardown.</summary>
+    internal static delegate*<void> zwv = &DestroyCommandManager;
+
+    /// <summary>The command manager; it keeps the current command number at 24.</summary>
+    internal static CTsCommandManager* aaam()
+    {
+        if (s_commandManager == null)
+        {
+            s_commandManager = (CTsCommandManager*)@new(28);
+            RegisterExitCleanup();
+        }
+        return s_commandManager;
+    }
+
+    private static void DestroyCommandManager()
+    {
+        delete(s_commandManager);
+        s_commandManager = null;
+    }
+
+    /// <summary>The command platform, as an address; the word at 20 is nonzero while it runs a command.</summary>
+    internal static long zxb()
+    {
+        if (s_commandPlatform == null)
+        {
+            s_commandPlatform = (CTsRevitCommandPlatform*)@new(24);
+            RegisterExitHandler2();
+        }
+        return (long)s_commandPlatform;
+    }
+
+    /// <summary>The unload step RegisterExitHandler2 registers: the command platform's teardown.</summary>
+    internal static void zzr()
+    {
+        if (s_commandPlatform == null) return;
+        CleanUpCommandPlatform(s_commandPlatform);
+        delete(s_commandPlatform);
+        s_commandPlatform = null;
+    }
+
+    /// <summary>~CTsCommandPlatform: the base platform's hooks hold nothing, so there is nothing to release.</summary>
+    internal static void aack(CTsCommandPlatform* p0)
+    {
+    }
+
+    /// <summary>~CGrFactory: the base factory makes nothing of its own and holds nothing to release.</summary>
+    internal static void abav(CGrFactory* p0)
+    {
+    }
+
+    /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEventQueue's) and 344 (ProcessRevitEvent's).</summary>
+    internal static void zxm(CTsEvent* p0)
+    {
+        aaao((boost.us*)((byte*)p0 + 344));
+        aaao((boost.us*)((byte*)p0 + 312));
+    }
+
+    /// <summary>CAsmUnitData's copy constructor: the first word as it is, the rest as CopyVehicleUnitRecords copies a record.</summary>
+    internal static void vjv(CAsmUnitData* p0, CAsmUnitData* p1)
+    {
+        *(int*)p0 = *(int*)p1;
+        CopyVehicleUnitRecords(p1, (CAsmUnitData*)((byte*)p1 + 496), p0, default);
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the C++ standard library's wide string members (std::wstring of the 32-bit library) that the native
+// routines call under these names: append and the allocator's copy construction. Layout as the callers read it:
+// characters inline at 0 while the capacity at 20 is below 8, else a heap pointer at 0; the size at 16. The growth
+// itself is the library's _Grow (pfc) and the counted appends (AppendString), called here.
+internal static unsafe partial class Module1
+{
+    /// <summary>wstring::append(count, ch).</summary>
+    internal static std.StdString* qky(std.StdString* p0, int p1, char p2)
+    {
+        AppendString(p0, (uint)p1, p2);
+        return p0;
+    }
+
+    /// <summary>wstring::append(ptr, count); text that lies inside the string itself is appended by position.</summary>
+    internal static std.StdString* qky(std.StdString* p0, char* p1, uint p2)
+    {
+        uint size = *(uint*)((byte*)p0 + 16);
+        char* data = 8u <= *(uint*)((byte*)p0 + 20) ? (char*)*(int*)p0 : (char*)p0;
+        if (data <= p1 && p1 < data + size)
+        {
+            AppendString(p0, p0, (uint)(p1 - data), p2);
+            return p0;
+        }
+        if (uint.MaxValue - size <= p2) throw new System.InvalidOperationException("string too long");
+        if (p2 != 0 && pfc(p0, size + p2, false))
+        {
+            data = 8u <= *(uint*)((byte*)p0 + 20) ? (char*)*(int*)p0 : (char*)p0;
+            System.Buffer.MemoryCopy(p1, data + size, p2 * 2, p2 * 2);
+            *(uint*)((byte*)p0 + 16) = size + p2;
+            data[size + p2] = '\0';
+        }
+        return p0;
+    }
+
+    /// <summary>wstring::append(right, pos, count).</summary>
+    internal static std.StdString* qky(std.StdString* p0, std.StdString* p1, uint p2, uint p3)
+    {
+        AppendString(p0, p1, p2, p3);
+        return p0;
+    }
+
+    /// <summary>The allocator's construct: a copy of the string source in the raw slot target (none when target is null).</summary>
+    private static void ConstructStringCopy(void* target, void* source)
+    {
+        if (target == null) return;
+        *(int*)((byte*)target + 20) = 7;
+        *(int*)((byte*)target + 16) = 0;
+        *(short*)target = 0;
+        AppendString((std.StdString*)target, (std.StdString*)source, 0u, uint.MaxValue);
+    }
+
+    internal static void xlu(NativeValueBoxD* p0, qq* p1, qq* p2) => ConstructStringCopy(p1, p2);
+
+    internal static void xly(NativeValueBoxD* p0, qq* p1, qq* p2) => ConstructStringCopy(p1, p2);
+
+    internal static void ymb(NativeValueBoxE* p0, rm* p1, rm* p2) => ConstructStringCopy(p1, p2);
+}
