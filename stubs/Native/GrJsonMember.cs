@@ -25,6 +25,6 @@ internal static unsafe partial class Module1
         GrJson.Value* value = (GrJson.Value*)((byte*)_Pdest + 8);
         *(long*)value = 0;
         *(long*)((byte*)value + 8) = 0;
-        aadt((int)value, (GrJson.Value*)((byte*)_Src + 8));
+        aadt(value, (GrJson.Value*)((byte*)_Src + 8));
     }
 }
