@@ -23,7 +23,7 @@ internal partial class Module1
 	{
 		// The tree stores its head node pointer at byte 4, and the head's parent link, one pointer
 		// in, serves as the root.
-		return (ra._Node**)(*(ra._Node**)((byte*)_Tree + 4)) + 1;
+		return (ra._Node**)(*(int*)((byte*)(_Tree) + 4) + 4 * 1);
 	}
 
 	internal static unsafe sbyte* GetNodeColorFlag([In] ra._Node* _Pnode)
@@ -336,7 +336,7 @@ internal partial class Module1
 
 	internal static unsafe rq._Node** GetNameTreeRootPointer([In] rk* e)
 	{
-		return (rq._Node**)(*(rq._Node**)((byte*)e + 4)) + 1;
+		return (rq._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
 	}
 
 	internal static unsafe void ReleaseNameTreeNode([In] rr* e)
@@ -551,17 +551,17 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe sb._Node** GetSetHeadRightLink([In] rx* e)
 	{
-		return (sb._Node**)(*(sb._Node**)((byte*)e + 4)) + 2;
+		return (sb._Node**)(*(int*)((byte*)(e) + 4) + 4 * 2);
 	}
 
 	internal static unsafe sb._Node** GetSetHeadLeftLink([In] rx* e)
 	{
-		return (sb._Node**)(*(sb._Node**)((byte*)e + 4)) + 1;
+		return (sb._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
 	}
 
 	internal static unsafe void ReleaseSetHead([In] sc* e)
 	{
-		delete(*((void**)(e) + 1));
+		delete((void*)*((int*)(e) + 1));
 	}
 
 	internal static unsafe int* GetSetNodeValueAddress([In] sb._Node* _Pnode)
@@ -577,7 +577,7 @@ internal partial class Module1
 
 	internal static unsafe sb._Node* GetSetNodeFromPointer([In] sd* e)
 	{
-		return *(sb._Node**)(e);
+		return (sb._Node*)*(int*)(e);
 	}
 
 	internal static unsafe sbyte* GetSetNodeIsNilFlag([In] sb._Node* _Pnode)
@@ -893,7 +893,7 @@ internal partial class Module1
 
 		if (8 <= *(int*)((byte*)pickPrompt + 20))
 		{
-			_Ptr = *(char**)pickPrompt;
+			_Ptr = (char*)*(int*)pickPrompt;
 		}
 		else
 		{

@@ -446,7 +446,7 @@ internal static unsafe partial class Module1
         var element = slot == 0 ? null : (Autodesk.Revit.DB.Element)GCHandle.FromIntPtr(new IntPtr(slot)).Target;
         if (element == null)
         {
-            element = NewHostElement(GetDocumentFromHandle((DocumentHandle*)((byte*)dc + 24)), *(CGrElement**)((byte*)dc + 56));
+            element = NewHostElement(GetDocumentFromHandle((DocumentHandle*)((byte*)dc + 24)), (CGrElement*)*(int*)((byte*)dc + 56));
             SetDcHostElement(dc, element);
         }
         return element;
