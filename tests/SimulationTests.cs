@@ -150,3 +150,17 @@ public unsafe class SimulationTests
         Assert.True(Module1.GetFirstTurnSection(simulation) == null);
     }
 }
+
+public class SimulationCommandTests
+{
+    [Theory(Skip = "the two commands build once the application core and the vehicle library are in (CCommandInit, CSettingsRef, CSelectedVehicleRef, NewStdString)")]
+    [InlineData("PathFollowForward", "forward")]
+    [InlineData("PathFollowReverse", "reverse")]
+    public void TheExampleDrawsTheSweptPathAsOneGroup(string command, string direction)
+    {
+        string output = StartTests.RunExample(command);
+        Assert.Contains($"command AtRevitCommands.{command}: Succeeded", output);
+        Assert.Contains($"'Swept path ({direction})': ", output);
+        Assert.Contains($"transactions: Swept path ({direction})", output);
+    }
+}

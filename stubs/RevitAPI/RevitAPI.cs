@@ -561,7 +561,7 @@ namespace Autodesk.Revit.UI.Selection
     using Autodesk.Revit.DB;
 
     /// <summary>Returns what the host's user picks: the example queues the picks beforehand.</summary>
-    public class Selection
+    public partial class Selection
     {
         private readonly Document m_doc;
         public Selection(Document doc) { m_doc = doc; }
@@ -612,4 +612,27 @@ namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>Imported by the plug-in; nothing of it is used.</summary>
     public enum StructuralType { NonStructural }
+}
+
+// Picking, as the path commands ask the user: the elements the example queued are the user's picks.
+namespace Autodesk.Revit.UI.Selection
+{
+    using System.Collections.Generic;
+    using Autodesk.Revit.DB;
+
+    public enum ObjectType { Element }
+
+    public partial class Selection
+    {
+        /// <summary>The elements the user picks, until the user finishes (here: all queued picks; none when none was queued).</summary>
+        public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt)
+        {
+            var picks = new List<Reference>();
+            while (PickedElements.Count > 0)
+            {
+                picks.Add(new Reference(m_doc.GetElement(PickedElements.Dequeue())));
+            }
+            return picks;
+        }
+    }
 }

@@ -1,0 +1,60 @@
+using AtRevitGuiWrapper;
+using Autodesk.Revit.UI;
+using Ts;
+
+namespace AtRevitCommands
+{
+	public unsafe partial class CPathFollow
+	{
+		/// <summary>
+		/// A path command, as the other commands start: the native application first, then the current vehicle and
+		/// the settings' steering lock and articulation limit for the run.
+		/// </summary>
+		internal static Result Execute(ExternalCommandData commandData, ref string message, bool reverse)
+		{
+			if ((int)CCommandInit.RunInit(commandData.Application) == -1)
+			{
+				return Result.Failed;
+			}
+			CSettingsRef settings = new CSettingsRef();
+			Ts.Engine.CAssembly* vehicle = CurrentVehicle();
+			if (vehicle == null)
+			{
+				message = "The current vehicle is not in the vehicle library.";
+				return Result.Failed;
+			}
+			return Run(commandData.Application.ActiveUIDocument, vehicle, settings.ROSteeringLockAngle(), settings.ROArticulatingAngle(), reverse, ref message);
+		}
+
+		/// <summary>
+		/// The current vehicle read from the library into a new assembly (its details and units), through the vehicle
+		/// view's presenter; null when the library lacks it.
+		/// </summary>
+		internal static Ts.Engine.CAssembly* CurrentVehicle()
+		{
+			CSelectedVehicleRef selectedVehicle = new CSelectedVehicleRef();
+			CAtRevitGuiViewRef view = new CAtRevitGuiViewRef();
+			std.StdString* vehicle = Module1.NewStdString(selectedVehicle.CurrentVehicle());
+			std.StdString* library = Module1.NewStdString(selectedVehicle.CurrentLibrary());
+			Ts.Engine.CAssembly* assembly = (Ts.Engine.CAssembly*)Module1.@new(48);
+			bool found = Module1.ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)view.NativeView + 4), vehicle, library, assembly);
+			Module1.DeleteStdString(vehicle);
+			Module1.DeleteStdString(library);
+			view.Dispose();
+			if (!found)
+			{
+				Module1.delete(assembly);
+				return null;
+			}
+			return assembly;
+		}
+	}
+}
+
+namespace AtRevitGuiWrapper
+{
+	public unsafe partial class CAtRevitGuiViewRef
+	{
+		internal AtRevitGuiNative.CAtRevitGuiView* NativeView => m_pView;
+	}
+}
