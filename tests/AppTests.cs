@@ -114,13 +114,4 @@ public class AppTests
         // A code outside the five leaves the length as it is.
         Assert.Equal(2.5, new CUnitConverter().Convert(7, 1, 2.5));
     }
-
-    [Fact]
-    public void ExampleStartsReactor()
-    {
-        string output = StartTests.RunExample("");
-        Assert.Contains("start AtRevitCommands.Reactor: Succeeded", output);
-        Assert.Contains("triggers: ElementIsCurveDrivenFilter", output);
-        Assert.Contains("add-in's document unit: Feet", output);
-    }
 }

@@ -27,11 +27,22 @@ public class StartTests
     }
 
     [Fact]
-    public void ExampleReadsTheManifestAndBuildsTheDocument()
+    public void ExampleStartsTheThreeApplicationsAndBuildsTheRibbonAndTheDocument()
     {
         string output = RunExample("");
         Assert.Contains("manifest: 3 applications, 9 commands", output);
+        Assert.Contains("start AtRevitCommands.Reactor: Succeeded", output);
+        Assert.Contains("triggers: ElementIsCurveDrivenFilter", output);
+        Assert.Contains("start AtRevitCommands.Authorization: Succeeded", output);
+        Assert.Contains("start AtRevitCommands.RevitRibbon: Succeeded", output);
+        Assert.Contains("tab 'Swept Path Demo'", output);
+        Assert.Contains("panel 'Configure': Settings -> AtRevitCommands.Settings, Vehicles -> AtRevitCommands.Vehicles", output);
+        Assert.Contains("panel 'Place': PathFollowForward -> AtRevitCommands.PathFollowForward, PathFollowReverse -> AtRevitCommands.PathFollowReverse", output);
+        Assert.Contains("panel 'Edit': Regenerate -> AtRevitCommands.RegenerateDialog", output);
+        Assert.Contains("panel 'Report': InsertProfile -> AtRevitCommands.InsertProfile", output);
+        Assert.Contains("panel 'Support': Help -> AtRevitCommands.Help, TsOnline -> AtRevitCommands.TsOnline", output);
         Assert.Contains("document 'input': 3 curves", output);
+        Assert.Contains("add-in's document unit: Feet", output);
     }
 
     [Fact]
