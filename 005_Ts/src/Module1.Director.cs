@@ -1,6 +1,7 @@
 // The director side of the native routines: the command manager and command platform singletons (each built on
-// first use and registered for teardown at unload, as a function-local static is), the events' teardown, and the
-// destructors of the command platform and graphics factory bases.
+// first use and registered for teardown at unload, as a function-local static is), the events' teardown, the unload
+// steps of the events' handler map and the graphics factory, and the destructors of the command platform and
+// graphics factory bases.
 using System;
 
 internal unsafe partial class Module1
@@ -46,6 +47,40 @@ internal unsafe partial class Module1
         CleanUpCommandPlatform(s_commandPlatform);
         delete(s_commandPlatform);
         s_commandPlatform = null;
+    }
+
+    /// <summary>
+    /// The command manager's step when a command has ended (a director's teardown hands SetCommandNumber its number) and
+    /// the platform runs no other: no command is current any more, so the number goes back to 0. While the platform
+    /// still runs a command, the number set stays.
+    /// </summary>
+    internal static void aaaq(CTsCommandManager* p0)
+    {
+        *(int*)((byte*)p0 + 24) = 0;
+    }
+
+    /// <summary>The events' handler functions by event number (a std::map&lt;int, boost::function&gt;), when there is one.</summary>
+    private static std.up* s_eventHandlers;
+
+    /// <summary>The unload step RegisterEventExitHandler registers: the events' handler map is torn down.</summary>
+    internal static void aaag()
+    {
+        if (s_eventHandlers == null) return;
+        ClearUpContainer(s_eventHandlers);
+        delete(s_eventHandlers);
+        s_eventHandlers = null;
+    }
+
+    /// <summary>The plug-in's graphics factory, when there is one.</summary>
+    private static CGrRevitFactory* s_revitFactory;
+
+    /// <summary>The unload step RegisterElementExitHandler registers: the graphics factory is torn down.</summary>
+    internal static void aahv()
+    {
+        if (s_revitFactory == null) return;
+        ReleaseFactory(s_revitFactory);
+        delete(s_revitFactory);
+        s_revitFactory = null;
     }
 
     /// <summary>~CTsCommandPlatform: the base platform's hooks hold nothing, so there is nothing to release.</summary>

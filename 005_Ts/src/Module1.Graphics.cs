@@ -12,8 +12,8 @@ using Autodesk.Revit.DB;
 ///   line 176: curve part at 120 with start 128, end 152.   circle 176: part at 112, centre 120, normal 144, radius 168.
 ///   arc 176: part at 120, centre 128, radius 152, start 160, sweep 168.   text 168: part at 112, position 120,
 ///     height 144, rotation 152, text 160.   polyline 144: part at 120, curve pointers 124/128/132, closed 136.
-///   group 144: element pointers 120/124/128.   block 216: position 120, rotation 144, scale 152, member pointers
-///     176/180/184, changed 208, label 212.   arc of lines 200: points 176, count 180, radius 184, tolerance 192.
+///   group 144: element pointers 120/124/128.   block 216: part at 112, position 120, rotation 144, scale 152, member
+///     pointers 176/180/184, changed 208, label 212.   arc of lines 200: points 176, count 180, radius 184, tolerance 192.
 ///   host drawing context (CGrRevitDc): keys 8 and 16, document handle 24, host element handle 28, unique id 32,
 ///     the element drawn 56.
 /// </summary>
@@ -173,10 +173,10 @@ internal static unsafe partial class Module1
         CopyGrElement(polyline, source, 144);
         int count = GetPointCount(source);
         int* curves = NewGrPointerVector((byte*)polyline + 124, count);
-        IGrCurve** sourceCurves = (IGrCurve**)*(int*)((byte*)source + 124);
+        int* sourceCurves = (int*)*(int*)((byte*)source + 124);
         for (int i = 0; i < count; i++)
         {
-            IGrCurve* curve = sourceCurves[i];
+            IGrCurve* curve = (IGrCurve*)sourceCurves[i];
             switch ((CGrElement.ElementType)(*(int*)((byte*)curve - 120)))
             {
                 case CGrElement.ElementType.Arc: curves[i] = (int)CloneArcAsCurve((ArcElement*)curve, true); break;
@@ -191,13 +191,30 @@ internal static unsafe partial class Module1
     internal static CGrGroup* aazj(CGrGroup* group, CGrGroup* source)
     {
         CopyGrElement(group, source, 144);
-        int count = GetGroupElementCount(source);
-        int* elements = NewGrPointerVector((byte*)group + 120, count);
-        CGrElement** sourceElements = (CGrElement**)*(int*)((byte*)source + 120);
-        for (int i = 0; i < count; i++) elements[i] = (int)CloneGrElement(sourceElements[i], true);
-        *(int*)((byte*)group + 124) = (int)(elements + count);
+        CloneGrElements((byte*)group + 120, (byte*)source + 120);
         return group;
     }
+
+    /// <summary>Fills the element pointer vector at target with copies of the elements in the one at source.</summary>
+    private static void CloneGrElements(byte* target, byte* source)
+    {
+        int* sourceElements = (int*)*(int*)source;
+        int count = (int)(*(int*)(source + 4) - (int)sourceElements) >> 2;
+        int* elements = NewGrPointerVector(target, count);
+        for (int i = 0; i < count; i++) elements[i] = (int)CloneGrElement((CGrElement*)sourceElements[i], true);
+        *(int*)(target + 4) = (int)(elements + count);
+    }
+
+    /// <summary>The block's copy holds copies of its members and a label of its own.</summary>
+    internal static CGrElementBlock* aagl(CGrElementBlock* block, CGrElementBlock* source)
+    {
+        CopyGrElement(block, source, 216);
+        CloneGrElements((byte*)block + 176, (byte*)source + 176);
+        AtlStringData.ConstructCopy((NarrowString*)((byte*)block + 212), (NarrowString*)((byte*)source + 212));
+        return block;
+    }
+
+    internal static void* aagp(CGrElementBlock* e) => (byte*)e + 112;
 
     /// <summary>A block of the host group's members (those that have a graphics element), labelled with its name.</summary>
     internal static CGrElementBlock* ConstructElementBlock(CGrElementBlock* block, Group group)

@@ -1,6 +1,6 @@
 // Stand-in for the C++ standard library pieces that the graphics, JSON and vector routines call: wide string
-// append/erase/grow, vector growth and uninitialized copies, the iterator-debug container base, ios_base format
-// flags and a wide output stream. Each works in the 32-bit layout its callers read:
+// append/erase/grow, vector growth (by ReserveElements, StdVector.cs) and uninitialized copies, the iterator-debug
+// container base, ios_base format flags and a wide output stream. Each works in the 32-bit layout its callers read:
 //   wstring: characters inline at 0 (capacity below 8) or a heap pointer at 0, size at 16, capacity at 20;
 //   vector: begin at 0, end at 4, capacity end at 8;
 //   ios_base: format flags at 16;
@@ -15,32 +15,6 @@ namespace std
     public unsafe partial struct je
     {
         public int _Ptr;
-    }
-}
-
-/// <summary>Vector growth (std::vector::_Reserve of the 32-bit library).</summary>
-internal static unsafe class StdVector
-{
-    /// <summary>The capacity to grow to so that count more elements fit, or 0 when they fit already.</summary>
-    internal static uint GrowTo(void* v, uint count, int elementSize)
-    {
-        int* words = (int*)v;
-        uint size = (uint)((words[1] - words[0]) / elementSize);
-        uint capacity = (uint)((words[2] - words[0]) / elementSize);
-        if (capacity - size >= count) return 0;
-        if ((uint)(int.MaxValue / elementSize) - size < count) throw new InvalidOperationException("vector<T> too long");
-        uint grown = capacity + capacity / 2;
-        return grown < size + count ? size + count : grown;
-    }
-
-    /// <summary>Puts the new storage in place of the old, which is freed.</summary>
-    internal static void Replace(void* v, void* block, void* end, uint capacityBytes)
-    {
-        int* words = (int*)v;
-        if (words[0] != 0) Module1.delete(words[0]);
-        words[0] = (int)block;
-        words[1] = (int)end;
-        words[2] = (int)block + (int)capacityBytes;
     }
 }
 
@@ -126,7 +100,9 @@ internal static unsafe partial class Module1
     /// <summary>Frees the storage of the nested vector and leaves it empty.</summary>
     internal static void DestroyNestedItems(std.NestedContainer* container)
     {
-        StdVector.Replace(container, null, null, 0);
+        int* fields = (int*)container;
+        if (fields[0] != 0) delete(fields[0]);
+        fields[0] = fields[1] = fields[2] = 0;
     }
 
     // ios_base::setf(flags) and setf(flags, mask)
@@ -149,34 +125,16 @@ internal static unsafe partial class Module1
     }
 
     // vector<IEnvelope2d*>::_Reserve
-    internal static void qkk(std.jk* vector, uint count)
-    {
-        uint capacity = StdVector.GrowTo(vector, count, 4);
-        if (capacity == 0) return;
-        var block = (Ts.Engine.IEnvelope2d**)@new(capacity * 4);
-        var end = CopyEnvelopeRange(vector, (Ts.Engine.IEnvelope2d**)*(int*)vector, (Ts.Engine.IEnvelope2d**)*(int*)((byte*)vector + 4), block);
-        StdVector.Replace(vector, block, end, capacity * 4);
-    }
+    internal static void qkk(std.jk* vector, uint count) =>
+        ReserveElements(vector, count, 4, (first, last, dest) => (int)CopyEnvelopeRange(vector, (Ts.Engine.IEnvelope2d**)first, (Ts.Engine.IEnvelope2d**)last, (Ts.Engine.IEnvelope2d**)dest), null);
 
     // vector<_tagEnvelopePathPosition2D>::_Reserve (40-byte elements)
-    internal static void qkn(std.jm* vector, uint count)
-    {
-        uint capacity = StdVector.GrowTo(vector, count, 40);
-        if (capacity == 0) return;
-        var block = (_tagEnvelopePathPosition2D*)@new(capacity * 40);
-        var end = CopyPathPositionRange(vector, (_tagEnvelopePathPosition2D*)*(int*)vector, (_tagEnvelopePathPosition2D*)*(int*)((byte*)vector + 4), block);
-        StdVector.Replace(vector, block, end, capacity * 40);
-    }
+    internal static void qkn(std.jm* vector, uint count) =>
+        ReserveElements(vector, count, 40, (first, last, dest) => (int)CopyPathPositionRange(vector, (_tagEnvelopePathPosition2D*)first, (_tagEnvelopePathPosition2D*)last, (_tagEnvelopePathPosition2D*)dest), null);
 
     // vector<_tagVehPosition2d>::_Reserve (64-byte elements)
-    internal static void qnh(std.ix* vector, uint count)
-    {
-        uint capacity = StdVector.GrowTo(vector, count, 64);
-        if (capacity == 0) return;
-        var block = (Ts.Engine.Bicycle2d._tagVehPosition2d*)@new(capacity * 64);
-        var end = CopyVehPositionRange(vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)*(int*)vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)*(int*)((byte*)vector + 4), block);
-        StdVector.Replace(vector, block, end, capacity * 64);
-    }
+    internal static void qnh(std.ix* vector, uint count) =>
+        ReserveElements(vector, count, 64, (first, last, dest) => (int)CopyVehPositionRange(vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)first, (Ts.Engine.Bicycle2d._tagVehPosition2d*)last, (Ts.Engine.Bicycle2d._tagVehPosition2d*)dest), null);
 
     // The uninitialized copies and moves: each element is built in place at the destination; the end is returned.
     internal static Ts.Engine.ITurnSection** qlw(std.je first, std.je last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)

@@ -217,6 +217,11 @@ internal static unsafe partial class Module1
     private static readonly NativeTree.Layout SetNodes = new NativeTree.Layout(20, 21, 24);       // sb: int at 12
     private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // wf: JSON key at 16, value at 24
 
+    // The directory map's nodes (a key at 12, colour 44, nil 45) step as the name tree's do.
+    internal static void qxa(std.MapHead* p0) => NativeTree.Increment(p0, NameNodes);
+
+    internal static void qxb(std.MapHead* p0) => NativeTree.Decrement(p0, NameNodes);
+
     internal static void xkv(rd* p0) => NativeTree.Increment(p0, NameValueNodes);
 
     internal static void xlg(rd* p0) => NativeTree.Decrement(p0, NameValueNodes);

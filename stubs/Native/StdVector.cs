@@ -23,18 +23,24 @@ internal static unsafe partial class Module1
     /// <summary>
     /// vector::_Reserve: makes room for count more elements of the given size. When the vector is full the elements are
     /// moved by relocate(first, last, dest) into a new block of max(capacity * 3 / 2, size + count) elements, the old
-    /// ones destroyed (destroy may be null for plain data) and the old block freed.
+    /// ones destroyed (destroy may be null for plain data) and the old block freed. More than the 32-bit library's
+    /// largest vector (max_size, 2^32 - 1 bytes of elements) is refused.
     /// </summary>
     private static void ReserveElements(void* vector, uint count, int size, Func<int, int, int, int> relocate, Action<int, int> destroy)
     {
         int* fields = (int*)vector;
         uint used = (uint)((fields[1] - fields[0]) / size);
         uint capacity = (uint)((fields[2] - fields[0]) / size);
+        uint maxSize = uint.MaxValue / (uint)size;
+        if (maxSize - used < count)
+        {
+            throw new InvalidOperationException("vector<T> too long");
+        }
         if (used + count <= capacity)
         {
             return;
         }
-        uint grown = capacity + capacity / 2;
+        uint grown = maxSize - capacity / 2 < capacity ? 0 : capacity + capacity / 2;
         uint newCapacity = grown < used + count ? used + count : grown;
         int buffer = (int)@new(newCapacity * (uint)size);
         relocate(fields[0], fields[1], buffer);

@@ -1,45 +1,15 @@
 // Stand-in for the C++ standard library's vector growth (std::vector<T*>::_Reserve of the 32-bit library) for the
 // two pointer vectors the native routines append to: begin at 0, end at 4, capacity end at 8, 4-byte slots. The
-// elements move with the vector's own range copy and the old block goes back through its allocator.
+// elements move with the vector's own range copy (ReserveElements in StdVector.cs does the growth).
 internal static unsafe partial class Module1
 {
-    /// <summary>The capacity in slots that makes room for count more, or 0 when they fit already.</summary>
-    private static uint PointerVectorGrowTo(void* vector, uint count)
-    {
-        int* words = (int*)vector;
-        uint size = (uint)((words[1] - words[0]) >> 2);
-        uint capacity = (uint)((words[2] - words[0]) >> 2);
-        if (0x3FFFFFFFu - count < size) throw new System.InvalidOperationException("vector<T> too long");
-        if (size + count <= capacity) return 0;
-        uint grown = 0x3FFFFFFFu - capacity / 2 < capacity ? 0 : capacity + capacity / 2;
-        return grown < size + count ? size + count : grown;
-    }
-
     /// <summary>vector&lt;CGrElement*&gt;::_Reserve.</summary>
-    internal static void zxx(ElementList* p0, uint p1)
-    {
-        uint capacity = PointerVectorGrowTo(p0, p1);
-        if (capacity == 0) return;
-        CGrElement** block = (CGrElement**)@new(capacity * 4);
-        CGrElement** end = CopyElementRange(p0, (CGrElement**)*(int*)p0, (CGrElement**)*(int*)((byte*)p0 + 4), block);
-        if (*(int*)p0 != 0) DeallocateElementPointer(null, (CGrElement**)*(int*)p0, 0);
-        *(int*)p0 = (int)block;
-        *(int*)((byte*)p0 + 4) = (int)end;
-        *(int*)((byte*)p0 + 8) = (int)block + (int)(capacity * 4);
-    }
+    internal static void zxx(ElementList* p0, uint p1) =>
+        ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyElementRange(p0, (CGrElement**)first, (CGrElement**)last, (CGrElement**)dest), null);
 
     /// <summary>vector&lt;CTsEvent*&gt;::_Reserve.</summary>
-    internal static void aaaa(std.uh* p0, uint p1)
-    {
-        uint capacity = PointerVectorGrowTo(p0, p1);
-        if (capacity == 0) return;
-        CTsEvent** block = (CTsEvent**)@new(capacity * 4);
-        CTsEvent** end = CopyEventRange(p0, (CTsEvent**)*(int*)p0, (CTsEvent**)*(int*)((byte*)p0 + 4), block);
-        if (*(int*)p0 != 0) DeallocateEventPointer(null, (CTsEvent**)*(int*)p0, 0);
-        *(int*)p0 = (int)block;
-        *(int*)((byte*)p0 + 4) = (int)end;
-        *(int*)((byte*)p0 + 8) = (int)block + (int)(capacity * 4);
-    }
+    internal static void aaaa(std.uh* p0, uint p1) =>
+        ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyEventRange(p0, (CTsEvent**)first, (CTsEvent**)last, (CTsEvent**)dest), null);
 }
 
 internal static unsafe partial class Module1
