@@ -18,11 +18,11 @@ internal static class Program
     {
         if (args.Length < 2)
         {
-            Console.Error.WriteLine("usage: Example.exe MANIFEST.addin INPUT.txt [COMMAND]");
+            Console.Error.WriteLine("usage: Example.exe MANIFEST.addin INPUT.txt [COMMAND...]");
             return 2;
         }
         string manifest = Path.GetFullPath(args[0]);
-        string command = args.Length > 2 ? args[2] : null;
+        var commands = args.Skip(2).Where(a => a.Length > 0).ToList();
         var addIns = XDocument.Load(manifest).Root.Elements("AddIn").Select(a => new
         {
             Type = (string)a.Attribute("Type"),
@@ -87,23 +87,31 @@ internal static class Program
         }
         ShowDocumentUnit(addIns.Select(a => a.Assembly).FirstOrDefault());
 
-        if (command != null)
+        if (commands.Count > 0)
         {
-            var c = addIns.FirstOrDefault(a => a.Type == "Command" && (a.ClassName == command || a.ClassName.EndsWith("." + command)));
-            var instance = c == null ? null : Create<IExternalCommand>(c.Assembly, c.ClassName);
-            if (c == null) Console.WriteLine($"command {command}: not in the manifest");
-            if (instance != null)
+            foreach (var command in commands)
             {
-                string message = "";
-                var before = doc.Elements.Count();
-                Console.WriteLine($"command {c.ClassName}: {Run(() => instance.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet()))} {message}");
-                Report(doc, before);
+                var c = addIns.FirstOrDefault(a => a.Type == "Command" && (a.ClassName == command || a.ClassName.EndsWith("." + command)));
+                var instance = c == null ? null : Create<IExternalCommand>(c.Assembly, c.ClassName);
+                if (c == null) Console.WriteLine($"command {command}: not in the manifest");
+                if (instance != null)
+                {
+                    string message = "";
+                    var before = doc.Elements.ToList();
+                    var data = new ExternalCommandData(uiApp);
+                    var afterDialog = AfterDialog(instance);
+                    if (afterDialog != null)
+                        Console.WriteLine($"command {c.ClassName} (its dialog closed with OK): {Run(() => afterDialog(data, ref message))} {message}");
+                    else
+                        Console.WriteLine($"command {c.ClassName}: {Run(() => instance.Execute(data, ref message, new ElementSet()))} {message}");
+                    Report(doc, before);
+                }
             }
             foreach (var w in edits)
             {
                 var curve = curves[int.Parse(w[1]) - 1];
                 double dx = double.Parse(w[2], CultureInfo.InvariantCulture), dy = double.Parse(w[3], CultureInfo.InvariantCulture);
-                var before = doc.Elements.Count();
+                var before = doc.Elements.ToList();
                 using (var t = new Transaction(doc, "Move"))
                 {
                     t.Start();
@@ -123,6 +131,20 @@ internal static class Program
         return 0;
     }
 
+    private delegate Result CommandCall(ExternalCommandData data, ref string message);
+
+    /// <summary>
+    /// A command whose dialog is a WPF window (which cannot open here) runs as it does once the user closes the
+    /// dialog with OK, with the options the dialog keeps in the settings: RegenerateDialog's regeneration.
+    /// </summary>
+    private static CommandCall AfterDialog(IExternalCommand command)
+    {
+        var method = command.GetType().FullName == "AtRevitCommands.RegenerateDialog"
+            ? command.GetType().GetMethod("Regenerate", BindingFlags.NonPublic | BindingFlags.Static)
+            : null;
+        return method == null ? null : (CommandCall)Delegate.CreateDelegate(typeof(CommandCall), method);
+    }
+
     private static Curve Moved(Curve curve, double dx, double dy)
     {
         if (curve is Arc a) return Arc.Create(new XYZ(a.Center.X + dx, a.Center.Y + dy, 0), a.Radius, a.StartAngle, a.EndAngle);
@@ -130,14 +152,16 @@ internal static class Program
         return Line.CreateBound(new XYZ(p.X + dx, p.Y + dy, 0), new XYZ(q.X + dx, q.Y + dy, 0));
     }
 
-    private static void Report(Document doc, int before)
+    private static void Report(Document doc, List<Element> before)
     {
+        foreach (var g in before.OfType<Group>().Where(g => doc.GetElement(g.Id) == null))
+            Console.WriteLine($"  group {g.Id} '{g.Name}' deleted");
         foreach (var g in doc.Elements.OfType<Group>())
         {
             var members = g.Members.Select(doc.GetElement).Where(e => e != null).ToList();
             Console.WriteLine($"  group {g.Id} '{g.Name}': {members.OfType<DetailLine>().Count()} lines, {members.OfType<DetailArc>().Count()} arcs, {members.OfType<TextNote>().Count()} texts");
         }
-        Console.WriteLine($"  elements: {before} -> {doc.Elements.Count()}");
+        Console.WriteLine($"  elements: {before.Count} -> {doc.Elements.Count()}");
     }
 
     /// <summary>The length unit that the add-in took from the active document, when the add-in tells it.</summary>

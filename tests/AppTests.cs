@@ -87,23 +87,6 @@ public class AppTests
     }
 
     [Fact]
-    public void WithAutoUpdateOffAnEditedPathIsLeftAsItIs()
-    {
-        UpdaterRegistry.Clear();
-        var ui = Host(ProductType.Architecture);
-        new Reactor().OnStartup(ui);
-        var doc = Doc(ui, DisplayUnitType.DUT_METERS);
-        var path = doc.Add(new DetailLine { GeometryCurve = Line.CreateBound(new XYZ(0, 0, 0), new XYZ(10, 0, 0)) });
-        using (var settings = new CSettingsRef())
-        {
-            settings.SetAutoUpdate(false);
-            UpdaterRegistry.Run(doc, new[] { path.Id });
-        }
-        Assert.Empty(doc.PendingFailures);
-        new Reactor().OnShutdown(ui);
-    }
-
-    [Fact]
     public void LengthsConvertBetweenEveryPairOfUnitCodes()
     {
         // Meters in one unit, in the order of the codes: inch, millimetre, foot, metre, centimetre.

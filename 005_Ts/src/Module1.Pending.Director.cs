@@ -8,7 +8,6 @@ internal unsafe partial class Module1
     internal static CGrElementBlock* aagl(CGrElementBlock* p0, CGrElementBlock* p1) => throw new NotImplementedException("aagl");
     internal static void* aagp(CGrElementBlock* p0) => throw new NotImplementedException("aagp");
     internal static void aahv() => throw new NotImplementedException("aahv");
-    internal static CDirectorPathFollowReverse* wyv(CDirectorPathFollowReverse* p0) => throw new NotImplementedException("wyv");
     internal static void xjd(CDrawProfile* p0) => throw new NotImplementedException("xjd");
     internal static int xje(CDrawProfile* p0) => throw new NotImplementedException("xje");
     internal static void xjf(CDrawProfile* p0) => throw new NotImplementedException("xjf");

@@ -92,6 +92,24 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; internal set; }
         public string Name { get; set; } = "";
         public static ChangeType GetChangeTypeAny() => new ChangeType();
+
+        private readonly Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> m_entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
+        /// <summary>Keeps the entity on the element, in place of one of the same schema.</summary>
+        public void SetEntity(Autodesk.Revit.DB.ExtensibleStorage.Entity entity) => m_entities[entity.Schema.GUID] = entity;
+        /// <summary>The element's entity of the schema; an invalid entity when it has none.</summary>
+        public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema) =>
+            m_entities.TryGetValue(schema.GUID, out var entity) ? entity : new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+    }
+
+    /// <summary>The document's elements of one class.</summary>
+    public class FilteredElementCollector : IEnumerable<Element>
+    {
+        private readonly Document m_doc;
+        private Type m_class = typeof(Element);
+        public FilteredElementCollector(Document document) { m_doc = document; }
+        public FilteredElementCollector OfClass(Type type) { m_class = type; return this; }
+        public IEnumerator<Element> GetEnumerator() => m_doc.Elements.Where(e => m_class.IsInstanceOfType(e)).ToList().GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class ElementSet : List<Element> { }
@@ -335,6 +353,8 @@ namespace Autodesk.Revit.DB
         {
             if (m_current == null) throw new InvalidOperationException("Modifying a document needs a started transaction.");
             if (m_elements.TryGetValue(id.IntegerValue, out var e)) { m_elements.Remove(id.IntegerValue); m_removed.Add(e); }
+            // A group goes with its members.
+            if (e is Group group) foreach (var member in group.Members) Delete(member);
         }
 
         /// <summary>Marks an element as changed (the host's user edited it).</summary>
@@ -612,6 +632,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     {
         private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
         public Entity(Schema schema) { Schema = schema; }
+        /// <summary>An invalid entity (of no schema).</summary>
+        public Entity() { }
         public Schema Schema { get; }
         public bool IsValid() => Schema != null;
         public T Get<T>(string field) => m_values.TryGetValue(field, out var v) ? (T)v : default(T);

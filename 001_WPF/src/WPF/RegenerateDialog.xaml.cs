@@ -12,6 +12,10 @@ namespace WPF
         private CSettingsRef m_settings = new CSettingsRef();
         private bool m_useCurrentSettings;
         private bool m_useCurrentVehicle;
+        /// <summary>
+        /// The command reads this after the window closes: true only when OK was pressed.
+        /// </summary>
+        public bool m_ok;
            
         public RegenerateDialog()
         {
@@ -43,6 +47,12 @@ namespace WPF
             Properties.Settings.Default.RegenerateDialogTop = this.Top;
             Properties.Settings.Default.RegenerateDialogLeft = this.Left;
             Properties.Settings.Default.Save();
+        }
+
+        private void ButtonOK_Click(object sender, RoutedEventArgs e)
+        {
+            m_ok = true;
+            Close();
         }
 
         private void ButtonCancel_Click(object sender, RoutedEventArgs e)

@@ -17,25 +17,33 @@ namespace AtRevitCommands
 				return Result.Failed;
 			}
 			CSettingsRef settings = new CSettingsRef();
-			Ts.Engine.CAssembly* vehicle = CurrentVehicle();
+			CSelectedVehicleRef selectedVehicle = new CSelectedVehicleRef();
+			SimulationData data = new SimulationData
+			{
+				Reverse = reverse,
+				Vehicle = selectedVehicle.CurrentVehicle(),
+				Library = selectedVehicle.CurrentLibrary(),
+				SteeringLock = settings.ROSteeringLockAngle(),
+				Articulation = settings.ROArticulatingAngle(),
+			};
+			Ts.Engine.CAssembly* vehicle = LibraryVehicle(data.Vehicle, data.Library);
 			if (vehicle == null)
 			{
 				message = "The current vehicle is not in the vehicle library.";
 				return Result.Failed;
 			}
-			return Run(commandData.Application.ActiveUIDocument, vehicle, settings.ROSteeringLockAngle(), settings.ROArticulatingAngle(), reverse, ref message);
+			return Run(commandData.Application.ActiveUIDocument, vehicle, data, ref message);
 		}
 
 		/// <summary>
-		/// The current vehicle read from the library into a new assembly (its details and units), through the vehicle
+		/// The library's vehicle of that name read into a new assembly (its details and units), through the vehicle
 		/// view's presenter; null when the library lacks it.
 		/// </summary>
-		internal static Ts.Engine.CAssembly* CurrentVehicle()
+		internal static Ts.Engine.CAssembly* LibraryVehicle(string name, string libraryName)
 		{
-			CSelectedVehicleRef selectedVehicle = new CSelectedVehicleRef();
 			CAtRevitGuiViewRef view = new CAtRevitGuiViewRef();
-			std.StdString* vehicle = Module1.NewStdString(selectedVehicle.CurrentVehicle());
-			std.StdString* library = Module1.NewStdString(selectedVehicle.CurrentLibrary());
+			std.StdString* vehicle = Module1.NewStdString(name);
+			std.StdString* library = Module1.NewStdString(libraryName);
 			Ts.Engine.CAssembly* assembly = (Ts.Engine.CAssembly*)Module1.@new(48);
 			bool found = Module1.ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)view.NativeView + 4), vehicle, library, assembly);
 			Module1.DeleteStdString(vehicle);

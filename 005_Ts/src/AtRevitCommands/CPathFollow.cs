@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -20,13 +21,24 @@ namespace AtRevitCommands
 		/// <summary>At most 2 degrees of an arc between two points of the path.</summary>
 		private const double ArcStep = Math.PI / 90.0;
 
-		internal static Result Run(UIDocument uiDoc, Ts.Engine.CAssembly* vehicle, double steeringLock, double articulation, bool reverse, ref string message)
+		internal static Result Run(UIDocument uiDoc, Ts.Engine.CAssembly* vehicle, SimulationData data, ref string message)
 		{
 			Document doc = uiDoc.Document;
 			IList<Reference> picks = uiDoc.Selection.PickObjects(ObjectType.Element, "Select the path: detail lines and arcs, end to end");
-			List<(double X, double Y)> path = PathFromPicks(doc, picks);
+			data.Path = picks.Select(pick => pick.ElementId).ToList();
+			return Simulate(doc, vehicle, data, null, ref message);
+		}
+
+		/// <summary>
+		/// The vehicle run along the data's path and drawn as one group, which keeps the data; a regenerated
+		/// simulation's group replaces the one it had (replaced), in the same transaction.
+		/// </summary>
+		internal static Result Simulate(Document doc, Ts.Engine.CAssembly* vehicle, SimulationData data, Element replaced, ref string message)
+		{
+			bool reverse = data.Reverse;
+			List<(double X, double Y)> path = PathFromPicks(doc, data.Path);
 			Ts.Engine.IMovementDescription* movement = Module1.NewPathFollow(reverse, path, Step, Tolerance);
-			Ts.Engine.CTurnSimulation2d* simulation = Module1.NewTurnSimulation(steeringLock, articulation);
+			Ts.Engine.CTurnSimulation2d* simulation = Module1.NewTurnSimulation(data.SteeringLock, data.Articulation);
 			Ts.Engine.CSweepParameter2d* sweep = (Ts.Engine.CSweepParameter2d*)Module1.@new(40);
 			Module1.InitSweepParameter2d(sweep);
 			Module1.ConfigureSweepParameter2d(sweep, true, 0.0, Tolerance, true);
@@ -35,7 +47,7 @@ namespace AtRevitCommands
 				message = ErrorText(Module1.GetSimulationErrorCode(simulation, 0));
 				return Result.Failed;
 			}
-			Element group = Draw(doc, Module1.GetFirstTurnSection(simulation), Module1.GetFirstEnvelope(simulation), reverse ? "Swept path (reverse)" : "Swept path (forward)");
+			Element group = Draw(doc, Module1.GetFirstTurnSection(simulation), Module1.GetFirstEnvelope(simulation), reverse ? "Swept path (reverse)" : "Swept path (forward)", data, replaced);
 			message = group.Name;
 			return Result.Succeeded;
 		}
@@ -58,14 +70,14 @@ namespace AtRevitCommands
 		/// The picked lines and arcs as one path, in meters: the first curve runs toward the second, each further
 		/// curve starts at the end nearer the path's end so far. Other elements are left out.
 		/// </summary>
-		internal static List<(double X, double Y)> PathFromPicks(Document doc, IList<Reference> picks)
+		internal static List<(double X, double Y)> PathFromPicks(Document doc, IList<ElementId> picks)
 		{
 			var curves = new List<List<(double X, double Y)>>();
 			byte* centreBuffer = stackalloc byte[24];
 			CTsPoint* centre = (CTsPoint*)centreBuffer;
-			foreach (Reference pick in picks)
+			foreach (ElementId pick in picks)
 			{
-				CGrElement* element = Module1.CreateNativeElement(null, doc.GetElement(pick.ElementId));
+				CGrElement* element = Module1.CreateNativeElement(null, doc.GetElement(pick));
 				if (element == null)
 				{
 					continue;
@@ -143,9 +155,10 @@ namespace AtRevitCommands
 		/// <summary>
 		/// Draws the run into the document in one transaction (the group warning suppressed): the outline of every
 		/// unit at the start, every few meters of travel and at the end, and the envelope's two edges, all detail lines
-		/// of one group, made through a graphics group and its host drawing context.
+		/// of one group, made through a graphics group and its host drawing context. The group keeps the simulation's
+		/// data; a regenerated simulation's old group (replaced) is deleted in the same transaction.
 		/// </summary>
-		internal static Element Draw(Document doc, Ts.Engine.CTurnSectionSteering* section, Ts.Engine.CSweepEnvelope2d* envelope, string name)
+		internal static Element Draw(Document doc, Ts.Engine.CTurnSectionSteering* section, Ts.Engine.CSweepEnvelope2d* envelope, string name, SimulationData data, Element replaced)
 		{
 			var lines = new List<IntPtr>();
 			// Native room for a line's two ends and for one element pointer.
@@ -196,14 +209,19 @@ namespace AtRevitCommands
 			*(int*)((byte*)dc + 56) = (int)group;
 
 			Element drawn;
-			using (Transaction transaction = new Transaction(doc, name))
+			using (Transaction transaction = new Transaction(doc, replaced == null ? name : "Regenerate " + name))
 			{
 				transaction.Start();
 				FailureHandlingOptions options = transaction.GetFailureHandlingOptions();
 				options.SetFailuresPreprocessor(new CSuppressGroupWarning());
 				transaction.SetFailureHandlingOptions(options);
+				if (replaced != null)
+				{
+					doc.Delete(replaced.Id);
+				}
 				drawn = Module1.GetBlockElement(dc);
 				drawn.Name = name;
+				data.Store(drawn);
 				transaction.Commit();
 			}
 
