@@ -96,7 +96,12 @@ internal static class Program
             {
                 string message = "";
                 var before = doc.Elements.Count();
-                Console.WriteLine($"command {c.ClassName}: {Run(() => instance.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet()))} {message}");
+                string result = Run(() => instance.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet()));
+                Console.WriteLine($"command {c.ClassName}: {result} {message}");
+                // A dialog that is WPF cannot open here: the user is taken to accept it as it opens, and the command's
+                // steps after it run as the command runs them.
+                if (result.Contains("PresentationFramework") && AfterDialog.TryGetValue(c.ClassName, out var after))
+                    Console.WriteLine($"  its dialog is WPF; {after.Choice}: {Run(() => after.Steps(Assembly.LoadFrom(c.Assembly), uiApp))}");
                 Report(doc, before);
             }
             foreach (var w in edits)
@@ -123,6 +128,20 @@ internal static class Program
         return 0;
     }
 
+    /// <summary>The commands that show a WPF dialog first: the dialog's choice as it opens and what the command does after it.</summary>
+    private static readonly Dictionary<string, (string Choice, Func<Assembly, UIApplication, Result> Steps)> AfterDialog =
+        new Dictionary<string, (string, Func<Assembly, UIApplication, Result>)>
+        {
+            ["AtRevitCommands.InsertProfile"] = ("OK with 'Use current vehicle', CInsertProfile.Execute(true)", (addIn, uiApp) =>
+            {
+                if ((Result)addIn.GetType("Ts.CCommandInit").GetMethod("RunInit").Invoke(null, new object[] { uiApp }) == Result.Failed)
+                    return Result.Failed;
+                var insertProfile = addIn.GetType("AtRevitCommands.CInsertProfile");
+                insertProfile.GetMethod("Execute").Invoke(Activator.CreateInstance(insertProfile), new object[] { true });
+                return Result.Succeeded;
+            }),
+        };
+
     private static Curve Moved(Curve curve, double dx, double dy)
     {
         if (curve is Arc a) return Arc.Create(new XYZ(a.Center.X + dx, a.Center.Y + dy, 0), a.Radius, a.StartAngle, a.EndAngle);
@@ -136,6 +155,8 @@ internal static class Program
         {
             var members = g.Members.Select(doc.GetElement).Where(e => e != null).ToList();
             Console.WriteLine($"  group {g.Id} '{g.Name}': {members.OfType<DetailLine>().Count()} lines, {members.OfType<DetailArc>().Count()} arcs, {members.OfType<TextNote>().Count()} texts");
+            foreach (var text in members.OfType<TextNote>())
+                Console.WriteLine(FormattableString.Invariant($"    text '{text.Text}' at ({text.Coord.X:0.##}, {text.Coord.Y:0.##})"));
         }
         Console.WriteLine($"  elements: {before} -> {doc.Elements.Count()}");
     }

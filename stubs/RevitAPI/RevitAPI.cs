@@ -555,7 +555,7 @@ namespace Autodesk.Revit.UI
 
     public class UIDocument
     {
-        public UIDocument(Document doc) { Document = doc; Selection = new Selection.Selection(doc); }
+        public UIDocument(Document doc) { Document = doc; Selection = doc.UiSelection ?? (doc.UiSelection = new Selection.Selection(doc)); }
         public Document Document { get; }
         public Selection.Selection Selection { get; }
     }
@@ -869,5 +869,26 @@ namespace Autodesk.Revit.UI.Selection
             }
             return picks;
         }
+    }
+}
+
+// Picking a point, as the insert profile command asks the user: the points the example queued are the user's picks. The
+// picks belong to the document's window, so every UIDocument of a document shares its selection.
+namespace Autodesk.Revit.DB
+{
+    public partial class Document
+    {
+        internal Autodesk.Revit.UI.Selection.Selection UiSelection;
+    }
+}
+
+namespace Autodesk.Revit.UI.Selection
+{
+    using Autodesk.Revit.DB;
+
+    public partial class Selection
+    {
+        /// <summary>The point the user picks next (the first queued point).</summary>
+        public XYZ PickPoint(string statusPrompt) => PickedPoints.Dequeue();
     }
 }

@@ -143,13 +143,13 @@ namespace AtRevitCommands
 		/// <summary>
 		/// Draws the run into the document in one transaction (the group warning suppressed): the outline of every
 		/// unit at the start, every few meters of travel and at the end, and the envelope's two edges, all detail lines
-		/// of one group, made through a graphics group and its host drawing context.
+		/// of one group (DrawGroup).
 		/// </summary>
 		internal static Element Draw(Document doc, Ts.Engine.CTurnSectionSteering* section, Ts.Engine.CSweepEnvelope2d* envelope, string name)
 		{
 			var lines = new List<IntPtr>();
-			// Native room for a line's two ends and for one element pointer.
-			byte* scratch = (byte*)Module1.@new(52);
+			// Native room for a line's two ends.
+			byte* scratch = (byte*)Module1.@new(48);
 			Ts.Engine.CAssembly* assembly = Module1.TurnSteeringAssembly(section);
 			int units = Module1.GetUnitCount(assembly);
 			for (int k = 0; k < units; k++)
@@ -180,16 +180,34 @@ namespace AtRevitCommands
 				}
 			}
 
+			Element drawn = DrawGroup(doc, lines, name);
+			foreach (IntPtr line in lines)
+			{
+				Module1.delete((void*)line);
+			}
+			Module1.delete(scratch);
+			return drawn;
+		}
+
+		/// <summary>
+		/// Draws the graphics elements into the document as one group, in one transaction named as the group with the
+		/// group warning suppressed, through a graphics group and its host drawing context; the elements stay the
+		/// caller's.
+		/// </summary>
+		internal static Element DrawGroup(Document doc, List<IntPtr> elements, string name)
+		{
+			// Native room for one element pointer.
+			int* item = (int*)Module1.@new(4);
 			CGrGroup* group = (CGrGroup*)Module1.@new(144);
 			*(int*)group = (int)CGrElement.ElementType.Group;
 			((byte*)group)[96] = 1;
 			int* members = (int*)((byte*)group + 120);
-			members[0] = members[1] = (int)Module1.@new(lines.Count * 4);
-			members[2] = members[0] + lines.Count * 4;
-			foreach (IntPtr line in lines)
+			members[0] = members[1] = (int)Module1.@new(elements.Count * 4);
+			members[2] = members[0] + elements.Count * 4;
+			foreach (IntPtr element in elements)
 			{
-				*(int*)(scratch + 48) = (int)line;
-				Module1.InsertElementPointer((ElementList*)members, (CGrElement**)(scratch + 48));
+				*item = (int)element;
+				Module1.InsertElementPointer((ElementList*)members, (CGrElement**)item);
 			}
 			CGrRevitBlockDc* dc = (CGrRevitBlockDc*)Module1.@new(64);
 			*(int*)((byte*)dc + 24) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(doc));
@@ -213,13 +231,9 @@ namespace AtRevitCommands
 				Module1.FreeObjectHandle((ObjectHandle*)((byte*)dc + 28));
 			}
 			Module1.delete(dc);
-			foreach (IntPtr line in lines)
-			{
-				Module1.delete((void*)line);
-			}
 			Module1.delete(members[0]);
 			Module1.delete(group);
-			Module1.delete(scratch);
+			Module1.delete(item);
 			return drawn;
 		}
 	}
