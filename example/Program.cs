@@ -96,12 +96,12 @@ internal static class Program
             {
                 string message = "";
                 var before = doc.Elements.Count();
-                string result = Run(() => instance.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet()));
-                Console.WriteLine($"command {c.ClassName}: {result} {message}");
-                // A dialog that is WPF cannot open here: the user is taken to accept it as it opens, and the command's
-                // steps after it run as the command runs them.
-                if (result.Contains("PresentationFramework") && AfterDialog.TryGetValue(c.ClassName, out var after))
-                    Console.WriteLine($"  its dialog is WPF; {after.Choice}: {Run(() => after.Steps(Assembly.LoadFrom(c.Assembly), uiApp))}");
+                var data = new ExternalCommandData(uiApp);
+                var afterDialog = AfterDialog(instance);
+                if (afterDialog != null)
+                    Console.WriteLine($"command {c.ClassName} (its dialog closed with OK): {Run(() => afterDialog(data, ref message))} {message}");
+                else
+                    Console.WriteLine($"command {c.ClassName}: {Run(() => instance.Execute(data, ref message, new ElementSet()))} {message}");
                 Report(doc, before);
             }
             foreach (var w in edits)
@@ -128,19 +128,27 @@ internal static class Program
         return 0;
     }
 
-    /// <summary>The commands that show a WPF dialog first: the dialog's choice as it opens and what the command does after it.</summary>
-    private static readonly Dictionary<string, (string Choice, Func<Assembly, UIApplication, Result> Steps)> AfterDialog =
-        new Dictionary<string, (string, Func<Assembly, UIApplication, Result>)>
+    private delegate Result CommandCall(ExternalCommandData data, ref string message);
+
+    /// <summary>
+    /// A command whose dialog is a WPF window (which cannot open here) runs as it does once the user closes the dialog
+    /// with OK as it opens: InsertProfile with "Use current vehicle" runs the command's RunInit and, by reflection,
+    /// CInsertProfile.Execute(true).
+    /// </summary>
+    private static CommandCall AfterDialog(IExternalCommand command)
+    {
+        Assembly addIn = command.GetType().Assembly;
+        if (command.GetType().FullName != "AtRevitCommands.InsertProfile")
+            return null;
+        return (ExternalCommandData data, ref string message) =>
         {
-            ["AtRevitCommands.InsertProfile"] = ("OK with 'Use current vehicle', CInsertProfile.Execute(true)", (addIn, uiApp) =>
-            {
-                if ((Result)addIn.GetType("Ts.CCommandInit").GetMethod("RunInit").Invoke(null, new object[] { uiApp }) == Result.Failed)
-                    return Result.Failed;
-                var insertProfile = addIn.GetType("AtRevitCommands.CInsertProfile");
-                insertProfile.GetMethod("Execute").Invoke(Activator.CreateInstance(insertProfile), new object[] { true });
-                return Result.Succeeded;
-            }),
+            if ((Result)addIn.GetType("Ts.CCommandInit").GetMethod("RunInit").Invoke(null, new object[] { data.Application }) == Result.Failed)
+                return Result.Failed;
+            var insertProfile = addIn.GetType("AtRevitCommands.CInsertProfile");
+            insertProfile.GetMethod("Execute").Invoke(Activator.CreateInstance(insertProfile), new object[] { true });
+            return Result.Succeeded;
         };
+    }
 
     private static Curve Moved(Curve curve, double dx, double dy)
     {

@@ -47,7 +47,7 @@ public class InsertProfileTests
     public void TheExampleDrawsTheProfileAfterTheDialog()
     {
         string output = StartTests.RunExample("InsertProfile");
-        Assert.Contains("its dialog is WPF; OK with 'Use current vehicle', CInsertProfile.Execute(true): Succeeded", output);
+        Assert.Contains("command AtRevitCommands.InsertProfile (its dialog closed with OK): Succeeded", output);
         Assert.Contains("'Vehicle profile': 51 lines, 2 arcs, 1 texts", output);
         Assert.Contains("text 'VEHICLE' at (-19.52, -36.27)", output);
         Assert.Contains("transactions: Vehicle profile", output);

@@ -41,7 +41,7 @@ namespace AtRevitCommands
 			{
 				elements.Add((IntPtr)(*(int*)item));
 			}
-			CPathFollow.DrawGroup(doc, elements, "Vehicle profile");
+			CPathFollow.DrawGroup(doc, elements, "Vehicle profile", group => group.Name = "Vehicle profile");
 			Module1.ReleaseGrElement((CGrElement*)profile);
 		}
 

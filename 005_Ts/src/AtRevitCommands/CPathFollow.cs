@@ -180,7 +180,7 @@ namespace AtRevitCommands
 				}
 			}
 
-			Element drawn = DrawGroup(doc, lines, name);
+			Element drawn = DrawGroup(doc, lines, name, group => group.Name = name);
 			foreach (IntPtr line in lines)
 			{
 				Module1.delete((void*)line);
@@ -190,11 +190,11 @@ namespace AtRevitCommands
 		}
 
 		/// <summary>
-		/// Draws the graphics elements into the document as one group, in one transaction named as the group with the
-		/// group warning suppressed, through a graphics group and its host drawing context; the elements stay the
-		/// caller's.
+		/// Draws the graphics elements into the document as one group, in one transaction of the name given with the
+		/// group warning suppressed, through a graphics group and its host drawing context; what the caller does to the
+		/// group drawn (inTransaction) is part of the transaction. The elements stay the caller's.
 		/// </summary>
-		internal static Element DrawGroup(Document doc, List<IntPtr> elements, string name)
+		internal static Element DrawGroup(Document doc, List<IntPtr> elements, string transactionName, Action<Element> inTransaction)
 		{
 			// Native room for one element pointer.
 			int* item = (int*)Module1.@new(4);
@@ -214,14 +214,14 @@ namespace AtRevitCommands
 			*(int*)((byte*)dc + 56) = (int)group;
 
 			Element drawn;
-			using (Transaction transaction = new Transaction(doc, name))
+			using (Transaction transaction = new Transaction(doc, transactionName))
 			{
 				transaction.Start();
 				FailureHandlingOptions options = transaction.GetFailureHandlingOptions();
 				options.SetFailuresPreprocessor(new CSuppressGroupWarning());
 				transaction.SetFailureHandlingOptions(options);
 				drawn = Module1.GetBlockElement(dc);
-				drawn.Name = name;
+				inTransaction(drawn);
 				transaction.Commit();
 			}
 
