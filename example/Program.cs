@@ -135,10 +135,21 @@ internal static class Program
 
     /// <summary>
     /// A command whose dialog is a WPF window (which cannot open here) runs as it does once the user closes the
-    /// dialog with OK, with the options the dialog keeps in the settings: RegenerateDialog's regeneration.
+    /// dialog with OK, with the options the dialog keeps in the settings: RegenerateDialog's regeneration, and
+    /// InsertProfile with "Use current vehicle" (the command's RunInit and, by reflection, CInsertProfile.Execute(true)).
     /// </summary>
     private static CommandCall AfterDialog(IExternalCommand command)
     {
+        Assembly addIn = command.GetType().Assembly;
+        if (command.GetType().FullName == "AtRevitCommands.InsertProfile")
+            return (ExternalCommandData data, ref string message) =>
+            {
+                if ((Result)addIn.GetType("Ts.CCommandInit").GetMethod("RunInit").Invoke(null, new object[] { data.Application }) == Result.Failed)
+                    return Result.Failed;
+                var insertProfile = addIn.GetType("AtRevitCommands.CInsertProfile");
+                insertProfile.GetMethod("Execute").Invoke(Activator.CreateInstance(insertProfile), new object[] { true });
+                return Result.Succeeded;
+            };
         var method = command.GetType().FullName == "AtRevitCommands.RegenerateDialog"
             ? command.GetType().GetMethod("Regenerate", BindingFlags.NonPublic | BindingFlags.Static)
             : null;
@@ -160,6 +171,8 @@ internal static class Program
         {
             var members = g.Members.Select(doc.GetElement).Where(e => e != null).ToList();
             Console.WriteLine($"  group {g.Id} '{g.Name}': {members.OfType<DetailLine>().Count()} lines, {members.OfType<DetailArc>().Count()} arcs, {members.OfType<TextNote>().Count()} texts");
+            foreach (var text in members.OfType<TextNote>())
+                Console.WriteLine(FormattableString.Invariant($"    text '{text.Text}' at ({text.Coord.X:0.##}, {text.Coord.Y:0.##})"));
         }
         Console.WriteLine($"  elements: {before.Count} -> {doc.Elements.Count()}");
     }
