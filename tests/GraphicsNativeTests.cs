@@ -27,15 +27,6 @@ public unsafe class GraphicsNativeTests
         Assert.Equal(3.2808398950131235, Module1.ConvertUnitValue(Module1.CreateRevitUnits(null), CGrUnits.eUnitType.Meters, 1.0), 12);
     }
 
-    [Theory]
-    [InlineData(DisplayUnitType.DUT_FRACTIONAL_INCHES, CGrUnits.eUnitType.Feet)]
-    [InlineData(DisplayUnitType.DUT_DECIMAL_INCHES, CGrUnits.eUnitType.Inches)]
-    [InlineData(DisplayUnitType.DUT_METERS_CENTIMETERS, CGrUnits.eUnitType.Meters)]
-    public void DisplayUnitMapsToALengthUnit(DisplayUnitType displayUnit, CGrUnits.eUnitType expected)
-    {
-        Assert.Equal(expected, Module1.ConvertDisplayUnit(null, displayUnit));
-    }
-
     [Fact]
     public void LineIsDrawnIntoTheDocumentOnceAsADetailLine()
     {

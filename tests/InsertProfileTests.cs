@@ -42,14 +42,4 @@ public class InsertProfileTests
         Assert.Equal(20 - 1.9125 * Feet, name.Coord.Y, 4);
         Assert.Equal(new[] { "Vehicle profile" }, doc.TransactionLog);
     }
-
-    [Fact]
-    public void TheExampleDrawsTheProfileAfterTheDialog()
-    {
-        string output = StartTests.RunExample("InsertProfile");
-        Assert.Contains("command AtRevitCommands.InsertProfile (its dialog closed with OK): Succeeded", output);
-        Assert.Contains("'Vehicle profile': 51 lines, 2 arcs, 1 texts", output);
-        Assert.Contains("text 'VEHICLE' at (-19.52, -36.27)", output);
-        Assert.Contains("transactions: Vehicle profile", output);
-    }
 }

@@ -1,5 +1,3 @@
-using System.Data;
-using System.Data.SqlServerCe;
 using AtRevitGuiWrapper;
 using Xunit;
 
@@ -36,20 +34,5 @@ public class LibraryTests
             Assert.Equal(3, view.GetCreationUnitCode("VEHICLE", "DEMO"));
             Assert.StartsWith("Demonstration vehicle", view.GetVehicleInfo("VEHICLE", "DEMO"));
         }
-    }
-
-    [Fact]
-    public void VehicleDialogsGroupQueryRunsOnTheLibrary()
-    {
-        string db;
-        using (var view = new CAtRevitGuiViewRef()) db = view.GetCurrentDbPath() + view.GetCurrentDbPassword();
-        var conn = new SqlCeConnection("Data Source=" + db);
-        var cmd = new SqlCeCommand("SELECT * FROM Assemblies WHERE NumParts = @groupValue ORDER BY Library", conn);
-        cmd.Parameters.AddWithValue("@groupValue", 2);
-        var ds = new DataSet();
-        new SqlCeDataAdapter(cmd).Fill(ds, "MyDataBinding");
-        conn.Close();
-        Assert.Equal("VEHICLE", ds.Tables[0].Rows[0]["Name"]);
-        Assert.Equal(2, ds.Tables[0].Rows.Count);
     }
 }

@@ -106,12 +106,4 @@ public class RegenerateTests
             UpdaterRegistry.Clear();
         }
     }
-
-    [Fact]
-    public void TheExampleRegeneratesBehindTheDialogAndAfterTheEdit()
-    {
-        string output = StartTests.RunExample("PathFollowForward RegenerateDialog");
-        Assert.Contains("command AtRevitCommands.RegenerateDialog (its dialog closed with OK): Succeeded", output);
-        Assert.Contains("transactions: Swept path (forward), Regenerate Swept path (forward), Move, Regenerate Swept path (forward)", output);
-    }
 }

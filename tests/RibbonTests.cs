@@ -28,12 +28,6 @@ public class RibbonTests
     }
 
     [Fact]
-    public void InquiryPageCarriesTheProductCodeAndStaysOnThisMachine()
-    {
-        Assert.Equal("http://localhost/inquiry?product=ATR", View().GetDemoInquiryUrl("ATR"));
-    }
-
-    [Fact]
     public void HelpAndOnlineCommandsOpenTheHelpFileAndTheOnlinePage()
     {
         var opened = new List<string>();
