@@ -4,7 +4,7 @@ using System;
 
 namespace Ts.Authorization
 {
-    public enum LicenseType { None, Standalone, Network, Rental, Evaluation }
+    public enum LicenseType { None, Rental, Evaluation }
 
     public enum LicenseRequest { Authorization, Evaluation, Purchase, MapRenewal }
 

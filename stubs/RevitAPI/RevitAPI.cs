@@ -15,22 +15,19 @@ namespace Autodesk.Revit.Attributes
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute
     {
-        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
-        public TransactionMode Mode { get; }
+        public TransactionAttribute(TransactionMode mode) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class RegenerationAttribute : Attribute
     {
-        public RegenerationAttribute(RegenerationOption option) { Option = option; }
-        public RegenerationOption Option { get; }
+        public RegenerationAttribute(RegenerationOption option) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class JournalingAttribute : Attribute
     {
-        public JournalingAttribute(JournalingMode mode) { Mode = mode; }
-        public JournalingMode Mode { get; }
+        public JournalingAttribute(JournalingMode mode) { }
     }
 }
 
@@ -40,7 +37,7 @@ namespace Autodesk.Revit.ApplicationServices
     using Autodesk.Revit.DB.Events;
 
     /// <summary>The product editions; the add-in skips Structure (1) and MEP (2).</summary>
-    public enum ProductType { Architecture, Structure, MEP, LT, Vasari, Revit }
+    public enum ProductType { Architecture, Structure, MEP, LT, Vasari }
 
     public class Application
     {
@@ -76,7 +73,6 @@ namespace Autodesk.Revit.DB
     {
         public ElementId(int id) { IntegerValue = id; }
         public int IntegerValue { get; }
-        public static ElementId InvalidElementId { get; } = new ElementId(-1);
         public bool Equals(ElementId other) => other != null && other.IntegerValue == IntegerValue;
         public override bool Equals(object obj) => Equals(obj as ElementId);
         public override int GetHashCode() => IntegerValue;
@@ -179,7 +175,6 @@ namespace Autodesk.Revit.DB
     public class CurveElement : Element
     {
         public Curve GeometryCurve { get; set; }
-        public GraphicsStyle LineStyle { get; set; }
     }
 
     public class DetailCurve : CurveElement { }
@@ -223,7 +218,6 @@ namespace Autodesk.Revit.DB
     public class CategoryNameMap : Dictionary<string, Category>
     {
         public bool Contains(string name) => ContainsKey(name);
-        public Category get_Item(string name) => this[name];
     }
 
     /// <summary>A category and its subcategories (line styles are subcategories of Lines).</summary>
@@ -429,8 +423,6 @@ namespace Autodesk.Revit.DB
 
         public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change) => s_entries.First(e => e.Updater.GetUpdaterId() == id).Filters.Add(filter);
 
-        public static bool IsUpdaterRegistered(UpdaterId id) => s_entries.Any(e => e.Updater.GetUpdaterId() == id);
-
         /// <summary>Host side: runs every updater whose trigger passes one of the modified elements.</summary>
         public static void Run(Document doc, ICollection<ElementId> modified)
         {
@@ -501,11 +493,10 @@ namespace Autodesk.Revit.UI
     {
         public PushButtonData(string name, string text, string assemblyName, string className)
         {
-            Name = name; Text = text; AssemblyName = assemblyName; ClassName = className;
+            Name = name; Text = text; ClassName = className;
         }
         public string Name { get; }
         public string Text { get; }
-        public string AssemblyName { get; }
         public string ClassName { get; }
     }
 
@@ -522,8 +513,7 @@ namespace Autodesk.Revit.UI
 
     public class RibbonPanel
     {
-        internal RibbonPanel(string tab, string name) { Tab = tab; Name = name; }
-        public string Tab { get; }
+        internal RibbonPanel(string name) { Name = name; }
         public string Name { get; }
         public List<PushButton> Items { get; } = new List<PushButton>();
         public object AddItem(PushButtonData data)
@@ -557,7 +547,7 @@ namespace Autodesk.Revit.UI
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
         {
             if (!Tabs.Contains(tabName)) throw new ArgumentException("No such tab: " + tabName);
-            var panel = new RibbonPanel(tabName, panelName);
+            var panel = new RibbonPanel(panelName);
             Panels.Add(panel);
             return panel;
         }
@@ -607,9 +597,8 @@ namespace Autodesk.Revit.UI.Events
 
     public class ViewActivatedEventArgs : EventArgs
     {
-        public ViewActivatedEventArgs(Document doc, View previous, View current) { Document = doc; PreviousActiveView = previous; CurrentActiveView = current; }
+        public ViewActivatedEventArgs(Document doc, View previous, View current) { Document = doc; CurrentActiveView = current; }
         public Document Document { get; }
-        public View PreviousActiveView { get; }
         public View CurrentActiveView { get; }
     }
 }
@@ -620,10 +609,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     public class Schema
     {
         private static readonly Dictionary<Guid, Schema> s_schemas = new Dictionary<Guid, Schema>();
-        public Schema(Guid guid, string name, IEnumerable<string> fields) { GUID = guid; SchemaName = name; FieldNames = fields.ToList(); s_schemas[guid] = this; }
+        public Schema(Guid guid, string name, IEnumerable<string> fields) { GUID = guid; s_schemas[guid] = this; }
         public Guid GUID { get; }
-        public string SchemaName { get; }
-        public IList<string> FieldNames { get; }
         public static Schema Lookup(Guid guid) => s_schemas.TryGetValue(guid, out var s) ? s : null;
     }
 
@@ -674,7 +661,6 @@ namespace Autodesk.Revit.DB
     {
         private Units m_units = new Units();
         public Units GetUnits() => m_units;
-        public void SetUnits(Units units) => m_units = units;
 
         /// <summary>Queues the failure for the end of the transaction, as a warning or an error by its definition.</summary>
         public void PostFailure(FailureMessage message)
@@ -718,7 +704,6 @@ namespace Autodesk.Revit.DB
     public class UpdaterInfo
     {
         public string UpdaterName { get; internal set; }
-        public string AdditionalInformation { get; internal set; }
         public bool IsOptional { get; internal set; }
         public IList<string> Triggers { get; internal set; }
     }
@@ -728,7 +713,6 @@ namespace Autodesk.Revit.DB
         public static IList<UpdaterInfo> GetRegisteredUpdaterInfos() => s_entries.Select(e => new UpdaterInfo
         {
             UpdaterName = e.Updater.GetUpdaterName(),
-            AdditionalInformation = e.Updater.GetAdditionalInformation(),
             IsOptional = e.Optional,
             Triggers = e.Filters.Select(f => f.GetType().Name).ToList(),
         }).ToList();

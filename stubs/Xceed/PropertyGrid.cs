@@ -17,7 +17,6 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
     public class PropertyGrid : Control
     {
         public bool IsReadOnly { get; set; }
-        public bool ShowTitle { get; set; }
         public bool ShowSortOptions { get; set; }
         public bool ShowSearchBox { get; set; }
         public string FilterWatermark { get; set; }

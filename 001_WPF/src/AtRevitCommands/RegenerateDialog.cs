@@ -7,7 +7,7 @@ namespace AtRevitCommands
     using Ts;
 
     /// <summary>
-    /// Declared as InsertProfile is: Revit opens no transaction for the command (the regeneration opens its own) and
+    /// Declared as InsertProfile is: the host opens no transaction for the command (the regeneration opens its own) and
     /// leaves regeneration to it; journaling records the command data.
     /// </summary>
     [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual), Journaling(JournalingMode.UsingCommandData)]
