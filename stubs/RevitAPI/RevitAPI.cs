@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.Attributes
 {
-    public enum TransactionMode { Automatic, Manual, ReadOnly }
+    public enum TransactionMode { Manual }
     public enum RegenerationOption { Manual }
     public enum JournalingMode { UsingCommandData, NoCommandData }
 
@@ -200,7 +200,7 @@ namespace Autodesk.Revit.DB
         DUT_FRACTIONAL_INCHES, DUT_DECIMAL_INCHES, DUT_METERS_CENTIMETERS,
     }
 
-    public enum GraphicsStyleType { Projection, Cut }
+    public enum GraphicsStyleType { Projection }
 
     public class Color
     {
@@ -247,8 +247,8 @@ namespace Autodesk.Revit.DB
     }
 
 
-    public enum FailureSeverity { None, Warning, Error }
-    public enum FailureProcessingResult { Continue, ProceedWithCommit, ProceedWithRollBack }
+    public enum FailureSeverity { None, Warning }
+    public enum FailureProcessingResult { Continue }
 
     public class FailureDefinitionId
     {
@@ -476,7 +476,7 @@ namespace Autodesk.Revit.UI
     using Autodesk.Revit.DB;
     using Autodesk.Revit.UI.Events;
 
-    public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
+    public enum Result { Failed = -1, Succeeded = 0 }
 
     public interface IExternalApplication
     {
@@ -662,7 +662,7 @@ namespace Autodesk.Revit.DB
         private Units m_units = new Units();
         public Units GetUnits() => m_units;
 
-        /// <summary>Queues the failure for the end of the transaction, as a warning or an error by its definition.</summary>
+        /// <summary>Queues the failure for the end of the transaction, with the severity of its definition.</summary>
         public void PostFailure(FailureMessage message)
         {
             PendingFailures.Add(new FailureMessageAccessor(message.GetFailureDefinitionId(), FailureDefinition.GetSeverity(message.GetFailureDefinitionId())));
