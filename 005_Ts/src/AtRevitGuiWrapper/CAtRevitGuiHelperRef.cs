@@ -14,12 +14,6 @@ namespace AtRevitGuiWrapper
         {
             
         }
-        /// <summary>
-        /// Returns the position of the name in the fixed list, starting at 0 for "BodyFrontToPivot"
-        /// and ending at 16 for "RearAxleCenterToRearConnector". An unknown name or null gives -1,
-        /// and the match is case sensitive. Callers depend on these positions, so add new names
-        /// only at the end.
-        /// </summary>
         public void TStringVectorToStringList(std.TStringVector* vector, List<string> list)
         {
             // The vector's elements are 28-byte wide strings from its begin pointer up to its end
@@ -43,6 +37,12 @@ namespace AtRevitGuiWrapper
             list.Add("VD");
             return list.IndexOf(dialogTag);
         }
+        /// <summary>
+        /// Returns the position of the name in the fixed list, starting at 0 for "BodyFrontToPivot"
+        /// and ending at 16 for "RearAxleCenterToRearConnector". An unknown name or null gives -1,
+        /// and the match is case sensitive. Callers depend on these positions, so add new names
+        /// only at the end.
+        /// </summary>
         public int GetPropertyItemIndex(string propertyItem)
         {
             List<string> list = new List<string>();
