@@ -42,7 +42,6 @@ public unsafe partial struct CRevitSecurityPresenter
     private static int s_stringHandler;
 
     private bool m_loaded;
-    private bool m_authorized;
     internal bool m_network;
     private LicenseType m_licenseType;
     internal int m_licenseNumber;
@@ -86,7 +85,6 @@ public unsafe partial struct CRevitSecurityPresenter
     {
         LicenseAnswer answer = LicenseServer.Query(GetProductName(), GetVersion());
         m_loaded = true;
-        m_authorized = answer.Authorized;
         m_network = answer.Network;
         m_licenseType = answer.Type;
         m_licenseNumber = answer.LicenseNumber;
