@@ -1,5 +1,5 @@
 // The host's part, and no more: reads the add-in manifest, loads the assembly, starts each
-// application, runs the command named on the command line against a document built from the input
+// application, runs the commands named on the command line against a document built from the input
 // file, raises the host's events, shuts the applications down and prints what the add-in did.
 using System;
 using System.Collections.Generic;
