@@ -4,7 +4,6 @@ namespace ATL
 {
     public unsafe partial struct AccessorBase { }
     public unsafe partial struct fu { }
-    public unsafe partial struct fv { }
 }
 
 namespace GrJson
@@ -136,7 +135,6 @@ namespace std
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct si { }
     public unsafe partial struct sj { }
     public unsafe partial struct tw { }
     public unsafe partial struct tx { }
@@ -157,7 +155,6 @@ namespace std
     public unsafe partial struct ut { }
     public unsafe partial struct uu { }
     public unsafe partial struct uv { }
-    public unsafe partial struct ux { }
     public unsafe partial struct uy { }
     public unsafe partial struct uz { }
     public unsafe partial struct va { }
