@@ -212,11 +212,7 @@ internal partial class Module1
     {
         *(int*)target = *(int*)source;
         *(int*)((nint)target + 4) = *(int*)((nint)source + 4);
-        std.StdString* message = (std.StdString*)((nint)target + 8);
-        *(int*)((nint)message + 20) = 7;
-        *(int*)((nint)message + 16) = 0;
-        *(short*)message = 0;
-        pex(message, (std.StdString*)((nint)source + 8), 0u, uint.MaxValue);
+        ConstructStringCopy((byte*)target + 8, (byte*)source + 8);
     }
 
     /// <summary>The error allocator's construct: copy-constructs at target unless target is null.</summary>

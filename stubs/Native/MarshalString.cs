@@ -27,11 +27,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The text of a wide string.</summary>
-    internal static string marshal_as(std.StdString* text)
-    {
-        char* data = 8 <= *(int*)((byte*)text + 20) ? (char*)*(int*)text : (char*)text;
-        return new string(data, 0, *(int*)((byte*)text + 16));
-    }
+    internal static string marshal_as(std.StdString* text) => StdWideString.ToManaged(text);
 
     /// <summary>A new wide string on the native heap holding text; release it with DeleteStdString.</summary>
     internal static std.StdString* NewStdString(string text) => marshal_as(text, (std.StdString*)@new(28));
@@ -46,20 +42,8 @@ internal static unsafe partial class Module1
     internal static void PushBackString(std.TStringVector* vector, string text)
     {
         int* fields = (int*)vector;
-        if (fields[1] == fields[2])
-        {
-            int count = (fields[1] - fields[0]) / 28;
-            int capacity = count == 0 ? 4 : count * 2;
-            byte* block = (byte*)@new(capacity * 28);
-            if (fields[0] != 0)
-            {
-                memmove(block, (void*)fields[0], (uint)(count * 28));
-                delete(fields[0]);
-            }
-            fields[0] = (int)block;
-            fields[1] = (int)(block + count * 28);
-            fields[2] = (int)(block + capacity * 28);
-        }
+        // The strings move to a larger block as they stand (an inline text moves with its bytes, a heap one keeps its block).
+        ReserveElements(vector, 1, 28, (first, last, dest) => (int)memmove((void*)dest, (void*)first, (uint)(last - first)), null);
         marshal_as(text, (std.StdString*)fields[1]);
         fields[1] += 28;
     }

@@ -4,7 +4,7 @@
 // 24. The text always ends with a zero character.
 using System;
 
-/// <summary>The string's internals (_Myptr, _Grow, _Copy, _Tidy, _Eos).</summary>
+/// <summary>The string's internals (_Myptr, _Copy, _Tidy, _Eos; _Grow is Module1.pfc).</summary>
 internal static unsafe class StdWideString
 {
     internal const uint InlineCapacity = 7;
@@ -62,20 +62,6 @@ internal static unsafe class StdWideString
         SetLength(s, keep);
     }
 
-    /// <summary>Makes room for newSize characters; false when the new size is zero (the string is then emptied).</summary>
-    internal static bool Grow(std.StdString* s, uint newSize)
-    {
-        if (Capacity(s) < newSize)
-        {
-            Reallocate(s, newSize, Length(s));
-        }
-        else if (newSize == 0)
-        {
-            SetLength(s, 0);
-        }
-        return newSize > 0;
-    }
-
     /// <summary>The managed text of a native string.</summary>
     internal static string ToManaged(std.StdString* s) => new string(Data(s), 0, (int)Length(s));
 }
@@ -110,7 +96,7 @@ internal static unsafe partial class Module1
             Buffer.MemoryCopy(data + offset, data, length * 2, length * 2);
             StdWideString.SetLength(text, length);
         }
-        else if (StdWideString.Grow(text, length))
+        else if (pfc(text, length, false))
         {
             Buffer.MemoryCopy(StdWideString.Data(right) + offset, StdWideString.Data(text), length * 2, length * 2);
             StdWideString.SetLength(text, length);

@@ -14,8 +14,8 @@ internal static unsafe partial class Module1
     /// <summary>wstring::append(ptr, count); text that lies inside the string itself is appended by position.</summary>
     internal static std.StdString* qky(std.StdString* p0, char* p1, uint p2)
     {
-        uint size = *(uint*)((byte*)p0 + 16);
-        char* data = 8u <= *(uint*)((byte*)p0 + 20) ? (char*)*(int*)p0 : (char*)p0;
+        uint size = StdWideString.Length(p0);
+        char* data = StdWideString.Data(p0);
         if (data <= p1 && p1 < data + size)
         {
             AppendString(p0, p0, (uint)(p1 - data), p2);
@@ -24,10 +24,8 @@ internal static unsafe partial class Module1
         if (uint.MaxValue - size <= p2) throw new System.InvalidOperationException("string too long");
         if (p2 != 0 && pfc(p0, size + p2, false))
         {
-            data = 8u <= *(uint*)((byte*)p0 + 20) ? (char*)*(int*)p0 : (char*)p0;
-            System.Buffer.MemoryCopy(p1, data + size, p2 * 2, p2 * 2);
-            *(uint*)((byte*)p0 + 16) = size + p2;
-            data[size + p2] = '\0';
+            System.Buffer.MemoryCopy(p1, StdWideString.Data(p0) + size, p2 * 2, p2 * 2);
+            StdWideString.SetLength(p0, size + p2);
         }
         return p0;
     }
