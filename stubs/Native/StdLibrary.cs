@@ -144,32 +144,16 @@ internal static unsafe partial class Module1
         return dest;
     }
 
-    internal static std.jm* qma(std.jm* first, std.jm* last, std.jm* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
-    {
-        for (; first != last; first = (std.jm*)((byte*)first + 16), dest = (std.jm*)((byte*)dest + 16))
-            ConstructVectorBlock(al, dest, first);
-        return dest;
-    }
+    internal static std.jm* qma(std.jm* first, std.jm* last, std.jm* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (std.jm*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock(al, (std.jm*)d, (std.jm*)s));
 
-    internal static _tagEnvelopePathPosition2D* qmb(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
-    {
-        for (; first != last; first = (_tagEnvelopePathPosition2D*)((byte*)first + 40), dest = (_tagEnvelopePathPosition2D*)((byte*)dest + 40))
-            ConstructPathPosition(al, dest, first);
-        return dest;
-    }
+    internal static _tagEnvelopePathPosition2D* qmb(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (_tagEnvelopePathPosition2D*)ConstructElements((int)first, (int)last, (int)dest, 40, (d, s) => ConstructPathPosition(al, (_tagEnvelopePathPosition2D*)d, (_tagEnvelopePathPosition2D*)s));
 
     // The vectors of vehicle positions are moved like any 16-byte vector: the storage changes owner.
-    internal static std.ix* qnw(std.ix* first, std.ix* last, std.ix* dest, std.ja* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
-    {
-        for (; first != last; first = (std.ix*)((byte*)first + 16), dest = (std.ix*)((byte*)dest + 16))
-            ConstructVectorBlock((std.BufferHandle*)al, (std.jm*)dest, (std.jm*)first);
-        return dest;
-    }
+    internal static std.ix* qnw(std.ix* first, std.ix* last, std.ix* dest, std.ja* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (std.ix*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock((std.BufferHandle*)al, (std.jm*)d, (std.jm*)s));
 
-    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* qnx(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.jd* al, int unused, std._Nonscalar_ptr_iterator_tag tag)
-    {
-        for (; first != last; first = (Ts.Engine.Bicycle2d._tagVehPosition2d*)((byte*)first + 64), dest = (Ts.Engine.Bicycle2d._tagVehPosition2d*)((byte*)dest + 64))
-            ConstructVehPosition(al, dest, first);
-        return dest;
-    }
+    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* qnx(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.jd* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (Ts.Engine.Bicycle2d._tagVehPosition2d*)ConstructElements((int)first, (int)last, (int)dest, 64, (d, s) => ConstructVehPosition(al, (Ts.Engine.Bicycle2d._tagVehPosition2d*)d, (Ts.Engine.Bicycle2d._tagVehPosition2d*)s));
 }

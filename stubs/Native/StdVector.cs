@@ -335,6 +335,10 @@ internal static unsafe partial class Module1
     internal static Ts.CError* qvl(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.StreamState* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.CError*)ConstructElements((int)first, (int)last, (int)dest, 36, (d, s) => ConstructError(allocator, (Ts.CError*)d, (Ts.CError*)s));
 
+    /// <summary>Copies 496-byte unit records.</summary>
+    internal static CAsmUnitData* xlr(CAsmUnitData* first, CAsmUnitData* last, CAsmUnitData* dest, NativeValueBoxC* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (CAsmUnitData*)ConstructElements((int)first, (int)last, (int)dest, 496, (d, s) => ConstructVehicleUnitData(allocator, (CAsmUnitData*)d, (CAsmUnitData*)s));
+
     /// <summary>Moves thread records, each a plain pair of 32-bit words.</summary>
     internal static Ts.Thread._tagInfo* qua(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.PairBox* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Thread._tagInfo*)ConstructElements((int)first, (int)last, (int)dest, 8, (d, s) => *(long*)d = *(long*)s);

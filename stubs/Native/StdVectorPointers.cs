@@ -11,17 +11,3 @@ internal static unsafe partial class Module1
     internal static void aaaa(std.uh* p0, uint p1) =>
         ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyEventRange(p0, (CTsEvent**)first, (CTsEvent**)last, (CTsEvent**)dest), null);
 }
-
-internal static unsafe partial class Module1
-{
-    /// <summary>Copies a range of 496-byte unit records into raw storage (uninitialized_copy); returns the end of the copies.</summary>
-    internal static CAsmUnitData* xlr(CAsmUnitData* p0, CAsmUnitData* p1, CAsmUnitData* p2, NativeValueBoxC* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
-    {
-        for (byte* source = (byte*)p0; source != (byte*)p1; source += 496)
-        {
-            ConstructVehicleUnitData(p3, p2, (CAsmUnitData*)source);
-            p2 = (CAsmUnitData*)((byte*)p2 + 496);
-        }
-        return p2;
-    }
-}
