@@ -12,6 +12,7 @@ internal static unsafe partial class Module1
     private static byte* s_region, s_top, s_end;
     private static readonly Dictionary<int, Stack<int>> s_freeBlocks = new Dictionary<int, Stack<int>>();
     private static readonly List<IntPtr> s_exitFunctions = new List<IntPtr>();
+    private static bool s_exitHooked;
     private static readonly object s_heapLock = new object();
 
     [DllImport("libc", EntryPoint = "mmap", SetLastError = true)]
@@ -87,10 +88,15 @@ internal static unsafe partial class Module1
         return (nint)destination;
     }
 
-    /// <summary>Registers a function to run when the plug-in unloads (see RunExitFunctions).</summary>
+    /// <summary>Registers a function to run when the plug-in unloads, as the process ends (see RunExitFunctions).</summary>
     internal static void _atexit_m(delegate*<void> function)
     {
-        lock (s_exitFunctions) s_exitFunctions.Add((IntPtr)function);
+        lock (s_exitFunctions)
+        {
+            if (!s_exitHooked) AppDomain.CurrentDomain.ProcessExit += (sender, e) => RunExitFunctions();
+            s_exitHooked = true;
+            s_exitFunctions.Add((IntPtr)function);
+        }
     }
 
     /// <summary>Runs the registered exit functions, last registered first.</summary>
