@@ -32,7 +32,7 @@ namespace AtRevitCommands
 				message = "The current vehicle is not in the vehicle library.";
 				return Result.Failed;
 			}
-			return Run(commandData.Application.ActiveUIDocument, vehicle, data, ref message);
+			return reverse ? RunDirected(commandData.Application.ActiveUIDocument, vehicle, data, ref message) : Run(commandData.Application.ActiveUIDocument, vehicle, data, ref message);
 		}
 
 		/// <summary>

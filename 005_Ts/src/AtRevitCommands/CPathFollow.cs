@@ -24,7 +24,7 @@ namespace AtRevitCommands
 		internal static Result Run(UIDocument uiDoc, Ts.Engine.CAssembly* vehicle, SimulationData data, ref string message)
 		{
 			Document doc = uiDoc.Document;
-			IList<Reference> picks = uiDoc.Selection.PickObjects(ObjectType.Element, "Select the path: detail lines and arcs, end to end");
+			IList<Reference> picks = data.Reverse ? PickEvent(uiDoc) : uiDoc.Selection.PickObjects(ObjectType.Element, PathPrompt);
 			data.Path = picks.Select(pick => pick.ElementId).ToList();
 			return Simulate(doc, vehicle, data, null, ref message);
 		}
