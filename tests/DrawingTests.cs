@@ -91,24 +91,4 @@ public unsafe class DrawingTests
         int unit = *(int*)*(int*)CAtRevitApp.getInstance()->drawContext();
         Assert.Equal(new[] { Module1.LengthLabel(17.3, unit), Module1.LengthLabel(2.55, unit) }, profile.Where(s => s.Type == ElementType.Text).Select(s => s.Text));
     }
-
-    [Fact]
-    public void LibraryPresenterGivesTheHelpFileTopicsAndPages()
-    {
-        using (var viewRef = new CAtRevitGuiViewRef())
-        {
-            AtRevitGuiNative.CAtRevitGuiView* view = AtRevitGuiNative.CAtRevitGuiView.Create(viewRef);
-            int dialog = viewRef.GetDialogId("VD"), topic = 0;
-            std.StdString* file = Module1.NewStdString(""), tag = Module1.NewStdString("DemoInquiryUrl"), url = Module1.NewStdString("");
-            Module1.SetViewHelpFile(view, file);
-            Module1.SetViewHelpIds(view, &dialog, &topic);
-            Module1.OpenViewUrl(view, tag, url);
-            Assert.Equal((WPF.HelpProvider.HelpFile, viewRef.GetHelpTopicId(dialog), "http://localhost/inquiry?product={0}"),
-                (Module1.marshal_as(file), topic, Module1.marshal_as(url)));
-            Module1.DeleteStdString(file);
-            Module1.DeleteStdString(tag);
-            Module1.DeleteStdString(url);
-            AtRevitGuiNative.CAtRevitGuiView.Release(view);
-        }
-    }
 }

@@ -48,4 +48,10 @@ public class RibbonTests
         Assert.True(File.Exists(new Uri(opened[0]).LocalPath), opened[0]);
         Assert.Equal("http://localhost/online", opened[1]);
     }
+
+    [Fact]
+    public void ShutdownOpensTheDemoInquiryPageOfItsSetting()
+    {
+        Assert.Equal("http://localhost/inquiry?product=ATR", View().GetDemoInquiryUrl("ATR"));
+    }
 }

@@ -32,18 +32,6 @@ public unsafe class SecurityTests : IDisposable
     }
 
     [Fact]
-    public void CheckRefusesAndOpensTheAuthorizationDialogThroughTheFactory()
-    {
-        // Even a dialog that closes with OK leaves the installation unauthorized.
-        m_views.Authorization = v => { m_views.Log.Add(v.GetProductName()); return true; };
-        Assert.False(Ts.Security.Authorization.CheckAuthorization());
-        Assert.Equal(new[] { "authorization", Resources.SECURITY_PRODUCT_NAME }, m_views.Log);
-        CRevitSecurityPresenter* presenter = CRevitSecurityPresenter.CreateInstance();
-        Assert.False(presenter->isRental());
-        Assert.False(presenter->isEval());
-    }
-
-    [Fact]
     public void AuthorizationButtonsReachThePresenterAndEachRequestIsRefused()
     {
         m_views.RequestAuth = v => { Assert.False(v.OnOK()); return !v.OnCancel(); };

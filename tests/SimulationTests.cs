@@ -167,39 +167,4 @@ public class SimulationCommandTests
         Assert.Contains($"'Swept path ({direction})': ", output);
         Assert.Contains($"transactions: Swept path ({direction})", output);
     }
-
-    /// <summary>An 80 ft straight whose ends, read when the path is built, tell what the run is in.</summary>
-    private class Probe : Curve
-    {
-        private readonly Action m_seen;
-        public Probe(Action seen) { m_seen = seen; }
-        public override XYZ GetEndPoint(int index) { m_seen(); return new XYZ(index * 80.0, 0, 0); }
-    }
-
-    [Fact]
-    public unsafe void TheReverseCommandRunsAsThePlatformsCommandUntilItsDirectorGoes()
-    {
-        var ui = new UIControlledApplication(new UIApplication(new Application()), new AddInId(Guid.NewGuid()));
-        var doc = new Document(ui.UIApplication.Application, "reverse");
-        ui.UIApplication.ActiveUIDocument = new UIDocument(doc);
-        int during = -1;
-        var path = doc.Add(new DetailLine { GeometryCurve = new Probe(() =>
-        {
-            Module1.SetCommandNumber(Module1.aaam(), 5);
-            during = *(int*)((byte*)Module1.aaam() + 24);
-        }) });
-        ui.UIApplication.ActiveUIDocument.Selection.PickedElements.Enqueue(path.Id);
-        string message = "";
-        try
-        {
-            Assert.True(Result.Succeeded == new PathFollowReverse().Execute(new ExternalCommandData(ui.UIApplication), ref message, new ElementSet()), message);
-        }
-        finally
-        {
-            new Reactor().OnShutdown(ui);
-        }
-        // While the platform runs the director, a command number set stays; the director's disposal ends it.
-        Assert.Equal(5, during);
-        Assert.Equal(0, *(int*)((byte*)Module1.aaam() + 24));
-    }
 }

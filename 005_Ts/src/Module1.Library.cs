@@ -108,8 +108,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The library file beside the plug-in (data/vehicles.db), built at first use from the shipped script
-    /// data/vehicles.sql.
+    /// The library file beside the plug-in (data/vehicles.db), built in place from the shipped script
+    /// data/vehicles.sql at first use and again when the script is newer.
     /// </summary>
     private static string VehicleLibraryFile()
     {
@@ -118,21 +118,11 @@ internal unsafe partial class Module1
         string script = Path.Combine(data, "vehicles.sql");
         if (!File.Exists(file) || File.GetLastWriteTimeUtc(file) < File.GetLastWriteTimeUtc(script))
         {
-            string building = file + "." + Guid.NewGuid().ToString("N");
-            SqlCeConnection conn = new SqlCeConnection("Data Source=" + building);
+            File.Delete(file);
+            SqlCeConnection conn = new SqlCeConnection("Data Source=" + file);
             conn.Open();
             new SqlCeCommand(File.ReadAllText(script), conn).ExecuteNonQuery();
             conn.Close();
-            // Another process may have built it meanwhile; its copy is as good.
-            try
-            {
-                File.Delete(file);
-                File.Move(building, file);
-            }
-            catch (IOException)
-            {
-                File.Delete(building);
-            }
         }
         return file;
     }
