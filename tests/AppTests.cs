@@ -67,7 +67,6 @@ public class AppTests
             {
                 settings.SetROSteeringLockAngle(38.5);
                 settings.SetAutoUpdate(false);
-                new CSelectedVehicleRef().SetCurrentVehicle("CITY BUS");
                 settings.SaveSettings();
                 settings.SetROArticulatingAngle(12.0);
             }
@@ -78,7 +77,6 @@ public class AppTests
                 Assert.Equal(38.5, settings.ROSteeringLockAngle());
                 Assert.False(settings.AutoUpdate());
                 Assert.NotEqual(12.0, settings.ROArticulatingAngle());
-                Assert.Equal("CITY BUS", new CSelectedVehicleRef().CurrentVehicle());
             }
         }
         finally

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using AtRevitCommands;
 using AtRevitGuiWrapper;
@@ -104,6 +105,37 @@ public class RegenerateTests
         {
             new Reactor().OnShutdown(m_ui);
             UpdaterRegistry.Clear();
+        }
+    }
+
+    [Fact]
+    public void AnotherVehicleInTheSettingsFileOrInTheDocumentRunsAsTheDemoVehicle()
+    {
+        string path = Module1.SettingsFilePath();
+        string kept = File.Exists(path) ? File.ReadAllText(path) : null;
+        new Reactor().OnShutdown(m_ui);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, "{\"CurrentVehicle\":\"CITY BUS\",\"CurrentLibrary\":\"SAMPLES\",\"UseCurrentVehicle\":false}");
+        try
+        {
+            Group bus = Simulate(NewLine(0));
+            CPathFollow.SimulationData data = CPathFollow.SimulationData.Read(bus);
+            Assert.Equal(("VEHICLE", "DEMO"), (data.Vehicle, data.Library));
+
+            // A simulation stored elsewhere with another vehicle is regenerated with the demo vehicle.
+            data.Vehicle = "CITY BUS";
+            data.Library = "SAMPLES";
+            data.Store(bus);
+            string message = "";
+            Assert.Equal(Result.Succeeded, AtRevitCommands.RegenerateDialog.Regenerate(new ExternalCommandData(m_ui.UIApplication), ref message));
+            Group again = Assert.Single(Groups());
+            Assert.Equal("VEHICLE", CPathFollow.SimulationData.Read(again).Vehicle);
+            Assert.Equal(bus.Members.Count, again.Members.Count);
+        }
+        finally
+        {
+            if (kept == null) File.Delete(path); else File.WriteAllText(path, kept);
+            new Reactor().OnShutdown(m_ui);
         }
     }
 }

@@ -41,8 +41,8 @@ internal class CTsReactor : IUpdater
 	}
 
 	/// <summary>
-	/// Called by the host with the changed path elements (the trigger set in Reactor.OnStartup). With auto update on,
-	/// the simulations that follow them are regenerated; when that fails the edit stands and the warning is posted.
+	/// Called by the host with the changed path elements (the trigger set in Reactor.OnStartup). With auto update on
+	/// and the commands' licence check passed, the simulations that follow them are regenerated; when that fails the edit stands and the warning is posted.
 	/// </summary>
 	public virtual void Execute(UpdaterData data)
 	{
@@ -54,6 +54,16 @@ internal class CTsReactor : IUpdater
 		}
 		if (!autoUpdate)
 		{
+			return;
+		}
+		if (!Ts.Security.Authorization.RunCommand())
+		{
+			// The licensing error is shown once a session.
+			if (CTsReactor.s_showLicensingErrorMessage)
+			{
+				CTsReactor.s_showLicensingErrorMessage = false;
+				CRevitSecurityPresenter.ShowMessage(Ts.Security.SecurityStringId.NotAuthorized);
+			}
 			return;
 		}
 		try

@@ -183,13 +183,7 @@ internal static unsafe partial class Module1
         *(double*)data = 45.0;
         *(double*)(data + 8) = 50.0;
         data[16] = 1;
-        *(int*)(data + 20) = 2;
-        SetNativeText((int*)(data + CAtRevitSettings.Vehicle), "VEHICLE");
-        SetNativeText((int*)(data + CAtRevitSettings.Library), "DEMO");
-        SetNativeText((int*)(data + CAtRevitSettings.ProfileType), "Articulated Bus");
-        SetNativeText((int*)(data + CAtRevitSettings.ProfileTypeFilename), "Articulated Bus");
-        SetNativeText((int*)(data + CAtRevitSettings.VehicleClass), "Bus");
-        SetNativeText((int*)(data + CAtRevitSettings.Region), "Local");
+        SetDemoVehicle(data);
         SetNativeText((int*)(data + CAtRevitSettings.IndexName), "Library");
         SetNativeText((int*)(data + CAtRevitSettings.Culture), "en-US");
         string path = SettingsFilePath();
@@ -221,8 +215,25 @@ internal static unsafe partial class Module1
                         break;
                 }
             }
+            // The demo lets one vehicle be used: another stored vehicle gives the demo vehicle, as the vehicle dialog does.
+            if (GetNativeText((int*)(data + CAtRevitSettings.Vehicle)) != "VEHICLE" || GetNativeText((int*)(data + CAtRevitSettings.Library)) != "DEMO")
+            {
+                SetDemoVehicle(data);
+            }
         }
         return data;
+    }
+
+    /// <summary>The demo vehicle, the two-part articulated bus of the DEMO library, as the current vehicle.</summary>
+    private static void SetDemoVehicle(byte* data)
+    {
+        *(int*)(data + 20) = 2;
+        SetNativeText((int*)(data + CAtRevitSettings.Vehicle), "VEHICLE");
+        SetNativeText((int*)(data + CAtRevitSettings.Library), "DEMO");
+        SetNativeText((int*)(data + CAtRevitSettings.ProfileType), "Articulated Bus");
+        SetNativeText((int*)(data + CAtRevitSettings.ProfileTypeFilename), "Articulated Bus");
+        SetNativeText((int*)(data + CAtRevitSettings.VehicleClass), "Bus");
+        SetNativeText((int*)(data + CAtRevitSettings.Region), "Local");
     }
 
     /// <summary>Writes the settings data to the settings file as one JSON object.</summary>

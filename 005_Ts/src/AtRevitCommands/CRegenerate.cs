@@ -18,8 +18,8 @@ namespace AtRevitCommands
 		/// <summary>
 		/// Runs each simulation of the document again on its path and replaces its group: every simulation, or (with
 		/// changedPaths) those that follow one of the changed path elements. The settings and the vehicle are the
-		/// ones each simulation used, or the current ones where "use current settings" and "use current vehicle"
-		/// say so. A simulation that cannot run again stops the regeneration with its error.
+		/// ones each simulation used (a stored vehicle other than the demo vehicle runs as the demo vehicle), or the
+		/// current ones where "use current settings" and "use current vehicle" say so. A simulation that cannot run again stops the regeneration with its error.
 		/// </summary>
 		public unsafe void Regenerate(Document doc, ICollection<ElementId> changedPaths)
 		{
@@ -50,6 +50,12 @@ namespace AtRevitCommands
 				{
 					data.Vehicle = selectedVehicle.CurrentVehicle();
 					data.Library = selectedVehicle.CurrentLibrary();
+				}
+				else if (data.Vehicle != "VEHICLE" || data.Library != "DEMO")
+				{
+					// The demo runs only its own vehicle, whatever vehicle the document stored.
+					data.Vehicle = "VEHICLE";
+					data.Library = "DEMO";
 				}
 				Ts.Engine.CAssembly* vehicle = CPathFollow.LibraryVehicle(data.Vehicle, data.Library);
 				if (vehicle == null)
