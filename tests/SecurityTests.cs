@@ -25,10 +25,13 @@ public unsafe class SecurityTests : IDisposable
     public void StartUpRegistersTheFactoryTheAppInfoAndTheStringHandler()
     {
         ITsSecurityRevitAppInfo.AppInfo = null;
-        Assert.Equal(Result.Succeeded, new AtRevitCommands.Authorization().OnStartup(null));
+        // The splash screen opens last, and its WPF window cannot load here.
+        Assert.ThrowsAny<Exception>(() => new AtRevitCommands.Authorization().OnStartup(null));
         Assert.IsType<CRevitViewFactoryImp>(CCore.getInstance()->getViewFactory());
         Assert.IsType<CAtSecurityRevitAppInfo>(ITsSecurityRevitAppInfo.AppInfo);
         Assert.Equal(Resources.SECURITY_PRODUCT_NAME, CRevitSecurityPresenter.GetString(SecurityStringId.ProductName));
+        // The server's answer was kept before the splash opened.
+        Assert.True(CRevitSecurityPresenterRef.UnloadSecurity());
     }
 
     [Fact]
@@ -60,12 +63,21 @@ public unsafe class SecurityTests : IDisposable
     }
 
     [Fact]
-    public void UnloadDropsThePresenterAndItsStringHandler()
+    public void StartUpOpensTheSplashHandedToTheApplicationAndUnloadDropsThePresenter()
     {
+        var splash = new Splash();
+        new Ts.SetSplashSceen(splash);
         Assert.False(CRevitSecurityPresenterRef.Initialize());
+        Assert.Equal(1, splash.Opened);
         Assert.True(CRevitSecurityPresenterRef.UnloadSecurity());
         Assert.Equal("", CRevitSecurityPresenter.GetString(SecurityStringId.ProductName));
         Assert.False(CRevitSecurityPresenterRef.UnloadSecurity());
+    }
+
+    private class Splash : Ts.CSplashScreenInferace
+    {
+        public int Opened;
+        public override void Open() => Opened++;
     }
 
     /// <summary>A view factory registered the program's way; its dialogs log what they are asked and press what a test gives them.</summary>

@@ -33,7 +33,8 @@ public class StartTests
         Assert.Contains("manifest: 3 applications, 9 commands", output);
         Assert.Contains("start AtRevitCommands.Reactor: Succeeded", output);
         Assert.Contains("triggers: ElementIsCurveDrivenFilter", output);
-        Assert.Contains("start AtRevitCommands.Authorization: Succeeded", output);
+        // The security start-up opens the splash screen last; its WPF window cannot load here.
+        Assert.Contains("start AtRevitCommands.Authorization: error: FileNotFoundException: Could not load file or assembly 'PresentationFramework", output);
         Assert.Contains("start AtRevitCommands.RevitRibbon: Succeeded", output);
         Assert.Contains("tab 'Swept Path Demo'", output);
         Assert.Contains("panel 'Configure': Settings -> AtRevitCommands.Settings, Vehicles -> AtRevitCommands.Vehicles", output);

@@ -132,7 +132,7 @@ internal static unsafe partial class Module1
         *slot = 0;
     }
 
-    private static object GetHandleTarget(int* slot)
+    internal static object GetHandleTarget(int* slot)
     {
         return GCHandle.FromIntPtr((IntPtr)(*slot)).Target;
     }

@@ -93,10 +93,15 @@ public unsafe partial struct CRevitSecurityPresenter
         return answer;
     }
 
-    /// <summary>Start-up validation: it opens no dialog.</summary>
+    /// <summary>
+    /// Start-up validation: it opens no dialog. Once the server's answer is kept, the splash screen that the
+    /// application holds (handed over by SetSplashSceen) opens.
+    /// </summary>
     public bool Initialize()
     {
-        return Load().Authorized;
+        bool authorized = Load().Authorized;
+        (Module1.GetHandleTarget((int*)((byte*)Module1.vmi() + 36)) as Ts.CSplashScreenInferace)?.Open();
+        return authorized;
     }
 
     /// <summary>
