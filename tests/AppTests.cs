@@ -58,7 +58,7 @@ public class AppTests
     [Fact]
     public void SavedSettingsAreReadInTheNextSession()
     {
-        string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AtRevit", "Settings.json");
+        string path = Module1.SettingsFilePath();
         string kept = File.Exists(path) ? File.ReadAllText(path) : null;
         var ui = Host(ProductType.Architecture);
         try

@@ -42,7 +42,8 @@ internal class CTsReactor : IUpdater
 
 	/// <summary>
 	/// Called by the host with the changed path elements (the trigger set in Reactor.OnStartup). With auto update on
-	/// and the commands' licence check passed, the simulations that follow them are regenerated; when that fails the edit stands and the warning is posted.
+	/// and the commands' licence check passed, the simulations that follow them are regenerated; when that fails the
+	/// edit stands and the warning is posted.
 	/// </summary>
 	public virtual void Execute(UpdaterData data)
 	{

@@ -19,7 +19,8 @@ namespace AtRevitCommands
 		/// Runs each simulation of the document again on its path and replaces its group: every simulation, or (with
 		/// changedPaths) those that follow one of the changed path elements. The settings and the vehicle are the
 		/// ones each simulation used (a stored vehicle other than the demo vehicle runs as the demo vehicle), or the
-		/// current ones where "use current settings" and "use current vehicle" say so. A simulation that cannot run again stops the regeneration with its error.
+		/// current ones where "use current settings" and "use current vehicle" say so. A simulation that cannot run
+		/// again stops the regeneration with its error.
 		/// </summary>
 		public unsafe void Regenerate(Document doc, ICollection<ElementId> changedPaths)
 		{
