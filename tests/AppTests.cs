@@ -37,7 +37,7 @@ public class AppTests
         ui.ControlledApplication.RaiseDocumentOpened(Doc(ui, DisplayUnitType.DUT_MILLIMETERS));
         Assert.Equal("Millimeters", new CDocumentRef().CurrentUnitTypeStr());
         ui.ControlledApplication.RaiseDocumentCreated(Doc(ui, DisplayUnitType.DUT_FRACTIONAL_INCHES));
-        Assert.Equal((int)new CUnitConverter().Feet(), new CDocumentRef().CurrentUnitType());
+        Assert.Equal((int)new CUnitConverter().Inches(), new CDocumentRef().CurrentUnitType());
         ui.RaiseViewActivated(Doc(ui, DisplayUnitType.DUT_DECIMAL_INCHES), null, null);
         Assert.Equal("Inches", new CDocumentRef().CurrentUnitTypeStr());
 

@@ -13,8 +13,8 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe void CopyPathState(Ts.Engine.CSweepPath2d* path, Ts.Engine.CSweepPath2d* other) {
         if ((nint)path != (nint)other) {
-            pvd((SweepPathVector*)((nint)other + 4), (SweepPathVector*)((nint)path + 4));
-            pvf((ExtSweepPathVector*)((nint)other + 20), (ExtSweepPathVector*)((nint)path + 20));
+            pvd((SweepPathVector*)((nint)path + 4), (SweepPathVector*)((nint)other + 4));
+            pvf((ExtSweepPathVector*)((nint)path + 20), (ExtSweepPathVector*)((nint)other + 20));
         }
     }
 

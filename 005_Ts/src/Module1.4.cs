@@ -268,7 +268,8 @@ partial class Module1
 
     internal static unsafe Ts.CErrMsg* CreateErrMsg(Ts.CErrMsg* errMsg, std.StdString* msg, std.StdString* programName, Ts.CErrMsg.ErrType type)
     {
-        new Ts.CErrMsgCli(msg, programName, type);
+        // The message object is kept by a GCHandle (as an int) in the first word.
+        *(int*)errMsg = (int)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(new Ts.CErrMsgCli(msg, programName, type)));
         return errMsg;
     }
 

@@ -398,7 +398,7 @@ internal partial class Module1
 
 	internal static unsafe sbyte* GetNameNodeIsNilFlag([In] rq._Node* _Pnode)
 	{
-		return (sbyte*)_Pnode + 44;
+		return (sbyte*)_Pnode + 45;
 	}
 
 	internal static unsafe rm* ReturnNameValue([In] rm* _Val)

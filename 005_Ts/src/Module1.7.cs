@@ -802,12 +802,15 @@ unsafe static partial class Module1
 
     internal static double GetLineLength(CGrLine* grLine)
     {
-        return GetAngleBetweenPoints((CTsPoint*)((int)grLine + 32), (CTsPoint*)((int)grLine + 8));
+        double dx = *(double*)((int)grLine + 32) - *(double*)((int)grLine + 8);
+        double dy = *(double*)((int)grLine + 40) - *(double*)((int)grLine + 16);
+        double dz = *(double*)((int)grLine + 48) - *(double*)((int)grLine + 24);
+        return System.Math.Sqrt(dx * dx + dy * dy + dz * dz);
     }
 
     internal static double GetLineOriginAngle(CGrLine* grLine)
     {
-        return GetAngleBetweenPoints((CTsPoint*)((int)grLine + 8), (CTsPoint*)((int)grLine + 8));
+        return GetAngleBetweenPoints((CTsPoint*)((int)grLine + 32), (CTsPoint*)((int)grLine + 8));
     }
 
     /// <summary>

@@ -620,7 +620,7 @@ internal static partial class Module1
                 }
                 else if ((global::Autodesk.Revit.DB.DisplayUnitType)pDisplayUnitType == global::Autodesk.Revit.DB.DisplayUnitType.DUT_FRACTIONAL_INCHES)
                 {
-                        result = CGrUnits.eUnitType.Feet;
+                        result = CGrUnits.eUnitType.Inches;
                 }
                 else if ((global::Autodesk.Revit.DB.DisplayUnitType)pDisplayUnitType == global::Autodesk.Revit.DB.DisplayUnitType.DUT_METERS)
                 {

@@ -258,14 +258,14 @@ internal static unsafe partial class Module1
             DestroyPolylines);
 
     /// <summary>Assigns the 20-byte path positions of source into target.</summary>
-    internal static void pvd(SweepPathVector* source, SweepPathVector* target) =>
+    internal static void pvd(SweepPathVector* target, SweepPathVector* source) =>
         AssignElements(target, source, 20,
             (first, last, dest) => ConstructElements(first, last, dest, 20, (d, s) => AssignPathGeomPosition((Ts.Engine.CPathGeomPosition2d*)d, (Ts.Engine.CPathGeomPosition2d*)s)),
             (first, last, dest) => (int)CopyPathPositions(target, (Ts.Engine.CPathGeomPosition2d*)first, (Ts.Engine.CPathGeomPosition2d*)last, (Ts.Engine.CPathGeomPosition2d*)dest),
             DestroyPathPositions);
 
     /// <summary>Assigns the 16-byte point vectors of source into target.</summary>
-    internal static void pvf(std.ExtSweepPathVector* source, std.ExtSweepPathVector* target) =>
+    internal static void pvf(std.ExtSweepPathVector* target, std.ExtSweepPathVector* source) =>
         AssignElements(target, source, 16,
             (first, last, dest) => (int)CopyFragments((std.PathFragment*)first, (std.PathFragment*)last, (std.PathFragment*)dest),
             (first, last, dest) => (int)CopyExtFragments(target, (std.PathFragment*)first, (std.PathFragment*)last, (std.PathFragment*)dest),
