@@ -131,7 +131,7 @@ internal unsafe partial class Module1
     private static DataTable QueryLibrary(CAtRevitGuiModel* model, string sql, string vehicle = null, string library = null, int unit = -1)
     {
         SqlCeConnection conn = new SqlCeConnection("Data Source=" + marshal_as((StdString*)*(int*)model) + marshal_as((StdString*)*((int*)model + 1)));
-        SqlCeCommand cmd = new SqlCeCommand(sql, conn);
+        using SqlCeCommand cmd = new SqlCeCommand(sql, conn);
         if (vehicle != null)
         {
             cmd.Parameters.AddWithValue("@name", vehicle);
@@ -142,7 +142,8 @@ internal unsafe partial class Module1
             cmd.Parameters.AddWithValue("@unit", unit);
         }
         DataSet ds = new DataSet();
-        new SqlCeDataAdapter(cmd).Fill(ds, "Library");
+        using SqlCeDataAdapter da = new SqlCeDataAdapter(cmd);
+        da.Fill(ds, "Library");
         conn.Close();
         return ds.Tables[0];
     }

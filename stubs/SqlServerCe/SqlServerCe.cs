@@ -39,7 +39,7 @@ namespace System.Data.SqlServerCe
         public void AddWithValue(string parameterName, object value) => m_command.Parameters.AddWithValue(parameterName, value);
     }
 
-    public sealed class SqlCeCommand
+    public sealed class SqlCeCommand : IDisposable
     {
         internal readonly SqliteCommand Command;
 
@@ -56,9 +56,11 @@ namespace System.Data.SqlServerCe
             try { return Command.ExecuteNonQuery(); }
             catch (SqliteException ex) { throw new SqlCeException(ex.Message, ex); }
         }
+
+        public void Dispose() => Command.Dispose();
     }
 
-    public sealed class SqlCeDataAdapter
+    public sealed class SqlCeDataAdapter : IDisposable
     {
         private readonly SqliteDataAdapter m_adapter;
 
@@ -73,5 +75,7 @@ namespace System.Data.SqlServerCe
             try { return m_adapter.Fill(dataSet, srcTable); }
             catch (SqliteException ex) { throw new SqlCeException(ex.Message, ex); }
         }
+
+        public void Dispose() => m_adapter.Dispose();
     }
 }

@@ -23,9 +23,13 @@ namespace WPF
                 new Uri(RevitApp.m_imagePath + "ATicon.ico", UriKind.RelativeOrAbsolute));
             Icon = (System.Windows.Media.ImageSource)icon;
 
-            // Upgrade pulls user settings forward from an earlier application version, so it runs
-            // before any saved setting is read.
-            Properties.Settings.Default.Upgrade();
+            // Upgrade pulls user settings forward from an earlier application version once, so it
+            // runs before any saved setting is read.
+            if (Properties.Settings.Default.UpgradeRequired)
+            {
+                Properties.Settings.Default.Upgrade();
+                Properties.Settings.Default.UpgradeRequired = false;
+            }
             this.InitializeComponent();
 
             // The fields are set before the check boxes, because setting IsChecked to true raises
@@ -106,7 +110,7 @@ namespace WPF
 
                 // For example, with a working-area bottom of 1040 and a Height of 180, maxTop is
                 // 860.
-                double maxTop = System.Windows.Forms.Screen.AllScreens[0].WorkingArea.Bottom - this.Height;
+                double maxTop = System.Windows.SystemParameters.WorkArea.Bottom - this.Height;
                 if (this.Top > maxTop)
                 {
                     this.Top = maxTop;
@@ -117,7 +121,7 @@ namespace WPF
                     this.Left = 0;
                 }
 
-                double maxLeft = System.Windows.Forms.Screen.AllScreens[0].WorkingArea.Right - this.Width;
+                double maxLeft = System.Windows.SystemParameters.WorkArea.Right - this.Width;
                 if (this.Left > maxLeft)
                 {
                     this.Left = maxLeft;

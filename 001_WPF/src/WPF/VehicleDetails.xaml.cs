@@ -1573,9 +1573,13 @@ namespace WPF
 			// folder.
 			Uri iconUri = new Uri(RevitApp.m_imagePath + "ATicon.ico", UriKind.RelativeOrAbsolute);
 			this.Icon = BitmapFrame.Create(iconUri);
-			// Upgrade carries saved settings forward, so the position restored at the end of the
-			// constructor is the last one saved.
-			WPF.Properties.Settings.Default.Upgrade();
+			// Upgrade carries an earlier version's saved settings forward once; after that the
+			// position restored at the end of the constructor is the last one saved.
+			if (WPF.Properties.Settings.Default.UpgradeRequired)
+			{
+				WPF.Properties.Settings.Default.Upgrade();
+				WPF.Properties.Settings.Default.UpgradeRequired = false;
+			}
 			this.InitializeComponent();
 			
 			this.m_vehicleName = vehicle;
@@ -1965,9 +1969,9 @@ namespace WPF
 			// The canvases have fixed sizes in the XAML, so each size change is applied as a
 			// delta. For example, if the border grows from 440 to 500, 60 is added to both part
 			// canvases. The same width delta widens the vehicle canvases, whose height stays
-			// fixed.
-			double widthChange = e.NewSize.Width - e.PreviousSize.Width;
-			double heightChange = e.NewSize.Height - e.PreviousSize.Height;
+			// fixed. At the first layout the previous size is 0 and the canvases keep their sizes.
+			double widthChange = e.PreviousSize.Width == 0 ? 0 : e.NewSize.Width - e.PreviousSize.Width;
+			double heightChange = e.PreviousSize.Height == 0 ? 0 : e.NewSize.Height - e.PreviousSize.Height;
 
 			// p. 1 - initial resizing works, the canvas dimensions are now predefined
 			// and no longer depend on defective, relative scaling			
@@ -2106,9 +2110,9 @@ namespace WPF
 				if (Top < 0)
 					Top = 0;
 
-				// Working-area bounds come from Windows Forms in screen pixels and are compared
-				// directly with the WPF Top and Height.
-				double bottom = System.Windows.Forms.Screen.AllScreens[0].WorkingArea.Bottom - Height;
+				// The primary screen's working area, in device-independent units like Top and
+				// Height.
+				double bottom = System.Windows.SystemParameters.WorkArea.Bottom - Height;
 
 				if (Top > bottom)
 					Top = bottom;
@@ -2117,7 +2121,7 @@ namespace WPF
 				if (Left < 0)
 					Left = 0;
 
-				double right = System.Windows.Forms.Screen.AllScreens[0].WorkingArea.Right - Width;
+				double right = System.Windows.SystemParameters.WorkArea.Right - Width;
 
 				if (Left > right)
 					Left = right;

@@ -71,7 +71,11 @@ namespace WPF
 		{
   			Uri iconUri = new Uri(RevitApp.m_imagePath + "ATicon.ico", UriKind.RelativeOrAbsolute);
     		this.Icon = BitmapFrame.Create(iconUri);
-			Settings.Default.Upgrade();
+			if (Settings.Default.UpgradeRequired)
+			{
+				Settings.Default.Upgrade();
+				Settings.Default.UpgradeRequired = false;
+			}
 			this.InitializeComponent();
 			// This must come after InitializeComponent because it indexes vehicleGrid.Columns;
 			// passing 1 applies the grouped layout with the extra columns hidden.
@@ -258,6 +262,8 @@ namespace WPF
   			{
   	   			this.listGroups.Items.Add(item);
   			}
+			// The list keeps GroupList's order, so a selected index reads the same entry there.
+			this.listGroups.Items.SortDescriptions.Clear();
 		}
 		private void TranslateAndUpdateTypeGroupList(List <string> groupList)
 		{
@@ -463,7 +469,7 @@ namespace WPF
 
 			try 
 			{
-  				SqlCeCommand cmd = new SqlCeCommand(SQLCmd,conn);
+  				using SqlCeCommand cmd = new SqlCeCommand(SQLCmd,conn);
 				if (!string.IsNullOrEmpty(lastGroup))
 				{
 					int numParts;
@@ -478,7 +484,7 @@ namespace WPF
 						cmd.Parameters.AddWithValue("@groupValue", lastValue);
 					}
 				}
-  				SqlCeDataAdapter da = new SqlCeDataAdapter(cmd);
+  				using SqlCeDataAdapter da = new SqlCeDataAdapter(cmd);
   				DataSet ds = new DataSet();
   				da.Fill(ds, "MyDataBinding");
 				// These double columns hold each dimension converted to meters so that grid
@@ -758,7 +764,7 @@ namespace WPF
 	   			{
 		   			this.Top = 0;
 		   		}
-		   		double bottom =  System.Windows.Forms.Screen.AllScreens[0].WorkingArea.Bottom - this.Height;
+		   		double bottom =  System.Windows.SystemParameters.WorkArea.Bottom - this.Height;
 		   		if (this.Top > bottom )
 		   		{
 		   			this.Top = bottom;
@@ -768,7 +774,7 @@ namespace WPF
 	   			{
 		   			this.Left = 0;
 		   		}
-		   		double right =  System.Windows.Forms.Screen.AllScreens[0].WorkingArea.Right - this.Width;
+		   		double right =  System.Windows.SystemParameters.WorkArea.Right - this.Width;
 		   		if (this.Left > right )
 		   		{
 		   			this.Left = right;
