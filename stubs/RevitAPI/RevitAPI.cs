@@ -719,7 +719,7 @@ namespace Autodesk.Revit.DB
     }
 }
 
-// ---- The host's internal proxies and the public types that the plug-in's marshalling layer (004_part) converts.
+// ---- The host's internal proxies and the public types that the plug-in's marshalling layer (src/Module1.Conversions.cs) converts.
 // A proxy wraps its public object and hands it back; the other types carry only what the marshalling reads.
 
 namespace Autodesk.Revit.Proxy
