@@ -18,8 +18,8 @@ namespace AtRevitCommands
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            // If initialisation returns -1, the command fails before any dialog is shown.
-            if((int)CCommandInit.RunInit(commandData.Application) == -1)
+            // If initialisation returns Failed, the command fails before any dialog is shown.
+            if(CCommandInit.RunInit(commandData.Application) == Result.Failed)
             {
                 return Result.Failed;
             }

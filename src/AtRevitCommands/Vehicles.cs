@@ -17,7 +17,7 @@ namespace AtRevitCommands
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             // The dialog reads the active document's unit, so the application is initialised first.
-            if ((int)CCommandInit.RunInit(commandData.Application) == -1)
+            if (CCommandInit.RunInit(commandData.Application) == Result.Failed)
             {
                 return Result.Failed;
             }
