@@ -21,7 +21,7 @@ namespace WPF
         {
             BitmapFrame icon = BitmapFrame.Create(
                 new Uri(RevitApp.m_imagePath + "ATicon.ico", UriKind.RelativeOrAbsolute));
-            Icon = (System.Windows.Media.ImageSource)icon;
+            Icon = icon;
 
             // Upgrade pulls user settings forward from an earlier application version once, so it
             // runs before any saved setting is read.

@@ -1949,9 +1949,9 @@ namespace WPF
 		private void OnPropertyItemChanged(object sender, RoutedEventArgs e)
 		{
 			this.m_previousPropertyName = this.m_currentPropertyName;
-			// The selected property is cast through object to a string. The new name and the
-			// previous one together drive the draw context for dimension highlighting.
-			this.m_currentPropertyName = (string)(object)this.VehicleProperties.SelectedProperty;
+			// The selected property is cast to a string. The new name and the previous one
+			// together drive the draw context for dimension highlighting.
+			this.m_currentPropertyName = (string)this.VehicleProperties.SelectedProperty;
 
 			this.m_detailView.GetDrawContext(this.m_previousPropertyName,
 												this.m_currentPropertyName, true,
