@@ -42,7 +42,7 @@ namespace AtRevitCommands
                 string revitvers = application.ControlledApplication.VersionNumber.ToString();
 
                 // Created ahead of the ribbon; the buttons below read RevitApp's static paths.
-                RevitApp ranWPF = new RevitApp(revitvers);
+                RevitApp revitApp = new RevitApp(revitvers);
 
                 // set command culture
                 CultureInfo cci = new CultureInfo(m_settingsRef.CultureInfo());

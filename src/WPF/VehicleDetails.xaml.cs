@@ -1604,10 +1604,10 @@ namespace WPF
 			this.m_partPlanView.Init();
 
 			// p. 3 - collect the active documents display code and string
-			CDocumentRef m_activeDoc = new CDocumentRef();
+			CDocumentRef activeDoc = new CDocumentRef();
 
-			this.m_displayUnitCode = m_activeDoc.CurrentUnitType();
-			this.m_displayUnitString = m_activeDoc.CurrentUnitTypeStr();
+			this.m_displayUnitCode = activeDoc.CurrentUnitType();
+			this.m_displayUnitString = activeDoc.CurrentUnitTypeStr();
 
 			// Only codes 0 to 5 are accepted. Any other code triggers a warning, and the window
 			// then uses code 3 with the meters label, so the code and the label stay paired.

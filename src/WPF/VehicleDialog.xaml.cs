@@ -96,7 +96,7 @@ namespace WPF
 			m_displayUnitString = m_document.CurrentUnitTypeStr();
 
 			CUnitConverter converter = new CUnitConverter();
-			int m = (int)converter.Meters();
+			int metersCode = (int)converter.Meters();
 
 			// This assumes the unit codes from Inches through CM form a contiguous range; any code
 			// outside it is treated as unknown and replaced with meters.
@@ -108,7 +108,7 @@ namespace WPF
 					System.Windows.MessageBoxButton.OK,
 					System.Windows.MessageBoxImage.Exclamation);
 
-				m_displayUnitCode = m;
+				m_displayUnitCode = metersCode;
 				m_displayUnitString = TS.Properties.Resources.UNIT_METERS;
 			}
 			// The display unit is saved to settings right away, before the dialog is shown.
@@ -286,8 +286,8 @@ namespace WPF
 			this.m_regions.Clear();
 			foreach (string item in groupList)
 			{
-				string italianId = GetRegionId(item);
-				string translatedStr = TS.Properties.Resources.ResourceManager.GetString(italianId);
+				string regionId = GetRegionId(item);
+				string translatedStr = TS.Properties.Resources.ResourceManager.GetString(regionId);
 				this.listGroups.Items.Add(translatedStr);
 				// Two regions that translate to the same text would make Add throw on the
 				// duplicate key; the same holds for classes.
@@ -305,8 +305,8 @@ namespace WPF
 			this.m_classes.Clear();
 			foreach (string item in groupList)
 			{
-				string italianId = GetClassId(item);
-				string translatedStr = TS.Properties.Resources.ResourceManager.GetString(italianId);
+				string classId = GetClassId(item);
+				string translatedStr = TS.Properties.Resources.ResourceManager.GetString(classId);
 				this.listGroups.Items.Add(translatedStr);
 				this.m_classes.Add(translatedStr, item);
 			}
@@ -743,7 +743,7 @@ namespace WPF
 		}
 		private void RestoreWindowSettings()
 		{
-  			int y = System.Windows.Forms.SystemInformation.MonitorCount;
+  			int numMonitors = System.Windows.Forms.SystemInformation.MonitorCount;
    
 			this.Top = WPF.Properties.Settings.Default.VehicleDialogTop;
 			this.Left = WPF.Properties.Settings.Default.VehicleDialogLeft;
@@ -758,7 +758,7 @@ namespace WPF
 	  		}
    			// Clamping runs only with a single monitor; on multiple monitors the saved position is
    			// used unchanged.
-   			if ( y == 1)
+   			if ( numMonitors == 1)
    			{
 	   			if (this.Top < 0)
 	   			{

@@ -20,9 +20,9 @@ namespace Ts.Security
         public static Boolean InitializeSecurity()
         {
             //Initialize Adapter for View to passing function calls/data from Modal Dialog (Presenter)to/from Window (View) via the Adapter
-            CRevitViewFactoryImp m_CRevitViewFactoryImp = new CRevitViewFactoryImp();
+            CRevitViewFactoryImp viewFactory = new CRevitViewFactoryImp();
             // Registers the dialog adapters through which the presenter opens its windows.
-            m_CRevitViewFactoryImp.CreateFactory();
+            viewFactory.CreateFactory();
 
             //Initialize the AppInfo object
             CAtSecurityRevitAppInfo.CreateInstance();
