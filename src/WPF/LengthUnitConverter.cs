@@ -32,13 +32,13 @@ namespace WPF
                 
                 }
     
-                double lengthUnit = 1;
+                double scalingFactor = 1;
 
                 AtRevitGuiWrapper.CUnitConverter unitConverter = new AtRevitGuiWrapper.CUnitConverter(profileUnit, mainWndUnits);
 
-                lengthUnit = unitConverter.GetScalingFactor();
+                scalingFactor = unitConverter.GetScalingFactor();
 
-                double length = lengthM * lengthUnit;
+                double length = lengthM * scalingFactor;
 
                 // The decimals follow the display unit: codes 0 and 4 get one place, 1 gets none,
                 // and every other code gets two. For example 12.345 prints as "12.3", "12" or
