@@ -1604,10 +1604,10 @@ namespace WPF
 			this.m_partPlanView.Init();
 
 			// p. 3 - collect the active documents display code and string
-			CDocumentRef m_activeDoc = new CDocumentRef();
+			CDocumentRef activeDoc = new CDocumentRef();
 
-			this.m_displayUnitCode = m_activeDoc.CurrentUnitType();
-			this.m_displayUnitString = m_activeDoc.CurrentUnitTypeStr();
+			this.m_displayUnitCode = activeDoc.CurrentUnitType();
+			this.m_displayUnitString = activeDoc.CurrentUnitTypeStr();
 
 			// Only codes 0 to 5 are accepted. Any other code triggers a warning, and the window
 			// then uses code 3 with the meters label, so the code and the label stay paired.
@@ -1949,9 +1949,9 @@ namespace WPF
 		private void OnPropertyItemChanged(object sender, RoutedEventArgs e)
 		{
 			this.m_previousPropertyName = this.m_currentPropertyName;
-			// The selected property is cast through object to a string. The new name and the
-			// previous one together drive the draw context for dimension highlighting.
-			this.m_currentPropertyName = (string)(object)this.VehicleProperties.SelectedProperty;
+			// The selected property is cast to a string. The new name and the previous one
+			// together drive the draw context for dimension highlighting.
+			this.m_currentPropertyName = (string)this.VehicleProperties.SelectedProperty;
 
 			this.m_detailView.GetDrawContext(this.m_previousPropertyName,
 												this.m_currentPropertyName, true,
