@@ -83,7 +83,7 @@ internal static partial class Module1
         // pointers are cleared either way so the vector reads as empty.
         if (*(int*)vector != 0)
         {
-            abni((std._Container_base0*)vector);
+            OrphanAllIterators((std._Container_base0*)vector);
             // Each 16-byte inner block owns its own storage, so every block is released before the
             // outer array is freed.
             DestroyVectorBlocks(vector, (std.jm*)*(int*)vector, (std.jm*)*(int*)((nint)vector + 4));
@@ -138,7 +138,7 @@ internal static partial class Module1
     {
         if (*(int*)buffer != 0)
         {
-            abni((std._Container_base0*)buffer);
+            OrphanAllIterators((std._Container_base0*)buffer);
             delete((void*)(*(int*)buffer));
         }
 
@@ -179,7 +179,7 @@ internal static partial class Module1
             {
                 if (*(int*)current != 0)
                 {
-                    abni((std._Container_base0*)current);
+                    OrphanAllIterators((std._Container_base0*)current);
                     delete((void*)(*(int*)current));
                 }
 
@@ -387,7 +387,7 @@ internal static partial class Module1
                     // overwritten.
                     if (*(int*)_Dest != 0)
                     {
-                        abni((std._Container_base0*)_Dest);
+                        OrphanAllIterators((std._Container_base0*)_Dest);
                         delete((void*)(*(int*)_Dest));
                     }
 
@@ -441,7 +441,7 @@ internal static partial class Module1
     {
         if (*(int*)block != 0)
         {
-            abni((std._Container_base0*)block);
+            OrphanAllIterators((std._Container_base0*)block);
             delete((void*)(*(int*)block));
         }
 
@@ -457,7 +457,7 @@ internal static partial class Module1
         {
             if (*(int*)block != 0)
             {
-                abni((std._Container_base0*)block);
+                OrphanAllIterators((std._Container_base0*)block);
                 delete((void*)(*(int*)block));
             }
 
@@ -500,7 +500,7 @@ internal static partial class Module1
     {
         if (*(int*)_Pdest != 0)
         {
-            abni((std._Container_base0*)_Pdest);
+            OrphanAllIterators((std._Container_base0*)_Pdest);
             delete((void*)(*(int*)_Pdest));
         }
 
@@ -845,7 +845,7 @@ internal static partial class Module1
                 {
                     if (*(int*)_Dest != 0)
                     {
-                        abni((std._Container_base0*)_Dest);
+                        OrphanAllIterators((std._Container_base0*)_Dest);
                         delete((void*)(*(int*)_Dest));
                     }
 

@@ -13,8 +13,8 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe void CopyPathState(Ts.Engine.CSweepPath2d* path, Ts.Engine.CSweepPath2d* other) {
         if ((nint)path != (nint)other) {
-            pvd((SweepPathVector*)((nint)path + 4), (SweepPathVector*)((nint)other + 4));
-            pvf((ExtSweepPathVector*)((nint)path + 20), (ExtSweepPathVector*)((nint)other + 20));
+            AssignPathPositionVector((SweepPathVector*)((nint)path + 4), (SweepPathVector*)((nint)other + 4));
+            AssignFragmentVector((ExtSweepPathVector*)((nint)path + 20), (ExtSweepPathVector*)((nint)other + 20));
         }
     }
 
@@ -59,7 +59,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void ClearPathEntries(SweepPathVector* entries) {
-        pvm(entries);
+        ClearPathPositions(entries);
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ internal partial class Module1 {
         // When end equals the capacity word, the buffer is full and is grown by one element before
         // the new slot is written.
         if ((int)end == *(int*)((nint)vector + 8)) {
-            pqg(vector, 1u);
+            ReserveFragments(vector, 1u);
         }
         PathFragment* source = isOwnElement ? (PathFragment*)(index * 16 + *(int*)vector) : _Val;
         PathFragment* target = (PathFragment*)*(int*)((nint)vector + 4);
@@ -83,7 +83,7 @@ internal partial class Module1 {
         // so the size only grows once a copy has succeeded.
         try {
             if (target != null) {
-                pvh(target, source);
+                CopyConstructFragment(target, source);
             }
             constructed = true;
         } finally {
@@ -100,7 +100,7 @@ internal partial class Module1 {
 
     internal static unsafe Ts.Engine.CPathGeomPosition2d* CopyPathPositions(SweepPathVector* vector, Ts.Engine.CPathGeomPosition2d* _First, Ts.Engine.CPathGeomPosition2d* _Last, Ts.Engine.CPathGeomPosition2d* _Ptr) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwb(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), tag);
+        return CopyPathPositionsUninitialized(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), tag);
     }
 
     internal static unsafe PathFragment* CopyFragments(PathFragment* _First, PathFragment* _Last, PathFragment* _Dest) {
@@ -110,14 +110,14 @@ internal partial class Module1 {
 
     internal static unsafe PathFragment* CopyExtFragments(ExtSweepPathVector* vector, PathFragment* _First, PathFragment* _Last, PathFragment* _Ptr) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwe(_First, _Last, _Ptr, (FragmentAllocator*)((nint)vector + 12), tag);
+        return CopyFragmentsUninitialized(_First, _Last, _Ptr, (FragmentAllocator*)((nint)vector + 12), tag);
     }
 
     internal static unsafe void ConstructFragment(FragmentAllocator* _Alval, PathFragment* _Pdest, PathFragment* _Src) {
         bool constructed = false;
         try {
             if (_Pdest != null) {
-                pvh(_Pdest, _Src);
+                CopyConstructFragment(_Pdest, _Src);
             }
             constructed = true;
         } finally {
@@ -129,12 +129,12 @@ internal partial class Module1 {
 
     internal static unsafe Ts.Engine.CPoint2d* CopyPointRange(PathFragment* fragment, PointAllocator _First, PointAllocator _Last, Ts.Engine.CPoint2d* _Ptr) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwf(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), tag);
+        return CopyPoint2dUninitialized(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), tag);
     }
 
     internal static unsafe Ts.Engine.CPathGeomPosition2d* CopyPathPositionRange(SweepPathVector* vector, Ts.Engine.CPathGeomPosition2d* _First, Ts.Engine.CPathGeomPosition2d* _Last, Ts.Engine.CPathGeomPosition2d* _Ptr) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwg(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), 0, tag);
+        return MovePathPositionsUninitialized(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), 0, tag);
     }
 
     /// <summary>
@@ -146,14 +146,14 @@ internal partial class Module1 {
         PathFragment* source = _First;
         while ((nint)source != (nint)_Last) {
             if ((nint)_Dest != (nint)source) {
-                abni((std._Container_base0*)_Dest);
+                OrphanAllIterators((std._Container_base0*)_Dest);
                 int sourceBegin = *(int*)source;
                 int sourceEnd = *(int*)((nint)source + 4);
                 int newCount = (sourceEnd - sourceBegin) / 24;
                 // An empty source clears the destination points but keeps the destination
                 // fragment.
                 if (newCount == 0) {
-                    pqc(_Dest);
+                    ClearFragment(_Dest);
                 } else {
                     int destBegin = *(int*)_Dest;
                     int oldCount = (*(int*)((nint)_Dest + 4) - destBegin) / 24;
@@ -171,7 +171,7 @@ internal partial class Module1 {
                         if ((uint)newCount <= (uint)((*(int*)((nint)_Dest + 8) - destBegin) / 24)) {
                             Ts.Engine.CPoint2d* middle = (Ts.Engine.CPoint2d*)(oldCount * 24 + sourceBegin);
                             CopyPoints((Ts.Engine.CPoint2d*)sourceBegin, middle, (Ts.Engine.CPoint2d*)destBegin, tag);
-                            *(int*)((nint)_Dest + 4) = (int)pwj(middle, (Ts.Engine.CPoint2d*)*(int*)((nint)source + 4), (Ts.Engine.CPoint2d*)*(int*)((nint)_Dest + 4), allocator, tag);
+                            *(int*)((nint)_Dest + 4) = (int)CopyPoint2dUninitialized(middle, (Ts.Engine.CPoint2d*)*(int*)((nint)source + 4), (Ts.Engine.CPoint2d*)*(int*)((nint)_Dest + 4), allocator, tag);
                         } else {
                             // When capacity is too small, the old buffer is freed first and a new
                             // one of exactly newCount points is allocated. If that allocation
@@ -180,8 +180,8 @@ internal partial class Module1 {
                                 delete((void*)destBegin);
                             }
                             uint capacity = (uint)((*(int*)((nint)source + 4) - *(int*)source) / 24);
-                            if (pvp(_Dest, capacity)) {
-                                *(int*)((nint)_Dest + 4) = (int)pwj((Ts.Engine.CPoint2d*)*(int*)source, (Ts.Engine.CPoint2d*)*(int*)((nint)source + 4), (Ts.Engine.CPoint2d*)*(int*)_Dest, allocator, tag);
+                            if (AllocateFragmentPoints(_Dest, capacity)) {
+                                *(int*)((nint)_Dest + 4) = (int)CopyPoint2dUninitialized((Ts.Engine.CPoint2d*)*(int*)source, (Ts.Engine.CPoint2d*)*(int*)((nint)source + 4), (Ts.Engine.CPoint2d*)*(int*)_Dest, allocator, tag);
                             }
                         }
                     }
@@ -325,7 +325,7 @@ internal partial class Module1 {
 
     internal static unsafe void ClearUnits(AssemblyUnitVector* units) {
         if (*(int*)units != 0) {
-            abni((std._Container_base0*)units);
+            OrphanAllIterators((std._Container_base0*)units);
             delete((void*)*(int*)units);
         }
         *(int*)units = 0;
@@ -342,7 +342,7 @@ internal partial class Module1 {
         bool isOwnElement = (nuint)(nint)_Val < end && (uint)*(int*)units <= (nuint)(nint)_Val;
         nint index = ((nint)_Val - *(int*)units) >> 2;
         if ((int)end == *(int*)((nint)units + 8)) {
-            pyg(units, 1u);
+            ReserveUnits(units, 1u);
         }
         Ts.Engine.CAssemblyUnit** source = isOwnElement ? (Ts.Engine.CAssemblyUnit**)(index * 4 + *(int*)units) : _Val;
         Ts.Engine.CAssemblyUnit** target = (Ts.Engine.CAssemblyUnit**)*(int*)((nint)units + 4);
@@ -428,7 +428,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void SetPositionCount(Ts.Engine.CAssemblyUnit* unit, int totalNum) {
-        pzj((AssemblyPositionVector*)((nint)unit + 12), (uint)totalNum);
+        ResizeUnitPositions((AssemblyPositionVector*)((nint)unit + 12), (uint)totalNum);
     }
 
     internal static unsafe void AddPosition(Ts.Engine.CAssemblyUnit* unit, Ts.Engine.CAssemblyUnitPosition* newPosition) {
@@ -453,7 +453,7 @@ internal partial class Module1 {
 
     internal static unsafe void ClearPositions(AssemblyPositionVector* positions) {
         if (*(int*)positions != 0) {
-            abni((std._Container_base0*)positions);
+            OrphanAllIterators((std._Container_base0*)positions);
             delete((void*)*(int*)positions);
         }
         *(int*)positions = 0;
@@ -469,7 +469,7 @@ internal partial class Module1 {
         bool isOwnElement = (nuint)(nint)_Val < end && (uint)*(int*)positions <= (nuint)(nint)_Val;
         nint index = ((nint)_Val - *(int*)positions) / 56;
         if ((int)end == *(int*)((nint)positions + 8)) {
-            pzm(positions, 1u);
+            ReserveUnitPositions(positions, 1u);
         }
         Ts.Engine.CAssemblyUnitPosition* source = isOwnElement ? (Ts.Engine.CAssemblyUnitPosition*)(index * 56 + *(int*)positions) : _Val;
         Ts.Engine.CAssemblyUnitPosition* target = (Ts.Engine.CAssemblyUnitPosition*)*(int*)((nint)positions + 4);
@@ -493,7 +493,7 @@ internal partial class Module1 {
 
     internal static unsafe Ts.Engine.CAssemblyUnitPosition* CopyPositionRange(AssemblyPositionVector* positions, Ts.Engine.CAssemblyUnitPosition* _First, Ts.Engine.CAssemblyUnitPosition* _Last, Ts.Engine.CAssemblyUnitPosition* _Ptr) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pzt(_First, _Last, _Ptr, (AssemblyPositionAllocator*)((nint)positions + 12), 0, tag);
+        return CopyUnitPositionsUninitialized(_First, _Last, _Ptr, (AssemblyPositionAllocator*)((nint)positions + 12), 0, tag);
     }
 
     internal static unsafe void ConstructPositionElement(AssemblyPositionAllocator* _Alval, Ts.Engine.CAssemblyUnitPosition* _Pdest, Ts.Engine.CAssemblyUnitPosition* _Src) {

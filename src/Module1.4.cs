@@ -134,7 +134,7 @@ partial class Module1
         // case, so a second call does nothing.
         if (*(int*)table != 0)
         {
-            abni((std._Container_base0*)table);
+            OrphanAllIterators((std._Container_base0*)table);
             delete((void*)*(int*)table);
         }
         *(int*)table = 0;
@@ -146,7 +146,7 @@ partial class Module1
     {
         if (*(int*)view != 0)
         {
-            abni((std._Container_base0*)view);
+            OrphanAllIterators((std._Container_base0*)view);
             delete((void*)*(int*)view);
         }
         *(int*)view = 0;
@@ -166,7 +166,7 @@ partial class Module1
 
     internal static unsafe Ts.Thread._tagInfo* MoveThreadInfos(std.TableView* view, Ts.Thread._tagInfo* _First, Ts.Thread._tagInfo* _Last, Ts.Thread._tagInfo* _Ptr)
     {
-        return qua(_First, _Last, _Ptr, (std.PairBox*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return MoveThreadInfoUninitialized(_First, _Last, _Ptr, (std.PairBox*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
     internal static unsafe long* MoveLongs(std.TableBase* table, long* _First, long* _Last, long* _Ptr)
@@ -211,12 +211,12 @@ partial class Module1
         if ((byte)inside != 0)
         {
             // The index is taken before the capacity step. The copy then finds the source from the
-            // list start as it stands after qve. For example, a value 72 bytes past the start is
+            // list start as it stands after ReserveErrors. For example, a value 72 bytes past the start is
             // error 2 (72 / 36).
             uint index = (uint)(int)(((nint)_Val - *(int*)list) / 36);
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qve(list, 1u);
+                ReserveErrors(list, 1u);
             }
             // The new error is written at the old end, and the end pointer moves on by one 36-byte
             // error only after the copy returns.
@@ -227,7 +227,7 @@ partial class Module1
         {
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qve(list, 1u);
+                ReserveErrors(list, 1u);
             }
             qvk((Ts.CError*)*(int*)((nint)list + 4), _Val);
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 36;
@@ -236,7 +236,7 @@ partial class Module1
 
     internal static unsafe Ts.CError* MoveErrors(std.ErrorListBase* list, Ts.CError* _First, Ts.CError* _Last, Ts.CError* _Ptr)
     {
-        return qvl(_First, _Last, _Ptr, (std.StreamState*)((nint)list + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return CopyErrorsUninitialized(_First, _Last, _Ptr, (std.StreamState*)((nint)list + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
     internal static unsafe Ts.CError* CopyErrors(Ts.CError* _First, Ts.CError* _Last, Ts.CError* _Dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -824,11 +824,11 @@ partial class Module1
         if ((byte)inside != 0)
         {
             // Same rule as for errors, with 8-byte elements. A value 16 bytes past the start is
-            // index 2, and it is read again from the list start after qfk has run.
+            // index 2, and it is read again from the list start after ReserveDoubles has run.
             nint index = (nint)_Val - *(int*)list >> 3;
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qfk(list, 1u);
+                ReserveDoubles(list, 1u);
             }
             double* source = (double*)(index * 8 + *(int*)list);
             double* target = (double*)*(int*)((nint)list + 4);
@@ -858,7 +858,7 @@ partial class Module1
         {
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qfk(list, 1u);
+                ReserveDoubles(list, 1u);
             }
             void* slot = (void*)*(int*)((nint)list + 4);
             double* saved = (double*)slot;

@@ -108,7 +108,7 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return CopyUnitDataUninitialized(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)_Tree + 12), 0, _Iter_cat);
 	}
 
 	internal static unsafe qq* GetValueAddress([In] qq* _Val)

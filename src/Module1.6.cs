@@ -122,7 +122,7 @@ internal unsafe partial class Module1
         // three words end up zero, leaving the vector empty and reusable.
         if (*(int*)self != 0)
         {
-            abni((std._Container_base0*)self);
+            OrphanAllIterators((std._Container_base0*)self);
             delete((void*)(*(int*)self));
         }
         *(int*)self = 0;
@@ -341,7 +341,7 @@ internal unsafe partial class Module1
     {
         if (*(int*)self != 0)
         {
-            abni((std._Container_base0*)self);
+            OrphanAllIterators((std._Container_base0*)self);
             delete((void*)(*(int*)self));
         }
         *(int*)self = 0;

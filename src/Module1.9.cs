@@ -506,7 +506,7 @@ internal static partial class Module1
                 return (CGrBlockLibrary*)0;
         }
         /// <summary>
-        /// Frees the list's buffer if its first word is non-null, after abni runs on the container.
+        /// Frees the list's buffer if its first word is non-null, after OrphanAllIterators runs on the container.
         /// All three words are then zeroed so the list reads as empty and a second call does no
         /// double free. It always reports success.
         /// </summary>
@@ -514,7 +514,7 @@ internal static partial class Module1
         {
                 if (*(int*)colorList != 0)
                 {
-                        abni((std._Container_base0*)colorList);
+                        OrphanAllIterators((std._Container_base0*)colorList);
                         delete(*(int*)colorList);
                 }
                 *(int*)colorList = 0;

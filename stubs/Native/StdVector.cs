@@ -13,7 +13,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The same orphaning, as the other vectors' instantiations call it.</summary>
-    internal static void abni(std._Container_base0* container) => OrphanAll(container);
+    internal static void OrphanAllIterators(std._Container_base0* container) => OrphanAll(container);
 
     /// <summary>_Container_base0::_Swap_all: no iterator lists to exchange.</summary>
     internal static void SwapAll(std._Container_base0* left, std._Container_base0* right)
@@ -149,28 +149,28 @@ internal static unsafe partial class Module1
         ReserveElements(vector, count, 4, (first, last, dest) => (int)CopyTurnSectionRange(vector, (Ts.Engine.ITurnSection**)first, (Ts.Engine.ITurnSection**)last, (Ts.Engine.ITurnSection**)dest), null);
 
     /// <summary>Room for more unit pointers in an assembly's unit list.</summary>
-    internal static void pyg(AssemblyUnitVector* vector, uint count) =>
+    internal static void ReserveUnits(AssemblyUnitVector* vector, uint count) =>
         ReserveElements(vector, count, 4, (first, last, dest) => (int)MoveUnits(vector, (Ts.Engine.CAssemblyUnit**)first, (Ts.Engine.CAssemblyUnit**)last, (Ts.Engine.CAssemblyUnit**)dest), null);
 
     /// <summary>Room for more doubles.</summary>
-    internal static void qfk(std.DoubleList* vector, uint count) =>
+    internal static void ReserveDoubles(std.DoubleList* vector, uint count) =>
         ReserveElements(vector, count, 8, (first, last, dest) => (int)MoveDoubles((std.DoubleVector*)vector, (double*)first, (double*)last, (double*)dest), null);
 
     /// <summary>Room for more 56-byte unit positions.</summary>
-    internal static void pzm(AssemblyPositionVector* vector, uint count) =>
+    internal static void ReserveUnitPositions(AssemblyPositionVector* vector, uint count) =>
         ReserveElements(vector, count, 56, (first, last, dest) => (int)CopyPositionRange(vector, (Ts.Engine.CAssemblyUnitPosition*)first, (Ts.Engine.CAssemblyUnitPosition*)last, (Ts.Engine.CAssemblyUnitPosition*)dest), null);
 
     /// <summary>
     /// vector::resize for the 56-byte unit positions: grows with zeroed positions (the origin for both pivots and a
     /// zero angle), or drops the positions past the new size.
     /// </summary>
-    internal static void pzj(AssemblyPositionVector* vector, uint newSize)
+    internal static void ResizeUnitPositions(AssemblyPositionVector* vector, uint newSize)
     {
         int* fields = (int*)vector;
         uint used = (uint)((fields[1] - fields[0]) / 56);
         if (used < newSize)
         {
-            pzm(vector, newSize - used);
+            ReserveUnitPositions(vector, newSize - used);
             for (int p = fields[1]; p != fields[0] + (int)newSize * 56; p += 8)
             {
                 *(long*)p = 0;
@@ -184,13 +184,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Room for more 16-byte point vectors; each is moved, leaving the old slot empty.</summary>
-    internal static void pqg(std.ExtSweepPathVector* vector, uint count) =>
+    internal static void ReserveFragments(std.ExtSweepPathVector* vector, uint count) =>
         ReserveElements(vector, count, 16,
             (first, last, dest) => (int)InsertPoint2dVectorRange(vector, (std.PathFragment*)first, (std.PathFragment*)last, (std.PathFragment*)dest),
             (first, last) => ResetPoint2dVectorRange(vector, (std.PathFragment*)first, (std.PathFragment*)last));
 
     /// <summary>Room for more 36-byte errors; each is copied and the old ones destroyed.</summary>
-    internal static void qve(std.ErrorListBase* vector, uint count) =>
+    internal static void ReserveErrors(std.ErrorListBase* vector, uint count) =>
         ReserveElements(vector, count, 36,
             (first, last, dest) => (int)MoveErrors(vector, (Ts.CError*)first, (Ts.CError*)last, (Ts.CError*)dest),
             (first, last) => DestroyErrorRange((Ts.CError*)first, (Ts.CError*)last, (std.StreamState*)((byte*)vector + 12), default(std._Nonscalar_ptr_iterator_tag)));
@@ -206,17 +206,17 @@ internal static unsafe partial class Module1
     internal static bool AllocateGeometryPositions(std.GeometryPositionVector* vector, uint count) => BuyElements(vector, count, 40);
 
     /// <summary>A new block for count 24-byte points.</summary>
-    internal static bool pvp(std.PathFragment* vector, uint count) => BuyElements(vector, count, 24);
+    internal static bool AllocateFragmentPoints(std.PathFragment* vector, uint count) => BuyElements(vector, count, 24);
 
     internal static void ClearDoubleList(std.DoubleVector* vector) => ClearElements(vector, null);
 
     internal static void ClearGeometryPositions(std.GeometryPositionVector* vector) => ClearElements(vector, null);
 
     /// <summary>Clears a vector of 24-byte points.</summary>
-    internal static void pqc(std.PathFragment* vector) => ClearElements(vector, null);
+    internal static void ClearFragment(std.PathFragment* vector) => ClearElements(vector, null);
 
     /// <summary>Clears a vector of 20-byte path positions, releasing each one's geometry positions.</summary>
-    internal static void pvm(SweepPathVector* vector) => ClearElements(vector, DestroyPathPositions);
+    internal static void ClearPathPositions(SweepPathVector* vector) => ClearElements(vector, DestroyPathPositions);
 
     /// <summary>Destroys the 28-byte polylines in [first, last).</summary>
     private static void DestroyPolylines(int first, int last)
@@ -258,41 +258,41 @@ internal static unsafe partial class Module1
             DestroyPolylines);
 
     /// <summary>Assigns the 20-byte path positions of source into target.</summary>
-    internal static void pvd(SweepPathVector* target, SweepPathVector* source) =>
+    internal static void AssignPathPositionVector(SweepPathVector* target, SweepPathVector* source) =>
         AssignElements(target, source, 20,
             (first, last, dest) => ConstructElements(first, last, dest, 20, (d, s) => AssignPathGeomPosition((Ts.Engine.CPathGeomPosition2d*)d, (Ts.Engine.CPathGeomPosition2d*)s)),
             (first, last, dest) => (int)CopyPathPositions(target, (Ts.Engine.CPathGeomPosition2d*)first, (Ts.Engine.CPathGeomPosition2d*)last, (Ts.Engine.CPathGeomPosition2d*)dest),
             DestroyPathPositions);
 
     /// <summary>Assigns the 16-byte point vectors of source into target.</summary>
-    internal static void pvf(std.ExtSweepPathVector* target, std.ExtSweepPathVector* source) =>
+    internal static void AssignFragmentVector(std.ExtSweepPathVector* target, std.ExtSweepPathVector* source) =>
         AssignElements(target, source, 16,
             (first, last, dest) => (int)CopyFragments((std.PathFragment*)first, (std.PathFragment*)last, (std.PathFragment*)dest),
             (first, last, dest) => (int)CopyExtFragments(target, (std.PathFragment*)first, (std.PathFragment*)last, (std.PathFragment*)dest),
             (first, last) => ResetPoint2dVectorRange(target, (std.PathFragment*)first, (std.PathFragment*)last));
 
     /// <summary>Copy-constructs a vector of 24-byte points in raw memory at target.</summary>
-    internal static void pvh(std.PathFragment* target, std.PathFragment* source)
+    internal static void CopyConstructFragment(std.PathFragment* target, std.PathFragment* source)
     {
         int* right = (int*)source;
-        if (pvp(target, (uint)((right[1] - right[0]) / 24)))
+        if (AllocateFragmentPoints(target, (uint)((right[1] - right[0]) / 24)))
         {
             int* left = (int*)target;
-            left[1] = (int)pwj((Ts.Engine.CPoint2d*)right[0], (Ts.Engine.CPoint2d*)right[1], (Ts.Engine.CPoint2d*)left[0], (std.Point2dAllocator*)((byte*)target + 12), default(std._Nonscalar_ptr_iterator_tag));
+            left[1] = (int)CopyPoint2dUninitialized((Ts.Engine.CPoint2d*)right[0], (Ts.Engine.CPoint2d*)right[1], (Ts.Engine.CPoint2d*)left[0], (std.Point2dAllocator*)((byte*)target + 12), default(std._Nonscalar_ptr_iterator_tag));
         }
     }
 
     // Uninitialized copies and moves (std::_Uninit_copy / _Uninit_move): each element is constructed in raw memory at
     // dest by the element's own constructor; the end written is returned.
 
-    internal static Ts.Engine.CPoint2d* pwj(Ts.Engine.CPoint2d* first, Ts.Engine.CPoint2d* last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(Ts.Engine.CPoint2d* first, Ts.Engine.CPoint2d* last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
         CopyPoint2dRecords(first, last, dest, tag);
 
     internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(Ts.Engine.CPoint2d* first, Ts.Engine.CPoint2d* last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         CopyPoint2dRecords(first, last, dest, tag);
 
     /// <summary>The same copy, from a range given by two iterators.</summary>
-    internal static Ts.Engine.CPoint2d* pwf(std.PointAllocator first, std.PointAllocator last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(std.PointAllocator first, std.PointAllocator last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
         CopyPoint2dRecords((Ts.Engine.CPoint2d*)*(int*)&first, (Ts.Engine.CPoint2d*)*(int*)&last, dest, tag);
 
     internal static Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositionsUninitialized(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest, std.GeometryPositionAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
@@ -316,31 +316,31 @@ internal static unsafe partial class Module1
         (std.PathFragment*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructPoint2dVectorFrom(allocator, (std.PathFragment*)d, (std.PathFragment*)s));
 
     /// <summary>Copies point vectors, each into a block of its own.</summary>
-    internal static std.PathFragment* pwe(std.PathFragment* first, std.PathFragment* last, std.PathFragment* dest, std.FragmentAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static std.PathFragment* CopyFragmentsUninitialized(std.PathFragment* first, std.PathFragment* last, std.PathFragment* dest, std.FragmentAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
         (std.PathFragment*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructFragment(allocator, (std.PathFragment*)d, (std.PathFragment*)s));
 
     /// <summary>Copies 20-byte path positions.</summary>
-    internal static Ts.Engine.CPathGeomPosition2d* pwb(Ts.Engine.CPathGeomPosition2d* first, Ts.Engine.CPathGeomPosition2d* last, Ts.Engine.CPathGeomPosition2d* dest, PathPositionAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CPathGeomPosition2d* CopyPathPositionsUninitialized(Ts.Engine.CPathGeomPosition2d* first, Ts.Engine.CPathGeomPosition2d* last, Ts.Engine.CPathGeomPosition2d* dest, PathPositionAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Engine.CPathGeomPosition2d*)ConstructElements((int)first, (int)last, (int)dest, 20, (d, s) => ConstructPathPosition(allocator, (Ts.Engine.CPathGeomPosition2d*)d, (Ts.Engine.CPathGeomPosition2d*)s));
 
     /// <summary>Moves 20-byte path positions (by copy, as the positions' constructor does).</summary>
-    internal static Ts.Engine.CPathGeomPosition2d* pwg(Ts.Engine.CPathGeomPosition2d* first, Ts.Engine.CPathGeomPosition2d* last, Ts.Engine.CPathGeomPosition2d* dest, PathPositionAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CPathGeomPosition2d* MovePathPositionsUninitialized(Ts.Engine.CPathGeomPosition2d* first, Ts.Engine.CPathGeomPosition2d* last, Ts.Engine.CPathGeomPosition2d* dest, PathPositionAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Engine.CPathGeomPosition2d*)ConstructElements((int)first, (int)last, (int)dest, 20, (d, s) => ConstructPathPositionCopy(allocator, (Ts.Engine.CPathGeomPosition2d*)d, (Ts.Engine.CPathGeomPosition2d*)s));
 
     /// <summary>Copies 56-byte unit positions.</summary>
-    internal static Ts.Engine.CAssemblyUnitPosition* pzt(Ts.Engine.CAssemblyUnitPosition* first, Ts.Engine.CAssemblyUnitPosition* last, Ts.Engine.CAssemblyUnitPosition* dest, AssemblyPositionAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CAssemblyUnitPosition* CopyUnitPositionsUninitialized(Ts.Engine.CAssemblyUnitPosition* first, Ts.Engine.CAssemblyUnitPosition* last, Ts.Engine.CAssemblyUnitPosition* dest, AssemblyPositionAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Engine.CAssemblyUnitPosition*)ConstructElements((int)first, (int)last, (int)dest, 56, (d, s) => ConstructPositionElement(allocator, (Ts.Engine.CAssemblyUnitPosition*)d, (Ts.Engine.CAssemblyUnitPosition*)s));
 
     /// <summary>Copies 36-byte errors, each with a string of its own.</summary>
-    internal static Ts.CError* qvl(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.StreamState* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.CError* CopyErrorsUninitialized(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.StreamState* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.CError*)ConstructElements((int)first, (int)last, (int)dest, 36, (d, s) => ConstructError(allocator, (Ts.CError*)d, (Ts.CError*)s));
 
     /// <summary>Copies 496-byte unit records.</summary>
-    internal static CAsmUnitData* xlr(CAsmUnitData* first, CAsmUnitData* last, CAsmUnitData* dest, NativeValueBoxC* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static CAsmUnitData* CopyUnitDataUninitialized(CAsmUnitData* first, CAsmUnitData* last, CAsmUnitData* dest, NativeValueBoxC* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (CAsmUnitData*)ConstructElements((int)first, (int)last, (int)dest, 496, (d, s) => ConstructVehicleUnitData(allocator, (CAsmUnitData*)d, (CAsmUnitData*)s));
 
     /// <summary>Moves thread records, each a plain pair of 32-bit words.</summary>
-    internal static Ts.Thread._tagInfo* qua(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.PairBox* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Thread._tagInfo* MoveThreadInfoUninitialized(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.PairBox* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Thread._tagInfo*)ConstructElements((int)first, (int)last, (int)dest, 8, (d, s) => *(long*)d = *(long*)s);
 }
 
