@@ -29,7 +29,7 @@ internal static partial class Module1
             // The vector is full when the end pointer equals the capacity pointer at offset 8, so
             // one more slot is reserved before writing.
             if ((int)last == *(int*)((nint)vector + 8))
-                qkk(vector, 1u);
+                ReserveEnvelopes(vector, 1u);
             // Recomputed from the index after the reserve so it points into the current storage
             // rather than the old block.
             Ts.Engine.IEnvelope2d** source = (Ts.Engine.IEnvelope2d**)(index * 4 + *(int*)vector);
@@ -55,7 +55,7 @@ internal static partial class Module1
         else
         {
             if ((int)last == *(int*)((nint)vector + 8))
-                qkk(vector, 1u);
+                ReserveEnvelopes(vector, 1u);
             void* target = (void*)*(int*)((nint)vector + 4);
             if (target != null)
             {
@@ -114,7 +114,7 @@ internal static partial class Module1
             // index; 120 bytes in is index 3.
             uint index = (uint)(int)(((nint)_Val - *(int*)vector) / 40);
             if ((int)last == *(int*)((nint)vector + 8))
-                qkn(vector, 1u);
+                ReserveEnvelopePositions(vector, 1u);
             // The allocator state sits at offset 12, after the first, end and capacity pointers.
             ConstructPathPosition((std.ListNode*)((nint)vector + 12), (_tagEnvelopePathPosition2D*)*(int*)((nint)vector + 4), (_tagEnvelopePathPosition2D*)((int)(index * 40u) + *(int*)vector));
             *(int*)((nint)vector + 4) = *(int*)((nint)vector + 4) + 40;
@@ -122,7 +122,7 @@ internal static partial class Module1
         else
         {
             if ((int)last == *(int*)((nint)vector + 8))
-                qkn(vector, 1u);
+                ReserveEnvelopePositions(vector, 1u);
             AssignPathPosition((std.ListNode*)((nint)vector + 12), (_tagEnvelopePathPosition2D*)*(int*)((nint)vector + 4), _Val);
             *(int*)((nint)vector + 4) = *(int*)((nint)vector + 4) + 40;
         }
@@ -131,7 +131,7 @@ internal static partial class Module1
     internal static unsafe std.StdString* AppendString(std.StdString* text, std.StdString* _Right)
     {
         // Appends all of _Right from position 0; uint.MaxValue means "to the end".
-        return qky(text, _Right, 0U, uint.MaxValue);
+        return AppendToString(text, _Right, 0U, uint.MaxValue);
     }
 
     internal static unsafe void ResetBuffer(std.ContainerProxy* buffer)
@@ -214,13 +214,13 @@ internal static partial class Module1
             rightData = (char*)_Right;
         // Nonzero means the strings differ; the whole of _Left, from 0 to its size at offset 16,
         // is compared.
-        return pit(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) != 0;
+        return CompareString(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) != 0;
     }
 
     internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.je _First, std.je _Last, Ts.Engine.ITurnSection** _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
-        return qlw(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), tag);
+        return CopyTurnSectionsUninitialized(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), tag);
     }
 
     internal static unsafe void ConstructTurnSection(std.ValueHolder* _Alval, Ts.Engine.ITurnSection** _Pdest, Ts.Engine.ITurnSection** _Src)
@@ -309,13 +309,13 @@ internal static partial class Module1
     internal static unsafe std.jm* CopyVectorBlocks(std.jl* vector, std.jm* _First, std.jm* _Last, std.jm* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
-        return qma(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, tag);
+        return MoveVectorBlocksUninitialized(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, tag);
     }
 
     internal static unsafe _tagEnvelopePathPosition2D* CopyPathPositionRange(std.jm* vector, _tagEnvelopePathPosition2D* _First, _tagEnvelopePathPosition2D* _Last, _tagEnvelopePathPosition2D* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
-        return qmb(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, tag);
+        return CopyEnvelopePositionsUninitialized(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, tag);
     }
 
     internal static unsafe std.StdString* AppendCString(std.StdString* text, char* _Ptr)
@@ -326,7 +326,7 @@ internal static partial class Module1
         while (*end != '\0')
             end++;
         uint length = (uint)(end - _Ptr);
-        return qky(text, _Ptr, length);
+        return AppendToString(text, _Ptr, length);
     }
 
     internal static unsafe std.StdString* AppendCStringCopy(std.StdString* text, char* _Ptr)
@@ -335,7 +335,7 @@ internal static partial class Module1
         while (*end != '\0')
             end++;
         uint length = (uint)(end - _Ptr);
-        return qky(text, _Ptr, length);
+        return AppendToString(text, _Ptr, length);
     }
 
     internal static unsafe void ReserveString(std.StdString* text, uint _Newcap)
@@ -346,7 +346,7 @@ internal static partial class Module1
         if (size <= _Newcap && *(int*)((nint)text + 20) != (int)_Newcap)
         {
             uint oldSize = size;
-            if (pfc(text, _Newcap, true))
+            if (GrowString(text, _Newcap, true))
             {
                 *(int*)((nint)text + 16) = (int)oldSize;
                 char* data;
@@ -369,7 +369,7 @@ internal static partial class Module1
         else
             rightData = (char*)_Right;
         // Zero from the comparison means equal length and equal characters.
-        return pit(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) == 0;
+        return CompareString(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) == 0;
     }
 
     internal static unsafe std.jm* MoveVectorBlocks(std.jm* _First, std.jm* _Last, std.jm* _Dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -396,7 +396,7 @@ internal static partial class Module1
                     *(int*)((nint)_Dest + 8) = 0;
                     // Ownership moves: after copying the three pointers the source is cleared, so
                     // only one block ever frees the storage.
-                    abnl((std._Container_base0*)_Dest, (std._Container_base0*)source);
+                    SwapAllIterators((std._Container_base0*)_Dest, (std._Container_base0*)source);
                     *(int*)_Dest = *(int*)source;
                     *(int*)((nint)_Dest + 4) = *(int*)((nint)source + 4);
                     *(int*)((nint)_Dest + 8) = *(int*)((nint)source + 8);
@@ -464,7 +464,7 @@ internal static partial class Module1
             *(int*)block = 0;
             *(int*)((nint)block + 4) = 0;
             *(int*)((nint)block + 8) = 0;
-            abnl((std._Container_base0*)block, (std._Container_base0*)_Right);
+            SwapAllIterators((std._Container_base0*)block, (std._Container_base0*)_Right);
             *(int*)block = *(int*)_Right;
             *(int*)((nint)block + 4) = *(int*)((nint)_Right + 4);
             *(int*)((nint)block + 8) = *(int*)((nint)_Right + 8);
@@ -730,7 +730,7 @@ internal static partial class Module1
             // in is index 3.
             nint index = (nint)_Val - *(int*)vector >> 6;
             if ((int)last == *(int*)((nint)vector + 8))
-                qnh(vector, 1u);
+                ReserveVehPositions(vector, 1u);
             Ts.Engine.Bicycle2d._tagVehPosition2d* source = (Ts.Engine.Bicycle2d._tagVehPosition2d*)(index * 64 + *(int*)vector);
             Ts.Engine.Bicycle2d._tagVehPosition2d* target = (Ts.Engine.Bicycle2d._tagVehPosition2d*)*(int*)((nint)vector + 4);
             if (target != null)
@@ -754,7 +754,7 @@ internal static partial class Module1
         else
         {
             if ((int)last == *(int*)((nint)vector + 8))
-                qnh(vector, 1u);
+                ReserveVehPositions(vector, 1u);
             void* target = (void*)*(int*)((nint)vector + 4);
             if (target != null)
             {
@@ -825,13 +825,13 @@ internal static partial class Module1
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
         // Allocator state at offset 12 follows the three vector pointers.
-        return qnw(_First, _Last, _Ptr, (std.ja*)((nint)list + 12), 0, tag);
+        return MoveVehPositionVectorsUninitialized(_First, _Last, _Ptr, (std.ja*)((nint)list + 12), 0, tag);
     }
 
     internal static unsafe Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionRange(std.ix* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _First, Ts.Engine.Bicycle2d._tagVehPosition2d* _Last, Ts.Engine.Bicycle2d._tagVehPosition2d* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
-        return qnx(_First, _Last, _Ptr, (std.jd*)((nint)vector + 12), 0, tag);
+        return CopyVehPositionsUninitialized(_First, _Last, _Ptr, (std.jd*)((nint)vector + 12), 0, tag);
     }
 
     internal static unsafe std.ix* MoveVectorBlockRange(std.ix* _First, std.ix* _Last, std.ix* _Dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -852,7 +852,7 @@ internal static partial class Module1
                     *(int*)_Dest = 0;
                     *(int*)((nint)_Dest + 4) = 0;
                     *(int*)((nint)_Dest + 8) = 0;
-                    abnl((std._Container_base0*)_Dest, (std._Container_base0*)source);
+                    SwapAllIterators((std._Container_base0*)_Dest, (std._Container_base0*)source);
                     *(int*)_Dest = *(int*)source;
                     *(int*)((nint)_Dest + 4) = *(int*)((nint)source + 4);
                     *(int*)((nint)_Dest + 8) = *(int*)((nint)source + 8);

@@ -17,9 +17,9 @@ partial class Module1
         }
         else
         {
-            // Both qsq and fclose always run, so a failure in the first step still closes the
+            // Both EndWrite and fclose always run, so a failure in the first step still closes the
             // file. The result is null if either one fails.
-            if (!qsq(stream))
+            if (!EndWrite(stream))
             {
                 result = null;
             }
@@ -30,9 +30,9 @@ partial class Module1
         }
         *(sbyte*)((nint)stream + 80) = 0;
         *(sbyte*)((nint)stream + 74) = 0;
-        abqq((std.StringBase*)stream);
+        InitStreamBuffer((std.StringBase*)stream);
         *(int*)((nint)stream + 84) = 0;
-        *(int*)((nint)stream + 76) = (int)bkl;
+        *(int*)((nint)stream + 76) = (int)InitialConversionState;
         *(int*)((nint)stream + 68) = 0;
         return result;
     }
@@ -41,10 +41,10 @@ partial class Module1
     {
         // Only when the current buffer is the one inside the stream at offset 72 are the pointers
         // saved at 60 and 64 put back.
-        if ((nint)abmr((std.StringBase*)stream) == (nint)stream + 72)
+        if ((nint)ReadAreaStart((std.StringBase*)stream) == (nint)stream + 72)
         {
             int saved = *(int*)((nint)stream + 64);
-            abmw((std.StringBase*)stream, (char*)*(int*)((nint)stream + 60), (char*)saved, (char*)saved);
+            SetReadArea((std.StringBase*)stream, (char*)*(int*)((nint)stream + 60), (char*)saved, (char*)saved);
         }
     }
 
@@ -53,12 +53,12 @@ partial class Module1
         std.StreamBase* buffer = (std.StreamBase*)((nint)stream + 72);
         // Saving is skipped if the buffer at offset 72 is already in use, so a second call cannot
         // overwrite the saved pointers with the buffer's own address.
-        if ((nint)abmr((std.StringBase*)stream) != (nint)buffer)
+        if ((nint)ReadAreaStart((std.StringBase*)stream) != (nint)buffer)
         {
-            *(int*)((nint)stream + 60) = (int)abmr((std.StringBase*)stream);
-            *(int*)((nint)stream + 64) = (int)abmv((std.StringBase*)stream);
+            *(int*)((nint)stream + 60) = (int)ReadAreaStart((std.StringBase*)stream);
+            *(int*)((nint)stream + 64) = (int)ReadAreaEnd((std.StringBase*)stream);
         }
-        abmw((std.StringBase*)stream, (char*)buffer, (char*)buffer, (char*)((nint)stream + 74));
+        SetReadArea((std.StringBase*)stream, (char*)buffer, (char*)buffer, (char*)((nint)stream + 74));
     }
 
     internal static unsafe void DestroyStrings(std.NodeAllocator* allocator, std.StdString* _First, std.StdString* _Last)
@@ -190,7 +190,7 @@ partial class Module1
 
     internal static unsafe void SetTitle(Ts.CErrHandler* handler, std.StdString* title)
     {
-        pex((std.StdString*)((nint)handler + 24), title, 0u, uint.MaxValue);
+        SetString((std.StdString*)((nint)handler + 24), title, 0u, uint.MaxValue);
     }
 
     internal static unsafe void PushBackError(std.ErrorListBase* list, Ts.CError* _Val)
@@ -252,7 +252,7 @@ partial class Module1
                 // of the source.
                 Ts.CError* message = (Ts.CError*)((nint)_First + 8);
                 *(int*)((nint)_Dest + 4) = *(int*)((nint)message - 4);
-                pex((std.StdString*)((nint)_Dest + 8), (std.StdString*)message, 0u, uint.MaxValue);
+                SetString((std.StdString*)((nint)_Dest + 8), (std.StdString*)message, 0u, uint.MaxValue);
                 _Dest = (Ts.CError*)((nint)_Dest + 36);
                 _First = (Ts.CError*)((nint)_First + 36);
             }
@@ -382,7 +382,7 @@ partial class Module1
                         return (uint)(int)((nint)current - (nint)data >> 1);
                     }
                 }
-                if ((nint)current == (nint)pez(text))
+                if ((nint)current == (nint)GetStringPtr(text))
                 {
                     break;
                 }
@@ -522,7 +522,7 @@ partial class Module1
                 *(int*)((nint)text + 20) = 7;
                 *(int*)((nint)text + 16) = 0;
                 *(short*)text = 0;
-                pex(text, (std.StdString*)((nint)_Val + 4));
+                SetString(text, (std.StdString*)((nint)_Val + 4));
             }
             constructed = true;
         }
@@ -665,7 +665,7 @@ partial class Module1
 
     internal static unsafe bool IsEqualString(std.StdString* _Left, char* _Right)
     {
-        // The right string is measured up to its zero terminator. pit then compares it against the
+        // The right string is measured up to its zero terminator. CompareString then compares it against the
         // whole left string, and 0 means equal.
         char* end = _Right;
         if (*(short*)_Right != 0)
@@ -677,7 +677,7 @@ partial class Module1
             while (*(short*)end != 0);
         }
         uint length = (uint)(int)((nint)end - (nint)_Right >> 1);
-        return pit(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) == 0;
+        return CompareString(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) == 0;
     }
 
     internal static unsafe bool IsNotEqualString(std.StdString* _Left, char* _Right)
@@ -692,7 +692,7 @@ partial class Module1
             while (*(short*)end != 0);
         }
         uint length = (uint)(int)((nint)end - (nint)_Right >> 1);
-        return pit(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) != 0;
+        return CompareString(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) != 0;
     }
 
     internal static unsafe bool InitFrontConnector2d(Ts.Vehicle.Draw.CVehicleFrontConnector2d* connector, Ts.Vehicle.CAsmUnitDrawDetails* pDetails, Ts.Engine.CAssemblyUnitPosition* bodyPosition)

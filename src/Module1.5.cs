@@ -211,7 +211,7 @@ internal partial class Module1
 
 	internal static unsafe void CopyConstructString([In] NativeValueBoxD* _Alval, [In] qq* _Pdest, [In] qq* _Src)
 	{
-		xlu(_Alval, _Pdest, _Src);
+		ConstructStringCopy(_Alval, _Pdest, _Src);
 	}
 
 	internal static unsafe void ClearTreeHead([In] NativeValueBoxB* _Alval, [In] qm* _Pdest)
@@ -248,7 +248,7 @@ internal partial class Module1
 
 	internal static unsafe void CopyInitString([In] NativeValueBoxD* _Alval, [In] qq* _Pdest, [In] qq* _Src)
 	{
-		xly(_Alval, _Pdest, _Src);
+		InitStringCopy(_Alval, _Pdest, _Src);
 	}
 
 	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* e)
@@ -431,7 +431,7 @@ internal partial class Module1
 
 	internal static unsafe void CopyNameValue([In] NativeValueBoxE* _Alval, [In] rm* _Pdest, [In] rm* _Src)
 	{
-		ymb(_Alval, _Pdest, _Src);
+		ConstructStringCopy(_Alval, _Pdest, _Src);
 	}
 
 	internal static unsafe CAtRevitGuiModel* ResetModelFields([In] CAtRevitGuiModel* t)
@@ -515,7 +515,7 @@ internal partial class Module1
 
 	internal static unsafe StdString* AppendCharToString([In] StdString* e, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
 	{
-		return qky(e, 1, _Ch);
+		return AppendToString(e, 1, _Ch);
 	}
 
 	internal static unsafe ry* ReadTreeSizeInto([In] rx* e, [In] ry* t)

@@ -191,7 +191,7 @@ unsafe static partial class Module1
     {
         if (*(int*)colorList != 0)
         {
-            EraseContainerElements((std._Container_base0*)colorList);
+            OrphanContainerIterators((std._Container_base0*)colorList);
             delete((void*)*(int*)colorList);
         }
 
@@ -997,7 +997,7 @@ unsafe static partial class Module1
         /* resetting vector */
         if (*(int*)vec != 0)
         {
-            EraseContainerElements((std._Container_base0*)vec);
+            OrphanContainerIterators((std._Container_base0*)vec);
             delete((void*)*(int*)vec);
         }
 

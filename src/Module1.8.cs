@@ -797,7 +797,7 @@ internal static unsafe partial class Module1
     GraphicsStyle graphicsStyle = null;
     try
     {
-      string styleName = new string(pgp(name));
+      string styleName = new string(GetStringChars(name));
       // Offset 4 holds the parent category handle, 12 the style category handle and 16 the name
       // map; they are filled in this order because each depends on the subcategory just created.
       CategoryHandle* parentHandle = (CategoryHandle*)((byte*)e + 4);

@@ -28,7 +28,7 @@ internal static unsafe partial class Module1
         uint num = Math.Min(rightSize - pos, count);
         uint size = StdWideString.Length(s);
         if (uint.MaxValue - size <= num) throw new InvalidOperationException("string too long");
-        if (num != 0 && pfc(s, size + num, false))
+        if (num != 0 && GrowString(s, size + num, false))
         {
             Buffer.MemoryCopy(StdWideString.Data(right) + pos, StdWideString.Data(s) + size, num * 2, num * 2);
             StdWideString.SetLength(s, size + num);
@@ -40,7 +40,7 @@ internal static unsafe partial class Module1
     {
         uint size = StdWideString.Length(s);
         if (uint.MaxValue - size <= count) throw new InvalidOperationException("string too long");
-        if (count != 0 && pfc(s, size + count, false))
+        if (count != 0 && GrowString(s, size + count, false))
         {
             char* data = StdWideString.Data(s);
             for (uint i = 0; i < count; i++) data[size + i] = ch;
@@ -64,7 +64,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>wstring::_Grow: makes room for newSize characters; true when there is something to write.</summary>
-    internal static bool pfc(std.StdString* s, uint newSize, bool trim)
+    internal static bool GrowString(std.StdString* s, uint newSize, bool trim)
     {
         if (*(uint*)((byte*)s + 20) < newSize)
         {
@@ -82,14 +82,14 @@ internal static unsafe partial class Module1
     }
 
     // wstring::c_str
-    internal static char* pgp(std.StdString* s) => StdWideString.Data(s);
+    internal static char* GetStringChars(std.StdString* s) => StdWideString.Data(s);
 
     // The iterator-debug base of the release library holds nothing: orphaning and swapping its iterators do nothing.
-    internal static void abnl(std._Container_base0* p0, std._Container_base0* p1)
+    internal static void SwapAllIterators(std._Container_base0* p0, std._Container_base0* p1)
     {
     }
 
-    internal static void EraseContainerElements(std._Container_base0* p0)
+    internal static void OrphanContainerIterators(std._Container_base0* p0)
     {
     }
 
@@ -125,35 +125,35 @@ internal static unsafe partial class Module1
     }
 
     // vector<IEnvelope2d*>::_Reserve
-    internal static void qkk(std.jk* vector, uint count) =>
+    internal static void ReserveEnvelopes(std.jk* vector, uint count) =>
         ReserveElements(vector, count, 4, (first, last, dest) => (int)CopyEnvelopeRange(vector, (Ts.Engine.IEnvelope2d**)first, (Ts.Engine.IEnvelope2d**)last, (Ts.Engine.IEnvelope2d**)dest), null);
 
     // vector<_tagEnvelopePathPosition2D>::_Reserve (40-byte elements)
-    internal static void qkn(std.jm* vector, uint count) =>
+    internal static void ReserveEnvelopePositions(std.jm* vector, uint count) =>
         ReserveElements(vector, count, 40, (first, last, dest) => (int)CopyPathPositionRange(vector, (_tagEnvelopePathPosition2D*)first, (_tagEnvelopePathPosition2D*)last, (_tagEnvelopePathPosition2D*)dest), null);
 
     // vector<_tagVehPosition2d>::_Reserve (64-byte elements)
-    internal static void qnh(std.ix* vector, uint count) =>
+    internal static void ReserveVehPositions(std.ix* vector, uint count) =>
         ReserveElements(vector, count, 64, (first, last, dest) => (int)CopyVehPositionRange(vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)first, (Ts.Engine.Bicycle2d._tagVehPosition2d*)last, (Ts.Engine.Bicycle2d._tagVehPosition2d*)dest), null);
 
     // The uninitialized copies and moves: each element is built in place at the destination; the end is returned.
-    internal static Ts.Engine.ITurnSection** qlw(std.je first, std.je last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)
+    internal static Ts.Engine.ITurnSection** CopyTurnSectionsUninitialized(std.je first, std.je last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first._Ptr != last._Ptr; first._Ptr += 4, dest++)
             ConstructTurnSection(al, dest, (Ts.Engine.ITurnSection**)first._Ptr);
         return dest;
     }
 
-    internal static std.jm* qma(std.jm* first, std.jm* last, std.jm* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static std.jm* MoveVectorBlocksUninitialized(std.jm* first, std.jm* last, std.jm* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (std.jm*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock(al, (std.jm*)d, (std.jm*)s));
 
-    internal static _tagEnvelopePathPosition2D* qmb(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static _tagEnvelopePathPosition2D* CopyEnvelopePositionsUninitialized(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (_tagEnvelopePathPosition2D*)ConstructElements((int)first, (int)last, (int)dest, 40, (d, s) => ConstructPathPosition(al, (_tagEnvelopePathPosition2D*)d, (_tagEnvelopePathPosition2D*)s));
 
     // The vectors of vehicle positions are moved like any 16-byte vector: the storage changes owner.
-    internal static std.ix* qnw(std.ix* first, std.ix* last, std.ix* dest, std.ja* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static std.ix* MoveVehPositionVectorsUninitialized(std.ix* first, std.ix* last, std.ix* dest, std.ja* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (std.ix*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock((std.BufferHandle*)al, (std.jm*)d, (std.jm*)s));
 
-    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* qnx(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.jd* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionsUninitialized(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.jd* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Engine.Bicycle2d._tagVehPosition2d*)ConstructElements((int)first, (int)last, (int)dest, 64, (d, s) => ConstructVehPosition(al, (Ts.Engine.Bicycle2d._tagVehPosition2d*)d, (Ts.Engine.Bicycle2d._tagVehPosition2d*)s));
 }

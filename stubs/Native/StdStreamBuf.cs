@@ -6,17 +6,17 @@
 internal static unsafe partial class Module1
 {
     /// <summary>The initial conversion state (_Stinit), a zero mbstate.</summary>
-    internal static int bkl;
+    internal static int InitialConversionState;
 
     /// <summary>eback(): the start of the get area.</summary>
-    internal static char* abmr(std.StringBase* buffer) => (char*)*(int*)*(int*)((byte*)buffer + 16);
+    internal static char* ReadAreaStart(std.StringBase* buffer) => (char*)*(int*)*(int*)((byte*)buffer + 16);
 
     /// <summary>egptr(): the end of the get area, the next character plus the characters left.</summary>
-    internal static char* abmv(std.StringBase* buffer) =>
+    internal static char* ReadAreaEnd(std.StringBase* buffer) =>
         (char*)(*(int*)*(int*)((byte*)buffer + 32) + *(int*)*(int*)((byte*)buffer + 48) * 2);
 
     /// <summary>setg(first, next, last): sets the get area.</summary>
-    internal static void abmw(std.StringBase* buffer, char* first, char* next, char* last)
+    internal static void SetReadArea(std.StringBase* buffer, char* first, char* next, char* last)
     {
         *(int*)*(int*)((byte*)buffer + 16) = (int)first;
         *(int*)*(int*)((byte*)buffer + 32) = (int)next;
@@ -24,7 +24,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>_Init(): the area pointers point at the buffer's own fields, and both areas are empty.</summary>
-    internal static void abqq(std.StringBase* buffer)
+    internal static void InitStreamBuffer(std.StringBase* buffer)
     {
         byte* b = (byte*)buffer;
         *(int*)(b + 16) = (int)(b + 8);
@@ -47,7 +47,7 @@ internal static unsafe partial class Module1
     /// facet, or with nothing written, there is nothing to put; the facets here are stateless, so their unshift has
     /// nothing to write either. True when the stream is left in the initial state.
     /// </summary>
-    internal static bool qsq(std.StreamBase* buffer)
+    internal static bool EndWrite(std.StreamBase* buffer)
     {
         if (*(int*)((byte*)buffer + 68) == 0 || *(byte*)((byte*)buffer + 74) == 0)
         {

@@ -4,7 +4,7 @@
 // 24. The text always ends with a zero character.
 using System;
 
-/// <summary>The string's internals (_Myptr, _Copy, _Tidy, _Eos; _Grow is Module1.pfc).</summary>
+/// <summary>The string's internals (_Myptr, _Copy, _Tidy, _Eos; _Grow is Module1.GrowString).</summary>
 internal static unsafe class StdWideString
 {
     internal const uint InlineCapacity = 7;
@@ -69,7 +69,7 @@ internal static unsafe class StdWideString
 internal static unsafe partial class Module1
 {
     /// <summary>The string's characters (_Myptr).</summary>
-    internal static char* pez(std.StdString* text) => StdWideString.Data(text);
+    internal static char* GetStringPtr(std.StdString* text) => StdWideString.Data(text);
 
     internal static std.StdString* AssignString(std.StdString* text, std.StdString* right) =>
         AssignString(text, right, 0u, uint.MaxValue);
@@ -96,7 +96,7 @@ internal static unsafe partial class Module1
             Buffer.MemoryCopy(data + offset, data, length * 2, length * 2);
             StdWideString.SetLength(text, length);
         }
-        else if (pfc(text, length, false))
+        else if (GrowString(text, length, false))
         {
             Buffer.MemoryCopy(StdWideString.Data(right) + offset, StdWideString.Data(text), length * 2, length * 2);
             StdWideString.SetLength(text, length);
@@ -104,9 +104,9 @@ internal static unsafe partial class Module1
         return text;
     }
 
-    internal static void pex(std.StdString* text, std.StdString* right) => AssignString(text, right);
+    internal static void SetString(std.StdString* text, std.StdString* right) => AssignString(text, right);
 
-    internal static void pex(std.StdString* text, std.StdString* right, uint offset, uint count) =>
+    internal static void SetString(std.StdString* text, std.StdString* right, uint offset, uint count) =>
         AssignString(text, right, offset, count);
 
     /// <summary>
@@ -114,7 +114,7 @@ internal static unsafe partial class Module1
     /// Negative, zero or positive as the text part orders before, equal to or after them; a shorter equal prefix orders
     /// first.
     /// </summary>
-    internal static int pit(std.StdString* text, uint offset, uint n0, char* ptr, uint count)
+    internal static int CompareString(std.StdString* text, uint offset, uint n0, char* ptr, uint count)
     {
         uint length = StdWideString.Length(text);
         if (length < offset)
