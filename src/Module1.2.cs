@@ -253,10 +253,10 @@ internal partial class Module1 {
             wantMargin = *(int*)((nint)dc + 12);
         }
         CDC* target = (CDC*)((nint)dc + 16);
-        abns(target, 0, 0, *(int*)((nint)dc + 4), wantMargin, 0u);
-        abns(target, 0, 0, wantMargin, *(int*)((nint)dc + 8), 0u);
-        abns(target, 0, *(int*)((nint)dc + 8) - wantMargin, *(int*)((nint)dc + 4), wantMargin, 0u);
-        abns(target, *(int*)((nint)dc + 4) - wantMargin, 0, wantMargin, *(int*)((nint)dc + 8), 0u);
+        FillSolidRect(target, 0, 0, *(int*)((nint)dc + 4), wantMargin, 0u);
+        FillSolidRect(target, 0, 0, wantMargin, *(int*)((nint)dc + 8), 0u);
+        FillSolidRect(target, 0, *(int*)((nint)dc + 8) - wantMargin, *(int*)((nint)dc + 4), wantMargin, 0u);
+        FillSolidRect(target, *(int*)((nint)dc + 4) - wantMargin, 0, wantMargin, *(int*)((nint)dc + 8), 0u);
     }
 
     internal static unsafe void DrawPolygon(Ts.Engine.CVirtualDC2d* dc, CPoint* pList, int pointNum) {

@@ -465,13 +465,13 @@ partial class Module1
 
     internal static unsafe std.MapKey* Increment(std.MapKey* iterator)
     {
-        qxa((std.MapHead*)iterator);
+        IncrementTreeIterator((std.MapHead*)iterator);
         return iterator;
     }
 
     internal static unsafe std.MapKey* Decrement(std.MapKey* iterator)
     {
-        qxb((std.MapHead*)iterator);
+        DecrementTreeIterator((std.MapHead*)iterator);
         return iterator;
     }
 

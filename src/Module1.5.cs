@@ -88,7 +88,7 @@ internal partial class Module1
 
 	internal static unsafe qj* ReleaseTreeHead([In] qj* e)
 	{
-		xkv((rd*)(e));
+		IncrementTreeIterator((rd*)(e));
 		return e;
 	}
 
@@ -101,7 +101,7 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return CopyNameValueMapsUninitialized(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)_Tree + 12), 0, _Iter_cat);
 	}
 
 	internal static unsafe CAsmUnitData* SearchUnitRangeForPointer([In] qp* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
@@ -136,7 +136,7 @@ internal partial class Module1
 
 	internal static unsafe qj* ReleaseVectorHead([In] qj* e)
 	{
-		xlg((rd*)(e));
+		DecrementTreeIterator((rd*)(e));
 		return e;
 	}
 
@@ -216,7 +216,7 @@ internal partial class Module1
 
 	internal static unsafe void ClearTreeHead([In] NativeValueBoxB* _Alval, [In] qm* _Pdest)
 	{
-		xji((qn*)_Pdest);
+		DestroyTree((qn*)_Pdest);
 	}
 
 	/// <summary>
@@ -283,7 +283,7 @@ internal partial class Module1
 
 	internal static unsafe void ClearNameTreeHead([In] rj* t)
 	{
-		yks((rk*)(t));
+		DestroyTree((rk*)(t));
 	}
 
 	internal static unsafe rl* GetNameTreeSizeInto([In] rk* e, [In] rl* t)
@@ -392,7 +392,7 @@ internal partial class Module1
 
 	internal static unsafe ri* ReleaseNameTreeIterator([In] ri* e)
 	{
-		ylm((rs*)(e));
+		IncrementTreeIterator((rs*)(e));
 		return e;
 	}
 
@@ -425,7 +425,7 @@ internal partial class Module1
 
 	internal static unsafe ri* ReleaseNameTreeView([In] ri* e)
 	{
-		ylx((rs*)(e));
+		DecrementTreeIterator((rs*)(e));
 		return e;
 	}
 
@@ -488,7 +488,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseRxTreeHead([In] rw* e)
 	{
-		zil((rx*)(e));
+		DestroyTree((rx*)(e));
 	}
 
 	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
@@ -607,7 +607,7 @@ internal partial class Module1
 
 	internal static unsafe rv* ReleaseSetIteratorView([In] rv* e)
 	{
-		zjf((sd*)(e));
+		IncrementTreeIterator((sd*)(e));
 		return e;
 	}
 
@@ -623,7 +623,7 @@ internal partial class Module1
 
 	internal static unsafe rv* ReleaseSetViewHandle([In] rv* e)
 	{
-		zjo((sd*)(e));
+		DecrementTreeIterator((sd*)(e));
 		return e;
 	}
 
@@ -872,7 +872,7 @@ internal partial class Module1
 
 	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* e)
 	{
-		abml((exception*)(e));
+		DestroyException((exception*)(e));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -899,7 +899,7 @@ internal partial class Module1
 		{
 			_Ptr = (char*)pickPrompt;
 		}
-		abom((NarrowString*)((byte*)e + 144), _Ptr);
+		AssignCString((NarrowString*)((byte*)e + 144), _Ptr);
 	}
 
 	/// <summary>

@@ -36,7 +36,7 @@ internal unsafe partial class Module1
         CTsEvent* handler = (CTsEvent*)((long)self + 312L);
         if (*(int*)handler != 0)
         {
-            result = zyr((boost.ph*)handler, self);
+            result = CallEventFunction((boost.ph*)handler, self);
         }
         *(int*)((long)self + 404L) = 6;
         // State 6 is written before this check whether or not the handler ran; a non-zero byte at
@@ -62,7 +62,7 @@ internal unsafe partial class Module1
             // this can reallocate, so begin and end are read again afterwards.
             if (last == *(uint*)((long)self + 8L))
             {
-                zxx(self, 1u);
+                ReserveGrElements(self, 1u);
             }
             // Rebuilds the source address from the saved index over the possibly moved buffer,
             // which is why the raw pointer is not reused.
@@ -94,7 +94,7 @@ internal unsafe partial class Module1
             // straight through the pointer.
             if (last == *(uint*)((long)self + 8L))
             {
-                zxx(self, 1u);
+                ReserveGrElements(self, 1u);
             }
             CGrElement** slot = (CGrElement**)(*(int*)((long)self + 4L));
             bool constructed = false;
@@ -215,7 +215,7 @@ internal unsafe partial class Module1
         // handler's result, 0 when no handler is set at offset 344.
         if (*(int*)handler != 0)
         {
-            result = zyr((boost.ph*)handler, (CTsEvent*)self);
+            result = CallEventFunction((boost.ph*)handler, (CTsEvent*)self);
         }
         return result;
     }
@@ -232,7 +232,7 @@ internal unsafe partial class Module1
             long index = (long)_Val - (long)(*(int*)self) >> 2;
             if (last == *(uint*)((long)self + 8L))
             {
-                zxx(self, 1u);
+                ReserveGrElements(self, 1u);
             }
             CGrElement** source = (CGrElement**)(index * 4L + *(int*)self);
             CGrElement** slot = (CGrElement**)(*(int*)((long)self + 4L));
@@ -258,7 +258,7 @@ internal unsafe partial class Module1
         {
             if (last == *(uint*)((long)self + 8L))
             {
-                zxx(self, 1u);
+                ReserveGrElements(self, 1u);
             }
             void* slot = (void*)(*(int*)((long)self + 4L));
             CGrElement** target = (CGrElement**)slot;
@@ -357,7 +357,7 @@ internal unsafe partial class Module1
             long index = (long)_Val - (long)(*(int*)self) >> 2;
             if (last == *(uint*)((long)self + 8L))
             {
-                aaaa(self, 1u);
+                ReserveEvents(self, 1u);
             }
             CTsEvent** source = (CTsEvent**)(index * 4L + *(int*)self);
             CTsEvent** slot = (CTsEvent**)(*(int*)((long)self + 4L));
@@ -383,7 +383,7 @@ internal unsafe partial class Module1
         {
             if (last == *(uint*)((long)self + 8L))
             {
-                aaaa(self, 1u);
+                ReserveEvents(self, 1u);
             }
             void* slot = (void*)(*(int*)((long)self + 4L));
             CTsEvent** target = (CTsEvent**)slot;
@@ -421,11 +421,11 @@ internal unsafe partial class Module1
     }
     internal static unsafe void ClearUpContainer(std.up* self)
     {
-        aaas((std.uv*)self);
+        DestroyTree((std.uv*)self);
     }
     internal static unsafe void ClearUqContainer(std.uq* self)
     {
-        aaar((std.ut*)self);
+        DestroyTree((std.ut*)self);
     }
     internal static unsafe void SetCommandNumber(CTsCommandManager* self, int cmdNum)
     {
@@ -499,7 +499,7 @@ internal unsafe partial class Module1
                 // The value sits 12 bytes into the node; the part 4 bytes into it is released
                 // before the node itself is freed.
                 std.uy* value = (std.uy*)((long)_Rootnode + 12L);
-                aaao((boost.us*)((long)value + 4L));
+                DestroyFunction((boost.us*)((long)value + 4L));
                 delete((void*)_Rootnode);
                 _Rootnode = node;
             }
@@ -536,7 +536,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void DestroyValueAt(std.va* _Alval, std.uz* _Pdest)
     {
-        aach(_Pdest);
+        DestroyCommandValue(_Pdest);
     }
     internal static unsafe std.uy* IdentityKey(std.uy* _Val)
     {
@@ -544,7 +544,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void DestroyKeyAt(std.vf* _Alval, std.uy* _Pdest)
     {
-        aaao((boost.us*)((long)_Pdest + 4L));
+        DestroyFunction((boost.us*)((long)_Pdest + 4L));
     }
     internal static unsafe void OnCommandPlatformStartup(CTsCommandPlatform* self)
     {
@@ -560,19 +560,19 @@ internal unsafe partial class Module1
     }
     internal static unsafe void ReadIntMember(GrJson.Value* root, StdString* key, int* val)
     {
-        *val = aadx(FindMemberValue(root, key));
+        *val = JsonAsInt(FindMemberValue(root, key));
     }
     internal static unsafe void ReadUIntMember(GrJson.Value* root, StdString* key, uint* val)
     {
-        *val = (uint)aady(FindMemberValue(root, key));
+        *val = (uint)JsonAsUInt(FindMemberValue(root, key));
     }
     internal static unsafe void ReadDoubleMember(GrJson.Value* root, StdString* key, double* val)
     {
-        *val = aadz(FindMemberValue(root, key));
+        *val = JsonAsDouble(FindMemberValue(root, key));
     }
     internal static unsafe void ReadBoolMember(GrJson.Value* root, StdString* key, bool* val)
     {
-        *val = aaea(FindMemberValue(root, key));
+        *val = JsonAsBool(FindMemberValue(root, key));
     }
     internal static unsafe void ReleaseStringValue(GrJson.DefaultValueAllocator* self, char* value)
     {
@@ -589,7 +589,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void DestroyValueIterator(GrJson.ValueIteratorBase* self)
     {
-        aafr((std.vx*)self);
+        IncrementTreeIterator((std.vx*)self);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsIteratorEqual(GrJson.ValueIteratorBase* self, GrJson.ValueIteratorBase* other)
@@ -641,7 +641,7 @@ internal unsafe partial class Module1
                     {
                         if (memory != null)
                         {
-                            members = aaeq(memory);
+                            members = ConstructMemberMap(memory);
                         }
                         constructed = true;
                     }
@@ -696,7 +696,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe GrJson.Value* GetMemberByKey(GrJson.Value* self, char* key)
     {
-        return aaef(self, key, false);
+        return JsonResolveReference(self, key, false);
     }
     internal static unsafe GrJson.Value* GetMemberByStringKey(GrJson.Value* self, StdString* key)
     {
@@ -712,7 +712,7 @@ internal unsafe partial class Module1
         {
             keyText = (char*)key;
         }
-        return aaef(self, keyText, false);
+        return JsonResolveReference(self, keyText, false);
     }
     internal static unsafe GrJson.Value* FindMemberValue(GrJson.Value* self, StdString* key)
     {
@@ -725,11 +725,11 @@ internal unsafe partial class Module1
         {
             name = (char*)key;
         }
-        return abxw(self, name);
+        return JsonFindMember(self, name);
     }
     internal static unsafe GrJson.Value* AppendMemberValue(GrJson.Value* self, GrJson.Value* value)
     {
-        return aadt(aaec(self, aaeb(self)), value);
+        return JsonAssignValue(JsonElementAt(self, JsonSize(self)), value);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNumericValue(GrJson.Value* self)
@@ -755,7 +755,7 @@ internal unsafe partial class Module1
         {
             commentText = (char*)comment;
         }
-        aael(self, commentText, placement);
+        JsonSetComment(self, commentText, placement);
     }
     internal static unsafe std.vv* GetMapBeginIterator(std.wb* self, std.vv* f)
     {
@@ -764,12 +764,12 @@ internal unsafe partial class Module1
     }
     internal static unsafe std.vu* ClearValueIterator(std.vu* self)
     {
-        aafr((std.vx*)self);
+        IncrementTreeIterator((std.vx*)self);
         return self;
     }
     internal static unsafe std.vu* ResetValueIterator(std.vu* self)
     {
-        aafs((std.vx*)self);
+        DecrementTreeIterator((std.vx*)self);
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
@@ -820,7 +820,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsKeyLess(std.vw* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
     {
-        return aadp(_Left, _Right);
+        return JsonKeyLess(_Left, _Right);
     }
     internal static unsafe void DeallocateMemberNode(std.wh* self, std.wf._Node* _Ptr, uint __unnamed001)
     {
@@ -924,7 +924,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void SetElementLabel(CGrElementBlock* self, NarrowString* label)
     {
-        abom((NarrowString*)((long)self + 212L), abne((NativeCString*)label));
+        AssignCString((NarrowString*)((long)self + 212L), GetCStringChars((NativeCString*)label));
         *(byte*)((long)self + 16L) = 1;
     }
     internal static unsafe void SetElementLabelText(CGrElementBlock* self, StdString* label)
@@ -938,7 +938,7 @@ internal unsafe partial class Module1
         {
             newStr = (char*)label;
         }
-        abom((NarrowString*)((long)self + 212L), newStr);
+        AssignCString((NarrowString*)((long)self + 212L), newStr);
         *(byte*)((long)self + 16L) = 1;
     }
     internal static unsafe void SetElementPosition(CGrElementBlock* self, double x, double y, double z)

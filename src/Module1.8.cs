@@ -107,10 +107,10 @@ internal static unsafe partial class Module1
   {
     // Content longer than 256 characters is silently ignored and the old text is kept, without
     // raising any flag.
-    if (abpo((NativeCString*)msg) <= 256)
+    if (GetCStringLength((NativeCString*)msg) <= 256)
     {
       byte* text = (byte*)e;
-      abom((NarrowString*)(text + 160), abne((NativeCString*)msg));
+      AssignCString((NarrowString*)(text + 160), GetCStringChars((NativeCString*)msg));
       text[80] = 1;
       text[16] = 1;
     }
@@ -125,7 +125,7 @@ internal static unsafe partial class Module1
       // characters sit inline in the object.
       char* chars = 8u <= (uint)*(int*)(source + 20) ? (char*)*(int*)source : (char*)source;
       byte* text = (byte*)e;
-      abom((NarrowString*)(text + 160), chars);
+      AssignCString((NarrowString*)(text + 160), chars);
       text[80] = 1;
       text[16] = 1;
     }
@@ -183,7 +183,7 @@ internal static unsafe partial class Module1
 
   internal static bool NativeStringEquals(NarrowString* str1, NarrowString* str2)
   {
-    return abtd(str1, abne((NativeCString*)str2)) == 0;
+    return CompareCString(str1, GetCStringChars((NativeCString*)str2)) == 0;
   }
 
   internal static CTsPoint* GetArcCenter(ArcElement* e, CTsPoint* center)
@@ -620,8 +620,8 @@ internal static unsafe partial class Module1
   {
     byte* left = (byte*)e;
     byte* right = (byte*)rhs;
-    return abtd((NarrowString*)(left + 4), abne((NativeCString*)(right + 4))) == 0
-      && abtd((NarrowString*)(left + 8), abne((NativeCString*)(right + 8))) == 0
+    return CompareCString((NarrowString*)(left + 4), GetCStringChars((NativeCString*)(right + 4))) == 0
+      && CompareCString((NarrowString*)(left + 8), GetCStringChars((NativeCString*)(right + 8))) == 0
       && left[12] == right[12]
       && left[13] == right[13]
       && *(int*)(left + 16) == *(int*)(right + 16)
@@ -630,7 +630,7 @@ internal static unsafe partial class Module1
 
   internal static void SetStyleName(CGrTextStyle* e, NarrowString* styleName)
   {
-    abom((NarrowString*)((byte*)e + 4), styleName);
+    AssignCString((NarrowString*)((byte*)e + 4), styleName);
   }
 
   internal static int CompareStyleName(CGrTextStyle* e, NarrowString* styleName)
@@ -735,7 +735,7 @@ internal static unsafe partial class Module1
   internal static void SetElementLayer(CGrElement* e, NarrowString* layerName, bool recursive)
   {
     byte* element = (byte*)e;
-    abom((NarrowString*)(element + 88), layerName);
+    AssignCString((NarrowString*)(element + 88), layerName);
     element[16] = 1;
   }
 
@@ -780,7 +780,7 @@ internal static unsafe partial class Module1
   {
     int ownTag = *(int*)((byte*)e + 100);
     // A zero tag means the element has no tag and never matches.
-    if (ownTag != 0 && abth((char*)ownTag, abne((NativeCString*)tag)) == 0)
+    if (ownTag != 0 && CompareNoCase((char*)ownTag, GetCStringChars((NativeCString*)tag)) == 0)
     {
       return e;
     }

@@ -298,7 +298,7 @@ internal static partial class Module1
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal unsafe static bool DrawingContextParamsEquals(CGrDcParams* e, CGrDcParams* rhs)
         {
-                if (abth((NarrowString*)((byte*)e + 20), abne((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 9.9999999999999995E-07)
+                if (CompareNoCase((NarrowString*)((byte*)e + 20), GetCStringChars((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 9.9999999999999995E-07)
                 {
                         return true;
                 }
@@ -587,12 +587,12 @@ internal static partial class Module1
                 return abeh(e);
         }
         /// <summary>
-        /// The height is the double at offset 144 multiplied by the integer abpo returns for the
+        /// The height is the double at offset 144 multiplied by the integer GetCStringLength returns for the
         /// string at offset 160. If that integer is 0, the height is 0.
         /// </summary>
         internal unsafe static double GetTextHeight(CGrText* e)
         {
-                int value = abpo((NativeCString*)((byte*)e + 160));
+                int value = GetCStringLength((NativeCString*)((byte*)e + 160));
                 return *(double*)((byte*)e + 144) * value;
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetTextElement(CGrRevitTextDc* e)

@@ -96,8 +96,8 @@ internal unsafe partial class Module1
     /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEventQueue's) and 344 (ProcessRevitEvent's).</summary>
     internal static void zxm(CTsEvent* p0)
     {
-        aaao((boost.us*)((byte*)p0 + 344));
-        aaao((boost.us*)((byte*)p0 + 312));
+        DestroyFunction((boost.us*)((byte*)p0 + 344));
+        DestroyFunction((boost.us*)((byte*)p0 + 312));
     }
 
     /// <summary>CAsmUnitData's copy constructor: the first word as it is, the rest as CopyVehicleUnitRecords copies a record.</summary>

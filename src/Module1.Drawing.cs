@@ -167,7 +167,7 @@ internal static unsafe partial class Module1
         SetVectorComponents((CTsVector*)(text + 120), at[0], at[1], 0);
         *(double*)(text + 144) = LabelHeight;
         AtlStringData.Construct((NarrowString*)(text + 160));
-        fixed (char* chars = label) abom((NarrowString*)(text + 160), chars);
+        fixed (char* chars = label) AssignCString((NarrowString*)(text + 160), chars);
         AddGrMember(block, (CGrElement*)text);
     }
 

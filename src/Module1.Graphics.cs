@@ -109,7 +109,7 @@ internal static unsafe partial class Module1
         InitGrElement((CGrElement*)text, CGrElement.ElementType.Text);
         SetGrPoint(p + 120, note.Coord);
         AtlStringData.Construct((NarrowString*)(p + 160));
-        fixed (char* chars = note.Text) abom((NarrowString*)(p + 160), chars);
+        fixed (char* chars = note.Text) AssignCString((NarrowString*)(p + 160), chars);
         SetElementIdTag((CGrElement*)text, note.Id.IntegerValue, false);
         return text;
     }
@@ -231,7 +231,7 @@ internal static unsafe partial class Module1
         }
         *(int*)(p + 180) = (int)(members + count);
         AtlStringData.Construct((NarrowString*)(p + 212));
-        fixed (char* name = group.Name) abom((NarrowString*)(p + 212), name);
+        fixed (char* name = group.Name) AssignCString((NarrowString*)(p + 212), name);
         p[208] = 1;
         SetElementIdTag((CGrElement*)block, group.Id.IntegerValue, false);
         return block;

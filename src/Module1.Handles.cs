@@ -17,7 +17,7 @@ internal partial class Module1
 
 	internal static unsafe std.sa* PrepareString(std.sa* self)
 	{
-		qxa((std.MapHead*)self);
+		IncrementTreeIterator((std.MapHead*)self);
 		return self;
 	}
 
@@ -28,7 +28,7 @@ internal partial class Module1
 
 	internal static unsafe std.sa* ResetString(std.sa* self)
 	{
-		qxb((std.MapHead*)self);
+		DecrementTreeIterator((std.MapHead*)self);
 		return self;
 	}
 
@@ -137,7 +137,7 @@ internal partial class Module1
 
 	internal static unsafe void DestroyBadFunctionCall(boost.bad_function_call* self)
 	{
-		abml((std.exception*)self);
+		DestroyException((std.exception*)self);
 	}
 
 	internal static unsafe void DeallocateElementPointers(std.uc* self, CGrElement** _Ptr, ulong count)
@@ -216,12 +216,12 @@ internal partial class Module1
 
 	internal static unsafe void DestroyStream(std.ut* self)
 	{
-		aaas((std.uv*)self);
+		DestroyTree((std.uv*)self);
 	}
 
 	internal static unsafe void DestroyStream(std.uu* self)
 	{
-		aaar((std.ut*)self);
+		DestroyTree((std.ut*)self);
 	}
 
 	internal static unsafe std.vh._Node** GetNodeLink(std.vh._Node* _Pnode)
@@ -256,22 +256,22 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, int* val)
 	{
-		*val = aadx(FindMemberValue(root, (std.StdString*)key));
+		*val = JsonAsInt(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, uint* val)
 	{
-		*val = (uint)aady(FindMemberValue(root, (std.StdString*)key));
+		*val = (uint)JsonAsUInt(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, double* val)
 	{
-		*val = aadz(FindMemberValue(root, (std.StdString*)key));
+		*val = JsonAsDouble(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, bool* val)
 	{
-		*val = aaea(FindMemberValue(root, (std.StdString*)key));
+		*val = JsonAsBool(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal static unsafe GrJson.Value* DereferenceIterator(GrJson.ValueIteratorBase* self)
@@ -283,7 +283,7 @@ internal partial class Module1
 
 	internal static unsafe void IncrementIterator(GrJson.ValueIteratorBase* self)
 	{
-		aafr((std.vx*)self);
+		IncrementTreeIterator((std.vx*)self);
 	}
 
 	/// <summary>
@@ -304,28 +304,28 @@ internal partial class Module1
 
 	internal unsafe static GrJson.Value* MemberByKey(GrJson.Value* self, char* key)
 	{
-		// The false argument is passed to aaef as is; the returned value belongs to self.
-		return aaef(self, key, false);
+		// The false argument is passed to JsonResolveReference as is; the returned value belongs to self.
+		return JsonResolveReference(self, key, false);
 	}
 
 	/// <summary>
-	/// The new element's key is the current size, as returned by aaeb, so it is appended at the
+	/// The new element's key is the current size, as returned by JsonSize, so it is appended at the
 	/// end. The value's entry is created by lookup and then assigned.
 	/// </summary>
 	internal unsafe static GrJson.Value* AppendValue(GrJson.Value* self, GrJson.Value* value)
 	{
-		return aadt(aaec(self, aaeb(self)), value);
+		return JsonAssignValue(JsonElementAt(self, JsonSize(self)), value);
 	}
 
 	internal static unsafe std.vw* IncrementListIterator(std.vw* self)
 	{
-		aafr((std.vx*)self);
+		IncrementTreeIterator((std.vx*)self);
 		return self;
 	}
 
 	internal static unsafe std.vw* DecrementListIterator(std.vw* self)
 	{
-		aafs((std.vx*)self);
+		DecrementTreeIterator((std.vx*)self);
 		return self;
 	}
 
@@ -344,7 +344,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool CompareKeys(std.vy* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
 	{
-		return aadp(_Left, _Right);
+		return JsonKeyLess(_Left, _Right);
 	}
 
 	internal static unsafe void DeallocateMapNode(std.wj* self, std.wh._Node* _Ptr, ulong count)
@@ -364,7 +364,7 @@ internal partial class Module1
 
 	internal static unsafe void ConstructKey(std.we* _Alval, std.wb* _Pdest, std.wb* _Src)
 	{
-		abxa(_Alval, _Pdest, _Src);
+		ConstructJsonMember(_Alval, _Pdest, _Src);
 	}
 
 	internal unsafe static CGrElement.ElementType GetBlockElementType(CGrElementBlock* self)
@@ -754,7 +754,7 @@ internal partial class Module1
 	internal static unsafe bool StringsEqual(ATL.fu* str1, ATL.fu* str2)
 	{
 		// The strings are equal when the comparison returns 0.
-		return abtd((NarrowString*)str1, abne((NativeCString*)str2)) == 0;
+		return CompareCString((NarrowString*)str1, GetCStringChars((NativeCString*)str2)) == 0;
 	}
 
 	internal unsafe static CGrElement.ElementType GetArcElementType(CGrArc* self)

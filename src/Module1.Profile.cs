@@ -61,7 +61,7 @@ internal static unsafe partial class Module1
             SetVectorComponents((CTsVector*)(text + 120), *(double*)(box + 8), *(double*)(box + 16) - (row + 1.5) * height, 0);
             *(double*)(text + 144) = height * 0.8;
             AtlStringData.Construct((NarrowString*)(text + 160));
-            abom((NarrowString*)(text + 160), StdWideString.Data((std.StdString*)(details + s_profileTableRows[row])));
+            AssignCString((NarrowString*)(text + 160), StdWideString.Data((std.StdString*)(details + s_profileTableRows[row])));
             AddProfileElement(p, (CGrElement*)text);
         }
     }

@@ -3,5 +3,5 @@
 internal static unsafe partial class Module1
 {
     /// <summary>GetString(): the string's characters.</summary>
-    internal static char* abne(NativeCString* text) => (char*)*(int*)text;
+    internal static char* GetCStringChars(NativeCString* text) => (char*)*(int*)text;
 }

@@ -47,7 +47,7 @@ internal static unsafe class AtlStringData
 internal static unsafe partial class Module1
 {
     // CStringW::operator=(const wchar_t*)
-    internal static void abom(NarrowString* s, char* text)
+    internal static void AssignCString(NarrowString* s, char* text)
     {
         char* old = (char*)*(int*)s;
         *(int*)s = (int)AtlStringData.Allocate(text, text == null ? 0 : AtlStringData.Length(text));
@@ -55,16 +55,16 @@ internal static unsafe partial class Module1
     }
 
     // CStringW::operator=(const CStringW&)
-    internal static void abom(NarrowString* s, NarrowString* source) => abom(s, (char*)*(int*)source);
+    internal static void AssignCString(NarrowString* s, NarrowString* source) => AssignCString(s, (char*)*(int*)source);
 
     // CStringW::GetLength
-    internal static int abpo(NativeCString* s) => *(int*)((byte*)*(int*)s - 12);
+    internal static int GetCStringLength(NativeCString* s) => *(int*)((byte*)*(int*)s - 12);
 
     // CStringW::Compare: ordinal, negative, zero or positive.
-    internal static int abtd(NarrowString* s, char* text) => string.CompareOrdinal(new string((char*)*(int*)s), new string(text));
+    internal static int CompareCString(NarrowString* s, char* text) => string.CompareOrdinal(new string((char*)*(int*)s), new string(text));
 
     // CStringW::CompareNoCase, and the same comparison on two plain strings.
-    internal static int abth(NarrowString* s, char* text) => abth((char*)*(int*)s, text);
+    internal static int CompareNoCase(NarrowString* s, char* text) => CompareNoCase((char*)*(int*)s, text);
 
-    internal static int abth(char* left, char* right) => string.Compare(new string(left), new string(right), StringComparison.OrdinalIgnoreCase);
+    internal static int CompareNoCase(char* left, char* right) => string.Compare(new string(left), new string(right), StringComparison.OrdinalIgnoreCase);
 }

@@ -12,7 +12,7 @@ internal unsafe delegate int TsEventFunction(CTsEvent* pEvent);
 internal static unsafe partial class Module1
 {
     /// <summary>boost::function1&lt;int, CTsEvent*&gt;::operator(): calling an empty function throws bad_function_call.</summary>
-    internal static int zyr(boost.ph* p0, CTsEvent* p1)
+    internal static int CallEventFunction(boost.ph* p0, CTsEvent* p1)
     {
         if (*(int*)p0 == 0) throw new InvalidOperationException("call to empty boost::function");
         var target = (TsEventFunction)GCHandle.FromIntPtr((IntPtr)(*(int*)p0)).Target;
@@ -20,14 +20,14 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~function: releases the target and leaves the function empty.</summary>
-    internal static void aaao(boost.us* p0)
+    internal static void DestroyFunction(boost.us* p0)
     {
         if (*(int*)p0 != 0) GCHandle.FromIntPtr((IntPtr)(*(int*)p0)).Free();
         *(int*)p0 = 0;
     }
 
     /// <summary>~exception: frees the message when the exception owns it.</summary>
-    internal static void abml(std.exception* p0)
+    internal static void DestroyException(std.exception* p0)
     {
         if (*(int*)((byte*)p0 + 8) != 0) free((char*)*(int*)((byte*)p0 + 4));
         *(int*)((byte*)p0 + 4) = 0;

@@ -23,7 +23,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CDC::FillSolidRect: fills the rectangle of width cx and height cy at (x, y) with the colour.</summary>
-    internal static void abns(CDC* dc, int x, int y, int cx, int cy, uint colour)
+    internal static void FillSolidRect(CDC* dc, int x, int y, int cx, int cy, uint colour)
     {
         int* surface = (int*)*(int*)((byte*)dc + 4);
         for (int row = y; row < y + cy; row++)

@@ -4,7 +4,7 @@
 
 internal static unsafe partial class Module1
 {
-    internal static void abxa(std.we* _Alval, std.wb* _Pdest, std.wb* _Src)
+    internal static void ConstructJsonMember(std.we* _Alval, std.wb* _Pdest, std.wb* _Src)
     {
         const int noDuplication = 0, duplicate = 1;
         char* text = (char*)*(int*)_Src;
@@ -25,6 +25,6 @@ internal static unsafe partial class Module1
         GrJson.Value* value = (GrJson.Value*)((byte*)_Pdest + 8);
         *(long*)value = 0;
         *(long*)((byte*)value + 8) = 0;
-        aadt(value, (GrJson.Value*)((byte*)_Src + 8));
+        JsonAssignValue(value, (GrJson.Value*)((byte*)_Src + 8));
     }
 }

@@ -56,7 +56,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CZString::operator&lt;: names compare as text, array indexes as numbers.</summary>
-    internal static bool aadp(GrJson.Value.CZString* p0, GrJson.Value.CZString* p1)
+    internal static bool JsonKeyLess(GrJson.Value.CZString* p0, GrJson.Value.CZString* p1)
     {
         char* name = (char*)*(int*)p0;
         if (name != null) return CompareWide(name, (char*)*(int*)p1) < 0;
@@ -125,7 +125,7 @@ internal static unsafe partial class Module1
     {
         *((byte*)self + 8) = type;
         *(int*)((byte*)self + 8) &= -257;
-        *(int*)self = (int)aaeq((std.vy*)@new(16));
+        *(int*)self = (int)ConstructMemberMap((std.vy*)@new(16));
     }
 
     /// <summary>Value's copy constructor into raw storage.</summary>
@@ -142,7 +142,7 @@ internal static unsafe partial class Module1
         }
         else if (type == JsonArray || type == JsonObject)
         {
-            uint* map = (uint*)aaeq((std.vy*)@new(16));
+            uint* map = (uint*)ConstructMemberMap((std.vy*)@new(16));
             NativeTree.CopyAll(map, JsonMap(source), MemberNodes, &CopyJsonMemberNode);
             *(int*)target = (int)map;
         }
@@ -203,7 +203,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::operator=: a copy of the source is swapped in (the target keeps its comments) and the old content destroyed.</summary>
-    internal static GrJson.Value* aadt(GrJson.Value* p0, GrJson.Value* p1)
+    internal static GrJson.Value* JsonAssignValue(GrJson.Value* p0, GrJson.Value* p1)
     {
         GrJson.Value* temp = (GrJson.Value*)@new(16);
         JsonCopy(temp, p1);
@@ -219,7 +219,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::asInt.</summary>
-    internal static int aadx(GrJson.Value* p0)
+    internal static int JsonAsInt(GrJson.Value* p0)
     {
         switch (JsonType(p0))
         {
@@ -237,7 +237,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::asUInt.</summary>
-    internal static uint aady(GrJson.Value* p0)
+    internal static uint JsonAsUInt(GrJson.Value* p0)
     {
         switch (JsonType(p0))
         {
@@ -255,7 +255,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::asDouble.</summary>
-    internal static double aadz(GrJson.Value* p0)
+    internal static double JsonAsDouble(GrJson.Value* p0)
     {
         switch (JsonType(p0))
         {
@@ -269,7 +269,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::asBool: numbers are true when not zero, text when not empty, containers when not empty.</summary>
-    internal static bool aaea(GrJson.Value* p0)
+    internal static bool JsonAsBool(GrJson.Value* p0)
     {
         switch (JsonType(p0))
         {
@@ -284,7 +284,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::size: an array counts up to its last index, an object its members, anything else 0.</summary>
-    internal static uint aaeb(GrJson.Value* p0)
+    internal static uint JsonSize(GrJson.Value* p0)
     {
         byte type = JsonType(p0);
         if (type == JsonObject) return JsonMap(p0)[2];
@@ -294,7 +294,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::operator[](index): a null value becomes an array; a missing element is added as null.</summary>
-    internal static GrJson.Value* aaec(GrJson.Value* p0, uint p1)
+    internal static GrJson.Value* JsonElementAt(GrJson.Value* p0, uint p1)
     {
         if (JsonType(p0) == JsonNull) JsonMakeContainer(p0, JsonArray);
         long key = (long)p1 << 32;
@@ -302,7 +302,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::resolveReference(key, isStatic): a null value becomes an object; a missing member is added as null.</summary>
-    internal static GrJson.Value* aaef(GrJson.Value* p0, char* p1, bool p2)
+    internal static GrJson.Value* JsonResolveReference(GrJson.Value* p0, char* p1, bool p2)
     {
         if (JsonType(p0) == JsonNull) JsonMakeContainer(p0, JsonObject);
         long key = (uint)(int)p1 | (long)(p2 ? KeyBorrowed : KeyCopiedOnCopy) << 32;
@@ -310,7 +310,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The const Value::operator[](key): the member, or a null value when there is none.</summary>
-    internal static GrJson.Value* abxw(GrJson.Value* p0, char* p1)
+    internal static GrJson.Value* JsonFindMember(GrJson.Value* p0, char* p1)
     {
         if (s_jsonNull == null) s_jsonNull = (GrJson.Value*)@new(16);
         if (JsonType(p0) == JsonNull) return s_jsonNull;
@@ -322,7 +322,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Value::setComment: the value keeps a copy; a comment must be empty or start with '/'.</summary>
-    internal static void aael(GrJson.Value* p0, char* p1, GrJson.CommentPlacement p2)
+    internal static void JsonSetComment(GrJson.Value* p0, char* p1, GrJson.CommentPlacement p2)
     {
         char** comments = (char**)*(int*)((byte*)p0 + 12);
         if (comments == null)

@@ -218,53 +218,53 @@ internal static unsafe partial class Module1
     private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // wf: JSON key at 16, value at 24
 
     // The directory map's nodes (a key at 12, colour 44, nil 45) step as the name tree's do.
-    internal static void qxa(std.MapHead* p0) => NativeTree.Increment(p0, NameNodes);
+    internal static void IncrementTreeIterator(std.MapHead* p0) => NativeTree.Increment(p0, NameNodes);
 
-    internal static void qxb(std.MapHead* p0) => NativeTree.Decrement(p0, NameNodes);
+    internal static void DecrementTreeIterator(std.MapHead* p0) => NativeTree.Decrement(p0, NameNodes);
 
-    internal static void xkv(rd* p0) => NativeTree.Increment(p0, NameValueNodes);
+    internal static void IncrementTreeIterator(rd* p0) => NativeTree.Increment(p0, NameValueNodes);
 
-    internal static void xlg(rd* p0) => NativeTree.Decrement(p0, NameValueNodes);
+    internal static void DecrementTreeIterator(rd* p0) => NativeTree.Decrement(p0, NameValueNodes);
 
-    internal static void ylm(rs* p0) => NativeTree.Increment(p0, NameNodes);
+    internal static void IncrementTreeIterator(rs* p0) => NativeTree.Increment(p0, NameNodes);
 
-    internal static void ylx(rs* p0) => NativeTree.Decrement(p0, NameNodes);
+    internal static void DecrementTreeIterator(rs* p0) => NativeTree.Decrement(p0, NameNodes);
 
-    internal static void zjf(sd* p0) => NativeTree.Increment(p0, SetNodes);
+    internal static void IncrementTreeIterator(sd* p0) => NativeTree.Increment(p0, SetNodes);
 
-    internal static void zjo(sd* p0) => NativeTree.Decrement(p0, SetNodes);
+    internal static void DecrementTreeIterator(sd* p0) => NativeTree.Decrement(p0, SetNodes);
 
-    internal static void aafr(std.vx* p0) => NativeTree.Increment(p0, MemberNodes);
+    internal static void IncrementTreeIterator(std.vx* p0) => NativeTree.Increment(p0, MemberNodes);
 
-    internal static void aafs(std.vx* p0) => NativeTree.Decrement(p0, MemberNodes);
+    internal static void DecrementTreeIterator(std.vx* p0) => NativeTree.Decrement(p0, MemberNodes);
 
     /// <summary>~map for the string-keyed tree whose nodes ClearTreeNodes frees.</summary>
-    internal static void xji(qn* p0)
+    internal static void DestroyTree(qn* p0)
     {
         ClearTreeNodes(p0, (ra._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void yks(rk* p0)
+    internal static void DestroyTree(rk* p0)
     {
         DestroyNameTreeNodes(p0, (rq._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void zil(rx* p0)
+    internal static void DestroyTree(rx* p0)
     {
         DestroySetNodes(p0, (sb._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void aaas(std.uv* p0)
+    internal static void DestroyTree(std.uv* p0)
     {
         EraseMapNodes(p0, (std.vk._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    /// <summary>~map for the command tree: each node's value is destroyed (aach) before the node is freed.</summary>
-    internal static void aaar(std.ut* p0)
+    /// <summary>~map for the command tree: each node's value is destroyed (DestroyCommandValue) before the node is freed.</summary>
+    internal static void DestroyTree(std.ut* p0)
     {
         EraseCommandNodes(p0, (std.vd._Node*)*(int*)GetCommandTreeHeadPtr(p0));
         NativeTree.FreeHead(p0);
@@ -283,10 +283,10 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Destroys a command tree value: its string part at 0 (the pair's trailing 16 bytes own nothing).</summary>
-    internal static void aach(std.uz* p0) => ClearStringBuffer(null, (qq*)p0);
+    internal static void DestroyCommandValue(std.uz* p0) => ClearStringBuffer(null, (qq*)p0);
 
     /// <summary>The JSON member map's constructor: an empty tree (head at 4, size 0 at 8).</summary>
-    internal static std.vy* aaeq(std.vy* p0)
+    internal static std.vy* ConstructMemberMap(std.vy* p0)
     {
         *(int*)((byte*)p0 + 4) = (int)NativeTree.CreateHead(MemberNodes);
         *(int*)((byte*)p0 + 8) = 0;
@@ -294,7 +294,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Copies a range of string-keyed maps (12 bytes each) into raw storage; returns the end of the copies.</summary>
-    internal static qm* xlp(qm* p0, qm* p1, qm* p2, NativeValueBoxB* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
+    internal static qm* CopyNameValueMapsUninitialized(qm* p0, qm* p1, qm* p2, NativeValueBoxB* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
     {
         for (byte* source = (byte*)p0; source != (byte*)p1; source += 12)
         {

@@ -4,10 +4,10 @@
 internal static unsafe partial class Module1
 {
     /// <summary>vector&lt;CGrElement*&gt;::_Reserve.</summary>
-    internal static void zxx(ElementList* p0, uint p1) =>
+    internal static void ReserveGrElements(ElementList* p0, uint p1) =>
         ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyElementRange(p0, (CGrElement**)first, (CGrElement**)last, (CGrElement**)dest), null);
 
     /// <summary>vector&lt;CTsEvent*&gt;::_Reserve.</summary>
-    internal static void aaaa(std.uh* p0, uint p1) =>
+    internal static void ReserveEvents(std.uh* p0, uint p1) =>
         ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyEventRange(p0, (CTsEvent**)first, (CTsEvent**)last, (CTsEvent**)dest), null);
 }
