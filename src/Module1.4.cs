@@ -17,9 +17,9 @@ partial class Module1
         }
         else
         {
-            // Both qsq and fclose always run, so a failure in the first step still closes the
+            // Both EndWrite and fclose always run, so a failure in the first step still closes the
             // file. The result is null if either one fails.
-            if (!qsq(stream))
+            if (!EndWrite(stream))
             {
                 result = null;
             }
@@ -30,9 +30,9 @@ partial class Module1
         }
         *(sbyte*)((nint)stream + 80) = 0;
         *(sbyte*)((nint)stream + 74) = 0;
-        abqq((std.StringBase*)stream);
+        InitStreamBuffer((std.StringBase*)stream);
         *(int*)((nint)stream + 84) = 0;
-        *(int*)((nint)stream + 76) = (int)bkl;
+        *(int*)((nint)stream + 76) = (int)InitialConversionState;
         *(int*)((nint)stream + 68) = 0;
         return result;
     }
@@ -41,10 +41,10 @@ partial class Module1
     {
         // Only when the current buffer is the one inside the stream at offset 72 are the pointers
         // saved at 60 and 64 put back.
-        if ((nint)abmr((std.StringBase*)stream) == (nint)stream + 72)
+        if ((nint)ReadAreaStart((std.StringBase*)stream) == (nint)stream + 72)
         {
             int saved = *(int*)((nint)stream + 64);
-            abmw((std.StringBase*)stream, (char*)*(int*)((nint)stream + 60), (char*)saved, (char*)saved);
+            SetReadArea((std.StringBase*)stream, (char*)*(int*)((nint)stream + 60), (char*)saved, (char*)saved);
         }
     }
 
@@ -53,12 +53,12 @@ partial class Module1
         std.StreamBase* buffer = (std.StreamBase*)((nint)stream + 72);
         // Saving is skipped if the buffer at offset 72 is already in use, so a second call cannot
         // overwrite the saved pointers with the buffer's own address.
-        if ((nint)abmr((std.StringBase*)stream) != (nint)buffer)
+        if ((nint)ReadAreaStart((std.StringBase*)stream) != (nint)buffer)
         {
-            *(int*)((nint)stream + 60) = (int)abmr((std.StringBase*)stream);
-            *(int*)((nint)stream + 64) = (int)abmv((std.StringBase*)stream);
+            *(int*)((nint)stream + 60) = (int)ReadAreaStart((std.StringBase*)stream);
+            *(int*)((nint)stream + 64) = (int)ReadAreaEnd((std.StringBase*)stream);
         }
-        abmw((std.StringBase*)stream, (char*)buffer, (char*)buffer, (char*)((nint)stream + 74));
+        SetReadArea((std.StringBase*)stream, (char*)buffer, (char*)buffer, (char*)((nint)stream + 74));
     }
 
     internal static unsafe void DestroyStrings(std.NodeAllocator* allocator, std.StdString* _First, std.StdString* _Last)
@@ -134,7 +134,7 @@ partial class Module1
         // case, so a second call does nothing.
         if (*(int*)table != 0)
         {
-            abni((std._Container_base0*)table);
+            OrphanAllIterators((std._Container_base0*)table);
             delete((void*)*(int*)table);
         }
         *(int*)table = 0;
@@ -146,7 +146,7 @@ partial class Module1
     {
         if (*(int*)view != 0)
         {
-            abni((std._Container_base0*)view);
+            OrphanAllIterators((std._Container_base0*)view);
             delete((void*)*(int*)view);
         }
         *(int*)view = 0;
@@ -166,7 +166,7 @@ partial class Module1
 
     internal static unsafe Ts.Thread._tagInfo* MoveThreadInfos(std.TableView* view, Ts.Thread._tagInfo* _First, Ts.Thread._tagInfo* _Last, Ts.Thread._tagInfo* _Ptr)
     {
-        return qua(_First, _Last, _Ptr, (std.PairBox*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return MoveThreadInfoUninitialized(_First, _Last, _Ptr, (std.PairBox*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
     internal static unsafe long* MoveLongs(std.TableBase* table, long* _First, long* _Last, long* _Ptr)
@@ -190,7 +190,7 @@ partial class Module1
 
     internal static unsafe void SetTitle(Ts.CErrHandler* handler, std.StdString* title)
     {
-        pex((std.StdString*)((nint)handler + 24), title, 0u, uint.MaxValue);
+        SetString((std.StdString*)((nint)handler + 24), title, 0u, uint.MaxValue);
     }
 
     internal static unsafe void PushBackError(std.ErrorListBase* list, Ts.CError* _Val)
@@ -211,12 +211,12 @@ partial class Module1
         if ((byte)inside != 0)
         {
             // The index is taken before the capacity step. The copy then finds the source from the
-            // list start as it stands after qve. For example, a value 72 bytes past the start is
+            // list start as it stands after ReserveErrors. For example, a value 72 bytes past the start is
             // error 2 (72 / 36).
             uint index = (uint)(int)(((nint)_Val - *(int*)list) / 36);
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qve(list, 1u);
+                ReserveErrors(list, 1u);
             }
             // The new error is written at the old end, and the end pointer moves on by one 36-byte
             // error only after the copy returns.
@@ -227,7 +227,7 @@ partial class Module1
         {
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qve(list, 1u);
+                ReserveErrors(list, 1u);
             }
             qvk((Ts.CError*)*(int*)((nint)list + 4), _Val);
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 36;
@@ -236,7 +236,7 @@ partial class Module1
 
     internal static unsafe Ts.CError* MoveErrors(std.ErrorListBase* list, Ts.CError* _First, Ts.CError* _Last, Ts.CError* _Ptr)
     {
-        return qvl(_First, _Last, _Ptr, (std.StreamState*)((nint)list + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return CopyErrorsUninitialized(_First, _Last, _Ptr, (std.StreamState*)((nint)list + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
     internal static unsafe Ts.CError* CopyErrors(Ts.CError* _First, Ts.CError* _Last, Ts.CError* _Dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -252,7 +252,7 @@ partial class Module1
                 // of the source.
                 Ts.CError* message = (Ts.CError*)((nint)_First + 8);
                 *(int*)((nint)_Dest + 4) = *(int*)((nint)message - 4);
-                pex((std.StdString*)((nint)_Dest + 8), (std.StdString*)message, 0u, uint.MaxValue);
+                SetString((std.StdString*)((nint)_Dest + 8), (std.StdString*)message, 0u, uint.MaxValue);
                 _Dest = (Ts.CError*)((nint)_Dest + 36);
                 _First = (Ts.CError*)((nint)_First + 36);
             }
@@ -382,7 +382,7 @@ partial class Module1
                         return (uint)(int)((nint)current - (nint)data >> 1);
                     }
                 }
-                if ((nint)current == (nint)pez(text))
+                if ((nint)current == (nint)GetStringPtr(text))
                 {
                     break;
                 }
@@ -465,13 +465,13 @@ partial class Module1
 
     internal static unsafe std.MapKey* Increment(std.MapKey* iterator)
     {
-        qxa((std.MapHead*)iterator);
+        IncrementTreeIterator((std.MapHead*)iterator);
         return iterator;
     }
 
     internal static unsafe std.MapKey* Decrement(std.MapKey* iterator)
     {
-        qxb((std.MapHead*)iterator);
+        DecrementTreeIterator((std.MapHead*)iterator);
         return iterator;
     }
 
@@ -522,7 +522,7 @@ partial class Module1
                 *(int*)((nint)text + 20) = 7;
                 *(int*)((nint)text + 16) = 0;
                 *(short*)text = 0;
-                pex(text, (std.StdString*)((nint)_Val + 4));
+                SetString(text, (std.StdString*)((nint)_Val + 4));
             }
             constructed = true;
         }
@@ -665,7 +665,7 @@ partial class Module1
 
     internal static unsafe bool IsEqualString(std.StdString* _Left, char* _Right)
     {
-        // The right string is measured up to its zero terminator. pit then compares it against the
+        // The right string is measured up to its zero terminator. CompareString then compares it against the
         // whole left string, and 0 means equal.
         char* end = _Right;
         if (*(short*)_Right != 0)
@@ -677,7 +677,7 @@ partial class Module1
             while (*(short*)end != 0);
         }
         uint length = (uint)(int)((nint)end - (nint)_Right >> 1);
-        return pit(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) == 0;
+        return CompareString(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) == 0;
     }
 
     internal static unsafe bool IsNotEqualString(std.StdString* _Left, char* _Right)
@@ -692,7 +692,7 @@ partial class Module1
             while (*(short*)end != 0);
         }
         uint length = (uint)(int)((nint)end - (nint)_Right >> 1);
-        return pit(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) != 0;
+        return CompareString(_Left, 0u, (uint)(*(int*)((nint)_Left + 16)), _Right, length) != 0;
     }
 
     internal static unsafe bool InitFrontConnector2d(Ts.Vehicle.Draw.CVehicleFrontConnector2d* connector, Ts.Vehicle.CAsmUnitDrawDetails* pDetails, Ts.Engine.CAssemblyUnitPosition* bodyPosition)
@@ -824,11 +824,11 @@ partial class Module1
         if ((byte)inside != 0)
         {
             // Same rule as for errors, with 8-byte elements. A value 16 bytes past the start is
-            // index 2, and it is read again from the list start after qfk has run.
+            // index 2, and it is read again from the list start after ReserveDoubles has run.
             nint index = (nint)_Val - *(int*)list >> 3;
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qfk(list, 1u);
+                ReserveDoubles(list, 1u);
             }
             double* source = (double*)(index * 8 + *(int*)list);
             double* target = (double*)*(int*)((nint)list + 4);
@@ -858,7 +858,7 @@ partial class Module1
         {
             if ((int)end == *(int*)((nint)list + 8))
             {
-                qfk(list, 1u);
+                ReserveDoubles(list, 1u);
             }
             void* slot = (void*)*(int*)((nint)list + 4);
             double* saved = (double*)slot;
