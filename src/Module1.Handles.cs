@@ -15,7 +15,7 @@ internal partial class Module1
 		delete((void*)_Ptr);
 	}
 
-	internal static unsafe std.sa* PrepareString(std.sa* self)
+	internal static unsafe std.sa* IncrementMapIterator(std.sa* self)
 	{
 		qxa((std.MapHead*)self);
 		return self;
@@ -26,7 +26,7 @@ internal partial class Module1
 		return (int*)_Val;
 	}
 
-	internal static unsafe std.sa* ResetString(std.sa* self)
+	internal static unsafe std.sa* DecrementMapIterator(std.sa* self)
 	{
 		qxb((std.MapHead*)self);
 		return self;
@@ -128,9 +128,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void RegisterStaticCleanup1()
+	internal unsafe static void RegisterCommandManagerCleanup()
 	{
-		// Registers the static cleanup to run at process exit. Each RegisterStaticCleanup must run
+		// Registers the static cleanup to run at process exit. Each registration must run
 		// only once per static, or the cleanup runs twice.
 		_atexit_m(zwv);
 	}
@@ -199,7 +199,7 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static void RegisterStaticCleanup2()
+	internal unsafe static void RegisterCommandPlatformCleanup()
 	{
 		_atexit_m(&zzr);
 	}
@@ -209,17 +209,17 @@ internal partial class Module1
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void RegisterStaticCleanup3()
+	internal unsafe static void RegisterEventHandlersCleanup()
 	{
 		_atexit_m(&aaag);
 	}
 
-	internal static unsafe void DestroyStream(std.ut* self)
+	internal static unsafe void DestroyEventHandlerMap(std.ut* self)
 	{
 		aaas((std.uv*)self);
 	}
 
-	internal static unsafe void DestroyStream(std.uu* self)
+	internal static unsafe void DestroyCommandMap(std.uu* self)
 	{
 		aaar((std.ut*)self);
 	}
@@ -317,13 +317,13 @@ internal partial class Module1
 		return aadt(aaec(self, aaeb(self)), value);
 	}
 
-	internal static unsafe std.vw* IncrementListIterator(std.vw* self)
+	internal static unsafe std.vw* IncrementMemberIterator(std.vw* self)
 	{
 		aafr((std.vx*)self);
 		return self;
 	}
 
-	internal static unsafe std.vw* DecrementListIterator(std.vw* self)
+	internal static unsafe std.vw* DecrementMemberIterator(std.vw* self)
 	{
 		aafs((std.vx*)self);
 		return self;
@@ -412,7 +412,7 @@ internal partial class Module1
 		return (CTsElement*)aagp(self);
 	}
 
-	internal unsafe static void RegisterStaticCleanup4()
+	internal unsafe static void RegisterFactoryCleanup()
 	{
 		_atexit_m(&aahv);
 	}
@@ -821,7 +821,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static void RegisterStaticCleanup5()
+	internal unsafe static void RegisterTextStyleCleanup()
 	{
 		_atexit_m(&aavi);
 	}
@@ -929,7 +929,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void RegisterStaticCleanup6()
+	internal unsafe static void RegisterLineStyleCleanup()
 	{
 		_atexit_m(&aaxk);
 	}
