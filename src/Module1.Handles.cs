@@ -38,8 +38,7 @@ internal partial class Module1
 	{
 		// The handle starts with a null target. The typed setter fills it later, and it must be
 		// freed exactly once through the matching FreeHandle.
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -49,9 +48,7 @@ internal partial class Module1
 	{
 		// The slot holds the handle as a 64-bit value. Freeing an already zeroed slot fails, which
 		// is why the slot is cleared right after the free.
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -61,9 +58,8 @@ internal partial class Module1
 	{
 		// The target is replaced in place, so the handle value stored in the slot stays the same
 		// across updates.
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
@@ -72,27 +68,22 @@ internal partial class Module1
 	{
 		// The cast throws if the handle's target is some other type. It returns null while no
 		// target has been set.
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (CAtRevitGuiViewRef)gCHandle.Target;
+		return (CAtRevitGuiViewRef)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe ob* SetTransaction(ob* self, Transaction t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Transaction GetTransaction(ob* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Transaction)gCHandle.Target;
+		return (Transaction)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	internal unsafe static CDirectorPathFollowReverse* CreatePathFollowReverseDirector()
@@ -158,9 +149,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe UIDocument GetUIDocument(ki* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (UIDocument)gCHandle.Target;
+		return (UIDocument)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	internal unsafe static void DestroyRevitCommandPlatform(CTsRevitCommandPlatform* self)
@@ -619,9 +608,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(wo* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -629,45 +616,36 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe wo* SetSchema(wo* self, Schema t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Schema GetSchema(wo* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Schema)gCHandle.Target;
+		return (Schema)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static unsafe void FreeHandle(kg* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Document GetDocument(kg* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Document)gCHandle.Target;
+		return (Document)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(kh* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -675,9 +653,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(ki* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -950,8 +926,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe xq* AllocHandle(xq* self)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -959,9 +934,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(xq* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -969,26 +942,22 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe xq* SetCategories(xq* self, Categories t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Categories GetCategories(xq* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Categories)gCHandle.Target;
+		return (Categories)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe xr* AllocHandle(xr* self)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -996,9 +965,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeHandle(xr* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -1006,18 +973,15 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe xr* SetCategory(xr* self, Category t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Category GetCategory(xr* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Category)gCHandle.Target;
+		return (Category)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	/// <summary>
@@ -1026,17 +990,14 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe Category GetConstCategory(xr* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Category)gCHandle.Target;
+		return (Category)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe xs* AllocHandle(xs* self)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -1044,9 +1005,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeHandle(xs* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -1054,36 +1013,29 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe xs* SetCategoryNameMap(xs* self, CategoryNameMap t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe CategoryNameMap GetCategoryNameMap(xs* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (CategoryNameMap)gCHandle.Target;
+		return (CategoryNameMap)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(xt* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Dictionary<string, GraphicsStyle> GetGraphicsStyles(xt* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Dictionary<string, GraphicsStyle>)gCHandle.Target;
+		return (Dictionary<string, GraphicsStyle>)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	/// <summary>
