@@ -12,7 +12,7 @@ internal partial class Module1
 {
 	internal static unsafe void DeallocateListNode(std.sj* self, std.sg._Node* _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std.sa* IncrementMapIterator(std.sa* self)
@@ -133,7 +133,7 @@ internal partial class Module1
 
 	internal static unsafe void DeallocateElementPointers(std.uc* self, CGrElement** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std.ui._Node** GetNodeLink(std.ui._Node* _Pnode)
@@ -195,7 +195,7 @@ internal partial class Module1
 
 	internal static unsafe void DeallocateEventPointers(std.um* self, CTsEvent** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal unsafe static void RegisterEventHandlersCleanup()
@@ -250,7 +250,7 @@ internal partial class Module1
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, uint* val)
 	{
-		*val = (uint)aady(FindMemberValue(root, (std.StdString*)key));
+		*val = aady(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, double* val)
@@ -338,7 +338,7 @@ internal partial class Module1
 
 	internal static unsafe void DeallocateMapNode(std.wj* self, std.wh._Node* _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std.wh._Node* GetIteratorNode(std.vz* self)
@@ -455,116 +455,116 @@ internal partial class Module1
 			}
 			else if (type.Equals(typeof(DetailArc)))
 			{
-				CurveElement ce2 = (CurveElement)pElement;
-				Curve geometryCurve2 = ce2.GeometryCurve;
+				CurveElement ce = (CurveElement)pElement;
+				Curve geometryCurve = ce.GeometryCurve;
 				// A bound curve becomes an arc. An unbound one is a full closed curve and becomes
 				// a circle instead, although both come from the same host detail-arc type.
-				if (geometryCurve2.IsBound)
+				if (geometryCurve.IsBound)
 				{
-					CGrArc* ptr4 = (CGrArc*)@new(192uL);
-					bool flag3 = false;
-					CGrArc* ptr5;
+					CGrArc* ptr = (CGrArc*)@new(192uL);
+					bool flag = false;
+					CGrArc* ptr2;
 					try
 					{
-						if (ptr4 != null)
+						if (ptr != null)
 						{
-							ptr5 = (CGrArc*)ConstructArc((ArcElement*)ptr4, pElement, geometryCurve2);
+							ptr2 = (CGrArc*)ConstructArc((ArcElement*)ptr, pElement, geometryCurve);
 						}
 						else
 						{
-							ptr5 = null;
+							ptr2 = null;
 						}
-						flag3 = true;
+						flag = true;
 					}
 					finally
 					{
-						if (!flag3)
+						if (!flag)
 						{
-							delete(ptr4);
+							delete(ptr);
 						}
 					}
-					result = (CGrElement*)ptr5;
+					result = (CGrElement*)ptr2;
 				}
 				else
 				{
-					CGrCircle* ptr7 = (CGrCircle*)@new(192uL);
-					bool flag5 = false;
-					CGrCircle* ptr8;
+					CGrCircle* ptr = (CGrCircle*)@new(192uL);
+					bool flag = false;
+					CGrCircle* ptr2;
 					try
 					{
-						if (ptr7 != null)
+						if (ptr != null)
 						{
-							ptr8 = ConstructCircle(ptr7, pElement, geometryCurve2);
+							ptr2 = ConstructCircle(ptr, pElement, geometryCurve);
 						}
 						else
 						{
-							ptr8 = null;
+							ptr2 = null;
 						}
-						flag5 = true;
+						flag = true;
 					}
 					finally
 					{
-						if (!flag5)
+						if (!flag)
 						{
-							delete(ptr7);
+							delete(ptr);
 						}
 					}
-					result = (CGrElement*)ptr8;
+					result = (CGrElement*)ptr2;
 				}
 			}
 			else if (type.Equals(typeof(Group)))
 			{
 				Group group = (Group)pElement;
-				CGrElementBlock* ptr10 = (CGrElementBlock*)@new(264uL);
-				bool flag7 = false;
-				CGrElementBlock* ptr11;
+				CGrElementBlock* ptr = (CGrElementBlock*)@new(264uL);
+				bool flag = false;
+				CGrElementBlock* ptr2;
 				try
 				{
-					if (ptr10 != null)
+					if (ptr != null)
 					{
-						ptr11 = ConstructElementBlock(ptr10, group);
+						ptr2 = ConstructElementBlock(ptr, group);
 					}
 					else
 					{
-						ptr11 = null;
+						ptr2 = null;
 					}
-					flag7 = true;
+					flag = true;
 				}
 				finally
 				{
-					if (!flag7)
+					if (!flag)
 					{
-						delete(ptr10);
+						delete(ptr);
 					}
 				}
-				result = (CGrElement*)ptr11;
+				result = (CGrElement*)ptr2;
 			}
 			else if (type.Equals(typeof(TextNote)))
 			{
 				TextNote textNote = (TextNote)pElement;
-				CGrText* ptr13 = (CGrText*)@new(192uL);
-				bool flag9 = false;
-				CGrText* ptr14;
+				CGrText* ptr = (CGrText*)@new(192uL);
+				bool flag = false;
+				CGrText* ptr2;
 				try
 				{
-					if (ptr13 != null)
+					if (ptr != null)
 					{
-						ptr14 = ConstructText(ptr13, textNote);
+						ptr2 = ConstructText(ptr, textNote);
 					}
 					else
 					{
-						ptr14 = null;
+						ptr2 = null;
 					}
-					flag9 = true;
+					flag = true;
 				}
 				finally
 				{
-					if (!flag9)
+					if (!flag)
 					{
-						delete(ptr13);
+						delete(ptr);
 					}
 				}
-				result = (CGrElement*)ptr14;
+				result = (CGrElement*)ptr2;
 			}
 		}
 		catch (Exception ex)
@@ -689,22 +689,22 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetLineTsElement(CGrLine* self)
 	{
-		return (CTsElement*)GetLineElement(self);
+		return GetLineElement(self);
 	}
 
 	internal unsafe static CTsElement* GetPolylineTsElement(CGrPolyline* self)
 	{
-		return (CTsElement*)GetPolylineElement(self);
+		return GetPolylineElement(self);
 	}
 
 	internal static unsafe void DeallocateCurvePointers(std.xi* self, IGrCurve** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal unsafe static CTsElement* GetCircleTsElement(CGrCircle* self)
 	{
-		return (CTsElement*)GetCircleElement(self);
+		return GetCircleElement(self);
 	}
 
 	internal unsafe static CGrElement.ElementType GetTextElementType(CGrText* self)
