@@ -12,10 +12,10 @@ internal partial class Module1
 {
 	internal static unsafe void DeallocateListNode(std.sj* self, std.sg._Node* _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
-	internal static unsafe std.sa* PrepareString(std.sa* self)
+	internal static unsafe std.sa* IncrementMapIterator(std.sa* self)
 	{
 		IncrementTreeIterator((std.MapHead*)self);
 		return self;
@@ -26,7 +26,7 @@ internal partial class Module1
 		return (int*)_Val;
 	}
 
-	internal static unsafe std.sa* ResetString(std.sa* self)
+	internal static unsafe std.sa* DecrementMapIterator(std.sa* self)
 	{
 		DecrementTreeIterator((std.MapHead*)self);
 		return self;
@@ -38,8 +38,7 @@ internal partial class Module1
 	{
 		// The handle starts with a null target. The typed setter fills it later, and it must be
 		// freed exactly once through the matching FreeHandle.
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -49,9 +48,7 @@ internal partial class Module1
 	{
 		// The slot holds the handle as a 64-bit value. Freeing an already zeroed slot fails, which
 		// is why the slot is cleared right after the free.
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -61,9 +58,8 @@ internal partial class Module1
 	{
 		// The target is replaced in place, so the handle value stored in the slot stays the same
 		// across updates.
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
@@ -72,27 +68,22 @@ internal partial class Module1
 	{
 		// The cast throws if the handle's target is some other type. It returns null while no
 		// target has been set.
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (CAtRevitGuiViewRef)gCHandle.Target;
+		return (CAtRevitGuiViewRef)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe ob* SetTransaction(ob* self, Transaction t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Transaction GetTransaction(ob* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Transaction)gCHandle.Target;
+		return (Transaction)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	internal unsafe static CDirectorPathFollowReverse* CreatePathFollowReverseDirector()
@@ -128,9 +119,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void RegisterStaticCleanup1()
+	internal unsafe static void RegisterCommandManagerCleanup()
 	{
-		// Registers the static cleanup to run at process exit. Each RegisterStaticCleanup must run
+		// Registers the static cleanup to run at process exit. Each registration must run
 		// only once per static, or the cleanup runs twice.
 		_atexit_m(zwv);
 	}
@@ -142,7 +133,7 @@ internal partial class Module1
 
 	internal static unsafe void DeallocateElementPointers(std.uc* self, CGrElement** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std.ui._Node** GetNodeLink(std.ui._Node* _Pnode)
@@ -158,9 +149,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe UIDocument GetUIDocument(ki* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (UIDocument)gCHandle.Target;
+		return (UIDocument)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	internal unsafe static void DestroyRevitCommandPlatform(CTsRevitCommandPlatform* self)
@@ -199,27 +188,27 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static void RegisterStaticCleanup2()
+	internal unsafe static void RegisterCommandPlatformCleanup()
 	{
 		_atexit_m(&zzr);
 	}
 
 	internal static unsafe void DeallocateEventPointers(std.um* self, CTsEvent** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
-	internal unsafe static void RegisterStaticCleanup3()
+	internal unsafe static void RegisterEventHandlersCleanup()
 	{
 		_atexit_m(&aaag);
 	}
 
-	internal static unsafe void DestroyStream(std.ut* self)
+	internal static unsafe void DestroyEventHandlerMap(std.ut* self)
 	{
 		DestroyTree((std.uv*)self);
 	}
 
-	internal static unsafe void DestroyStream(std.uu* self)
+	internal static unsafe void DestroyCommandMap(std.uu* self)
 	{
 		DestroyTree((std.ut*)self);
 	}
@@ -261,7 +250,7 @@ internal partial class Module1
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, uint* val)
 	{
-		*val = (uint)JsonAsUInt(FindMemberValue(root, (std.StdString*)key));
+		*val = JsonAsUInt(FindMemberValue(root, (std.StdString*)key));
 	}
 
 	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, double* val)
@@ -317,13 +306,13 @@ internal partial class Module1
 		return JsonAssignValue(JsonElementAt(self, JsonSize(self)), value);
 	}
 
-	internal static unsafe std.vw* IncrementListIterator(std.vw* self)
+	internal static unsafe std.vw* IncrementMemberIterator(std.vw* self)
 	{
 		IncrementTreeIterator((std.vx*)self);
 		return self;
 	}
 
-	internal static unsafe std.vw* DecrementListIterator(std.vw* self)
+	internal static unsafe std.vw* DecrementMemberIterator(std.vw* self)
 	{
 		DecrementTreeIterator((std.vx*)self);
 		return self;
@@ -349,7 +338,7 @@ internal partial class Module1
 
 	internal static unsafe void DeallocateMapNode(std.wj* self, std.wh._Node* _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std.wh._Node* GetIteratorNode(std.vz* self)
@@ -412,7 +401,7 @@ internal partial class Module1
 		return (CTsElement*)aagp(self);
 	}
 
-	internal unsafe static void RegisterStaticCleanup4()
+	internal unsafe static void RegisterFactoryCleanup()
 	{
 		_atexit_m(&aahv);
 	}
@@ -466,116 +455,116 @@ internal partial class Module1
 			}
 			else if (type.Equals(typeof(DetailArc)))
 			{
-				CurveElement ce2 = (CurveElement)pElement;
-				Curve geometryCurve2 = ce2.GeometryCurve;
+				CurveElement ce = (CurveElement)pElement;
+				Curve geometryCurve = ce.GeometryCurve;
 				// A bound curve becomes an arc. An unbound one is a full closed curve and becomes
 				// a circle instead, although both come from the same host detail-arc type.
-				if (geometryCurve2.IsBound)
+				if (geometryCurve.IsBound)
 				{
-					CGrArc* ptr4 = (CGrArc*)@new(192uL);
-					bool flag3 = false;
-					CGrArc* ptr5;
+					CGrArc* ptr = (CGrArc*)@new(192uL);
+					bool flag = false;
+					CGrArc* ptr2;
 					try
 					{
-						if (ptr4 != null)
+						if (ptr != null)
 						{
-							ptr5 = (CGrArc*)ConstructArc((ArcElement*)ptr4, pElement, geometryCurve2);
+							ptr2 = (CGrArc*)ConstructArc((ArcElement*)ptr, pElement, geometryCurve);
 						}
 						else
 						{
-							ptr5 = null;
+							ptr2 = null;
 						}
-						flag3 = true;
+						flag = true;
 					}
 					finally
 					{
-						if (!flag3)
+						if (!flag)
 						{
-							delete(ptr4);
+							delete(ptr);
 						}
 					}
-					result = (CGrElement*)ptr5;
+					result = (CGrElement*)ptr2;
 				}
 				else
 				{
-					CGrCircle* ptr7 = (CGrCircle*)@new(192uL);
-					bool flag5 = false;
-					CGrCircle* ptr8;
+					CGrCircle* ptr = (CGrCircle*)@new(192uL);
+					bool flag = false;
+					CGrCircle* ptr2;
 					try
 					{
-						if (ptr7 != null)
+						if (ptr != null)
 						{
-							ptr8 = ConstructCircle(ptr7, pElement, geometryCurve2);
+							ptr2 = ConstructCircle(ptr, pElement, geometryCurve);
 						}
 						else
 						{
-							ptr8 = null;
+							ptr2 = null;
 						}
-						flag5 = true;
+						flag = true;
 					}
 					finally
 					{
-						if (!flag5)
+						if (!flag)
 						{
-							delete(ptr7);
+							delete(ptr);
 						}
 					}
-					result = (CGrElement*)ptr8;
+					result = (CGrElement*)ptr2;
 				}
 			}
 			else if (type.Equals(typeof(Group)))
 			{
 				Group group = (Group)pElement;
-				CGrElementBlock* ptr10 = (CGrElementBlock*)@new(264uL);
-				bool flag7 = false;
-				CGrElementBlock* ptr11;
+				CGrElementBlock* ptr = (CGrElementBlock*)@new(264uL);
+				bool flag = false;
+				CGrElementBlock* ptr2;
 				try
 				{
-					if (ptr10 != null)
+					if (ptr != null)
 					{
-						ptr11 = ConstructElementBlock(ptr10, group);
+						ptr2 = ConstructElementBlock(ptr, group);
 					}
 					else
 					{
-						ptr11 = null;
+						ptr2 = null;
 					}
-					flag7 = true;
+					flag = true;
 				}
 				finally
 				{
-					if (!flag7)
+					if (!flag)
 					{
-						delete(ptr10);
+						delete(ptr);
 					}
 				}
-				result = (CGrElement*)ptr11;
+				result = (CGrElement*)ptr2;
 			}
 			else if (type.Equals(typeof(TextNote)))
 			{
 				TextNote textNote = (TextNote)pElement;
-				CGrText* ptr13 = (CGrText*)@new(192uL);
-				bool flag9 = false;
-				CGrText* ptr14;
+				CGrText* ptr = (CGrText*)@new(192uL);
+				bool flag = false;
+				CGrText* ptr2;
 				try
 				{
-					if (ptr13 != null)
+					if (ptr != null)
 					{
-						ptr14 = ConstructText(ptr13, textNote);
+						ptr2 = ConstructText(ptr, textNote);
 					}
 					else
 					{
-						ptr14 = null;
+						ptr2 = null;
 					}
-					flag9 = true;
+					flag = true;
 				}
 				finally
 				{
-					if (!flag9)
+					if (!flag)
 					{
-						delete(ptr13);
+						delete(ptr);
 					}
 				}
-				result = (CGrElement*)ptr14;
+				result = (CGrElement*)ptr2;
 			}
 		}
 		catch (Exception ex)
@@ -619,9 +608,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(wo* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -629,45 +616,36 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe wo* SetSchema(wo* self, Schema t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Schema GetSchema(wo* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Schema)gCHandle.Target;
+		return (Schema)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static unsafe void FreeHandle(kg* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Document GetDocument(kg* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Document)gCHandle.Target;
+		return (Document)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(kh* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -675,9 +653,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(ki* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -713,22 +689,22 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetLineTsElement(CGrLine* self)
 	{
-		return (CTsElement*)GetLineElement(self);
+		return GetLineElement(self);
 	}
 
 	internal unsafe static CTsElement* GetPolylineTsElement(CGrPolyline* self)
 	{
-		return (CTsElement*)GetPolylineElement(self);
+		return GetPolylineElement(self);
 	}
 
 	internal static unsafe void DeallocateCurvePointers(std.xi* self, IGrCurve** _Ptr, ulong count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal unsafe static CTsElement* GetCircleTsElement(CGrCircle* self)
 	{
-		return (CTsElement*)GetCircleElement(self);
+		return GetCircleElement(self);
 	}
 
 	internal unsafe static CGrElement.ElementType GetTextElementType(CGrText* self)
@@ -821,7 +797,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static void RegisterStaticCleanup5()
+	internal unsafe static void RegisterTextStyleCleanup()
 	{
 		_atexit_m(&aavi);
 	}
@@ -929,7 +905,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void RegisterStaticCleanup6()
+	internal unsafe static void RegisterLineStyleCleanup()
 	{
 		_atexit_m(&aaxk);
 	}
@@ -950,8 +926,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe xq* AllocHandle(xq* self)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -959,9 +934,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(xq* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -969,26 +942,22 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe xq* SetCategories(xq* self, Categories t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Categories GetCategories(xq* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Categories)gCHandle.Target;
+		return (Categories)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe xr* AllocHandle(xr* self)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -996,9 +965,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeHandle(xr* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -1006,18 +973,15 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe xr* SetCategory(xr* self, Category t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Category GetCategory(xr* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Category)gCHandle.Target;
+		return (Category)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	/// <summary>
@@ -1026,17 +990,14 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe Category GetConstCategory(xr* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Category)gCHandle.Target;
+		return (Category)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
 	internal static unsafe xs* AllocHandle(xs* self)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)self = ptr.ToInt64();
+		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
 	}
 
@@ -1044,9 +1005,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void FreeHandle(xs* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
@@ -1054,36 +1013,29 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe xs* SetCategoryNameMap(xs* self, CategoryNameMap t)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
+		handle.Target = t;
 		return self;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe CategoryNameMap GetCategoryNameMap(xs* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (CategoryNameMap)gCHandle.Target;
+		return (CategoryNameMap)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(xt* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe Dictionary<string, GraphicsStyle> GetGraphicsStyles(xt* self)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)self);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (Dictionary<string, GraphicsStyle>)gCHandle.Target;
+		return (Dictionary<string, GraphicsStyle>)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	/// <summary>
