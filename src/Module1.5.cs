@@ -805,12 +805,12 @@ internal partial class Module1
 	{
 		// The transaction handle sits at byte 32 of the app object; clearing sets its target to
 		// null but keeps the handle itself allocated.
-		SetTransactionHandleTarget((nw*)((byte*)e + 32), null);
+		SetTransactionHandleTarget((TransactionHandle*)((byte*)e + 32), null);
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe nw* SetTransactionHandleTarget(nw* e, Autodesk.Revit.DB.Transaction t)
+	internal static unsafe TransactionHandle* SetTransactionHandleTarget(TransactionHandle* e, Autodesk.Revit.DB.Transaction t)
 	{
 		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
@@ -819,7 +819,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(nw* e)
+	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(TransactionHandle* e)
 	{
 		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;

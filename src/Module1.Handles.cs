@@ -34,7 +34,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe sl* AllocHandle(sl* self)
+	internal static unsafe GuiViewHandle64* AllocHandle(GuiViewHandle64* self)
 	{
 		// The handle starts with a null target. The typed setter fills it later, and it must be
 		// freed exactly once through the matching FreeHandle.
@@ -45,7 +45,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(sl* self)
+	internal static unsafe void FreeHandle(GuiViewHandle64* self)
 	{
 		// The slot holds the handle as a 64-bit value. Freeing an already zeroed slot fails, which
 		// is why the slot is cleared right after the free.
@@ -57,7 +57,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe sl* SetViewRef(sl* self, CAtRevitGuiViewRef t)
+	internal static unsafe GuiViewHandle64* SetViewRef(GuiViewHandle64* self, CAtRevitGuiViewRef t)
 	{
 		// The target is replaced in place, so the handle value stored in the slot stays the same
 		// across updates.
@@ -68,7 +68,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe CAtRevitGuiViewRef GetViewRef(sl* self)
+	internal static unsafe CAtRevitGuiViewRef GetViewRef(GuiViewHandle64* self)
 	{
 		// The cast throws if the handle's target is some other type. It returns null while no
 		// target has been set.
@@ -79,7 +79,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ob* SetTransaction(ob* self, Transaction t)
+	internal static unsafe TransactionHandle64* SetTransaction(TransactionHandle64* self, Transaction t)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -88,7 +88,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Transaction GetTransaction(ob* self)
+	internal static unsafe Transaction GetTransaction(TransactionHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -156,7 +156,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe UIDocument GetUIDocument(ki* self)
+	internal static unsafe UIDocument GetUIDocument(UIDocumentHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -617,7 +617,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(wo* self)
+	internal static unsafe void FreeHandle(SchemaHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -627,7 +627,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe wo* SetSchema(wo* self, Schema t)
+	internal static unsafe SchemaHandle64* SetSchema(SchemaHandle64* self, Schema t)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -636,7 +636,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Schema GetSchema(wo* self)
+	internal static unsafe Schema GetSchema(SchemaHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -645,7 +645,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeHandle(kg* self)
+	internal static unsafe void FreeHandle(DocumentHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -654,7 +654,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Document GetDocument(kg* self)
+	internal static unsafe Document GetDocument(DocumentHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -663,7 +663,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(kh* self)
+	internal static unsafe void FreeHandle(TargetHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -673,7 +673,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(ki* self)
+	internal static unsafe void FreeHandle(UIDocumentHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -948,7 +948,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe xq* AllocHandle(xq* self)
+	internal static unsafe CategoriesHandle64* AllocHandle(CategoriesHandle64* self)
 	{
 		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)self = ptr.ToInt64();
@@ -957,7 +957,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(xq* self)
+	internal static unsafe void FreeHandle(CategoriesHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -967,7 +967,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe xq* SetCategories(xq* self, Categories t)
+	internal static unsafe CategoriesHandle64* SetCategories(CategoriesHandle64* self, Categories t)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -976,7 +976,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Categories GetCategories(xq* self)
+	internal static unsafe Categories GetCategories(CategoriesHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -985,7 +985,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe xr* AllocHandle(xr* self)
+	internal static unsafe CategoryHandle64* AllocHandle(CategoryHandle64* self)
 	{
 		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)self = ptr.ToInt64();
@@ -994,7 +994,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeHandle(xr* self)
+	internal static unsafe void FreeHandle(CategoryHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1004,7 +1004,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe xr* SetCategory(xr* self, Category t)
+	internal static unsafe CategoryHandle64* SetCategory(CategoryHandle64* self, Category t)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1013,7 +1013,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Category GetCategory(xr* self)
+	internal static unsafe Category GetCategory(CategoryHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1024,7 +1024,7 @@ internal partial class Module1
 	/// This reads the same handle as GetCategory. Both return the same object.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static unsafe Category GetConstCategory(xr* self)
+	internal static unsafe Category GetConstCategory(CategoryHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1033,7 +1033,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe xs* AllocHandle(xs* self)
+	internal static unsafe CategoryNameMapHandle64* AllocHandle(CategoryNameMapHandle64* self)
 	{
 		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)self = ptr.ToInt64();
@@ -1042,7 +1042,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeHandle(xs* self)
+	internal static unsafe void FreeHandle(CategoryNameMapHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1052,7 +1052,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe xs* SetCategoryNameMap(xs* self, CategoryNameMap t)
+	internal static unsafe CategoryNameMapHandle64* SetCategoryNameMap(CategoryNameMapHandle64* self, CategoryNameMap t)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1061,7 +1061,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe CategoryNameMap GetCategoryNameMap(xs* self)
+	internal static unsafe CategoryNameMap GetCategoryNameMap(CategoryNameMapHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1070,7 +1070,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(xt* self)
+	internal static unsafe void FreeHandle(GraphicsStyleMapHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1079,7 +1079,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<string, GraphicsStyle> GetGraphicsStyles(xt* self)
+	internal static unsafe Dictionary<string, GraphicsStyle> GetGraphicsStyles(GraphicsStyleMapHandle64* self)
 	{
 		IntPtr intPtr = new IntPtr(*(long*)self);
 		GCHandle gCHandle = (GCHandle)intPtr;

@@ -187,12 +187,12 @@ public unsafe partial struct _api_type_tag_refclass { }
 public unsafe partial struct _iobuf { }
 public unsafe partial struct _tagEnvelopePathPosition2D { }
 public unsafe partial struct function_base { }
-public unsafe partial struct kg { }
-public unsafe partial struct kh { }
-public unsafe partial struct ki { }
-public unsafe partial struct nw { }
-public unsafe partial struct nx { }
-public unsafe partial struct ob { }
+public unsafe partial struct DocumentHandle64 { }
+public unsafe partial struct TargetHandle64 { }
+public unsafe partial struct UIDocumentHandle64 { }
+public unsafe partial struct TransactionHandle { }
+public unsafe partial struct SplashScreenHandle { }
+public unsafe partial struct TransactionHandle64 { }
 public unsafe partial struct qj { }
 public unsafe partial struct qm { }
 public unsafe partial struct qn { }
@@ -227,13 +227,13 @@ public unsafe partial struct sb
 }
 public unsafe partial struct sc { }
 public unsafe partial struct sd { }
-public unsafe partial struct sl { }
+public unsafe partial struct GuiViewHandle64 { }
 public unsafe partial struct tagPOINT { }
-public unsafe partial struct wo { }
-public unsafe partial struct xq { }
-public unsafe partial struct xr { }
-public unsafe partial struct xs { }
-public unsafe partial struct xt { }
+public unsafe partial struct SchemaHandle64 { }
+public unsafe partial struct CategoriesHandle64 { }
+public unsafe partial struct CategoryHandle64 { }
+public unsafe partial struct CategoryNameMapHandle64 { }
+public unsafe partial struct GraphicsStyleMapHandle64 { }
 
 
 namespace AtRevitGuiNative

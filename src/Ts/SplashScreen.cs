@@ -34,7 +34,7 @@ namespace Ts
 		{
 			// Hands the splash implementation to native state reached through the pointer from
 			// vmi, at offset 36.
-			Module1.vnb((nx*)((long)Module1.vmi() + 36L), screen);
+			Module1.vnb((SplashScreenHandle*)((long)Module1.vmi() + 36L), screen);
 		}
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
