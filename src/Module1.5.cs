@@ -1,4 +1,4 @@
-using fa = std.TStringVector;
+using TStringVector = std.TStringVector;
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
@@ -14,41 +14,41 @@ using AtRevitGuiNative;
 
 internal partial class Module1
 {
-	internal static unsafe void FreeUnitData([In] NativeValueBoxC* _Alval, [In] CAsmUnitData* _Ptr, [In] uint count)
+	internal static unsafe void FreeUnitData([In] AsmUnitDataAllocator* _Alval, [In] CAsmUnitData* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe ra._Node** GetRootNodePointer([In] qn* _Tree)
+	internal static unsafe NameValueTreeBase._Node** GetRootNodePointer([In] NameValueTree* _Tree)
 	{
 		// The tree stores its head node pointer at byte 4, and the head's parent link, one pointer
 		// in, serves as the root.
-		return (ra._Node**)(*(int*)((byte*)(_Tree) + 4) + 4 * 1);
+		return (NameValueTreeBase._Node**)(*(int*)((byte*)(_Tree) + 4) + 4 * 1);
 	}
 
-	internal static unsafe sbyte* GetNodeColorFlag([In] ra._Node* _Pnode)
+	internal static unsafe sbyte* GetNodeColorFlag([In] NameValueTreeBase._Node* _Pnode)
 	{
 		return (sbyte*)_Pnode + 56;
 	}
 
-	internal static unsafe sbyte* GetNodeIsNilFlag([In] ra._Node* _Pnode)
+	internal static unsafe sbyte* GetNodeIsNilFlag([In] NameValueTreeBase._Node* _Pnode)
 	{
 		return (sbyte*)_Pnode + 57;
 	}
 
-	internal static unsafe ra._Node** GetNodeLeftLink([In] ra._Node* _Pnode)
+	internal static unsafe NameValueTreeBase._Node** GetNodeLeftLink([In] NameValueTreeBase._Node* _Pnode)
 	{
-		return (ra._Node**)_Pnode;
+		return (NameValueTreeBase._Node**)_Pnode;
 	}
 
-	internal static unsafe ra._Node** GetNodeParentLink([In] ra._Node* _Pnode)
+	internal static unsafe NameValueTreeBase._Node** GetNodeParentLink([In] NameValueTreeBase._Node* _Pnode)
 	{
-		return (ra._Node**)_Pnode + 1;
+		return (NameValueTreeBase._Node**)_Pnode + 1;
 	}
 
-	internal static unsafe ra._Node** GetNodeRightLink([In] ra._Node* _Pnode)
+	internal static unsafe NameValueTreeBase._Node** GetNodeRightLink([In] NameValueTreeBase._Node* _Pnode)
 	{
-		return (ra._Node**)_Pnode + 2;
+		return (NameValueTreeBase._Node**)_Pnode + 2;
 	}
 
 	/// <summary>
@@ -56,17 +56,17 @@ internal partial class Module1
 	/// recursion depth follows right branches only. A node whose nil flag at byte 57 is nonzero
 	/// ends the walk, so passing the head sentinel frees nothing.
 	/// </summary>
-	internal static unsafe void ClearTreeNodes([In] qn* _Tree, [In] ra._Node* _Rootnode)
+	internal static unsafe void ClearTreeNodes([In] NameValueTree* _Tree, [In] NameValueTreeBase._Node* _Rootnode)
 	{
-		ra._Node* _Pnode;
+		NameValueTreeBase._Node* _Pnode;
 		if (*(sbyte*)((byte*)_Rootnode + 57) == 0)
 		{
 			do
 			{
-				ClearTreeNodes(_Tree, (ra._Node*)*((int*)_Rootnode + 2));
-				_Pnode = (ra._Node*)*(int*)_Rootnode;
-				qq* _Val = (qq*)((byte*)_Rootnode + 16);
-				qq* _Paldest = (qq*)((byte*)_Val + 20);
+				ClearTreeNodes(_Tree, (NameValueTreeBase._Node*)*((int*)_Rootnode + 2));
+				_Pnode = (NameValueTreeBase._Node*)*(int*)_Rootnode;
+				NameValueEntry* _Val = (NameValueEntry*)((byte*)_Rootnode + 16);
+				NameValueEntry* _Paldest = (NameValueEntry*)((byte*)_Val + 20);
 				// The string at byte 16 holds its capacity at byte 20 of the value; a capacity of
 				// 8 or more means the text lives in a separate heap block that must be freed
 				// before the node is.
@@ -86,32 +86,32 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe qj* ReleaseTreeHead([In] qj* e)
+	internal static unsafe NameValueIterator* ReleaseTreeHead([In] NameValueIterator* e)
 	{
-		xkv((rd*)(e));
+		xkv((NameValueIteratorBase*)(e));
 		return e;
 	}
 
-	internal static unsafe StdString* AsStringRef([In] qq* _Val)
+	internal static unsafe StdString* AsStringRef([In] NameValueEntry* _Val)
 	{
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe qm* SearchRangeForPointer([In] qo* _Tree, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
+	internal static unsafe NameValueMap* SearchRangeForPointer([In] NameValueMapVector* _Tree, [In] NameValueMap* _First, [In] NameValueMap* _Last, [In] NameValueMap* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return xlp(_First, _Last, _Ptr, (NameValueMapAllocator*)((byte*)_Tree + 12), 0, _Iter_cat);
 	}
 
-	internal static unsafe CAsmUnitData* SearchUnitRangeForPointer([In] qp* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
+	internal static unsafe CAsmUnitData* SearchUnitRangeForPointer([In] AsmUnitDataVector* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return xlr(_First, _Last, _Ptr, (AsmUnitDataAllocator*)((byte*)_Tree + 12), 0, _Iter_cat);
 	}
 
-	internal static unsafe qq* GetValueAddress([In] qq* _Val)
+	internal static unsafe NameValueEntry* GetValueAddress([In] NameValueEntry* _Val)
 	{
 		return _Val;
 	}
@@ -122,9 +122,9 @@ internal partial class Module1
 	/// appears in ResetNameBuffer and ResetNameValueBuffer and must stay identical to the check
 	/// used in the tree clearing loops.
 	/// </summary>
-	internal static unsafe void ClearStringBuffer([In] NativeValueBoxD* _Alval, [In] qq* _Pdest)
+	internal static unsafe void ClearStringBuffer([In] NameValueEntryAllocator* _Alval, [In] NameValueEntry* _Pdest)
 	{
-		qq* _Val = (qq*)((byte*)_Pdest + 20);
+		NameValueEntry* _Val = (NameValueEntry*)((byte*)_Pdest + 20);
 		if (8 <= *(int*)_Val)
 		{
 			delete(*(void**)_Pdest);
@@ -134,9 +134,9 @@ internal partial class Module1
 		*(short*)_Pdest = 0;
 	}
 
-	internal static unsafe qj* ReleaseVectorHead([In] qj* e)
+	internal static unsafe NameValueIterator* ReleaseVectorHead([In] NameValueIterator* e)
 	{
-		xlg((rd*)(e));
+		xlg((NameValueIteratorBase*)(e));
 		return e;
 	}
 
@@ -209,21 +209,21 @@ internal partial class Module1
 		return _Dest;
 	}
 
-	internal static unsafe void CopyConstructString([In] NativeValueBoxD* _Alval, [In] qq* _Pdest, [In] qq* _Src)
+	internal static unsafe void CopyConstructString([In] NameValueEntryAllocator* _Alval, [In] NameValueEntry* _Pdest, [In] NameValueEntry* _Src)
 	{
 		xlu(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe void ClearTreeHead([In] NativeValueBoxB* _Alval, [In] qm* _Pdest)
+	internal static unsafe void ClearTreeHead([In] NameValueMapAllocator* _Alval, [In] NameValueMap* _Pdest)
 	{
-		xji((qn*)_Pdest);
+		xji((NameValueTree*)_Pdest);
 	}
 
 	/// <summary>
 	/// Copy-constructs a unit record in place. A null destination is skipped but still counts as
 	/// complete; if the copy throws, the storage is released and the exception continues.
 	/// </summary>
-	internal static unsafe void ConstructVehicleUnitData([In] NativeValueBoxC* _Alval, [In] CAsmUnitData* _Pdest, [In] CAsmUnitData* _Src)
+	internal static unsafe void ConstructVehicleUnitData([In] AsmUnitDataAllocator* _Alval, [In] CAsmUnitData* _Pdest, [In] CAsmUnitData* _Src)
 	{
 		CAsmUnitData* _P;
 		bool completed = false;
@@ -246,7 +246,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void CopyInitString([In] NativeValueBoxD* _Alval, [In] qq* _Pdest, [In] qq* _Src)
+	internal static unsafe void CopyInitString([In] NameValueEntryAllocator* _Alval, [In] NameValueEntry* _Pdest, [In] NameValueEntry* _Src)
 	{
 		xly(_Alval, _Pdest, _Src);
 	}
@@ -281,20 +281,20 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void ClearNameTreeHead([In] rj* t)
+	internal static unsafe void ClearNameTreeHead([In] NameMap* t)
 	{
-		yks((rk*)(t));
+		yks((NameTree*)(t));
 	}
 
-	internal static unsafe rl* GetNameTreeSizeInto([In] rk* e, [In] rl* t)
+	internal static unsafe rl* GetNameTreeSizeInto([In] NameTree* e, [In] rl* t)
 	{
 		*(int*)t = *((int*)e + 1);
 		return t;
 	}
 
-	internal static unsafe void ResetNameBuffer([In] rm* _Pobj)
+	internal static unsafe void ResetNameBuffer([In] NameEntry* _Pobj)
 	{
-		rm* _Val = (rm*)((byte*)_Pobj + 20);
+		NameEntry* _Val = (NameEntry*)((byte*)_Pobj + 20);
 		if (8 <= *(int*)_Val)
 		{
 			delete(*(void**)_Pobj);
@@ -308,18 +308,18 @@ internal partial class Module1
 	/// Same walk as ClearTreeNodes for the name tree, whose nodes keep the nil flag at byte 45 and
 	/// the string value at byte 12 instead of 57 and 16.
 	/// </summary>
-	internal static unsafe void DestroyNameTreeNodes([In] rk* e, [In] rq._Node* _Rootnode)
+	internal static unsafe void DestroyNameTreeNodes([In] NameTree* e, [In] NameTreeBase._Node* _Rootnode)
 	{
-		rq._Node* _Pnode;
+		NameTreeBase._Node* _Pnode;
 
 		if (*(sbyte*)((byte*)_Rootnode + 45) == 0)
 		{
 			do
 			{
-				DestroyNameTreeNodes(e, (rq._Node*)*((int*)_Rootnode + 2));
-				_Pnode = (rq._Node*)*(int*)_Rootnode;
-				rm* _Val = (rm*)((byte*)_Rootnode + 12);
-				rm* _Paldest = (rm*)((byte*)_Val + 20);
+				DestroyNameTreeNodes(e, (NameTreeBase._Node*)*((int*)_Rootnode + 2));
+				_Pnode = (NameTreeBase._Node*)*(int*)_Rootnode;
+				NameEntry* _Val = (NameEntry*)((byte*)_Rootnode + 12);
+				NameEntry* _Paldest = (NameEntry*)((byte*)_Val + 20);
 				if (8 <= *(int*)_Paldest)
 				{
 					delete(*(void**)_Val);
@@ -334,9 +334,9 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe rq._Node** GetNameTreeRootPointer([In] rk* e)
+	internal static unsafe NameTreeBase._Node** GetNameTreeRootPointer([In] NameTree* e)
 	{
-		return (rq._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
+		return (NameTreeBase._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
 	}
 
 	internal static unsafe void ReleaseNameTreeNode([In] rr* e)
@@ -344,71 +344,71 @@ internal partial class Module1
 		delete(*((void**)e + 1));
 	}
 
-	internal static unsafe StdString* GetNodeNameString([In] rq._Node* _Pnode)
+	internal static unsafe StdString* GetNodeNameString([In] NameTreeBase._Node* _Pnode)
 	{
 		return (StdString*)((byte*)_Pnode + 12);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsEqualAddress([In] ri* e, [In] ri* _Right)
+	internal static unsafe bool IsEqualAddress([In] NameIterator* e, [In] NameIterator* _Right)
 	{
 		return *(int*)e == *(int*)_Right;
 	}
 
-	internal static unsafe rq._Node* GetNameNodeFromPointer([In] rs* e)
+	internal static unsafe NameTreeBase._Node* GetNameNodeFromPointer([In] NameIteratorBase* e)
 	{
-		return (rq._Node*)(*((int*)e));
+		return (NameTreeBase._Node*)(*((int*)e));
 	}
 
-	internal static unsafe sbyte* GetNameNodeColorFlag([In] rq._Node* _Pnode)
+	internal static unsafe sbyte* GetNameNodeColorFlag([In] NameTreeBase._Node* _Pnode)
 	{
 		return (sbyte*)_Pnode + 45;
 	}
 
-	internal static unsafe rq._Node** GetNameNodeLeftLink([In] rq._Node* _Pnode)
+	internal static unsafe NameTreeBase._Node** GetNameNodeLeftLink([In] NameTreeBase._Node* _Pnode)
 	{
-		return (rq._Node**)_Pnode;
+		return (NameTreeBase._Node**)_Pnode;
 	}
 
-	internal static unsafe rq._Node** GetNameNodeParentLink([In] rq._Node* _Pnode)
+	internal static unsafe NameTreeBase._Node** GetNameNodeParentLink([In] NameTreeBase._Node* _Pnode)
 	{
-		return (rq._Node**)_Pnode + 1;
+		return (NameTreeBase._Node**)_Pnode + 1;
 	}
 
-	internal static unsafe rq._Node** GetNameNodeRightLink([In] rq._Node* _Pnode)
+	internal static unsafe NameTreeBase._Node** GetNameNodeRightLink([In] NameTreeBase._Node* _Pnode)
 	{
-		return (rq._Node**)_Pnode + 2;
+		return (NameTreeBase._Node**)_Pnode + 2;
 	}
 
-	internal static unsafe rm* GetNameNodeValueAddress([In] rq._Node* _Pnode)
+	internal static unsafe NameEntry* GetNameNodeValueAddress([In] NameTreeBase._Node* _Pnode)
 	{
-		return (rm*)((byte*)_Pnode + 12);
+		return (NameEntry*)((byte*)_Pnode + 12);
 	}
 
-	internal static unsafe void FreeNameTreeNode([In] rt* e, [In] rq._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeNameTreeNode([In] NameNodeAllocator* e, [In] NameTreeBase._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe ri* ReleaseNameTreeIterator([In] ri* e)
+	internal static unsafe NameIterator* ReleaseNameTreeIterator([In] NameIterator* e)
 	{
-		ylm((rs*)(e));
+		ylm((NameIteratorBase*)(e));
 		return e;
 	}
 
-	internal static unsafe sbyte* GetNameNodeIsNilFlag([In] rq._Node* _Pnode)
+	internal static unsafe sbyte* GetNameNodeIsNilFlag([In] NameTreeBase._Node* _Pnode)
 	{
 		return (sbyte*)_Pnode + 45;
 	}
 
-	internal static unsafe rm* ReturnNameValue([In] rm* _Val)
+	internal static unsafe NameEntry* ReturnNameValue([In] NameEntry* _Val)
 	{
 		return _Val;
 	}
 
-	internal static unsafe void ResetNameValueBuffer([In] NativeValueBoxE* _Alval, [In] rm* _Pdest)
+	internal static unsafe void ResetNameValueBuffer([In] NameEntryAllocator* _Alval, [In] NameEntry* _Pdest)
 	{
-		rm* _Val = (rm*)((byte*)_Pdest + 20);
+		NameEntry* _Val = (NameEntry*)((byte*)_Pdest + 20);
 		if (8 <= *(int*)_Val)
 		{
 			delete(*(void**)_Pdest);
@@ -418,18 +418,18 @@ internal partial class Module1
 		*(short*)_Pdest = 0;
 	}
 
-	internal static unsafe StdString* AsNameStringRef([In] rm* _Val)
+	internal static unsafe StdString* AsNameStringRef([In] NameEntry* _Val)
 	{
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe ri* ReleaseNameTreeView([In] ri* e)
+	internal static unsafe NameIterator* ReleaseNameTreeView([In] NameIterator* e)
 	{
-		ylx((rs*)(e));
+		ylx((NameIteratorBase*)(e));
 		return e;
 	}
 
-	internal static unsafe void CopyNameValue([In] NativeValueBoxE* _Alval, [In] rm* _Pdest, [In] rm* _Src)
+	internal static unsafe void CopyNameValue([In] NameEntryAllocator* _Alval, [In] NameEntry* _Pdest, [In] NameEntry* _Src)
 	{
 		ymb(_Alval, _Pdest, _Src);
 	}
@@ -486,9 +486,9 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe void ReleaseRxTreeHead([In] rw* e)
+	internal static unsafe void ReleaseRxTreeHead([In] IntMap* e)
 	{
-		zil((rx*)(e));
+		zil((IntMapTree*)(e));
 	}
 
 	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
@@ -518,7 +518,7 @@ internal partial class Module1
 		return qky(e, 1, _Ch);
 	}
 
-	internal static unsafe ry* ReadTreeSizeInto([In] rx* e, [In] ry* t)
+	internal static unsafe ry* ReadTreeSizeInto([In] IntMapTree* e, [In] ry* t)
 	{
 		*(int*)(t) = *((int*)(e) + 1);
 		return t;
@@ -528,16 +528,16 @@ internal partial class Module1
 	/// Same walk for the set tree, whose nodes hold no string, so each node is deleted directly;
 	/// the nil flag here is at byte 21.
 	/// </summary>
-	internal static unsafe void DestroySetNodes([In] rx* e, [In] sb._Node* _Rootnode)
+	internal static unsafe void DestroySetNodes([In] IntMapTree* e, [In] IntMapTreeBase._Node* _Rootnode)
 	{
-		sb._Node* _Pnode;
+		IntMapTreeBase._Node* _Pnode;
 
 		if (*(sbyte*)((byte*)_Rootnode + 21) == 0)
 		{
 			do
 			{
-				DestroySetNodes(e, (sb._Node*)*((int*)_Rootnode + 2));
-				_Pnode = (sb._Node*)*(int*)_Rootnode;
+				DestroySetNodes(e, (IntMapTreeBase._Node*)*((int*)_Rootnode + 2));
+				_Pnode = (IntMapTreeBase._Node*)*(int*)_Rootnode;
 				delete(_Rootnode);
 				_Rootnode = _Pnode;
 			}
@@ -549,14 +549,14 @@ internal partial class Module1
 	/// The head's right link, one of the two extreme-node links kept in the head alongside the
 	/// root.
 	/// </summary>
-	internal static unsafe sb._Node** GetSetHeadRightLink([In] rx* e)
+	internal static unsafe IntMapTreeBase._Node** GetSetHeadRightLink([In] IntMapTree* e)
 	{
-		return (sb._Node**)(*(int*)((byte*)(e) + 4) + 4 * 2);
+		return (IntMapTreeBase._Node**)(*(int*)((byte*)(e) + 4) + 4 * 2);
 	}
 
-	internal static unsafe sb._Node** GetSetHeadLeftLink([In] rx* e)
+	internal static unsafe IntMapTreeBase._Node** GetSetHeadLeftLink([In] IntMapTree* e)
 	{
-		return (sb._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
+		return (IntMapTreeBase._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
 	}
 
 	internal static unsafe void ReleaseSetHead([In] sc* e)
@@ -564,66 +564,66 @@ internal partial class Module1
 		delete((void*)*((int*)(e) + 1));
 	}
 
-	internal static unsafe int* GetSetNodeValueAddress([In] sb._Node* _Pnode)
+	internal static unsafe int* GetSetNodeValueAddress([In] IntMapTreeBase._Node* _Pnode)
 	{
 		return (int*)((byte*)_Pnode + 12);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsSetIteratorEqual([In] rv* e, [In] rv* _Right)
+	internal static unsafe bool IsSetIteratorEqual([In] IntMapIterator* e, [In] IntMapIterator* _Right)
 	{
 		return *(int*)(e) == *(int*)(_Right);
 	}
 
-	internal static unsafe sb._Node* GetSetNodeFromPointer([In] sd* e)
+	internal static unsafe IntMapTreeBase._Node* GetSetNodeFromPointer([In] IntMapIteratorBase* e)
 	{
-		return (sb._Node*)*(int*)(e);
+		return (IntMapTreeBase._Node*)*(int*)(e);
 	}
 
-	internal static unsafe sbyte* GetSetNodeIsNilFlag([In] sb._Node* _Pnode)
+	internal static unsafe sbyte* GetSetNodeIsNilFlag([In] IntMapTreeBase._Node* _Pnode)
 	{
 		return (sbyte*)_Pnode + 21;
 	}
 
-	internal static unsafe sb._Node** GetSetNodeLeftLink([In] sb._Node* _Pnode)
+	internal static unsafe IntMapTreeBase._Node** GetSetNodeLeftLink([In] IntMapTreeBase._Node* _Pnode)
 	{
-		return (sb._Node**)_Pnode;
+		return (IntMapTreeBase._Node**)_Pnode;
 	}
 
-	internal static unsafe sb._Node** GetSetNodeParentLink([In] sb._Node* _Pnode)
+	internal static unsafe IntMapTreeBase._Node** GetSetNodeParentLink([In] IntMapTreeBase._Node* _Pnode)
 	{
-		return (sb._Node**)_Pnode + 1;
+		return (IntMapTreeBase._Node**)_Pnode + 1;
 	}
 
-	internal static unsafe sb._Node** GetSetNodeRightLink([In] sb._Node* _Pnode)
+	internal static unsafe IntMapTreeBase._Node** GetSetNodeRightLink([In] IntMapTreeBase._Node* _Pnode)
 	{
-		return (sb._Node**)_Pnode + 2;
+		return (IntMapTreeBase._Node**)_Pnode + 2;
 	}
 
-	internal static unsafe void FreeSetNode([In] se* e, [In] sb._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeSetNode([In] se* e, [In] IntMapTreeBase._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe rv* ReleaseSetIteratorView([In] rv* e)
+	internal static unsafe IntMapIterator* ReleaseSetIteratorView([In] IntMapIterator* e)
 	{
-		zjf((sd*)(e));
+		zjf((IntMapIteratorBase*)(e));
 		return e;
 	}
 
-	internal static unsafe sbyte* GetSetNodeColorFlag([In] sb._Node* _Pnode)
+	internal static unsafe sbyte* GetSetNodeColorFlag([In] IntMapTreeBase._Node* _Pnode)
 	{
 		return (sbyte*)_Pnode + 20;
 	}
 
-	internal static unsafe int* AsIntPointer([In] rz* _Val)
+	internal static unsafe int* AsIntPointer([In] IntMapEntry* _Val)
 	{
 		return (int*)(_Val);
 	}
 
-	internal static unsafe rv* ReleaseSetViewHandle([In] rv* e)
+	internal static unsafe IntMapIterator* ReleaseSetViewHandle([In] IntMapIterator* e)
 	{
-		zjo((sd*)(e));
+		zjo((IntMapIteratorBase*)(e));
 		return e;
 	}
 
@@ -631,9 +631,9 @@ internal partial class Module1
 	/// Copies the two ints of a pair into place; null destinations are skipped as in
 	/// ConstructVehicleUnitData.
 	/// </summary>
-	internal static unsafe void ConstructPairValue([In] NativeValueBoxF* _Alval, [In] rz* _Pdest, [In] rz* _Src)
+	internal static unsafe void ConstructPairValue([In] IntMapEntryAllocator* _Alval, [In] IntMapEntry* _Pdest, [In] IntMapEntry* _Src)
 	{
-		rz* _P;
+		IntMapEntry* _P;
 		bool completed = false;
 
 		_P = _Pdest;
@@ -693,22 +693,22 @@ internal partial class Module1
 	/// Byte 8 of the view holds a GC handle to the managed dialog view; these list setters fail if
 	/// that handle was freed or never given a target.
 	/// </summary>
-	internal static unsafe void SetViewGroupList(CAtRevitGuiView* e, fa* inGroupList)
+	internal static unsafe void SetViewGroupList(CAtRevitGuiView* e, TStringVector* inGroupList)
 	{
 		GetViewHandleTarget((sg*)((byte*)e + 8)).SetGroupListToDialog(inGroupList);
 	}
 
-	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* e, fa* inList)
+	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* e, TStringVector* inList)
 	{
 		GetViewHandleTarget((sg*)((byte*)e + 8)).SetTypeIdListToDialog(inList);
 	}
 
-	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* e, fa* inList)
+	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* e, TStringVector* inList)
 	{
 		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeListToDialog(inList);
 	}
 
-	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* e, fa* inList)
+	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* e, TStringVector* inList)
 	{
 		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeIdListToDialog(inList);
 	}

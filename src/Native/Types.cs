@@ -161,11 +161,11 @@ public unsafe partial struct NativeBuffer { }
 public unsafe partial struct NativeCString { }
 public unsafe partial struct NativeGCHandle { }
 public unsafe partial struct NativeObserver { }
-public unsafe partial struct NativeValueBoxB { }
-public unsafe partial struct NativeValueBoxC { }
-public unsafe partial struct NativeValueBoxD { }
-public unsafe partial struct NativeValueBoxE { }
-public unsafe partial struct NativeValueBoxF { }
+public unsafe partial struct NameValueMapAllocator { }
+public unsafe partial struct AsmUnitDataAllocator { }
+public unsafe partial struct NameValueEntryAllocator { }
+public unsafe partial struct NameEntryAllocator { }
+public unsafe partial struct IntMapEntryAllocator { }
 public unsafe partial struct ObjectHandle { }
 public partial class ObserverId { }
 public unsafe partial struct PathPositionAllocator { }
@@ -193,40 +193,40 @@ public unsafe partial struct UIDocumentHandle64 { }
 public unsafe partial struct TransactionHandle { }
 public unsafe partial struct SplashScreenHandle { }
 public unsafe partial struct TransactionHandle64 { }
-public unsafe partial struct qj { }
-public unsafe partial struct qm { }
-public unsafe partial struct qn { }
-public unsafe partial struct qo { }
-public unsafe partial struct qp { }
-public unsafe partial struct qq { }
-public unsafe partial struct ra
+public unsafe partial struct NameValueIterator { }
+public unsafe partial struct NameValueMap { }
+public unsafe partial struct NameValueTree { }
+public unsafe partial struct NameValueMapVector { }
+public unsafe partial struct AsmUnitDataVector { }
+public unsafe partial struct NameValueEntry { }
+public unsafe partial struct NameValueTreeBase
 {
     public unsafe partial struct _Node { }
 }
-public unsafe partial struct rd { }
-public unsafe partial struct ri { }
-public unsafe partial struct rj { }
-public unsafe partial struct rk { }
+public unsafe partial struct NameValueIteratorBase { }
+public unsafe partial struct NameIterator { }
+public unsafe partial struct NameMap { }
+public unsafe partial struct NameTree { }
 public unsafe partial struct rl { }
-public unsafe partial struct rm { }
-public unsafe partial struct rq
+public unsafe partial struct NameEntry { }
+public unsafe partial struct NameTreeBase
 {
     public unsafe partial struct _Node { }
 }
 public unsafe partial struct rr { }
-public unsafe partial struct rs { }
-public unsafe partial struct rt { }
-public unsafe partial struct rv { }
-public unsafe partial struct rw { }
-public unsafe partial struct rx { }
+public unsafe partial struct NameIteratorBase { }
+public unsafe partial struct NameNodeAllocator { }
+public unsafe partial struct IntMapIterator { }
+public unsafe partial struct IntMap { }
+public unsafe partial struct IntMapTree { }
 public unsafe partial struct ry { }
-public unsafe partial struct rz { }
-public unsafe partial struct sb
+public unsafe partial struct IntMapEntry { }
+public unsafe partial struct IntMapTreeBase
 {
     public unsafe partial struct _Node { }
 }
 public unsafe partial struct sc { }
-public unsafe partial struct sd { }
+public unsafe partial struct IntMapIteratorBase { }
 public unsafe partial struct GuiViewHandle64 { }
 public unsafe partial struct tagPOINT { }
 public unsafe partial struct SchemaHandle64 { }

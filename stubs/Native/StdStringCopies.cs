@@ -47,9 +47,9 @@ internal static unsafe partial class Module1
         AppendString((std.StdString*)target, (std.StdString*)source, 0u, uint.MaxValue);
     }
 
-    internal static void xlu(NativeValueBoxD* p0, qq* p1, qq* p2) => ConstructStringCopy(p1, p2);
+    internal static void xlu(NameValueEntryAllocator* p0, NameValueEntry* p1, NameValueEntry* p2) => ConstructStringCopy(p1, p2);
 
-    internal static void xly(NativeValueBoxD* p0, qq* p1, qq* p2) => ConstructStringCopy(p1, p2);
+    internal static void xly(NameValueEntryAllocator* p0, NameValueEntry* p1, NameValueEntry* p2) => ConstructStringCopy(p1, p2);
 
-    internal static void ymb(NativeValueBoxE* p0, rm* p1, rm* p2) => ConstructStringCopy(p1, p2);
+    internal static void ymb(NameEntryAllocator* p0, NameEntry* p1, NameEntry* p2) => ConstructStringCopy(p1, p2);
 }

@@ -212,9 +212,9 @@ internal static unsafe class NativeTree
 internal static unsafe partial class Module1
 {
     // Node layouts of the trees the routines walk (colour, nil, node size).
-    private static readonly NativeTree.Layout NameValueNodes = new NativeTree.Layout(56, 57, 64); // ra: string pair at 16
-    private static readonly NativeTree.Layout NameNodes = new NativeTree.Layout(44, 45, 48);      // rq: string pair at 12
-    private static readonly NativeTree.Layout SetNodes = new NativeTree.Layout(20, 21, 24);       // sb: int at 12
+    private static readonly NativeTree.Layout NameValueNodes = new NativeTree.Layout(56, 57, 64); // NameValueTreeBase: string pair at 16
+    private static readonly NativeTree.Layout NameNodes = new NativeTree.Layout(44, 45, 48);      // NameTreeBase: string pair at 12
+    private static readonly NativeTree.Layout SetNodes = new NativeTree.Layout(20, 21, 24);       // IntMapTreeBase: int at 12
     private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // wf: JSON key at 16, value at 24
 
     // The directory map's nodes (a key at 12, colour 44, nil 45) step as the name tree's do.
@@ -222,38 +222,38 @@ internal static unsafe partial class Module1
 
     internal static void qxb(std.MapHead* p0) => NativeTree.Decrement(p0, NameNodes);
 
-    internal static void xkv(rd* p0) => NativeTree.Increment(p0, NameValueNodes);
+    internal static void xkv(NameValueIteratorBase* p0) => NativeTree.Increment(p0, NameValueNodes);
 
-    internal static void xlg(rd* p0) => NativeTree.Decrement(p0, NameValueNodes);
+    internal static void xlg(NameValueIteratorBase* p0) => NativeTree.Decrement(p0, NameValueNodes);
 
-    internal static void ylm(rs* p0) => NativeTree.Increment(p0, NameNodes);
+    internal static void ylm(NameIteratorBase* p0) => NativeTree.Increment(p0, NameNodes);
 
-    internal static void ylx(rs* p0) => NativeTree.Decrement(p0, NameNodes);
+    internal static void ylx(NameIteratorBase* p0) => NativeTree.Decrement(p0, NameNodes);
 
-    internal static void zjf(sd* p0) => NativeTree.Increment(p0, SetNodes);
+    internal static void zjf(IntMapIteratorBase* p0) => NativeTree.Increment(p0, SetNodes);
 
-    internal static void zjo(sd* p0) => NativeTree.Decrement(p0, SetNodes);
+    internal static void zjo(IntMapIteratorBase* p0) => NativeTree.Decrement(p0, SetNodes);
 
     internal static void aafr(std.vx* p0) => NativeTree.Increment(p0, MemberNodes);
 
     internal static void aafs(std.vx* p0) => NativeTree.Decrement(p0, MemberNodes);
 
     /// <summary>~map for the string-keyed tree whose nodes ClearTreeNodes frees.</summary>
-    internal static void xji(qn* p0)
+    internal static void xji(NameValueTree* p0)
     {
-        ClearTreeNodes(p0, (ra._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        ClearTreeNodes(p0, (NameValueTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void yks(rk* p0)
+    internal static void yks(NameTree* p0)
     {
-        DestroyNameTreeNodes(p0, (rq._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        DestroyNameTreeNodes(p0, (NameTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void zil(rx* p0)
+    internal static void zil(IntMapTree* p0)
     {
-        DestroySetNodes(p0, (sb._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        DestroySetNodes(p0, (IntMapTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
@@ -283,7 +283,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Destroys a command tree value: its string part at 0 (the pair's trailing 16 bytes own nothing).</summary>
-    internal static void aach(std.uz* p0) => ClearStringBuffer(null, (qq*)p0);
+    internal static void aach(std.uz* p0) => ClearStringBuffer(null, (NameValueEntry*)p0);
 
     /// <summary>The JSON member map's constructor: an empty tree (head at 4, size 0 at 8).</summary>
     internal static std.vy* aaeq(std.vy* p0)
@@ -294,14 +294,14 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Copies a range of string-keyed maps (12 bytes each) into raw storage; returns the end of the copies.</summary>
-    internal static qm* xlp(qm* p0, qm* p1, qm* p2, NativeValueBoxB* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
+    internal static NameValueMap* xlp(NameValueMap* p0, NameValueMap* p1, NameValueMap* p2, NameValueMapAllocator* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
     {
         for (byte* source = (byte*)p0; source != (byte*)p1; source += 12)
         {
             *(int*)((byte*)p2 + 4) = (int)NativeTree.CreateHead(NameValueNodes);
             *(int*)((byte*)p2 + 8) = 0;
             NativeTree.CopyAll(p2, source, NameValueNodes, &CopyNameValueNode);
-            p2 = (qm*)((byte*)p2 + 12);
+            p2 = (NameValueMap*)((byte*)p2 + 12);
         }
         return p2;
     }
@@ -309,7 +309,7 @@ internal static unsafe partial class Module1
     /// <summary>A node value of the string-keyed map: the string at 16, then 16 bytes that own nothing.</summary>
     private static void CopyNameValueNode(byte* target, byte* source)
     {
-        CopyConstructString(null, (qq*)(target + 16), (qq*)(source + 16));
+        CopyConstructString(null, (NameValueEntry*)(target + 16), (NameValueEntry*)(source + 16));
         Buffer.MemoryCopy(source + 40, target + 40, 16, 16);
     }
 }

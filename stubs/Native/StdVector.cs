@@ -336,7 +336,7 @@ internal static unsafe partial class Module1
         (Ts.CError*)ConstructElements((int)first, (int)last, (int)dest, 36, (d, s) => ConstructError(allocator, (Ts.CError*)d, (Ts.CError*)s));
 
     /// <summary>Copies 496-byte unit records.</summary>
-    internal static CAsmUnitData* xlr(CAsmUnitData* first, CAsmUnitData* last, CAsmUnitData* dest, NativeValueBoxC* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static CAsmUnitData* xlr(CAsmUnitData* first, CAsmUnitData* last, CAsmUnitData* dest, AsmUnitDataAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (CAsmUnitData*)ConstructElements((int)first, (int)last, (int)dest, 496, (d, s) => ConstructVehicleUnitData(allocator, (CAsmUnitData*)d, (CAsmUnitData*)s));
 
     /// <summary>Moves thread records, each a plain pair of 32-bit words.</summary>
