@@ -14,7 +14,7 @@ internal static partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe CTsVector* pmk(CTsVector* p0);
 
-    internal static unsafe void InsertEnvelope2d(std.jk* vector, Ts.Engine.IEnvelope2d** _Val)
+    internal static unsafe void InsertEnvelope2d(std.EnvelopePtrVector* vector, Ts.Engine.IEnvelope2d** _Val)
     {
         // Layout is three 32-bit words: first element at offset 0, end at 4, capacity end at 8.
         uint last = (uint)(*(int*)((nint)vector + 4));
@@ -77,7 +77,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void ResetVector(std.jl* vector)
+    internal static unsafe void ResetVector(std.EnvelopePathPositionListVector* vector)
     {
         // A null first pointer means no storage, so nothing is destroyed or freed; the three
         // pointers are cleared either way so the vector reads as empty.
@@ -86,7 +86,7 @@ internal static partial class Module1
             abni((std._Container_base0*)vector);
             // Each 16-byte inner block owns its own storage, so every block is released before the
             // outer array is freed.
-            DestroyVectorBlocks(vector, (std.jm*)*(int*)vector, (std.jm*)*(int*)((nint)vector + 4));
+            DestroyVectorBlocks(vector, (std.EnvelopePathPositionVector*)*(int*)vector, (std.EnvelopePathPositionVector*)*(int*)((nint)vector + 4));
             delete((void*)(*(int*)vector));
         }
 
@@ -95,14 +95,14 @@ internal static partial class Module1
         *(int*)((nint)vector + 8) = 0;
     }
 
-    internal static unsafe std.jm* GetElementAt(std.jl* vector, uint _Pos)
+    internal static unsafe std.EnvelopePathPositionVector* GetElementAt(std.EnvelopePathPositionListVector* vector, uint _Pos)
     {
         // Inner blocks are 16 bytes, so position 2 is 32 bytes past the first element. No bounds
         // check is made.
-        return (std.jm*)((int)(_Pos * 16u) + *(int*)vector);
+        return (std.EnvelopePathPositionVector*)((int)(_Pos * 16u) + *(int*)vector);
     }
 
-    internal static unsafe void InsertPathPosition(std.jm* vector, _tagEnvelopePathPosition2D* _Val)
+    internal static unsafe void InsertPathPosition(std.EnvelopePathPositionVector* vector, _tagEnvelopePathPosition2D* _Val)
     {
         uint last = (uint)(*(int*)((nint)vector + 4));
         // A value that lies inside the vector is copied by index after growth, since growth may
@@ -163,16 +163,16 @@ internal static partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsSameIterator(std.je* iterator, std.je* _Right)
+    internal static unsafe bool IsSameIterator(std.TurnSectionIterator* iterator, std.TurnSectionIterator* _Right)
     {
         // True when the two positions differ, even though the name suggests sameness; callers rely
         // on this as a loop-continue test.
         return *(int*)iterator != *(int*)_Right;
     }
 
-    internal static unsafe void DestroyVectorBlocks(std.jl* vector, std.jm* _First, std.jm* _Last)
+    internal static unsafe void DestroyVectorBlocks(std.EnvelopePathPositionListVector* vector, std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last)
     {
-        std.jm* current = _First;
+        std.EnvelopePathPositionVector* current = _First;
         if ((nint)_First != (nint)_Last)
         {
             do
@@ -186,12 +186,12 @@ internal static partial class Module1
                 *(int*)current = 0;
                 *(int*)((nint)current + 4) = 0;
                 *(int*)((nint)current + 8) = 0;
-                current = (std.jm*)((nint)current + 16);
+                current = (std.EnvelopePathPositionVector*)((nint)current + 16);
             } while ((nint)current != (nint)_Last);
         }
     }
 
-    internal static unsafe void DeallocateVectorBlock(std.BufferHandle* allocator, std.jm* _Ptr, uint count)
+    internal static unsafe void DeallocateVectorBlock(std.BufferHandle* allocator, std.EnvelopePathPositionVector* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
@@ -217,7 +217,7 @@ internal static partial class Module1
         return pit(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) != 0;
     }
 
-    internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.je _First, std.je _Last, Ts.Engine.ITurnSection** _Ptr)
+    internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.TurnSectionIterator _First, std.TurnSectionIterator _Last, Ts.Engine.ITurnSection** _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
         return qlw(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), tag);
@@ -300,19 +300,19 @@ internal static partial class Module1
         return (Ts.Engine.ITurnSection**)((nint)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
     }
 
-    internal static unsafe Ts.Engine.IEnvelope2d** CopyEnvelopeRange(std.jk* vector, Ts.Engine.IEnvelope2d** _First, Ts.Engine.IEnvelope2d** _Last, Ts.Engine.IEnvelope2d** _Ptr)
+    internal static unsafe Ts.Engine.IEnvelope2d** CopyEnvelopeRange(std.EnvelopePtrVector* vector, Ts.Engine.IEnvelope2d** _First, Ts.Engine.IEnvelope2d** _Last, Ts.Engine.IEnvelope2d** _Ptr)
     {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 2) * 4);
         return (Ts.Engine.IEnvelope2d**)((nint)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
     }
 
-    internal static unsafe std.jm* CopyVectorBlocks(std.jl* vector, std.jm* _First, std.jm* _Last, std.jm* _Ptr)
+    internal static unsafe std.EnvelopePathPositionVector* CopyVectorBlocks(std.EnvelopePathPositionListVector* vector, std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last, std.EnvelopePathPositionVector* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
         return qma(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, tag);
     }
 
-    internal static unsafe _tagEnvelopePathPosition2D* CopyPathPositionRange(std.jm* vector, _tagEnvelopePathPosition2D* _First, _tagEnvelopePathPosition2D* _Last, _tagEnvelopePathPosition2D* _Ptr)
+    internal static unsafe _tagEnvelopePathPosition2D* CopyPathPositionRange(std.EnvelopePathPositionVector* vector, _tagEnvelopePathPosition2D* _First, _tagEnvelopePathPosition2D* _Last, _tagEnvelopePathPosition2D* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
         return qmb(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, tag);
@@ -372,11 +372,11 @@ internal static partial class Module1
         return pit(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) == 0;
     }
 
-    internal static unsafe std.jm* MoveVectorBlocks(std.jm* _First, std.jm* _Last, std.jm* _Dest, std._Nonscalar_ptr_iterator_tag tag)
+    internal static unsafe std.EnvelopePathPositionVector* MoveVectorBlocks(std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last, std.EnvelopePathPositionVector* _Dest, std._Nonscalar_ptr_iterator_tag tag)
     {
         if ((nint)_First != (nint)_Last)
         {
-            std.jm* source = _First;
+            std.EnvelopePathPositionVector* source = _First;
             do
             {
                 // Moving a block onto itself is skipped, which would otherwise free its storage
@@ -405,8 +405,8 @@ internal static partial class Module1
                     *(int*)((nint)source + 8) = 0;
                 }
 
-                _Dest = (std.jm*)((nint)_Dest + 16);
-                source = (std.jm*)((nint)source + 16);
+                _Dest = (std.EnvelopePathPositionVector*)((nint)_Dest + 16);
+                source = (std.EnvelopePathPositionVector*)((nint)source + 16);
             } while ((nint)source != (nint)_Last);
         }
 
@@ -437,7 +437,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void ResetVectorBlock(std.jm* block)
+    internal static unsafe void ResetVectorBlock(std.EnvelopePathPositionVector* block)
     {
         if (*(int*)block != 0)
         {
@@ -450,7 +450,7 @@ internal static partial class Module1
         *(int*)((nint)block + 8) = 0;
     }
 
-    internal static unsafe void MoveAssignVectorBlock(std.jm* block, std.jm* _Right)
+    internal static unsafe void MoveAssignVectorBlock(std.EnvelopePathPositionVector* block, std.EnvelopePathPositionVector* _Right)
     {
         // Self-assignment is skipped, because freeing first would destroy the data being moved.
         if ((nint)block != (nint)_Right)
@@ -474,7 +474,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void ConstructVectorBlock(std.BufferHandle* _Alval, std.jm* _Pdest, std.jm* _Src)
+    internal static unsafe void ConstructVectorBlock(std.BufferHandle* _Alval, std.EnvelopePathPositionVector* _Pdest, std.EnvelopePathPositionVector* _Src)
     {
         if (_Pdest == null)
             return;
@@ -496,7 +496,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void DestroyVectorBlock(std.BufferHandle* _Alval, std.jm* _Pdest)
+    internal static unsafe void DestroyVectorBlock(std.BufferHandle* _Alval, std.EnvelopePathPositionVector* _Pdest)
     {
         if (*(int*)_Pdest != 0)
         {
@@ -718,7 +718,7 @@ internal static partial class Module1
         return position;
     }
 
-    internal static unsafe void InsertVehPosition(std.ix* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _Val)
+    internal static unsafe void InsertVehPosition(std.VehPositionVector* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _Val)
     {
         uint last = (uint)(*(int*)((nint)vector + 4));
         // Same self-insert rule as the other insert helpers: a pointer into this vector is turned
@@ -783,7 +783,7 @@ internal static partial class Module1
         return *(int*)iterator != *(int*)_Right;
     }
 
-    internal static unsafe void ConstructVehPosition(std.jd* _Alval, Ts.Engine.Bicycle2d._tagVehPosition2d* _Pdest, Ts.Engine.Bicycle2d._tagVehPosition2d* _Src)
+    internal static unsafe void ConstructVehPosition(std.VehPositionAllocator* _Alval, Ts.Engine.Bicycle2d._tagVehPosition2d* _Pdest, Ts.Engine.Bicycle2d._tagVehPosition2d* _Src)
     {
         if (_Pdest == null)
             return;
@@ -802,7 +802,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void AssignVehPosition(std.jd* _Alval, Ts.Engine.Bicycle2d._tagVehPosition2d* _Pdest, Ts.Engine.Bicycle2d._tagVehPosition2d* _Src)
+    internal static unsafe void AssignVehPosition(std.VehPositionAllocator* _Alval, Ts.Engine.Bicycle2d._tagVehPosition2d* _Pdest, Ts.Engine.Bicycle2d._tagVehPosition2d* _Src)
     {
         if (_Pdest == null)
             return;
@@ -821,24 +821,24 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe std.ix* CopyVectorBlockList(std.iw* list, std.ix* _First, std.ix* _Last, std.ix* _Ptr)
+    internal static unsafe std.VehPositionVector* CopyVectorBlockList(std.VehPositionListVector* list, std.VehPositionVector* _First, std.VehPositionVector* _Last, std.VehPositionVector* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
         // Allocator state at offset 12 follows the three vector pointers.
-        return qnw(_First, _Last, _Ptr, (std.ja*)((nint)list + 12), 0, tag);
+        return qnw(_First, _Last, _Ptr, (std.VehPositionListAllocator*)((nint)list + 12), 0, tag);
     }
 
-    internal static unsafe Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionRange(std.ix* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _First, Ts.Engine.Bicycle2d._tagVehPosition2d* _Last, Ts.Engine.Bicycle2d._tagVehPosition2d* _Ptr)
+    internal static unsafe Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionRange(std.VehPositionVector* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _First, Ts.Engine.Bicycle2d._tagVehPosition2d* _Last, Ts.Engine.Bicycle2d._tagVehPosition2d* _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = default;
-        return qnx(_First, _Last, _Ptr, (std.jd*)((nint)vector + 12), 0, tag);
+        return qnx(_First, _Last, _Ptr, (std.VehPositionAllocator*)((nint)vector + 12), 0, tag);
     }
 
-    internal static unsafe std.ix* MoveVectorBlockRange(std.ix* _First, std.ix* _Last, std.ix* _Dest, std._Nonscalar_ptr_iterator_tag tag)
+    internal static unsafe std.VehPositionVector* MoveVectorBlockRange(std.VehPositionVector* _First, std.VehPositionVector* _Last, std.VehPositionVector* _Dest, std._Nonscalar_ptr_iterator_tag tag)
     {
         if ((nint)_First != (nint)_Last)
         {
-            std.ix* source = _First;
+            std.VehPositionVector* source = _First;
             do
             {
                 if ((nint)_Dest != (nint)source)
@@ -861,8 +861,8 @@ internal static partial class Module1
                     *(int*)((nint)source + 8) = 0;
                 }
 
-                _Dest = (std.ix*)((nint)_Dest + 16);
-                source = (std.ix*)((nint)source + 16);
+                _Dest = (std.VehPositionVector*)((nint)_Dest + 16);
+                source = (std.VehPositionVector*)((nint)source + 16);
             } while ((nint)source != (nint)_Last);
         }
 

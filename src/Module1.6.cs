@@ -36,7 +36,7 @@ internal unsafe partial class Module1
         CTsEvent* handler = (CTsEvent*)((long)self + 312L);
         if (*(int*)handler != 0)
         {
-            result = zyr((boost.ph*)handler, self);
+            result = zyr((boost.function1*)handler, self);
         }
         *(int*)((long)self + 404L) = 6;
         // State 6 is written before this check whether or not the handler ran; a non-zero byte at
@@ -133,7 +133,7 @@ internal unsafe partial class Module1
     {
         delete((void*)(*(int*)((long)self + 4L)));
     }
-    internal static unsafe void DeallocateElementPointer(std.tx* self, CGrElement** _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateElementPointer(std.ElementPtrAllocator* self, CGrElement** _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -215,7 +215,7 @@ internal unsafe partial class Module1
         // handler's result, 0 when no handler is set at offset 344.
         if (*(int*)handler != 0)
         {
-            result = zyr((boost.ph*)handler, (CTsEvent*)self);
+            result = zyr((boost.function1*)handler, (CTsEvent*)self);
         }
         return result;
     }
@@ -333,11 +333,11 @@ internal unsafe partial class Module1
         {
             // A non-zero current event is pushed onto the list at offset 4 before the slot is
             // cleared, so detaching never loses the reference.
-            InsertEventPointer((std.uh*)((long)self + 4L), (CTsEvent**)current);
+            InsertEventPointer((std.EventPtrVector*)((long)self + 4L), (CTsEvent**)current);
         }
         *(int*)current = 0;
     }
-    internal static unsafe void ClearEventList(std.uh* self)
+    internal static unsafe void ClearEventList(std.EventPtrVector* self)
     {
         if (*(int*)self != 0)
         {
@@ -348,7 +348,7 @@ internal unsafe partial class Module1
         *(int*)((long)self + 4L) = 0;
         *(int*)((long)self + 8L) = 0;
     }
-    internal static unsafe void InsertEventPointer(std.uh* self, CTsEvent** _Val)
+    internal static unsafe void InsertEventPointer(std.EventPtrVector* self, CTsEvent** _Val)
     {
         uint last = *(uint*)((long)self + 4L);
         bool insideList = (uint)_Val < last && (uint)(*(int*)self) <= (uint)_Val;
@@ -410,7 +410,7 @@ internal unsafe partial class Module1
     {
         delete((void*)_Ptr);
     }
-    internal static unsafe CTsEvent** CopyEventRange(std.uh* self, CTsEvent** _First, CTsEvent** _Last, CTsEvent** _Ptr)
+    internal static unsafe CTsEvent** CopyEventRange(std.EventPtrVector* self, CTsEvent** _First, CTsEvent** _Last, CTsEvent** _Ptr)
     {
         uint byteCount = (uint)((int)((long)_Last - (long)_First >> 2) * 4);
         return (CTsEvent**)((long)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
@@ -419,11 +419,11 @@ internal unsafe partial class Module1
     {
         _atexit_m((delegate*<void>)(&aaag));
     }
-    internal static unsafe void ClearUpContainer(std.up* self)
+    internal static unsafe void ClearUpContainer(std.EventHandlerMap* self)
     {
-        aaas((std.uv*)self);
+        aaas((std.EventHandlerTree*)self);
     }
-    internal static unsafe void ClearUqContainer(std.uq* self)
+    internal static unsafe void ClearUqContainer(std.CommandMap* self)
     {
         aaar((std.ut*)self);
     }
@@ -437,9 +437,9 @@ internal unsafe partial class Module1
             aaaq(self);
         }
     }
-    internal static unsafe std.vd._Node** GetCommandTreeHeadPtr(std.ut* self)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandTreeHeadPtr(std.ut* self)
     {
-        return (std.vd._Node**)(*(int*)((long)self + 4L) + 4);
+        return (std.CommandTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
     internal static unsafe void FreeCommandBuffer(std.ve* self)
     {
@@ -449,102 +449,102 @@ internal unsafe partial class Module1
     {
         delete((void*)(*(int*)((long)self + 4L)));
     }
-    internal static unsafe sbyte* GetCommandNodeColorPtr(std.vd._Node* _Pnode)
+    internal static unsafe sbyte* GetCommandNodeColorPtr(std.CommandTreeBase._Node* _Pnode)
     {
         // Command tree nodes keep their colour and is-nil bytes at 57 and 56, not at 24 and 25 as
         // in the other trees, because their values are larger.
         return (sbyte*)_Pnode + 57;
     }
-    internal static unsafe std.vd._Node** GetCommandNodeHeadPtr(std.vd._Node* _Pnode)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeHeadPtr(std.CommandTreeBase._Node* _Pnode)
     {
-        return (std.vd._Node**)_Pnode;
+        return (std.CommandTreeBase._Node**)_Pnode;
     }
-    internal static unsafe std.vd._Node** GetCommandNodeLeftPtr(std.vd._Node* _Pnode)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeLeftPtr(std.CommandTreeBase._Node* _Pnode)
     {
-        return (std.vd._Node**)((long)_Pnode + 4L);
+        return (std.CommandTreeBase._Node**)((long)_Pnode + 4L);
     }
-    internal static unsafe std.vd._Node** GetCommandNodeRightPtr(std.vd._Node* _Pnode)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeRightPtr(std.CommandTreeBase._Node* _Pnode)
     {
-        return (std.vd._Node**)((long)_Pnode + 8L);
+        return (std.CommandTreeBase._Node**)((long)_Pnode + 8L);
     }
-    internal static unsafe std.uz* GetCommandNodeValuePtr(std.vd._Node* _Pnode)
+    internal static unsafe std.CommandEntry* GetCommandNodeValuePtr(std.CommandTreeBase._Node* _Pnode)
     {
-        return (std.uz*)((long)_Pnode + 16L);
+        return (std.CommandEntry*)((long)_Pnode + 16L);
     }
-    internal static unsafe void DeallocateCommandNode(std.vm* self, std.vd._Node* _Ptr, uint __unnamed001)
-    {
-        delete((void*)_Ptr);
-    }
-    internal static unsafe std.uy* GetMapNodeValuePtr(std.vk._Node* _Pnode)
-    {
-        return (std.uy*)((long)_Pnode + 12L);
-    }
-    internal static unsafe void DeallocateMapNode(std.vn* self, std.vk._Node* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateCommandNode(std.CommandNodeAllocator* self, std.CommandTreeBase._Node* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
-    internal static unsafe sbyte* GetCommandNodeIsNilPtr(std.vd._Node* _Pnode)
+    internal static unsafe std.EventHandlerEntry* GetMapNodeValuePtr(std.EventHandlerTreeBase._Node* _Pnode)
+    {
+        return (std.EventHandlerEntry*)((long)_Pnode + 12L);
+    }
+    internal static unsafe void DeallocateMapNode(std.EventHandlerNodeAllocator* self, std.EventHandlerTreeBase._Node* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+    internal static unsafe sbyte* GetCommandNodeIsNilPtr(std.CommandTreeBase._Node* _Pnode)
     {
         return (sbyte*)_Pnode + 56;
     }
-    internal static unsafe void EraseMapNodes(std.uv* self, std.vk._Node* _Rootnode)
+    internal static unsafe void EraseMapNodes(std.EventHandlerTree* self, std.EventHandlerTreeBase._Node* _Rootnode)
     {
-        std.vk._Node* node = _Rootnode;
+        std.EventHandlerTreeBase._Node* node = _Rootnode;
         if (*(byte*)((long)_Rootnode + 25L) == 0)
         {
             do
             {
-                EraseMapNodes(self, (std.vk._Node*)(*(int*)((long)node + 8L)));
-                node = (std.vk._Node*)(*(int*)node);
+                EraseMapNodes(self, (std.EventHandlerTreeBase._Node*)(*(int*)((long)node + 8L)));
+                node = (std.EventHandlerTreeBase._Node*)(*(int*)node);
                 // The value sits 12 bytes into the node; the part 4 bytes into it is released
                 // before the node itself is freed.
-                std.uy* value = (std.uy*)((long)_Rootnode + 12L);
-                aaao((boost.us*)((long)value + 4L));
+                std.EventHandlerEntry* value = (std.EventHandlerEntry*)((long)_Rootnode + 12L);
+                aaao((boost.function*)((long)value + 4L));
                 delete((void*)_Rootnode);
                 _Rootnode = node;
             }
             while (*(byte*)((long)node + 25L) == 0);
         }
     }
-    internal static unsafe std.vk._Node** GetMapTreeHeadPtr(std.uv* self)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapTreeHeadPtr(std.EventHandlerTree* self)
     {
-        return (std.vk._Node**)(*(int*)((long)self + 4L) + 4);
+        return (std.EventHandlerTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
-    internal static unsafe sbyte* GetMapNodeColorPtr(std.vk._Node* _Pnode)
+    internal static unsafe sbyte* GetMapNodeColorPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
         return (sbyte*)_Pnode + 24;
     }
-    internal static unsafe sbyte* GetMapNodeIsNilPtr(std.vk._Node* _Pnode)
+    internal static unsafe sbyte* GetMapNodeIsNilPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
         return (sbyte*)_Pnode + 25;
     }
-    internal static unsafe std.vk._Node** GetMapNodeHeadPtr(std.vk._Node* _Pnode)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeHeadPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
-        return (std.vk._Node**)_Pnode;
+        return (std.EventHandlerTreeBase._Node**)_Pnode;
     }
-    internal static unsafe std.vk._Node** GetMapNodeLeftPtr(std.vk._Node* _Pnode)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeLeftPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
-        return (std.vk._Node**)((long)_Pnode + 4L);
+        return (std.EventHandlerTreeBase._Node**)((long)_Pnode + 4L);
     }
-    internal static unsafe std.vk._Node** GetMapNodeRightPtr(std.vk._Node* _Pnode)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeRightPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
-        return (std.vk._Node**)((long)_Pnode + 8L);
+        return (std.EventHandlerTreeBase._Node**)((long)_Pnode + 8L);
     }
-    internal static unsafe std.uz* IdentityValue(std.uz* _Val)
+    internal static unsafe std.CommandEntry* IdentityValue(std.CommandEntry* _Val)
     {
         return _Val;
     }
-    internal static unsafe void DestroyValueAt(std.va* _Alval, std.uz* _Pdest)
+    internal static unsafe void DestroyValueAt(std.CommandEntryAllocator* _Alval, std.CommandEntry* _Pdest)
     {
         aach(_Pdest);
     }
-    internal static unsafe std.uy* IdentityKey(std.uy* _Val)
+    internal static unsafe std.EventHandlerEntry* IdentityKey(std.EventHandlerEntry* _Val)
     {
         return _Val;
     }
-    internal static unsafe void DestroyKeyAt(std.vf* _Alval, std.uy* _Pdest)
+    internal static unsafe void DestroyKeyAt(std.EventHandlerEntryAllocator* _Alval, std.EventHandlerEntry* _Pdest)
     {
-        aaao((boost.us*)((long)_Pdest + 4L));
+        aaao((boost.function*)((long)_Pdest + 4L));
     }
     internal static unsafe void OnCommandPlatformStartup(CTsCommandPlatform* self)
     {
@@ -589,7 +589,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void DestroyValueIterator(GrJson.ValueIteratorBase* self)
     {
-        aafr((std.vx*)self);
+        aafr((std.MemberIteratorBase*)self);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsIteratorEqual(GrJson.ValueIteratorBase* self, GrJson.ValueIteratorBase* other)
@@ -762,58 +762,58 @@ internal unsafe partial class Module1
         *(int*)f = *(int*)((long)self + 4L);
         return f;
     }
-    internal static unsafe std.vu* ClearValueIterator(std.vu* self)
+    internal static unsafe std.MemberIterator* ClearValueIterator(std.MemberIterator* self)
     {
-        aafr((std.vx*)self);
+        aafr((std.MemberIteratorBase*)self);
         return self;
     }
-    internal static unsafe std.vu* ResetValueIterator(std.vu* self)
+    internal static unsafe std.MemberIterator* ResetValueIterator(std.MemberIterator* self)
     {
-        aafs((std.vx*)self);
+        aafs((std.MemberIteratorBase*)self);
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsValueIteratorEqual(std.vu* self, std.vu* _Right)
+    internal static unsafe bool IsValueIteratorEqual(std.MemberIterator* self, std.MemberIterator* _Right)
     {
         return *(int*)self == *(int*)_Right;
     }
-    internal static unsafe std.wf._Node** GetMemberTreeEndPtr(std.wb* self)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeEndPtr(std.wb* self)
     {
-        return (std.wf._Node**)(*(int*)((long)self + 4L) + 8);
+        return (std.MemberTreeBase._Node**)(*(int*)((long)self + 4L) + 8);
     }
-    internal static unsafe std.wf._Node** GetMemberTreeHeadPtr(std.wb* self)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeHeadPtr(std.wb* self)
     {
-        return (std.wf._Node**)(*(int*)((long)self + 4L) + 4);
+        return (std.MemberTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
     internal static unsafe void FreeMemberBuffer(std.wg* self)
     {
         delete((void*)(*(int*)((long)self + 4L)));
     }
-    internal static unsafe sbyte* GetMemberNodeColorPtr(std.wf._Node* _Pnode)
+    internal static unsafe sbyte* GetMemberNodeColorPtr(std.MemberTreeBase._Node* _Pnode)
     {
         return (sbyte*)_Pnode + 40;
     }
-    internal static unsafe sbyte* GetMemberNodeIsNilPtr(std.wf._Node* _Pnode)
+    internal static unsafe sbyte* GetMemberNodeIsNilPtr(std.MemberTreeBase._Node* _Pnode)
     {
         return (sbyte*)_Pnode + 41;
     }
-    internal static unsafe GrJson.Value.CZString* GetMemberNodeKeyPtr(std.wf._Node* _Pnode)
+    internal static unsafe GrJson.Value.CZString* GetMemberNodeKeyPtr(std.MemberTreeBase._Node* _Pnode)
     {
         return (GrJson.Value.CZString*)((long)_Pnode + 16L);
     }
-    internal static unsafe std.wf._Node** GetMemberNodeHeadPtr(std.wf._Node* _Pnode)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeHeadPtr(std.MemberTreeBase._Node* _Pnode)
     {
-        return (std.wf._Node**)_Pnode;
+        return (std.MemberTreeBase._Node**)_Pnode;
     }
-    internal static unsafe std.wf._Node** GetMemberNodeLeftPtr(std.wf._Node* _Pnode)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeLeftPtr(std.MemberTreeBase._Node* _Pnode)
     {
-        return (std.wf._Node**)((long)_Pnode + 4L);
+        return (std.MemberTreeBase._Node**)((long)_Pnode + 4L);
     }
-    internal static unsafe std.wf._Node** GetMemberNodeRightPtr(std.wf._Node* _Pnode)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeRightPtr(std.MemberTreeBase._Node* _Pnode)
     {
-        return (std.wf._Node**)((long)_Pnode + 8L);
+        return (std.MemberTreeBase._Node**)((long)_Pnode + 8L);
     }
-    internal static unsafe std.vz* GetMemberNodeValuePtr(std.wf._Node* _Pnode)
+    internal static unsafe std.vz* GetMemberNodeValuePtr(std.MemberTreeBase._Node* _Pnode)
     {
         return (std.vz*)((long)_Pnode + 16L);
     }
@@ -822,13 +822,13 @@ internal unsafe partial class Module1
     {
         return aadp(_Left, _Right);
     }
-    internal static unsafe void DeallocateMemberNode(std.wh* self, std.wf._Node* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateMemberNode(std.wh* self, std.MemberTreeBase._Node* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
-    internal static unsafe std.wf._Node* GetIteratorNodePtr(std.vx* self)
+    internal static unsafe std.MemberTreeBase._Node* GetIteratorNodePtr(std.MemberIteratorBase* self)
     {
-        return (std.wf._Node*)(*(int*)self);
+        return (std.MemberTreeBase._Node*)(*(int*)self);
     }
     internal static unsafe std.vz* IdentityMemberValue(std.vz* _Val)
     {

@@ -60,7 +60,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The events' handler functions by event number (a std::map&lt;int, boost::function&gt;), when there is one.</summary>
-    private static std.up* s_eventHandlers;
+    private static std.EventHandlerMap* s_eventHandlers;
 
     /// <summary>The unload step RegisterEventExitHandler registers: the events' handler map is torn down.</summary>
     internal static void aaag()
@@ -96,8 +96,8 @@ internal unsafe partial class Module1
     /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEventQueue's) and 344 (ProcessRevitEvent's).</summary>
     internal static void zxm(CTsEvent* p0)
     {
-        aaao((boost.us*)((byte*)p0 + 344));
-        aaao((boost.us*)((byte*)p0 + 312));
+        aaao((boost.function*)((byte*)p0 + 344));
+        aaao((boost.function*)((byte*)p0 + 312));
     }
 
     /// <summary>CAsmUnitData's copy constructor: the first word as it is, the rest as CopyVehicleUnitRecords copies a record.</summary>

@@ -194,7 +194,7 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static int RevitPlatformFindCommand(CTsRevitCommandPlatform* self, ATL.fu* abbrev)
+	internal unsafe static int RevitPlatformFindCommand(CTsRevitCommandPlatform* self, ATL.CStringT* abbrev)
 	{
 		return 0;
 	}
@@ -204,7 +204,7 @@ internal partial class Module1
 		_atexit_m(&zzr);
 	}
 
-	internal static unsafe void DeallocateEventPointers(std.um* self, CTsEvent** _Ptr, ulong count)
+	internal static unsafe void DeallocateEventPointers(std.EventPtrAllocator* self, CTsEvent** _Ptr, ulong count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -216,10 +216,10 @@ internal partial class Module1
 
 	internal static unsafe void DestroyStream(std.ut* self)
 	{
-		aaas((std.uv*)self);
+		aaas((std.EventHandlerTree*)self);
 	}
 
-	internal static unsafe void DestroyStream(std.uu* self)
+	internal static unsafe void DestroyStream(std.CommandMap64* self)
 	{
 		aaar((std.ut*)self);
 	}
@@ -254,22 +254,22 @@ internal partial class Module1
 	/// Each ReadJsonValue overload looks up key under root and converts it to the out type.
 	/// Whatever the lookup returns for a missing key goes straight to the converter.
 	/// </summary>
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, int* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, int* val)
 	{
 		*val = aadx(FindMemberValue(root, (std.StdString*)key));
 	}
 
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, uint* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, uint* val)
 	{
 		*val = (uint)aady(FindMemberValue(root, (std.StdString*)key));
 	}
 
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, double* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, double* val)
 	{
 		*val = aadz(FindMemberValue(root, (std.StdString*)key));
 	}
 
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, bool* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, bool* val)
 	{
 		*val = aaea(FindMemberValue(root, (std.StdString*)key));
 	}
@@ -283,7 +283,7 @@ internal partial class Module1
 
 	internal static unsafe void IncrementIterator(GrJson.ValueIteratorBase* self)
 	{
-		aafr((std.vx*)self);
+		aafr((std.MemberIteratorBase*)self);
 	}
 
 	/// <summary>
@@ -319,13 +319,13 @@ internal partial class Module1
 
 	internal static unsafe std.vw* IncrementListIterator(std.vw* self)
 	{
-		aafr((std.vx*)self);
+		aafr((std.MemberIteratorBase*)self);
 		return self;
 	}
 
 	internal static unsafe std.vw* DecrementListIterator(std.vw* self)
 	{
-		aafs((std.vx*)self);
+		aafs((std.MemberIteratorBase*)self);
 		return self;
 	}
 
@@ -347,7 +347,7 @@ internal partial class Module1
 		return aadp(_Left, _Right);
 	}
 
-	internal static unsafe void DeallocateMapNode(std.wj* self, std.wh._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateMapNode(std.MemberNodeAllocator* self, std.wh._Node* _Ptr, ulong count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -362,7 +362,7 @@ internal partial class Module1
 		return (GrJson.Value.CZString*)_Val;
 	}
 
-	internal static unsafe void ConstructKey(std.we* _Alval, std.wb* _Pdest, std.wb* _Src)
+	internal static unsafe void ConstructKey(std.MemberEntryAllocator* _Alval, std.wb* _Pdest, std.wb* _Src)
 	{
 		abxa(_Alval, _Pdest, _Src);
 	}
@@ -689,7 +689,7 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void ConstructErrorInfo(std.kv* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
+	internal static unsafe void ConstructErrorInfo(std.ErrorInfoAllocator* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
 	{
 		ConstructErrorInfoCopy((std.MapEntry*)_Alval, _Pdest, _Src);
 	}
@@ -721,7 +721,7 @@ internal partial class Module1
 		return (CTsElement*)GetPolylineElement(self);
 	}
 
-	internal static unsafe void DeallocateCurvePointers(std.xi* self, IGrCurve** _Ptr, ulong count)
+	internal static unsafe void DeallocateCurvePointers(std.GrCurvePtrAllocator* self, IGrCurve** _Ptr, ulong count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -751,7 +751,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool StringsEqual(ATL.fu* str1, ATL.fu* str2)
+	internal static unsafe bool StringsEqual(ATL.CStringT* str1, ATL.CStringT* str2)
 	{
 		// The strings are equal when the comparison returns 0.
 		return abtd((NarrowString*)str1, abne((NativeCString*)str2)) == 0;
@@ -805,7 +805,7 @@ internal partial class Module1
 	/// The text-style queries below ignore their inputs. Find and index return 0, and the existence
 	/// check returns false.
 	/// </summary>
-	internal static unsafe int FindTextStyle(CGrTextStyle* self, ATL.fu* styleName)
+	internal static unsafe int FindTextStyle(CGrTextStyle* self, ATL.CStringT* styleName)
 	{
 		return 0;
 	}
@@ -934,7 +934,7 @@ internal partial class Module1
 		_atexit_m(&aaxk);
 	}
 
-	internal static unsafe void DeleteLineStyle(std.xp* self)
+	internal static unsafe void DeleteLineStyle(std.LineStylePtr* self)
 	{
 		// The slot holds an owned line-style pointer. It is torn down by aayj before its memory is
 		// released, and a null slot is skipped.

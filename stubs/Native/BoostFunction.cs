@@ -12,7 +12,7 @@ internal unsafe delegate int TsEventFunction(CTsEvent* pEvent);
 internal static unsafe partial class Module1
 {
     /// <summary>boost::function1&lt;int, CTsEvent*&gt;::operator(): calling an empty function throws bad_function_call.</summary>
-    internal static int zyr(boost.ph* p0, CTsEvent* p1)
+    internal static int zyr(boost.function1* p0, CTsEvent* p1)
     {
         if (*(int*)p0 == 0) throw new InvalidOperationException("call to empty boost::function");
         var target = (TsEventFunction)GCHandle.FromIntPtr((IntPtr)(*(int*)p0)).Target;
@@ -20,7 +20,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~function: releases the target and leaves the function empty.</summary>
-    internal static void aaao(boost.us* p0)
+    internal static void aaao(boost.function* p0)
     {
         if (*(int*)p0 != 0) GCHandle.FromIntPtr((IntPtr)(*(int*)p0)).Free();
         *(int*)p0 = 0;

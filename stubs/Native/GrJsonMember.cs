@@ -4,7 +4,7 @@
 
 internal static unsafe partial class Module1
 {
-    internal static void abxa(std.we* _Alval, std.wb* _Pdest, std.wb* _Src)
+    internal static void abxa(std.MemberEntryAllocator* _Alval, std.wb* _Pdest, std.wb* _Src)
     {
         const int noDuplication = 0, duplicate = 1;
         char* text = (char*)*(int*)_Src;

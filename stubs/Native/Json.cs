@@ -77,7 +77,7 @@ internal static unsafe partial class Module1
         byte* where = head;
         for (byte* node = NativeTree.Parent(head); !NativeTree.IsNil(node, MemberNodes);)
         {
-            if (IsKeyLess(null, GetMemberNodeKeyPtr((std.wf._Node*)node), key))
+            if (IsKeyLess(null, GetMemberNodeKeyPtr((std.MemberTreeBase._Node*)node), key))
             {
                 node = NativeTree.Right(node);
             }
@@ -96,7 +96,7 @@ internal static unsafe partial class Module1
         uint* map = JsonMap(self);
         byte* head = NativeTree.Head(map);
         byte* found = JsonLowerBound(map, key);
-        if (found != head && JsonKeyEquals(key, GetMemberNodeKeyPtr((std.wf._Node*)found))) return (GrJson.Value*)(found + 24);
+        if (found != head && JsonKeyEquals(key, GetMemberNodeKeyPtr((std.MemberTreeBase._Node*)found))) return (GrJson.Value*)(found + 24);
         byte* node = (byte*)@new(48);
         CopyJsonKey((GrJson.Value.CZString*)(node + 16), key);
         byte* where = head;
@@ -104,7 +104,7 @@ internal static unsafe partial class Module1
         for (byte* p = NativeTree.Parent(head); !NativeTree.IsNil(p, MemberNodes);)
         {
             where = p;
-            addLeft = IsKeyLess(null, key, GetMemberNodeKeyPtr((std.wf._Node*)p));
+            addLeft = IsKeyLess(null, key, GetMemberNodeKeyPtr((std.MemberTreeBase._Node*)p));
             p = addLeft ? NativeTree.Left(p) : NativeTree.Right(p);
         }
         NativeTree.Insert(map, addLeft, where, node, MemberNodes);
@@ -197,7 +197,7 @@ internal static unsafe partial class Module1
             byte* left = NativeTree.Left(node);
             if (*(int*)(node + 16) != 0 && *(int*)(node + 20) == KeyOwned) ReleaseStringValue(null, (char*)*(int*)(node + 16));
             JsonDestroy((GrJson.Value*)(node + 24));
-            DeallocateMemberNode(null, (std.wf._Node*)node, 1);
+            DeallocateMemberNode(null, (std.MemberTreeBase._Node*)node, 1);
             node = left;
         }
     }
@@ -317,7 +317,7 @@ internal static unsafe partial class Module1
         uint* map = JsonMap(p0);
         long key = (uint)(int)p1;
         byte* found = JsonLowerBound(map, (GrJson.Value.CZString*)&key);
-        if (found == NativeTree.Head(map) || !JsonKeyEquals((GrJson.Value.CZString*)&key, GetMemberNodeKeyPtr((std.wf._Node*)found))) return s_jsonNull;
+        if (found == NativeTree.Head(map) || !JsonKeyEquals((GrJson.Value.CZString*)&key, GetMemberNodeKeyPtr((std.MemberTreeBase._Node*)found))) return s_jsonNull;
         return (GrJson.Value*)(found + 24);
     }
 

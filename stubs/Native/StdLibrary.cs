@@ -12,7 +12,7 @@ using System.Runtime.InteropServices;
 namespace std
 {
     /// <summary>An iterator over a vector of pointers: the pointer it stands on.</summary>
-    public unsafe partial struct je
+    public unsafe partial struct TurnSectionIterator
     {
         public int _Ptr;
     }
@@ -125,35 +125,35 @@ internal static unsafe partial class Module1
     }
 
     // vector<IEnvelope2d*>::_Reserve
-    internal static void qkk(std.jk* vector, uint count) =>
+    internal static void qkk(std.EnvelopePtrVector* vector, uint count) =>
         ReserveElements(vector, count, 4, (first, last, dest) => (int)CopyEnvelopeRange(vector, (Ts.Engine.IEnvelope2d**)first, (Ts.Engine.IEnvelope2d**)last, (Ts.Engine.IEnvelope2d**)dest), null);
 
     // vector<_tagEnvelopePathPosition2D>::_Reserve (40-byte elements)
-    internal static void qkn(std.jm* vector, uint count) =>
+    internal static void qkn(std.EnvelopePathPositionVector* vector, uint count) =>
         ReserveElements(vector, count, 40, (first, last, dest) => (int)CopyPathPositionRange(vector, (_tagEnvelopePathPosition2D*)first, (_tagEnvelopePathPosition2D*)last, (_tagEnvelopePathPosition2D*)dest), null);
 
     // vector<_tagVehPosition2d>::_Reserve (64-byte elements)
-    internal static void qnh(std.ix* vector, uint count) =>
+    internal static void qnh(std.VehPositionVector* vector, uint count) =>
         ReserveElements(vector, count, 64, (first, last, dest) => (int)CopyVehPositionRange(vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)first, (Ts.Engine.Bicycle2d._tagVehPosition2d*)last, (Ts.Engine.Bicycle2d._tagVehPosition2d*)dest), null);
 
     // The uninitialized copies and moves: each element is built in place at the destination; the end is returned.
-    internal static Ts.Engine.ITurnSection** qlw(std.je first, std.je last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)
+    internal static Ts.Engine.ITurnSection** qlw(std.TurnSectionIterator first, std.TurnSectionIterator last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first._Ptr != last._Ptr; first._Ptr += 4, dest++)
             ConstructTurnSection(al, dest, (Ts.Engine.ITurnSection**)first._Ptr);
         return dest;
     }
 
-    internal static std.jm* qma(std.jm* first, std.jm* last, std.jm* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
-        (std.jm*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock(al, (std.jm*)d, (std.jm*)s));
+    internal static std.EnvelopePathPositionVector* qma(std.EnvelopePathPositionVector* first, std.EnvelopePathPositionVector* last, std.EnvelopePathPositionVector* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (std.EnvelopePathPositionVector*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock(al, (std.EnvelopePathPositionVector*)d, (std.EnvelopePathPositionVector*)s));
 
     internal static _tagEnvelopePathPosition2D* qmb(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (_tagEnvelopePathPosition2D*)ConstructElements((int)first, (int)last, (int)dest, 40, (d, s) => ConstructPathPosition(al, (_tagEnvelopePathPosition2D*)d, (_tagEnvelopePathPosition2D*)s));
 
     // The vectors of vehicle positions are moved like any 16-byte vector: the storage changes owner.
-    internal static std.ix* qnw(std.ix* first, std.ix* last, std.ix* dest, std.ja* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
-        (std.ix*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock((std.BufferHandle*)al, (std.jm*)d, (std.jm*)s));
+    internal static std.VehPositionVector* qnw(std.VehPositionVector* first, std.VehPositionVector* last, std.VehPositionVector* dest, std.VehPositionListAllocator* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+        (std.VehPositionVector*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock((std.BufferHandle*)al, (std.EnvelopePathPositionVector*)d, (std.EnvelopePathPositionVector*)s));
 
-    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* qnx(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.jd* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.Bicycle2d._tagVehPosition2d* qnx(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.VehPositionAllocator* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Engine.Bicycle2d._tagVehPosition2d*)ConstructElements((int)first, (int)last, (int)dest, 64, (d, s) => ConstructVehPosition(al, (Ts.Engine.Bicycle2d._tagVehPosition2d*)d, (Ts.Engine.Bicycle2d._tagVehPosition2d*)s));
 }

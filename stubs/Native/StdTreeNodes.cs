@@ -215,7 +215,7 @@ internal static unsafe partial class Module1
     private static readonly NativeTree.Layout NameValueNodes = new NativeTree.Layout(56, 57, 64); // NameValueTreeBase: string pair at 16
     private static readonly NativeTree.Layout NameNodes = new NativeTree.Layout(44, 45, 48);      // NameTreeBase: string pair at 12
     private static readonly NativeTree.Layout SetNodes = new NativeTree.Layout(20, 21, 24);       // IntMapTreeBase: int at 12
-    private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // wf: JSON key at 16, value at 24
+    private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // MemberTreeBase: JSON key at 16, value at 24
 
     // The directory map's nodes (a key at 12, colour 44, nil 45) step as the name tree's do.
     internal static void qxa(std.MapHead* p0) => NativeTree.Increment(p0, NameNodes);
@@ -234,9 +234,9 @@ internal static unsafe partial class Module1
 
     internal static void zjo(IntMapIteratorBase* p0) => NativeTree.Decrement(p0, SetNodes);
 
-    internal static void aafr(std.vx* p0) => NativeTree.Increment(p0, MemberNodes);
+    internal static void aafr(std.MemberIteratorBase* p0) => NativeTree.Increment(p0, MemberNodes);
 
-    internal static void aafs(std.vx* p0) => NativeTree.Decrement(p0, MemberNodes);
+    internal static void aafs(std.MemberIteratorBase* p0) => NativeTree.Decrement(p0, MemberNodes);
 
     /// <summary>~map for the string-keyed tree whose nodes ClearTreeNodes frees.</summary>
     internal static void xji(NameValueTree* p0)
@@ -257,25 +257,25 @@ internal static unsafe partial class Module1
         NativeTree.FreeHead(p0);
     }
 
-    internal static void aaas(std.uv* p0)
+    internal static void aaas(std.EventHandlerTree* p0)
     {
-        EraseMapNodes(p0, (std.vk._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        EraseMapNodes(p0, (std.EventHandlerTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
     /// <summary>~map for the command tree: each node's value is destroyed (aach) before the node is freed.</summary>
     internal static void aaar(std.ut* p0)
     {
-        EraseCommandNodes(p0, (std.vd._Node*)*(int*)GetCommandTreeHeadPtr(p0));
+        EraseCommandNodes(p0, (std.CommandTreeBase._Node*)*(int*)GetCommandTreeHeadPtr(p0));
         NativeTree.FreeHead(p0);
     }
 
-    private static void EraseCommandNodes(std.ut* tree, std.vd._Node* node)
+    private static void EraseCommandNodes(std.ut* tree, std.CommandTreeBase._Node* node)
     {
         while (*GetCommandNodeIsNilPtr(node) == 0)
         {
-            EraseCommandNodes(tree, (std.vd._Node*)*(int*)GetCommandNodeRightPtr(node));
-            std.vd._Node* left = (std.vd._Node*)*(int*)GetCommandNodeHeadPtr(node);
+            EraseCommandNodes(tree, (std.CommandTreeBase._Node*)*(int*)GetCommandNodeRightPtr(node));
+            std.CommandTreeBase._Node* left = (std.CommandTreeBase._Node*)*(int*)GetCommandNodeHeadPtr(node);
             DestroyValueAt(null, GetCommandNodeValuePtr(node));
             DeallocateCommandNode(null, node, 1);
             node = left;
@@ -283,7 +283,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Destroys a command tree value: its string part at 0 (the pair's trailing 16 bytes own nothing).</summary>
-    internal static void aach(std.uz* p0) => ClearStringBuffer(null, (NameValueEntry*)p0);
+    internal static void aach(std.CommandEntry* p0) => ClearStringBuffer(null, (NameValueEntry*)p0);
 
     /// <summary>The JSON member map's constructor: an empty tree (head at 4, size 0 at 8).</summary>
     internal static std.vy* aaeq(std.vy* p0)

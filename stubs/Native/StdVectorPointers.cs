@@ -8,6 +8,6 @@ internal static unsafe partial class Module1
         ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyElementRange(p0, (CGrElement**)first, (CGrElement**)last, (CGrElement**)dest), null);
 
     /// <summary>vector&lt;CTsEvent*&gt;::_Reserve.</summary>
-    internal static void aaaa(std.uh* p0, uint p1) =>
+    internal static void aaaa(std.EventPtrVector* p0, uint p1) =>
         ReserveElements(p0, p1, 4, (first, last, dest) => (int)CopyEventRange(p0, (CTsEvent**)first, (CTsEvent**)last, (CTsEvent**)dest), null);
 }

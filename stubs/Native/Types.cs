@@ -3,7 +3,7 @@
 namespace ATL
 {
     public unsafe partial struct AccessorBase { }
-    public unsafe partial struct fu { }
+    public unsafe partial struct CStringT { }
 }
 
 namespace GrJson
@@ -37,8 +37,8 @@ namespace GrJson
 namespace boost
 {
     public unsafe partial struct bad_function_call { }
-    public unsafe partial struct ph { }
-    public unsafe partial struct us { }
+    public unsafe partial struct function1 { }
+    public unsafe partial struct function { }
 }
 
 namespace boost.detail.function
@@ -116,19 +116,19 @@ namespace std
     public unsafe partial struct WideStringStorage { }
     public unsafe partial struct _Container_base0 { }
     public partial class _Nonscalar_ptr_iterator_tag { }
-    public unsafe partial struct aq { }
+    public unsafe partial struct StdString64 { }
     public unsafe partial struct exception { }
     public unsafe partial struct ios_base { }
-    public unsafe partial struct iw { }
-    public unsafe partial struct ix { }
-    public unsafe partial struct ja { }
-    public unsafe partial struct jd { }
-    public unsafe partial struct je { }
-    public unsafe partial struct jk { }
-    public unsafe partial struct jl { }
-    public unsafe partial struct jm { }
+    public unsafe partial struct VehPositionListVector { }
+    public unsafe partial struct VehPositionVector { }
+    public unsafe partial struct VehPositionListAllocator { }
+    public unsafe partial struct VehPositionAllocator { }
+    public unsafe partial struct TurnSectionIterator { }
+    public unsafe partial struct EnvelopePtrVector { }
+    public unsafe partial struct EnvelopePathPositionListVector { }
+    public unsafe partial struct EnvelopePathPositionVector { }
     public unsafe partial struct jx { }
-    public unsafe partial struct kv { }
+    public unsafe partial struct ErrorInfoAllocator { }
     public unsafe partial struct sa { }
     public unsafe partial struct se { }
     public unsafe partial struct sg
@@ -137,57 +137,57 @@ namespace std
     }
     public unsafe partial struct sj { }
     public unsafe partial struct tw { }
-    public unsafe partial struct tx { }
+    public unsafe partial struct ElementPtrAllocator { }
     public unsafe partial struct uc { }
     public unsafe partial struct ud { }
     public unsafe partial struct ue
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct uh { }
+    public unsafe partial struct EventPtrVector { }
     public unsafe partial struct ui
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct um { }
-    public unsafe partial struct up { }
-    public unsafe partial struct uq { }
+    public unsafe partial struct EventPtrAllocator { }
+    public unsafe partial struct EventHandlerMap { }
+    public unsafe partial struct CommandMap { }
     public unsafe partial struct ut { }
-    public unsafe partial struct uu { }
-    public unsafe partial struct uv { }
-    public unsafe partial struct uy { }
-    public unsafe partial struct uz { }
-    public unsafe partial struct va { }
-    public unsafe partial struct vd
+    public unsafe partial struct CommandMap64 { }
+    public unsafe partial struct EventHandlerTree { }
+    public unsafe partial struct EventHandlerEntry { }
+    public unsafe partial struct CommandEntry { }
+    public unsafe partial struct CommandEntryAllocator { }
+    public unsafe partial struct CommandTreeBase
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct ve { }
-    public unsafe partial struct vf { }
+    public unsafe partial struct EventHandlerEntryAllocator { }
     public unsafe partial struct vh
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct vj { }
-    public unsafe partial struct vk
+    public unsafe partial struct EventHandlerTreeBase
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct vm { }
-    public unsafe partial struct vn { }
+    public unsafe partial struct CommandNodeAllocator { }
+    public unsafe partial struct EventHandlerNodeAllocator { }
     public unsafe partial struct vo
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct vu { }
+    public unsafe partial struct MemberIterator { }
     public unsafe partial struct vv { }
     public unsafe partial struct vw { }
-    public unsafe partial struct vx { }
+    public unsafe partial struct MemberIteratorBase { }
     public unsafe partial struct vy { }
     public unsafe partial struct vz { }
     public unsafe partial struct wb { }
-    public unsafe partial struct we { }
-    public unsafe partial struct wf
+    public unsafe partial struct MemberEntryAllocator { }
+    public unsafe partial struct MemberTreeBase
     {
         public unsafe partial struct _Node { }
     }
@@ -196,9 +196,9 @@ namespace std
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct wj { }
+    public unsafe partial struct MemberNodeAllocator { }
     public unsafe partial struct wy { }
     public unsafe partial struct wz { }
-    public unsafe partial struct xi { }
-    public unsafe partial struct xp { }
+    public unsafe partial struct GrCurvePtrAllocator { }
+    public unsafe partial struct LineStylePtr { }
 }
