@@ -34,7 +34,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe sl* AllocHandle(sl* self)
+	internal static unsafe GuiViewHandle64* AllocHandle(GuiViewHandle64* self)
 	{
 		// The handle starts with a null target. The typed setter fills it later, and it must be
 		// freed exactly once through the matching FreeHandle.
@@ -44,7 +44,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(sl* self)
+	internal static unsafe void FreeHandle(GuiViewHandle64* self)
 	{
 		// The slot holds the handle as a 64-bit value. Freeing an already zeroed slot fails, which
 		// is why the slot is cleared right after the free.
@@ -54,7 +54,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe sl* SetViewRef(sl* self, CAtRevitGuiViewRef t)
+	internal static unsafe GuiViewHandle64* SetViewRef(GuiViewHandle64* self, CAtRevitGuiViewRef t)
 	{
 		// The target is replaced in place, so the handle value stored in the slot stays the same
 		// across updates.
@@ -64,7 +64,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe CAtRevitGuiViewRef GetViewRef(sl* self)
+	internal static unsafe CAtRevitGuiViewRef GetViewRef(GuiViewHandle64* self)
 	{
 		// The cast throws if the handle's target is some other type. It returns null while no
 		// target has been set.
@@ -73,7 +73,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ob* SetTransaction(ob* self, Transaction t)
+	internal static unsafe TransactionHandle64* SetTransaction(TransactionHandle64* self, Transaction t)
 	{
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
 		handle.Target = t;
@@ -81,7 +81,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Transaction GetTransaction(ob* self)
+	internal static unsafe Transaction GetTransaction(TransactionHandle64* self)
 	{
 		return (Transaction)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
@@ -147,7 +147,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe UIDocument GetUIDocument(ki* self)
+	internal static unsafe UIDocument GetUIDocument(UIDocumentHandle64* self)
 	{
 		return (UIDocument)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
@@ -183,7 +183,7 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static int RevitPlatformFindCommand(CTsRevitCommandPlatform* self, ATL.fu* abbrev)
+	internal unsafe static int RevitPlatformFindCommand(CTsRevitCommandPlatform* self, ATL.CStringT* abbrev)
 	{
 		return 0;
 	}
@@ -193,7 +193,7 @@ internal partial class Module1
 		_atexit_m(&zzr);
 	}
 
-	internal static unsafe void DeallocateEventPointers(std.um* self, CTsEvent** _Ptr, ulong count)
+	internal static unsafe void DeallocateEventPointers(std.EventPtrAllocator* self, CTsEvent** _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
@@ -205,10 +205,10 @@ internal partial class Module1
 
 	internal static unsafe void DestroyEventHandlerMap(std.ut* self)
 	{
-		DestroyTree((std.uv*)self);
+		DestroyTree((std.EventHandlerTree*)self);
 	}
 
-	internal static unsafe void DestroyCommandMap(std.uu* self)
+	internal static unsafe void DestroyCommandMap(std.CommandMap64* self)
 	{
 		DestroyTree((std.ut*)self);
 	}
@@ -243,22 +243,22 @@ internal partial class Module1
 	/// Each ReadJsonValue overload looks up key under root and converts it to the out type.
 	/// Whatever the lookup returns for a missing key goes straight to the converter.
 	/// </summary>
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, int* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, int* val)
 	{
 		*val = JsonAsInt(FindMemberValue(root, (std.StdString*)key));
 	}
 
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, uint* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, uint* val)
 	{
 		*val = JsonAsUInt(FindMemberValue(root, (std.StdString*)key));
 	}
 
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, double* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, double* val)
 	{
 		*val = JsonAsDouble(FindMemberValue(root, (std.StdString*)key));
 	}
 
-	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.aq* key, bool* val)
+	internal unsafe static void ReadJsonValue(GrJson.Value* root, std.StdString64* key, bool* val)
 	{
 		*val = JsonAsBool(FindMemberValue(root, (std.StdString*)key));
 	}
@@ -272,7 +272,7 @@ internal partial class Module1
 
 	internal static unsafe void IncrementIterator(GrJson.ValueIteratorBase* self)
 	{
-		IncrementTreeIterator((std.vx*)self);
+		IncrementTreeIterator((std.MemberIteratorBase*)self);
 	}
 
 	/// <summary>
@@ -308,13 +308,13 @@ internal partial class Module1
 
 	internal static unsafe std.vw* IncrementMemberIterator(std.vw* self)
 	{
-		IncrementTreeIterator((std.vx*)self);
+		IncrementTreeIterator((std.MemberIteratorBase*)self);
 		return self;
 	}
 
 	internal static unsafe std.vw* DecrementMemberIterator(std.vw* self)
 	{
-		DecrementTreeIterator((std.vx*)self);
+		DecrementTreeIterator((std.MemberIteratorBase*)self);
 		return self;
 	}
 
@@ -336,7 +336,7 @@ internal partial class Module1
 		return JsonKeyLess(_Left, _Right);
 	}
 
-	internal static unsafe void DeallocateMapNode(std.wj* self, std.wh._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateMapNode(std.MemberNodeAllocator* self, std.wh._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
@@ -351,7 +351,7 @@ internal partial class Module1
 		return (GrJson.Value.CZString*)_Val;
 	}
 
-	internal static unsafe void ConstructKey(std.we* _Alval, std.wb* _Pdest, std.wb* _Src)
+	internal static unsafe void ConstructKey(std.MemberEntryAllocator* _Alval, std.wb* _Pdest, std.wb* _Src)
 	{
 		ConstructJsonMember(_Alval, _Pdest, _Src);
 	}
@@ -606,7 +606,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(wo* self)
+	internal static unsafe void FreeHandle(SchemaHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
@@ -614,7 +614,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe wo* SetSchema(wo* self, Schema t)
+	internal static unsafe SchemaHandle64* SetSchema(SchemaHandle64* self, Schema t)
 	{
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
 		handle.Target = t;
@@ -622,28 +622,28 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Schema GetSchema(wo* self)
+	internal static unsafe Schema GetSchema(SchemaHandle64* self)
 	{
 		return (Schema)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeHandle(kg* self)
+	internal static unsafe void FreeHandle(DocumentHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Document GetDocument(kg* self)
+	internal static unsafe Document GetDocument(DocumentHandle64* self)
 	{
 		return (Document)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(kh* self)
+	internal static unsafe void FreeHandle(TargetHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
@@ -651,7 +651,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(ki* self)
+	internal static unsafe void FreeHandle(UIDocumentHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
@@ -665,7 +665,7 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void ConstructErrorInfo(std.kv* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
+	internal static unsafe void ConstructErrorInfo(std.ErrorInfoAllocator* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
 	{
 		ConstructErrorInfoCopy((std.MapEntry*)_Alval, _Pdest, _Src);
 	}
@@ -697,7 +697,7 @@ internal partial class Module1
 		return GetPolylineElement(self);
 	}
 
-	internal static unsafe void DeallocateCurvePointers(std.xi* self, IGrCurve** _Ptr, ulong count)
+	internal static unsafe void DeallocateCurvePointers(std.GrCurvePtrAllocator* self, IGrCurve** _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
@@ -727,7 +727,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool StringsEqual(ATL.fu* str1, ATL.fu* str2)
+	internal static unsafe bool StringsEqual(ATL.CStringT* str1, ATL.CStringT* str2)
 	{
 		// The strings are equal when the comparison returns 0.
 		return CompareCString((NarrowString*)str1, GetCStringChars((NativeCString*)str2)) == 0;
@@ -781,7 +781,7 @@ internal partial class Module1
 	/// The text-style queries below ignore their inputs. Find and index return 0, and the existence
 	/// check returns false.
 	/// </summary>
-	internal static unsafe int FindTextStyle(CGrTextStyle* self, ATL.fu* styleName)
+	internal static unsafe int FindTextStyle(CGrTextStyle* self, ATL.CStringT* styleName)
 	{
 		return 0;
 	}
@@ -910,7 +910,7 @@ internal partial class Module1
 		_atexit_m(&aaxk);
 	}
 
-	internal static unsafe void DeleteLineStyle(std.xp* self)
+	internal static unsafe void DeleteLineStyle(std.LineStylePtr* self)
 	{
 		// The slot holds an owned line-style pointer. It is torn down by aayj before its memory is
 		// released, and a null slot is skipped.
@@ -924,7 +924,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe xq* AllocHandle(xq* self)
+	internal static unsafe CategoriesHandle64* AllocHandle(CategoriesHandle64* self)
 	{
 		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
@@ -932,7 +932,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(xq* self)
+	internal static unsafe void FreeHandle(CategoriesHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
@@ -940,7 +940,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe xq* SetCategories(xq* self, Categories t)
+	internal static unsafe CategoriesHandle64* SetCategories(CategoriesHandle64* self, Categories t)
 	{
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
 		handle.Target = t;
@@ -948,14 +948,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Categories GetCategories(xq* self)
+	internal static unsafe Categories GetCategories(CategoriesHandle64* self)
 	{
 		return (Categories)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe xr* AllocHandle(xr* self)
+	internal static unsafe CategoryHandle64* AllocHandle(CategoryHandle64* self)
 	{
 		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
@@ -963,7 +963,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeHandle(xr* self)
+	internal static unsafe void FreeHandle(CategoryHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
@@ -971,7 +971,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe xr* SetCategory(xr* self, Category t)
+	internal static unsafe CategoryHandle64* SetCategory(CategoryHandle64* self, Category t)
 	{
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
 		handle.Target = t;
@@ -979,7 +979,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Category GetCategory(xr* self)
+	internal static unsafe Category GetCategory(CategoryHandle64* self)
 	{
 		return (Category)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
@@ -988,14 +988,14 @@ internal partial class Module1
 	/// This reads the same handle as GetCategory. Both return the same object.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static unsafe Category GetConstCategory(xr* self)
+	internal static unsafe Category GetConstCategory(CategoryHandle64* self)
 	{
 		return (Category)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe xs* AllocHandle(xs* self)
+	internal static unsafe CategoryNameMapHandle64* AllocHandle(CategoryNameMapHandle64* self)
 	{
 		*(long*)self = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
 		return self;
@@ -1003,7 +1003,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeHandle(xs* self)
+	internal static unsafe void FreeHandle(CategoryNameMapHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
@@ -1011,7 +1011,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe xs* SetCategoryNameMap(xs* self, CategoryNameMap t)
+	internal static unsafe CategoryNameMapHandle64* SetCategoryNameMap(CategoryNameMapHandle64* self, CategoryNameMap t)
 	{
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)self));
 		handle.Target = t;
@@ -1019,21 +1019,21 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe CategoryNameMap GetCategoryNameMap(xs* self)
+	internal static unsafe CategoryNameMap GetCategoryNameMap(CategoryNameMapHandle64* self)
 	{
 		return (CategoryNameMap)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(xt* self)
+	internal static unsafe void FreeHandle(GraphicsStyleMapHandle64* self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Free();
 		*(long*)self = 0L;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Dictionary<string, GraphicsStyle> GetGraphicsStyles(xt* self)
+	internal static unsafe Dictionary<string, GraphicsStyle> GetGraphicsStyles(GraphicsStyleMapHandle64* self)
 	{
 		return (Dictionary<string, GraphicsStyle>)GCHandle.FromIntPtr(new IntPtr(*(long*)self)).Target;
 	}

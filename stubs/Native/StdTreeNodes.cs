@@ -212,70 +212,70 @@ internal static unsafe class NativeTree
 internal static unsafe partial class Module1
 {
     // Node layouts of the trees the routines walk (colour, nil, node size).
-    private static readonly NativeTree.Layout NameValueNodes = new NativeTree.Layout(56, 57, 64); // ra: string pair at 16
-    private static readonly NativeTree.Layout NameNodes = new NativeTree.Layout(44, 45, 48);      // rq: string pair at 12
-    private static readonly NativeTree.Layout SetNodes = new NativeTree.Layout(20, 21, 24);       // sb: int at 12
-    private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // wf: JSON key at 16, value at 24
+    private static readonly NativeTree.Layout NameValueNodes = new NativeTree.Layout(56, 57, 64); // NameValueTreeBase: string pair at 16
+    private static readonly NativeTree.Layout NameNodes = new NativeTree.Layout(44, 45, 48);      // NameTreeBase: string pair at 12
+    private static readonly NativeTree.Layout SetNodes = new NativeTree.Layout(20, 21, 24);       // IntMapTreeBase: int at 12
+    private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // MemberTreeBase: JSON key at 16, value at 24
 
     // The directory map's nodes (a key at 12, colour 44, nil 45) step as the name tree's do.
     internal static void IncrementTreeIterator(std.MapHead* p0) => NativeTree.Increment(p0, NameNodes);
 
     internal static void DecrementTreeIterator(std.MapHead* p0) => NativeTree.Decrement(p0, NameNodes);
 
-    internal static void IncrementTreeIterator(rd* p0) => NativeTree.Increment(p0, NameValueNodes);
+    internal static void IncrementTreeIterator(NameValueIteratorBase* p0) => NativeTree.Increment(p0, NameValueNodes);
 
-    internal static void DecrementTreeIterator(rd* p0) => NativeTree.Decrement(p0, NameValueNodes);
+    internal static void DecrementTreeIterator(NameValueIteratorBase* p0) => NativeTree.Decrement(p0, NameValueNodes);
 
-    internal static void IncrementTreeIterator(rs* p0) => NativeTree.Increment(p0, NameNodes);
+    internal static void IncrementTreeIterator(NameIteratorBase* p0) => NativeTree.Increment(p0, NameNodes);
 
-    internal static void DecrementTreeIterator(rs* p0) => NativeTree.Decrement(p0, NameNodes);
+    internal static void DecrementTreeIterator(NameIteratorBase* p0) => NativeTree.Decrement(p0, NameNodes);
 
-    internal static void IncrementTreeIterator(sd* p0) => NativeTree.Increment(p0, SetNodes);
+    internal static void IncrementTreeIterator(IntMapIteratorBase* p0) => NativeTree.Increment(p0, SetNodes);
 
-    internal static void DecrementTreeIterator(sd* p0) => NativeTree.Decrement(p0, SetNodes);
+    internal static void DecrementTreeIterator(IntMapIteratorBase* p0) => NativeTree.Decrement(p0, SetNodes);
 
-    internal static void IncrementTreeIterator(std.vx* p0) => NativeTree.Increment(p0, MemberNodes);
+    internal static void IncrementTreeIterator(std.MemberIteratorBase* p0) => NativeTree.Increment(p0, MemberNodes);
 
-    internal static void DecrementTreeIterator(std.vx* p0) => NativeTree.Decrement(p0, MemberNodes);
+    internal static void DecrementTreeIterator(std.MemberIteratorBase* p0) => NativeTree.Decrement(p0, MemberNodes);
 
     /// <summary>~map for the string-keyed tree whose nodes ClearTreeNodes frees.</summary>
-    internal static void DestroyTree(qn* p0)
+    internal static void DestroyTree(NameValueTree* p0)
     {
-        ClearTreeNodes(p0, (ra._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        ClearTreeNodes(p0, (NameValueTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void DestroyTree(rk* p0)
+    internal static void DestroyTree(NameTree* p0)
     {
-        DestroyNameTreeNodes(p0, (rq._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        DestroyNameTreeNodes(p0, (NameTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void DestroyTree(rx* p0)
+    internal static void DestroyTree(IntMapTree* p0)
     {
-        DestroySetNodes(p0, (sb._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        DestroySetNodes(p0, (IntMapTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
-    internal static void DestroyTree(std.uv* p0)
+    internal static void DestroyTree(std.EventHandlerTree* p0)
     {
-        EraseMapNodes(p0, (std.vk._Node*)NativeTree.Parent(NativeTree.Head(p0)));
+        EraseMapNodes(p0, (std.EventHandlerTreeBase._Node*)NativeTree.Parent(NativeTree.Head(p0)));
         NativeTree.FreeHead(p0);
     }
 
     /// <summary>~map for the command tree: each node's value is destroyed (DestroyCommandValue) before the node is freed.</summary>
     internal static void DestroyTree(std.ut* p0)
     {
-        EraseCommandNodes(p0, (std.vd._Node*)*(int*)GetCommandTreeHeadPtr(p0));
+        EraseCommandNodes(p0, (std.CommandTreeBase._Node*)*(int*)GetCommandTreeHeadPtr(p0));
         NativeTree.FreeHead(p0);
     }
 
-    private static void EraseCommandNodes(std.ut* tree, std.vd._Node* node)
+    private static void EraseCommandNodes(std.ut* tree, std.CommandTreeBase._Node* node)
     {
         while (*GetCommandNodeIsNilPtr(node) == 0)
         {
-            EraseCommandNodes(tree, (std.vd._Node*)*(int*)GetCommandNodeRightPtr(node));
-            std.vd._Node* left = (std.vd._Node*)*(int*)GetCommandNodeHeadPtr(node);
+            EraseCommandNodes(tree, (std.CommandTreeBase._Node*)*(int*)GetCommandNodeRightPtr(node));
+            std.CommandTreeBase._Node* left = (std.CommandTreeBase._Node*)*(int*)GetCommandNodeHeadPtr(node);
             DestroyValueAt(null, GetCommandNodeValuePtr(node));
             DeallocateCommandNode(null, node, 1);
             node = left;
@@ -283,7 +283,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Destroys a command tree value: its string part at 0 (the pair's trailing 16 bytes own nothing).</summary>
-    internal static void DestroyCommandValue(std.uz* p0) => ClearStringBuffer(null, (qq*)p0);
+    internal static void DestroyCommandValue(std.CommandEntry* p0) => ClearStringBuffer(null, (NameValueEntry*)p0);
 
     /// <summary>The JSON member map's constructor: an empty tree (head at 4, size 0 at 8).</summary>
     internal static std.vy* ConstructMemberMap(std.vy* p0)
@@ -294,14 +294,14 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Copies a range of string-keyed maps (12 bytes each) into raw storage; returns the end of the copies.</summary>
-    internal static qm* CopyNameValueMapsUninitialized(qm* p0, qm* p1, qm* p2, NativeValueBoxB* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
+    internal static NameValueMap* CopyNameValueMapsUninitialized(NameValueMap* p0, NameValueMap* p1, NameValueMap* p2, NameValueMapAllocator* p3, int p4, std._Nonscalar_ptr_iterator_tag p5)
     {
         for (byte* source = (byte*)p0; source != (byte*)p1; source += 12)
         {
             *(int*)((byte*)p2 + 4) = (int)NativeTree.CreateHead(NameValueNodes);
             *(int*)((byte*)p2 + 8) = 0;
             NativeTree.CopyAll(p2, source, NameValueNodes, &CopyNameValueNode);
-            p2 = (qm*)((byte*)p2 + 12);
+            p2 = (NameValueMap*)((byte*)p2 + 12);
         }
         return p2;
     }
@@ -309,7 +309,7 @@ internal static unsafe partial class Module1
     /// <summary>A node value of the string-keyed map: the string at 16, then 16 bytes that own nothing.</summary>
     private static void CopyNameValueNode(byte* target, byte* source)
     {
-        CopyConstructString(null, (qq*)(target + 16), (qq*)(source + 16));
+        CopyConstructString(null, (NameValueEntry*)(target + 16), (NameValueEntry*)(source + 16));
         Buffer.MemoryCopy(source + 40, target + 40, 16, 16);
     }
 }
