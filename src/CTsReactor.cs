@@ -99,7 +99,6 @@ internal class CTsReactor : IUpdater
 
 	public virtual ChangePriority GetChangePriority()
 	{
-		// Raw enum value cast, because the change priority is given as a number here.
-		return (ChangePriority)14;
+		return ChangePriority.Annotations;
 	}
 }

@@ -7,7 +7,7 @@ namespace AtRevitCommands
 	/// <summary>
 	/// Uses manual transaction mode like the other public commands.
 	/// </summary>
-	[Regeneration((RegenerationOption)0)]
+	[Regeneration(RegenerationOption.Manual)]
 	[Transaction(TransactionMode.Manual)]
 	public class Help : IExternalCommand
 	{

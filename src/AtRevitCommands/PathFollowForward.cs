@@ -7,7 +7,7 @@ namespace AtRevitCommands
 	/// <summary>
 	/// Manual transaction mode means the command has to open its own transactions.
 	/// </summary>
-	[Regeneration((RegenerationOption)0)]
+	[Regeneration(RegenerationOption.Manual)]
 	[Transaction(TransactionMode.Manual)]
 	public class PathFollowForward : IExternalCommand
 	{

@@ -8,7 +8,7 @@ namespace AtRevitCommands
 	/// Declared the same way as PathFollowForward, with manual transactions.
 	/// </summary>
 	[Transaction(TransactionMode.Manual)]
-	[Regeneration((RegenerationOption)0)]
+	[Regeneration(RegenerationOption.Manual)]
 	public class PathFollowReverse : IExternalCommand
 	{
 		public PathFollowReverse()

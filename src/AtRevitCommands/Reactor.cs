@@ -12,7 +12,7 @@ namespace AtRevitCommands
 	/// Application entry point; it registers the updater and the document and view events at
 	/// startup and removes the handlers at shutdown.
 	/// </summary>
-	[Regeneration((RegenerationOption)0)]
+	[Regeneration(RegenerationOption.Manual)]
 	[Transaction(TransactionMode.Manual)]
 	public class Reactor : IExternalApplication
 	{
