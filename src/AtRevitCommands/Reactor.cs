@@ -23,30 +23,26 @@ namespace AtRevitCommands
 			// add-in does not load there.
 			if (pApp.ControlledApplication.Product != (ProductType)1 && pApp.ControlledApplication.Product != (ProductType)2)
 			{
-				CTsReactor cTsReactor = new CTsReactor(pApp.ActiveAddInId);
+				CTsReactor updater = new CTsReactor(pApp.ActiveAddInId);
 				// The warning that the updater posts when it cannot regenerate; its id is shared by every
 				// updater, so it is defined once a session.
-				if (cTsReactor.GetWarnId() == null)
+				if (updater.GetWarnId() == null)
 				{
-					cTsReactor.SetWarnId(new FailureDefinitionId(new Guid("b1d3f0a2-6c4e-4f7a-9e35-2d8c1a7f6e90")));
-					FailureDefinition.CreateFailureDefinition(cTsReactor.GetWarnId(), FailureSeverity.Warning, "The simulations that follow the changed path could not be regenerated.");
+					updater.SetWarnId(new FailureDefinitionId(new Guid("b1d3f0a2-6c4e-4f7a-9e35-2d8c1a7f6e90")));
+					FailureDefinition.CreateFailureDefinition(updater.GetWarnId(), FailureSeverity.Warning, "The simulations that follow the changed path could not be regenerated.");
 				}
 				// The true argument marks the updater as optional, so documents stay editable when
 				// the add-in is absent.
-				UpdaterRegistry.RegisterUpdater(cTsReactor, true);
+				UpdaterRegistry.RegisterUpdater(updater, true);
 				ElementIsCurveDrivenFilter filter = new ElementIsCurveDrivenFilter();
 				ChangeType changeTypeAny = Element.GetChangeTypeAny();
 				// Fires on any change to a curve-driven element, which covers the path elements
 				// that simulations follow.
-				UpdaterRegistry.AddTrigger(cTsReactor.GetUpdaterId(), filter, changeTypeAny);
-				EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.vmp);
-				pApp.ViewActivated += value;
-				EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.vmr);
-				pApp.ControlledApplication.DocumentChanged += value2;
-				EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.vms);
-				pApp.ControlledApplication.DocumentOpened += value3;
-				EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.vmt);
-				pApp.ControlledApplication.DocumentCreated += value4;
+				UpdaterRegistry.AddTrigger(updater.GetUpdaterId(), filter, changeTypeAny);
+				pApp.ViewActivated += Module1.vmp;
+				pApp.ControlledApplication.DocumentChanged += Module1.vmr;
+				pApp.ControlledApplication.DocumentOpened += Module1.vms;
+				pApp.ControlledApplication.DocumentCreated += Module1.vmt;
 				// Called for its side effect of setting up native state; the returned pointer is
 				// discarded here.
 				Module1.vmi();
@@ -66,14 +62,10 @@ namespace AtRevitCommands
 			Module1.vmk(Module1.vmi());
 			// Removal works with new delegate instances because delegates to the same static
 			// method compare equal.
-			EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.vmp);
-			pApp.ViewActivated -= value;
-			EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.vmr);
-			pApp.ControlledApplication.DocumentChanged -= value2;
-			EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.vms);
-			pApp.ControlledApplication.DocumentOpened -= value3;
-			EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.vmt);
-			pApp.ControlledApplication.DocumentCreated -= value4;
+			pApp.ViewActivated -= Module1.vmp;
+			pApp.ControlledApplication.DocumentChanged -= Module1.vmr;
+			pApp.ControlledApplication.DocumentOpened -= Module1.vms;
+			pApp.ControlledApplication.DocumentCreated -= Module1.vmt;
 			// Shutdown always reports success, even on products where startup registered nothing.
 			return Result.Succeeded;
 		}
