@@ -12,7 +12,7 @@ namespace AtRevitCommands
 		/// </summary>
 		internal static Result Execute(ExternalCommandData commandData, ref string message, bool reverse)
 		{
-			if ((int)CCommandInit.RunInit(commandData.Application) == -1)
+			if (CCommandInit.RunInit(commandData.Application) == Result.Failed)
 			{
 				return Result.Failed;
 			}

@@ -30,11 +30,11 @@ namespace AtRevitGuiWrapper
             m_groupName = "";
             m_vehicleName = "";
             m_libraryName = "";
-            List<string> dateTypeList = new List<string>();
-            m_groupList = dateTypeList;
-            // m_groupList and dateTypeList are the same object here, so clearing one clears the
+            List<string> groupList = new List<string>();
+            m_groupList = groupList;
+            // m_groupList and groupList are the same object here, so clearing one clears the
             // other. The new list is already empty, so the Clear call changes nothing.
-            dateTypeList.Clear();
+            groupList.Clear();
             	
 		}
 		
@@ -81,30 +81,30 @@ namespace AtRevitGuiWrapper
         public void SetGroupListToDialog(std.TStringVector* groupList)
         {
             CAtRevitGuiHelperRef helper = new CAtRevitGuiHelperRef();
-            List<string> autoturnGrpList = new List<string>();
-            helper.TStringVectorToStringList(groupList, autoturnGrpList);
-            m_groupList = autoturnGrpList;
+            List<string> list = new List<string>();
+            helper.TStringVectorToStringList(groupList, list);
+            m_groupList = list;
         }
         public void SetTypeIdListToDialog(std.TStringVector* idList)
         {
             CAtRevitGuiHelperRef helper = new CAtRevitGuiHelperRef();
-            List<string> autoturnGrpList = new List<string>();
-            helper.TStringVectorToStringList(idList, autoturnGrpList);
-            m_idList = autoturnGrpList;
+            List<string> list = new List<string>();
+            helper.TStringVectorToStringList(idList, list);
+            m_idList = list;
         }
         public void SetDisplayTypeListToDialog(std.TStringVector* idList)
         {
             CAtRevitGuiHelperRef helper = new CAtRevitGuiHelperRef();
-            List<string> autoturnGrpList = new List<string>();
-            helper.TStringVectorToStringList(idList, autoturnGrpList);
-            m_displayTypeList = autoturnGrpList;
+            List<string> list = new List<string>();
+            helper.TStringVectorToStringList(idList, list);
+            m_displayTypeList = list;
         }
         public void SetDisplayTypeIdListToDialog(std.TStringVector* idList)
         {
             CAtRevitGuiHelperRef helper = new CAtRevitGuiHelperRef();
-            List<string> autoturnGrpList = new List<string>();
-            helper.TStringVectorToStringList(idList, autoturnGrpList);
-            m_displayTypeIdList = autoturnGrpList;
+            List<string> list = new List<string>();
+            helper.TStringVectorToStringList(idList, list);
+            m_displayTypeIdList = list;
         }
 
         public int GetDialogId(string dialogTag)
