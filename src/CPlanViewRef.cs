@@ -19,7 +19,7 @@ public unsafe partial class CPlanViewRef : IDisposable
     // Accessors
     public int HoveredUnit() { return m_hoveredUnit; }
 	/// <summary>
-	/// Only stores the index; nothing in this file redraws when it changes.
+	/// Only stores the index; it redraws nothing.
 	/// </summary>
 	public void SetHoveredUnit (int unit)
     {

@@ -6,8 +6,8 @@ namespace AtRevitGuiWrapper
     {
         #region Data Members
         /// <summary>
-        /// Native detail pointer. It is null after construction and is not freed anywhere in this
-        /// file.
+        /// Native detail pointer. It is null after construction; SetDetails sets it (releasing the one
+        /// before) and Dispose releases it.
         /// </summary>
         private Ts.Vehicle.CAsmDetails* m_pAsmDetails;
         private int m_numberOfParts;
@@ -20,8 +20,8 @@ namespace AtRevitGuiWrapper
         }
 
         /// <summary>
-        /// m_numberOfParts is never set in this file, so this returns zero until another part of
-        /// the class assigns it.
+        /// The vehicle's number of parts, as SetDetails reads it from the details; zero until
+        /// SetDetails runs.
         /// </summary>
         public int GetNumberOfParts()
         {

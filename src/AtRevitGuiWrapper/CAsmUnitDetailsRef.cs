@@ -5,14 +5,14 @@ namespace AtRevitGuiWrapper
 {
 	/// <summary>
 	/// Read-only detail record for one vehicle unit, covering body, articulation and the front and
-	/// rear axle groups. Nothing shown assigns these fields after construction, so the getters
-	/// return the defaults until another part of this class fills them.
+	/// rear axle groups. The getters return the defaults until SetDetails fills the fields from
+	/// the library's details.
 	/// </summary>
 	public unsafe partial class CAsmUnitDetailsRef : IDisposable
 	{
         #region Data Members
         /// <summary>
-        /// Starts false; nothing shown reads it, so it gates nothing here.
+        /// Starts false and SetDetails sets it; nothing reads it, so it gates nothing.
         /// </summary>
         private bool m_isUnitDataReady;
         

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace Ts
 {
 	/// <summary>
-	/// s_pThis starts out null, and nothing shown here assigns it.
+	/// s_pThis starts out null, and nothing assigns it.
 	/// </summary>
 	public abstract class CSplashScreenInferace : IDisposable
 	{
