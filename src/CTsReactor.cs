@@ -31,8 +31,7 @@ internal class CTsReactor : IUpdater
 	public CTsReactor(AddInId pId)
 	{
 		m_pAddinID = pId;
-		Guid guid = Guid.NewGuid();
-		m_pUpdaterID = new UpdaterId(m_pAddinID, guid);
+		m_pUpdaterID = new UpdaterId(m_pAddinID, Guid.NewGuid());
 	}
 
 	public virtual void SetWarnId(FailureDefinitionId pId)
