@@ -31,8 +31,7 @@ internal class CTsReactor : IUpdater
 	public CTsReactor(AddInId pId)
 	{
 		m_pAddinID = pId;
-		Guid guid = Guid.NewGuid();
-		m_pUpdaterID = new UpdaterId(m_pAddinID, guid);
+		m_pUpdaterID = new UpdaterId(m_pAddinID, Guid.NewGuid());
 	}
 
 	public virtual void SetWarnId(FailureDefinitionId pId)
@@ -99,7 +98,6 @@ internal class CTsReactor : IUpdater
 
 	public virtual ChangePriority GetChangePriority()
 	{
-		// Raw enum value cast, because the change priority is given as a number here.
-		return (ChangePriority)14;
+		return ChangePriority.Annotations;
 	}
 }
