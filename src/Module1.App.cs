@@ -1,5 +1,6 @@
-// The application's native state (CAtRevitApp, Native/App.cs): made on the first call of vmi, freed by vmk, kept up to
-// date by the host's document and view events; the settings it holds are read from and written to a settings file.
+// The application's native state (CAtRevitApp, Native/App.cs): made on the first call of GetApplication, freed by
+// DestroyApplication, kept up to date by the host's document and view events; the settings it holds are read from and
+// written to a settings file.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -22,7 +23,7 @@ internal static unsafe partial class Module1
     };
 
     /// <summary>The application, made on the first call: settings from the settings file, no active document yet.</summary>
-    internal static CAtRevitApp* vmi()
+    internal static CAtRevitApp* GetApplication()
     {
         if (s_application == null)
         {
@@ -46,8 +47,8 @@ internal static unsafe partial class Module1
         return s_application;
     }
 
-    /// <summary>Frees the application and all it holds; the next vmi makes a new one.</summary>
-    internal static void vmk(CAtRevitApp* app)
+    /// <summary>Frees the application and all it holds; the next GetApplication makes a new one.</summary>
+    internal static void DestroyApplication(CAtRevitApp* app)
     {
         CAtRevitSettings* settings = app->settings();
         byte* data = (byte*)*(int*)settings;
@@ -76,31 +77,31 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>View activated: its document becomes the active one and the view the draw context's.</summary>
-    internal static void vmp(object sender, Autodesk.Revit.UI.Events.ViewActivatedEventArgs e)
+    internal static void OnViewActivated(object sender, Autodesk.Revit.UI.Events.ViewActivatedEventArgs e)
     {
-        CAtRevitApp* app = vmi();
+        CAtRevitApp* app = GetApplication();
         SetActiveDocument(app, e.Document);
         SetHandleTarget((int*)((byte*)*(int*)app->drawContext() + 4), e.CurrentActiveView);
     }
 
     /// <summary>Document changed: a change of the active document may be to its units, which the draw context follows.</summary>
-    internal static void vmr(object sender, Autodesk.Revit.DB.Events.DocumentChangedEventArgs e)
+    internal static void OnDocumentChanged(object sender, Autodesk.Revit.DB.Events.DocumentChangedEventArgs e)
     {
-        CAtRevitApp* app = vmi();
+        CAtRevitApp* app = GetApplication();
         if (GetHandleTarget((int*)app->getActiveDoc()) == e.GetDocument())
         {
             UpdateDrawContext(app);
         }
     }
 
-    internal static void vms(object sender, Autodesk.Revit.DB.Events.DocumentOpenedEventArgs e)
+    internal static void OnDocumentOpened(object sender, Autodesk.Revit.DB.Events.DocumentOpenedEventArgs e)
     {
-        SetActiveDocument(vmi(), e.Document);
+        SetActiveDocument(GetApplication(), e.Document);
     }
 
-    internal static void vmt(object sender, Autodesk.Revit.DB.Events.DocumentCreatedEventArgs e)
+    internal static void OnDocumentCreated(object sender, Autodesk.Revit.DB.Events.DocumentCreatedEventArgs e)
     {
-        SetActiveDocument(vmi(), e.Document);
+        SetActiveDocument(GetApplication(), e.Document);
     }
 
     /// <summary>Another document becomes active: the draw context takes its active view and its length unit.</summary>

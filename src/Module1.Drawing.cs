@@ -493,7 +493,7 @@ internal static unsafe partial class Module1
     /// <summary>The current vehicle (the settings' vehicle and library) from the vehicle library; one the library lacks has no units.</summary>
     internal static CAsm* LoadCurrentVehicle()
     {
-        CAtRevitSettings* settings = vmi()->settings();
+        CAtRevitSettings* settings = GetApplication()->settings();
         std.StdString* vehicle = NewStdString(settings->getText(CAtRevitSettings.Vehicle));
         std.StdString* library = NewStdString(settings->getText(CAtRevitSettings.Library));
         CAtRevitGuiModel* model = CreateGuiModel();
@@ -705,7 +705,7 @@ internal static unsafe partial class Module1
         {
             return block;
         }
-        int unitCode = *(int*)*(int*)vmi()->drawContext();
+        int unitCode = *(int*)*(int*)GetApplication()->drawContext();
         double* origin = stackalloc double[2];
         double margin = (box[3] - box[1]) / 4;
         AddDimension(block, origin, 0, new[] { box[0], box[3], box[2], box[3] }, true, box[3] + margin, margin, box[2] - box[0], unitCode, DrawColor);

@@ -7,7 +7,7 @@ internal static unsafe partial class Module1
     /// Points the application's splash handle (a GCHandle slot of its native state, stored as an
     /// int) at the splash screen; the slot's handle is allocated with that state.
     /// </summary>
-    internal static nx* vnb(nx* e, Ts.CSplashScreenInferace t)
+    internal static nx* SetSplashScreen(nx* e, Ts.CSplashScreenInferace t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)e);
         handle.Target = t;

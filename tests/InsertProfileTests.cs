@@ -21,7 +21,7 @@ public class InsertProfileTests
     public void DemoVehicleProfileIsOneGroupAtThePickedPoint()
     {
         var doc = new Document(new Autodesk.Revit.ApplicationServices.Application(), "profile");
-        Module1.vms(null, new DocumentOpenedEventArgs(doc));
+        Module1.OnDocumentOpened(null, new DocumentOpenedEventArgs(doc));
         new UIDocument(doc).Selection.PickedPoints.Enqueue(new XYZ(10, 20, 0));
 
         new CInsertProfile().Execute(true);

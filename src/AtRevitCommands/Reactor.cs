@@ -39,17 +39,17 @@ namespace AtRevitCommands
 				// Fires on any change to a curve-driven element, which covers the path elements
 				// that simulations follow.
 				UpdaterRegistry.AddTrigger(cTsReactor.GetUpdaterId(), filter, changeTypeAny);
-				EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.vmp);
+				EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.OnViewActivated);
 				pApp.ViewActivated += value;
-				EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.vmr);
+				EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.OnDocumentChanged);
 				pApp.ControlledApplication.DocumentChanged += value2;
-				EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.vms);
+				EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.OnDocumentOpened);
 				pApp.ControlledApplication.DocumentOpened += value3;
-				EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.vmt);
+				EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.OnDocumentCreated);
 				pApp.ControlledApplication.DocumentCreated += value4;
 				// Called for its side effect of setting up native state; the returned pointer is
 				// discarded here.
-				Module1.vmi();
+				Module1.GetApplication();
 				result = Result.Succeeded;
 			}
 			else
@@ -63,16 +63,16 @@ namespace AtRevitCommands
 		{
 			// Native cleanup runs before the handlers are removed, so one of them could still fire
 			// in between.
-			Module1.vmk(Module1.vmi());
+			Module1.DestroyApplication(Module1.GetApplication());
 			// Removal works with new delegate instances because delegates to the same static
 			// method compare equal.
-			EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.vmp);
+			EventHandler<ViewActivatedEventArgs> value = new EventHandler<ViewActivatedEventArgs>(Module1.OnViewActivated);
 			pApp.ViewActivated -= value;
-			EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.vmr);
+			EventHandler<DocumentChangedEventArgs> value2 = new EventHandler<DocumentChangedEventArgs>(Module1.OnDocumentChanged);
 			pApp.ControlledApplication.DocumentChanged -= value2;
-			EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.vms);
+			EventHandler<DocumentOpenedEventArgs> value3 = new EventHandler<DocumentOpenedEventArgs>(Module1.OnDocumentOpened);
 			pApp.ControlledApplication.DocumentOpened -= value3;
-			EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.vmt);
+			EventHandler<DocumentCreatedEventArgs> value4 = new EventHandler<DocumentCreatedEventArgs>(Module1.OnDocumentCreated);
 			pApp.ControlledApplication.DocumentCreated -= value4;
 			// Shutdown always reports success, even on products where startup registered nothing.
 			return Result.Succeeded;

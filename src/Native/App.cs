@@ -1,6 +1,6 @@
-// The application's native classes: the application itself (one per session, made by Module1.vmi), the active
-// document, the settings and the draw context. The settings and the draw context are handles: each holds at byte 0 the
-// address of the data it stands for, so the wrappers that Create makes share the application's data.
+// The application's native classes: the application itself (one per session, made by Module1.GetApplication), the
+// active document, the settings and the draw context. The settings and the draw context are handles: each holds at
+// byte 0 the address of the data it stands for, so the wrappers that Create makes share the application's data.
 using System;
 using System.Globalization;
 using System.Runtime.InteropServices;
@@ -16,7 +16,7 @@ public unsafe partial struct CAtRevitApp
 
     public static CAtRevitApp* getInstance()
     {
-        return Module1.vmi();
+        return Module1.GetApplication();
     }
 
     /// <summary>Run at the start of a command: the draw context takes the active document's length unit.</summary>

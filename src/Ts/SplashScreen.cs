@@ -33,8 +33,8 @@ namespace Ts
 		public unsafe SetSplashSceen(CSplashScreenInferace screen)
 		{
 			// Hands the splash implementation to native state reached through the pointer from
-			// vmi, at offset 36.
-			Module1.vnb((nx*)((long)Module1.vmi() + 36L), screen);
+			// GetApplication, at offset 36.
+			Module1.SetSplashScreen((nx*)((long)Module1.GetApplication() + 36L), screen);
 		}
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

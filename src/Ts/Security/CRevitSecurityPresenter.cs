@@ -100,7 +100,7 @@ public unsafe partial struct CRevitSecurityPresenter
     public bool Initialize()
     {
         bool authorized = Load().Authorized;
-        (Module1.GetHandleTarget((int*)((byte*)Module1.vmi() + 36)) as Ts.CSplashScreenInferace)?.Open();
+        (Module1.GetHandleTarget((int*)((byte*)Module1.GetApplication() + 36)) as Ts.CSplashScreenInferace)?.Open();
         return authorized;
     }
 
