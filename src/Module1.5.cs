@@ -233,7 +233,7 @@ internal partial class Module1
 		{
 			if (_Pdest != null)
 			{
-				vjv(_Pdest, _Src);
+				CopyAsmUnitData(_Pdest, _Src);
 			}
 			completed = true;
 		}
@@ -750,7 +750,7 @@ internal partial class Module1
 
 	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* e, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
 	{
-		zig((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
+		HighlightDimension((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
 	}
 
 	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* e, StdString* vehicle, StdString* library, StdString* infoTag)
@@ -838,7 +838,7 @@ internal partial class Module1
 		{
 			if (_Ptr != null)
 			{
-				result = wyv(_Ptr);
+				result = ConstructDirectorPathFollowReverse(_Ptr);
 			}
 			else
 			{
@@ -858,7 +858,7 @@ internal partial class Module1
 
 	internal static unsafe void RegisterExitCleanup()
 	{
-		_atexit_m(zwv);
+		_atexit_m(CommandManagerCleanup);
 	}
 
 	/// <summary>
@@ -867,7 +867,7 @@ internal partial class Module1
 	internal static unsafe void DisposeDirectorBase([In] CTsDirectorBase* e)
 	{
 		int directorID = *((int*)e + 4);
-		SetCommandNumber(aaam(), directorID);
+		SetCommandNumber(GetCommandManager(), directorID);
 	}
 
 	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* e)

@@ -205,7 +205,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void ResetRevitEvent(CTsRevitEvent* self)
     {
-        zxm((CTsEvent*)self);
+        DestroyTsEvent((CTsEvent*)self);
     }
     internal static unsafe int ProcessRevitEvent(CTsRevitEvent* self)
     {
@@ -291,7 +291,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void CleanUpCommandPlatform(CTsRevitCommandPlatform* self)
     {
-        aack((CTsCommandPlatform*)self);
+        DestroyTsCommandPlatform((CTsCommandPlatform*)self);
     }
     internal static unsafe void OnPlatformStartup(CTsRevitCommandPlatform* self)
     {
@@ -316,7 +316,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void RegisterExitHandler2()
     {
-        _atexit_m((delegate*<void>)(&zzr));
+        _atexit_m((delegate*<void>)(&DestroyCommandPlatform));
     }
     /// <summary>
     /// Attaching stores the event at offset 20 and moves it to state 1.
@@ -417,7 +417,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void RegisterEventExitHandler()
     {
-        _atexit_m((delegate*<void>)(&aaag));
+        _atexit_m((delegate*<void>)(&DestroyEventHandlers));
     }
     internal static unsafe void ClearUpContainer(std.up* self)
     {
@@ -430,11 +430,11 @@ internal unsafe partial class Module1
     internal static unsafe void SetCommandNumber(CTsCommandManager* self, int cmdNum)
     {
         *(int*)((long)self + 24L) = cmdNum;
-        // The command number is stored first; aaaq runs only when the word at offset 20 of zxb's
+        // The command number is stored first; ClearCommandNumber runs only when the word at offset 20 of GetCommandPlatform's
         // result is zero.
-        if (*(int*)((long)zxb() + 20L) == 0)
+        if (*(int*)((long)GetCommandPlatform() + 20L) == 0)
         {
-            aaaq(self);
+            ClearCommandNumber(self);
         }
     }
     internal static unsafe std.vd._Node** GetCommandTreeHeadPtr(std.ut* self)
@@ -1010,10 +1010,10 @@ internal unsafe partial class Module1
     }
     internal static unsafe void RegisterElementExitHandler()
     {
-        _atexit_m((delegate*<void>)(&aahv));
+        _atexit_m((delegate*<void>)(&DestroyGraphicsFactory));
     }
     internal static unsafe void ReleaseFactory(CGrRevitFactory* self)
     {
-        abav((CGrFactory*)self);
+        DestroyGrFactory((CGrFactory*)self);
     }
 }

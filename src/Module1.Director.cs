@@ -10,10 +10,10 @@ internal unsafe partial class Module1
     private static CTsRevitCommandPlatform* s_commandPlatform;
 
     /// <summary>The unload step RegisterExitCleanup registers: the command manager's teardown.</summary>
-    internal static delegate*<void> zwv = &DestroyCommandManager;
+    internal static delegate*<void> CommandManagerCleanup = &DestroyCommandManager;
 
     /// <summary>The command manager; it keeps the current command number at 24.</summary>
-    internal static CTsCommandManager* aaam()
+    internal static CTsCommandManager* GetCommandManager()
     {
         if (s_commandManager == null)
         {
@@ -30,7 +30,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The command platform, as an address; the word at 20 is nonzero while it runs a command.</summary>
-    internal static long zxb()
+    internal static long GetCommandPlatform()
     {
         if (s_commandPlatform == null)
         {
@@ -41,7 +41,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The unload step RegisterExitHandler2 registers: the command platform's teardown.</summary>
-    internal static void zzr()
+    internal static void DestroyCommandPlatform()
     {
         if (s_commandPlatform == null) return;
         CleanUpCommandPlatform(s_commandPlatform);
@@ -54,7 +54,7 @@ internal unsafe partial class Module1
     /// the platform runs no other: no command is current any more, so the number goes back to 0. While the platform
     /// still runs a command, the number set stays.
     /// </summary>
-    internal static void aaaq(CTsCommandManager* p0)
+    internal static void ClearCommandNumber(CTsCommandManager* p0)
     {
         *(int*)((byte*)p0 + 24) = 0;
     }
@@ -63,7 +63,7 @@ internal unsafe partial class Module1
     private static std.up* s_eventHandlers;
 
     /// <summary>The unload step RegisterEventExitHandler registers: the events' handler map is torn down.</summary>
-    internal static void aaag()
+    internal static void DestroyEventHandlers()
     {
         if (s_eventHandlers == null) return;
         ClearUpContainer(s_eventHandlers);
@@ -75,7 +75,7 @@ internal unsafe partial class Module1
     private static CGrRevitFactory* s_revitFactory;
 
     /// <summary>The unload step RegisterElementExitHandler registers: the graphics factory is torn down.</summary>
-    internal static void aahv()
+    internal static void DestroyGraphicsFactory()
     {
         if (s_revitFactory == null) return;
         ReleaseFactory(s_revitFactory);
@@ -84,24 +84,24 @@ internal unsafe partial class Module1
     }
 
     /// <summary>~CTsCommandPlatform: the base platform's hooks hold nothing, so there is nothing to release.</summary>
-    internal static void aack(CTsCommandPlatform* p0)
+    internal static void DestroyTsCommandPlatform(CTsCommandPlatform* p0)
     {
     }
 
     /// <summary>~CGrFactory: the base factory makes nothing of its own and holds nothing to release.</summary>
-    internal static void abav(CGrFactory* p0)
+    internal static void DestroyGrFactory(CGrFactory* p0)
     {
     }
 
     /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEventQueue's) and 344 (ProcessRevitEvent's).</summary>
-    internal static void zxm(CTsEvent* p0)
+    internal static void DestroyTsEvent(CTsEvent* p0)
     {
         aaao((boost.us*)((byte*)p0 + 344));
         aaao((boost.us*)((byte*)p0 + 312));
     }
 
     /// <summary>CAsmUnitData's copy constructor: the first word as it is, the rest as CopyVehicleUnitRecords copies a record.</summary>
-    internal static void vjv(CAsmUnitData* p0, CAsmUnitData* p1)
+    internal static void CopyAsmUnitData(CAsmUnitData* p0, CAsmUnitData* p1)
     {
         *(int*)p0 = *(int*)p1;
         CopyVehicleUnitRecords(p1, (CAsmUnitData*)((byte*)p1 + 496), p0, default);

@@ -717,7 +717,7 @@ internal static unsafe partial class Module1
     /// The presenter's highlight: the dimension that the context highlighted for the old property goes, and with
     /// highlight set the new property's dimension (-1, none, for a property that is no dimension) takes its place.
     /// </summary>
-    internal static void zig(CAtRevitGuiPresenter* presenter, int* oldPropertyIndex, int* newPropertyIndex, bool highlight, CAtRevitDrawContext* context)
+    internal static void HighlightDimension(CAtRevitGuiPresenter* presenter, int* oldPropertyIndex, int* newPropertyIndex, bool highlight, CAtRevitDrawContext* context)
     {
         int* dimension = (int*)((byte*)*(int*)context + CAtRevitDrawContext.HighlightedDimension);
         if (*dimension == *oldPropertyIndex)

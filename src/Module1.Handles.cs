@@ -109,7 +109,7 @@ internal partial class Module1
 			{
 				// The constructor result becomes the owned object. If the constructor throws, flag
 				// stays false and the raw block is deleted below.
-				result = wyv(ptr);
+				result = ConstructDirectorPathFollowReverse(ptr);
 				flag = true;
 			}
 			else
@@ -132,7 +132,7 @@ internal partial class Module1
 	{
 		// Registers the static cleanup to run at process exit. Each RegisterStaticCleanup must run
 		// only once per static, or the cleanup runs twice.
-		_atexit_m(zwv);
+		_atexit_m(CommandManagerCleanup);
 	}
 
 	internal static unsafe void DestroyBadFunctionCall(boost.bad_function_call* self)
@@ -152,7 +152,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRevitEvent(CTsRevitEvent* self)
 	{
-		zxm((CTsEvent*)self);
+		DestroyTsEvent((CTsEvent*)self);
 	}
 
 	[SecuritySafeCritical]
@@ -165,7 +165,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRevitCommandPlatform(CTsRevitCommandPlatform* self)
 	{
-		aack((CTsCommandPlatform*)self);
+		DestroyTsCommandPlatform((CTsCommandPlatform*)self);
 	}
 
 	/// <summary>
@@ -201,7 +201,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup2()
 	{
-		_atexit_m(&zzr);
+		_atexit_m(&DestroyCommandPlatform);
 	}
 
 	internal static unsafe void DeallocateEventPointers(std.um* self, CTsEvent** _Ptr, ulong count)
@@ -211,7 +211,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup3()
 	{
-		_atexit_m(&aaag);
+		_atexit_m(&DestroyEventHandlers);
 	}
 
 	internal static unsafe void DestroyStream(std.ut* self)
@@ -414,12 +414,12 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup4()
 	{
-		_atexit_m(&aahv);
+		_atexit_m(&DestroyGraphicsFactory);
 	}
 
 	internal unsafe static void DestroyRevitFactory(CGrRevitFactory* self)
 	{
-		abav((CGrFactory*)self);
+		DestroyGrFactory((CGrFactory*)self);
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ namespace AtRevitCommands
 		internal static Result RunDirected(UIDocument uiDoc, Ts.Engine.CAssembly* vehicle, SimulationData data, ref string message)
 		{
 			CDirectorPathFollowReverse* director = Module1.CreatePathFollowReverse();
-			CTsRevitCommandPlatform* platform = (CTsRevitCommandPlatform*)Module1.zxb();
+			CTsRevitCommandPlatform* platform = (CTsRevitCommandPlatform*)Module1.GetCommandPlatform();
 			*(int*)((byte*)platform + 20) = (int)director;
 			// The host's platform's run step: the host itself runs the command, so it has nothing to do.
 			Module1.GetCommandStatus(platform, (CTsDirectorBase*)director);
@@ -50,7 +50,7 @@ namespace AtRevitCommands
 			*(int*)((byte*)pick + 312) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(pickPath));
 			Module1.MarkEventStateActive(pick);
 			Module1.ProcessEventQueue(pick);
-			Module1.zxm(pick);
+			Module1.DestroyTsEvent(pick);
 			AtlStringData.Release((char*)*(int*)((byte*)pick + 144));
 			Module1.delete(pick);
 			return picks;
