@@ -197,7 +197,7 @@ internal partial class Module1 {
         bool constructed = false;
         try {
             if (_Pdest != null) {
-                pru(_Pdest, _Src);
+                CopyPathGeomPosition(_Pdest, _Src);
             }
             constructed = true;
         } finally {
@@ -211,7 +211,7 @@ internal partial class Module1 {
         bool constructed = false;
         try {
             if (_Pdest != null) {
-                pru(_Pdest, _Src);
+                CopyPathGeomPosition(_Pdest, _Src);
             }
             constructed = true;
         } finally {
@@ -312,7 +312,7 @@ internal partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool NotEquals(Ts.Engine.CAssembly* assembly, Ts.Engine.CAssembly* other) {
-        return !pxp(assembly, other);
+        return !IsSameAssembly(assembly, other);
     }
 
     internal static unsafe Ts.Engine.IAssemblyDetails* GetDetails(Ts.Engine.CAssembly* assembly) {

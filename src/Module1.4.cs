@@ -220,7 +220,7 @@ partial class Module1
             }
             // The new error is written at the old end, and the end pointer moves on by one 36-byte
             // error only after the copy returns.
-            qvi((std.StreamState*)((nint)list + 12), (Ts.CError*)*(int*)((nint)list + 4), (Ts.CError*)((int)(index * 36u) + *(int*)list));
+            ErrorAllocatorConstruct((std.StreamState*)((nint)list + 12), (Ts.CError*)*(int*)((nint)list + 4), (Ts.CError*)((int)(index * 36u) + *(int*)list));
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 36;
         }
         else
@@ -229,7 +229,7 @@ partial class Module1
             {
                 qve(list, 1u);
             }
-            qvk((Ts.CError*)*(int*)((nint)list + 4), _Val);
+            CopyError((Ts.CError*)*(int*)((nint)list + 4), _Val);
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 36;
         }
     }
@@ -263,7 +263,7 @@ partial class Module1
 
     internal static unsafe void ConstructError(std.StreamState* _Alval, Ts.CError* _Pdest, Ts.CError* _Src)
     {
-        qvn(_Alval, _Pdest, _Src);
+        ConstructErrorValue(_Alval, _Pdest, _Src);
     }
 
     internal static unsafe Ts.CErrMsg* CreateErrMsg(Ts.CErrMsg* errMsg, std.StdString* msg, std.StdString* programName, Ts.CErrMsg.ErrType type)
@@ -539,22 +539,22 @@ partial class Module1
 
     internal static unsafe void RegisterFirstCleanup()
     {
-        _atexit_m((delegate*<void>)(&qxl));
+        _atexit_m((delegate*<void>)(&FirstExitCleanup));
     }
 
     internal static unsafe void RegisterSecondCleanup()
     {
-        _atexit_m((delegate*<void>)(&qxu));
+        _atexit_m((delegate*<void>)(&SecondExitCleanup));
     }
 
     internal static unsafe void DestroyAssembly2d(Ts.Draw.CAssembly2d* assembly)
     {
-        pmq((Ts.Draw.CDrawableObj*)assembly);
+        DestroyDrawableObj((Ts.Draw.CDrawableObj*)assembly);
     }
 
     internal static unsafe void ResetVehicle2d(Ts.Vehicle.Draw.CVehicle2d* vehicle)
     {
-        pmr((Ts.Draw.CDrawableObj*)vehicle);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)vehicle);
         *(int*)((nint)vehicle + 72) = 0;
         *(sbyte*)((nint)vehicle + 12) = 0;
     }
@@ -591,9 +591,9 @@ partial class Module1
 
     internal static unsafe void ResetAxle2d(Ts.Vehicle.Draw.CVehicleAxle2d* axle)
     {
-        // After pmr the details pointer and the valid flag are cleared, so later reads see the
+        // After ResetDrawableObj the details pointer and the valid flag are cleared, so later reads see the
         // object as invalid.
-        pmr((Ts.Draw.CDrawableObj*)axle);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)axle);
         *(int*)((nint)axle + 64) = 0;
         *(sbyte*)((nint)axle + 12) = 0;
     }
@@ -627,7 +627,7 @@ partial class Module1
 
     internal static unsafe void ResetAxleGroup2d(Ts.Vehicle.Draw.CVehicleAxleGroup2d* axleGroup)
     {
-        pmr((Ts.Draw.CDrawableObj*)axleGroup);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)axleGroup);
         *(int*)((nint)axleGroup + 64) = 0;
         *(sbyte*)((nint)axleGroup + 12) = 0;
     }
@@ -653,14 +653,14 @@ partial class Module1
 
     internal static unsafe void ResetBody2d(Ts.Vehicle.Draw.CVehicleBody2d* body)
     {
-        pmr((Ts.Draw.CDrawableObj*)body);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)body);
         *(int*)((nint)body + 20) = 0;
         *(sbyte*)((nint)body + 12) = 0;
     }
 
     internal static unsafe void DestroySteeringAngle2d(Ts.Vehicle.Draw.CVehicleSteeringAngle2d* steeringAngle)
     {
-        pmq((Ts.Draw.CDrawableObj*)steeringAngle);
+        DestroyDrawableObj((Ts.Draw.CDrawableObj*)steeringAngle);
     }
 
     internal static unsafe bool IsEqualString(std.StdString* _Left, char* _Right)
@@ -715,7 +715,7 @@ partial class Module1
 
     internal static unsafe void ResetFrontConnector2d(Ts.Vehicle.Draw.CVehicleFrontConnector2d* connector)
     {
-        pmr((Ts.Draw.CDrawableObj*)connector);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)connector);
         *(int*)((nint)connector + 20) = 0;
         *(sbyte*)((nint)connector + 12) = 0;
     }
@@ -739,7 +739,7 @@ partial class Module1
 
     internal static unsafe void ResetRearConnector2d(Ts.Vehicle.Draw.CVehicleRearConnector2d* connector)
     {
-        pmr((Ts.Draw.CDrawableObj*)connector);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)connector);
         *(int*)((nint)connector + 20) = 0;
         *(sbyte*)((nint)connector + 12) = 0;
     }
@@ -772,14 +772,14 @@ partial class Module1
 
     internal static unsafe void ResetTire2d(Ts.Vehicle.Draw.CVehicleTire2d* tire)
     {
-        pmr((Ts.Draw.CDrawableObj*)tire);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)tire);
         *(int*)((nint)tire + 56) = 0;
         *(sbyte*)((nint)tire + 12) = 0;
     }
 
     internal static unsafe void ResetTrackingLine2d(Ts.Vehicle.Draw.CVehicleTrackingLine2d* trackingLine)
     {
-        pmr((Ts.Draw.CDrawableObj*)trackingLine);
+        ResetDrawableObj((Ts.Draw.CDrawableObj*)trackingLine);
         *(int*)((nint)trackingLine + 16) = 0;
         *(sbyte*)((nint)trackingLine + 12) = 0;
     }

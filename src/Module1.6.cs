@@ -1006,7 +1006,7 @@ internal unsafe partial class Module1
         {
             *(byte*)((long)self + 16L) = 1;
         }
-        return aawc((CGrElement*)self, true, pDcParams);
+        return UpdateGrElementDisplay((CGrElement*)self, true, pDcParams);
     }
     internal static unsafe void RegisterElementExitHandler()
     {

@@ -360,7 +360,7 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static int DrawGroup(CGrGroup* e, CGrDcParams* pDcParams)
         {
-                return aawc((CGrElement*)e, true, pDcParams);
+                return UpdateGrElementDisplay((CGrElement*)e, true, pDcParams);
         }
         /// <summary>
         /// Rotates the pointer range [_First, _Last) so that the element at _Mid ends up at _First,

@@ -7,10 +7,10 @@ internal partial class Module1
     /// </summary>
     internal static double Angle360(double angle)
     {
-        double folded = angle % 6.283185307179586;
+        double folded = angle % GrTwoPi;
         if (folded < 0.0)
         {
-            folded += 6.283185307179586;
+            folded += GrTwoPi;
         }
         return folded;
     }
@@ -68,7 +68,7 @@ internal partial class Module1
     /// Copy-constructs a path position (the word at 0, then its 40-byte geometry positions at 4) in raw memory at
     /// target.
     /// </summary>
-    internal static unsafe void pru(Ts.Engine.CPathGeomPosition2d* target, Ts.Engine.CPathGeomPosition2d* source)
+    internal static unsafe void CopyPathGeomPosition(Ts.Engine.CPathGeomPosition2d* target, Ts.Engine.CPathGeomPosition2d* source)
     {
         *(int*)target = *(int*)source;
         std.GeometryPositionVector* positions = (std.GeometryPositionVector*)((nint)target + 4);
@@ -146,7 +146,7 @@ internal partial class Module1
     }
 
     /// <summary>Two assemblies are equal when they hold the same number of units and each pair of units is the same.</summary>
-    internal static unsafe bool pxp(Ts.Engine.CAssembly* assembly, Ts.Engine.CAssembly* other)
+    internal static unsafe bool IsSameAssembly(Ts.Engine.CAssembly* assembly, Ts.Engine.CAssembly* other)
     {
         if (assembly == other)
         {
@@ -181,22 +181,22 @@ internal partial class Module1
     // rest of their fields after the base reset.
 
     /// <summary>The drawable object's base reset: the object no longer counts as valid.</summary>
-    internal static unsafe void pmr(Ts.Draw.CDrawableObj* obj)
+    internal static unsafe void ResetDrawableObj(Ts.Draw.CDrawableObj* obj)
     {
         *(sbyte*)((nint)obj + 12) = 0;
     }
 
     /// <summary>The drawable object's base destructor: the object is reset.</summary>
-    internal static unsafe void pmq(Ts.Draw.CDrawableObj* obj)
+    internal static unsafe void DestroyDrawableObj(Ts.Draw.CDrawableObj* obj)
     {
-        pmr(obj);
+        ResetDrawableObj(obj);
     }
 
     /// <summary>
     /// The base display update of a graphic element: when forced, or when the element is marked as changed (the flag
     /// at 16), the mark is cleared so the element counts as shown. Returns 0.
     /// </summary>
-    internal static unsafe int aawc(CGrElement* element, bool force, CGrDcParams* pDcParams)
+    internal static unsafe int UpdateGrElementDisplay(CGrElement* element, bool force, CGrDcParams* pDcParams)
     {
         if (force || *(byte*)((nint)element + 16) != 0)
         {
@@ -208,7 +208,7 @@ internal partial class Module1
     // An error is 36 bytes: two words at 0 and 4, then its message, a wide string, at 8.
 
     /// <summary>Copy-constructs an error in raw memory at target.</summary>
-    internal static unsafe void qvk(Ts.CError* target, Ts.CError* source)
+    internal static unsafe void CopyError(Ts.CError* target, Ts.CError* source)
     {
         *(int*)target = *(int*)source;
         *(int*)((nint)target + 4) = *(int*)((nint)source + 4);
@@ -216,26 +216,26 @@ internal partial class Module1
     }
 
     /// <summary>The error allocator's construct: copy-constructs at target unless target is null.</summary>
-    internal static unsafe void qvi(std.StreamState* allocator, Ts.CError* target, Ts.CError* source)
+    internal static unsafe void ErrorAllocatorConstruct(std.StreamState* allocator, Ts.CError* target, Ts.CError* source)
     {
         if (target != null)
         {
-            qvk(target, source);
+            CopyError(target, source);
         }
     }
 
-    internal static unsafe void qvn(std.StreamState* allocator, Ts.CError* target, Ts.CError* source)
+    internal static unsafe void ConstructErrorValue(std.StreamState* allocator, Ts.CError* target, Ts.CError* source)
     {
-        qvi(allocator, target, source);
+        ErrorAllocatorConstruct(allocator, target, source);
     }
 
     /// <summary>Exit-time destructor registered by RegisterFirstCleanup; no static native object needs it here.</summary>
-    internal static void qxl()
+    internal static void FirstExitCleanup()
     {
     }
 
     /// <summary>Exit-time destructor registered by RegisterSecondCleanup; no static native object needs it here.</summary>
-    internal static void qxu()
+    internal static void SecondExitCleanup()
     {
     }
 }

@@ -12,7 +12,7 @@ internal static unsafe partial class Module1
     /// <summary>~CDrawProfile: the base drawable object's teardown; the profile no longer refers to a drawing.</summary>
     internal static void xjd(CDrawProfile* profile)
     {
-        pmq((Ts.Draw.CDrawableObj*)profile);
+        DestroyDrawableObj((Ts.Draw.CDrawableObj*)profile);
         *(int*)((byte*)profile + 16) = 0;
         *(int*)((byte*)profile + 20) = 0;
     }
