@@ -640,7 +640,7 @@ internal static partial class Module1
 
     internal static unsafe Ts.Engine.Bicycle2d._tagBicyclePart* InitializeBicyclePart(Ts.Engine.Bicycle2d._tagBicyclePart* part)
     {
-        pml((CTsPoint*)((nint)part + 8));
+        ConstructPointAtOrigin((CTsPoint*)((nint)part + 8));
         return part;
     }
 
@@ -713,8 +713,8 @@ internal static partial class Module1
     internal static unsafe Ts.Engine.Bicycle2d._tagVehPosition2d* InitializeVehPosition(Ts.Engine.Bicycle2d._tagVehPosition2d* position)
     {
         // A vehicle position holds two points, at offsets 0 and 24.
-        pml((CTsPoint*)position);
-        pml((CTsPoint*)((nint)position + 24));
+        ConstructPointAtOrigin((CTsPoint*)position);
+        ConstructPointAtOrigin((CTsPoint*)((nint)position + 24));
         return position;
     }
 
@@ -738,7 +738,7 @@ internal static partial class Module1
                 bool constructed = false;
                 try
                 {
-                    qnb(target, source);
+                    CopyVehPosition(target, source);
                     constructed = true;
                 }
                 finally
@@ -761,7 +761,7 @@ internal static partial class Module1
                 bool constructed = false;
                 try
                 {
-                    qnb((Ts.Engine.Bicycle2d._tagVehPosition2d*)target, _Val);
+                    CopyVehPosition((Ts.Engine.Bicycle2d._tagVehPosition2d*)target, _Val);
                     constructed = true;
                 }
                 finally
@@ -790,7 +790,7 @@ internal static partial class Module1
         bool constructed = false;
         try
         {
-            qnb(_Pdest, _Src);
+            CopyVehPosition(_Pdest, _Src);
             constructed = true;
         }
         finally
@@ -809,7 +809,7 @@ internal static partial class Module1
         bool constructed = false;
         try
         {
-            qnb(_Pdest, _Src);
+            CopyVehPosition(_Pdest, _Src);
             constructed = true;
         }
         finally

@@ -903,7 +903,7 @@ internal unsafe partial class Module1
         {
             if (memory != null)
             {
-                clone = aagl(memory, self);
+                clone = ConstructElementBlock(memory, self);
             }
             constructed = true;
         }
@@ -920,7 +920,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe CTsElement* GetElementAsTsElement(CGrElementBlock* self)
     {
-        return (CTsElement*)aagp(self);
+        return (CTsElement*)GetBlockPart(self);
     }
     internal static unsafe void SetElementLabel(CGrElementBlock* self, NarrowString* label)
     {

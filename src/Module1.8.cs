@@ -44,7 +44,7 @@ internal static unsafe partial class Module1
     double y = *(double*)(circle + 128);
     double radius = *(double*)(circle + 168);
     // Only x and y are filled; the circle is treated as flat.
-    aaum(bounds, x - radius, y - radius, radius + x, y + radius);
+    ConstructRect(bounds, x - radius, y - radius, radius + x, y + radius);
     return bounds;
   }
 
@@ -69,7 +69,7 @@ internal static unsafe partial class Module1
     {
       if (memory != null)
       {
-        clone = aarr(memory, e);
+        clone = ConstructText(memory, e);
       }
       constructed = true;
     }
@@ -86,7 +86,7 @@ internal static unsafe partial class Module1
 
   internal static CTsElement* ToTextTsElement(CGrText* e)
   {
-    return (CTsElement*)aarv(e);
+    return (CTsElement*)GetTextPart(e);
   }
 
   internal static void SetTextPosition(CGrText* e, CTsPoint* position)
@@ -233,7 +233,7 @@ internal static unsafe partial class Module1
 
   internal static CTsElement* ToArcTsElement(ArcElement* e)
   {
-    return (CTsElement*)aatb(e);
+    return (CTsElement*)GetArcPart(e);
   }
 
   internal static CGrElement* CloneArc(ArcElement* e, bool copyId)
@@ -245,7 +245,7 @@ internal static unsafe partial class Module1
     {
       if (memory != null)
       {
-        clone = aasy(memory, e);
+        clone = ConstructArc(memory, e);
       }
       constructed = true;
     }
@@ -406,7 +406,7 @@ internal static unsafe partial class Module1
     *(double*)((byte*)result + 16) = 0d;
     // The unit radial direction is rotated by a quarter turn toward the sweep direction, so the
     // result is the tangent in the direction of travel, not a point on the arc.
-    abor(result, sweep > 0d ? 1.5707963267948966 : -1.5707963267948966);
+    RotateVector(result, sweep > 0d ? 1.5707963267948966 : -1.5707963267948966);
     return result;
   }
 
@@ -432,7 +432,7 @@ internal static unsafe partial class Module1
     {
       if (memory != null)
       {
-        clone = aasy(memory, source);
+        clone = ConstructArc(memory, source);
       }
       constructed = true;
     }
@@ -459,7 +459,7 @@ internal static unsafe partial class Module1
     {
       if (memory != null)
       {
-        lineArc = abhk(memory, e, tolerance);
+        lineArc = ConstructLineArc(memory, e, tolerance);
       }
       constructed = true;
     }
@@ -585,7 +585,7 @@ internal static unsafe partial class Module1
   internal static CTsPoint* GetBoundingBoxCenter(CGrRect* e, CTsPoint* center)
   {
     byte* rect = (byte*)e;
-    pml(center);
+    ConstructPointAtOrigin(center);
     *(double*)center = (*(double*)(rect + 32) + *(double*)(rect + 8)) * 0.5;
     *(double*)((byte*)center + 8) = (*(double*)(rect + 40) + *(double*)(rect + 16)) * 0.5;
     return center;
@@ -647,7 +647,7 @@ internal static unsafe partial class Module1
     {
       if (memory != null)
       {
-        clone = aaux(memory, e);
+        clone = ConstructTextStyle(memory, e);
       }
       constructed = true;
     }
@@ -673,7 +673,7 @@ internal static unsafe partial class Module1
 
   internal static void RegisterAtExitCleanup()
   {
-    _atexit_m(&aavi);
+    _atexit_m(&ReleaseDefaultTextStyle);
   }
 
   internal static uint GetColorFromIndex(CGrColor* e, int index)
@@ -754,7 +754,7 @@ internal static unsafe partial class Module1
   {
     if (copyId)
     {
-      aavy(pElement, e);
+      CopyElementIdTag(pElement, e);
     }
   }
 
@@ -789,7 +789,7 @@ internal static unsafe partial class Module1
 
   internal static void RegisterRevitCleanup()
   {
-    _atexit_m(&aaxk);
+    _atexit_m(&ReleaseRevitLineStyle);
   }
 
   internal static GraphicsStyle CreateLineStyleGraphicsStyle(CGrRevitLineStyle* e, StdString* name, uint color)
@@ -802,7 +802,7 @@ internal static unsafe partial class Module1
       // map; they are filled in this order because each depends on the subcategory just created.
       CategoryHandle* parentHandle = (CategoryHandle*)((byte*)e + 4);
       Category subcategory = GetCategoriesHandleTarget((CategoriesHandle*)e).NewSubcategory(GetCategoryFromHandle(parentHandle), styleName);
-      aaxp(e, subcategory, color);
+      SetLineStyleColor(e, subcategory, color);
       graphicsStyle = subcategory.GetGraphicsStyle(GraphicsStyleType.Projection);
       SetCategoryHandleTarget(parentHandle, subcategory.Parent);
       CategoryHandle* styleCategoryHandle = (CategoryHandle*)((byte*)e + 12);
@@ -822,7 +822,7 @@ internal static unsafe partial class Module1
     CGrRevitLineStyle* lineStyle = (CGrRevitLineStyle*)*(int*)e;
     if (lineStyle != null)
     {
-      aayj(lineStyle);
+      DestroyRevitLineStyle(lineStyle);
       delete(lineStyle);
     }
   }

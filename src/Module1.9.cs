@@ -228,9 +228,9 @@ internal static partial class Module1
                 {
                         if (pDst != null)
                         {
-                                result = aays(pDst, e);
+                                result = ConstructCliDcParams(pDst, e);
                         }
-                        // constructed is set after the constructor call, so an exception from aays
+                        // constructed is set after the constructor call, so an exception from ConstructCliDcParams
                         // leaves it false and the finally block deletes the raw buffer. When the
                         // allocation returned null, result stays null and null is returned.
                         constructed = true;
@@ -340,7 +340,7 @@ internal static partial class Module1
                 {
                         if (pDst != null)
                         {
-                                ptr = aazj(pDst, e);
+                                ptr = ConstructGroup(pDst, e);
                         }
                         constructed = true;
                 }
@@ -535,15 +535,15 @@ internal static partial class Module1
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetLineElement(CGrRevitLineDc* e)
         {
-                return abcc(e);
+                return LineDcHostElement(e);
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetArcElement(CGrRevitArcDc* e)
         {
-                return abcr(e);
+                return ArcDcHostElement(e);
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetCircleElement(CGrRevitCircleDc* e)
         {
-                return abdg(e);
+                return CircleDcHostElement(e);
         }
         internal unsafe static void SetPolylineElement(CGrRevitPolylineDc* e, global::Autodesk.Revit.DB.Element pElement)
         {
@@ -551,14 +551,14 @@ internal static partial class Module1
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetPolylineElement(CGrRevitPolylineDc* e)
         {
-                return abdt(e);
+                return PolylineDcHostElement(e);
         }
         /// <summary>
-        /// abdt is called only for its effect. Its result is discarded, and 0 is always returned.
+        /// PolylineDcHostElement is called only for its effect. Its result is discarded, and 0 is always returned.
         /// </summary>
         internal unsafe static int RefreshPolylineElement(CGrRevitPolylineDc* e)
         {
-                abdt(e);
+                PolylineDcHostElement(e);
                 return 0;
         }
         /// <summary>
@@ -584,7 +584,7 @@ internal static partial class Module1
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetBlockElement(CGrRevitBlockDc* e)
         {
-                return abeh(e);
+                return BlockDcHostElement(e);
         }
         /// <summary>
         /// The height is the double at offset 144 multiplied by the integer abpo returns for the
@@ -597,7 +597,7 @@ internal static partial class Module1
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetTextElement(CGrRevitTextDc* e)
         {
-                return abew(e);
+                return TextDcHostElement(e);
         }
         /// <summary>
         /// Maps the application's display unit to one of the five length units. Any unmatched
@@ -781,11 +781,11 @@ internal static partial class Module1
         {
         }
         /// <summary>
-        /// aaum(f) fills the output rectangle. The drawing context itself is not read.
+        /// ConstructRect(f) fills the output rectangle. The drawing context itself is not read.
         /// </summary>
         internal unsafe static CGrRect* GetBoundingRect(DrawingContext* e, CGrRect* f)
         {
-                aaum(f);
+                ConstructRect(f);
                 return f;
         }
         internal unsafe static int IsElementInDc(DrawingContext* e, CGrElement* pElement)
@@ -934,7 +934,7 @@ internal static partial class Module1
                 {
                         if (pDst != null)
                         {
-                                ptr = abhk(pDst, e);
+                                ptr = ConstructLineArc(pDst, e);
                         }
                         constructed = true;
                 }
@@ -962,7 +962,7 @@ internal static partial class Module1
                 {
                         if (pDst != null)
                         {
-                                ptr = abhk(pDst, (CGrLineArc*)((byte*)e - 120));
+                                ptr = ConstructLineArc(pDst, (CGrLineArc*)((byte*)e - 120));
                         }
                         constructed = true;
                 }
@@ -1049,7 +1049,7 @@ internal static partial class Module1
                 {
                         // The box is reset before it is expanded point by point. Otherwise the
                         // stale bounds would remain inside the new box.
-                        aaun(ptr);
+                        ResetRect(ptr);
                         uint num = 0u;
                         // The point count is read as unsigned, so an arc with zero points leaves
                         // the box in its reset state and skips the loop.
@@ -1067,7 +1067,7 @@ internal static partial class Module1
                         }
                         *(bool*)((byte*)e + 80) = false;
                 }
-                aaum(f, ptr);
+                ConstructRect(f, ptr);
                 return f;
         }
         /// <summary>

@@ -26,7 +26,7 @@ internal static unsafe partial class Module1
     {
         byte* p = (byte*)e;
         *(int*)p = (int)type;
-        aaum((CGrRect*)(p + 24));
+        ConstructRect((CGrRect*)(p + 24));
         AtlStringData.Construct((NarrowString*)(p + 88));
         p[96] = 1;
         p[80] = 1;
@@ -97,7 +97,7 @@ internal static unsafe partial class Module1
         return arcElement;
     }
 
-    internal static ArcElement* aasy(ArcElement* arc, ArcElement* source)
+    internal static ArcElement* ConstructArc(ArcElement* arc, ArcElement* source)
     {
         CopyGrElement(arc, source, 176);
         return arc;
@@ -114,14 +114,14 @@ internal static unsafe partial class Module1
         return text;
     }
 
-    internal static CGrText* aarr(CGrText* text, CGrText* source)
+    internal static CGrText* ConstructText(CGrText* text, CGrText* source)
     {
         CopyGrElement(text, source, 168);
         AtlStringData.ConstructCopy((NarrowString*)((byte*)text + 160), (NarrowString*)((byte*)source + 160));
         return text;
     }
 
-    internal static CGrTextStyle* aaux(CGrTextStyle* style, CGrTextStyle* source)
+    internal static CGrTextStyle* ConstructTextStyle(CGrTextStyle* style, CGrTextStyle* source)
     {
         Buffer.MemoryCopy(source, style, 28, 28);
         AtlStringData.ConstructCopy((NarrowString*)((byte*)style + 4), (NarrowString*)((byte*)source + 4));
@@ -134,11 +134,11 @@ internal static unsafe partial class Module1
 
     internal static CTsElement* GetPolylineElement(CGrPolyline* e) => (CTsElement*)((byte*)e + 120);
 
-    internal static void* aatb(ArcElement* e) => (byte*)e + 120;
+    internal static void* GetArcPart(ArcElement* e) => (byte*)e + 120;
 
     internal static CTsElement* GetCircleElement(CGrCircle* e) => (CTsElement*)((byte*)e + 112);
 
-    internal static void* aarv(CGrText* e) => (byte*)e + 112;
+    internal static void* GetTextPart(CGrText* e) => (byte*)e + 112;
 
     /// <summary>A copy of any element, by the type in its class word; null for a type that has no copy.</summary>
     private static CGrElement* CloneGrElement(CGrElement* e, bool copyId)
@@ -188,7 +188,7 @@ internal static unsafe partial class Module1
         return polyline;
     }
 
-    internal static CGrGroup* aazj(CGrGroup* group, CGrGroup* source)
+    internal static CGrGroup* ConstructGroup(CGrGroup* group, CGrGroup* source)
     {
         CopyGrElement(group, source, 144);
         CloneGrElements((byte*)group + 120, (byte*)source + 120);
@@ -206,7 +206,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The block's copy holds copies of its members and a label of its own.</summary>
-    internal static CGrElementBlock* aagl(CGrElementBlock* block, CGrElementBlock* source)
+    internal static CGrElementBlock* ConstructElementBlock(CGrElementBlock* block, CGrElementBlock* source)
     {
         CopyGrElement(block, source, 216);
         CloneGrElements((byte*)block + 176, (byte*)source + 176);
@@ -214,7 +214,7 @@ internal static unsafe partial class Module1
         return block;
     }
 
-    internal static void* aagp(CGrElementBlock* e) => (byte*)e + 112;
+    internal static void* GetBlockPart(CGrElementBlock* e) => (byte*)e + 112;
 
     /// <summary>A block of the host group's members (those that have a graphics element), labelled with its name.</summary>
     internal static CGrElementBlock* ConstructElementBlock(CGrElementBlock* block, Group group)
@@ -245,7 +245,7 @@ internal static unsafe partial class Module1
         return units;
     }
 
-    internal static void aavy(CGrElement* target, CGrElement* source)
+    internal static void CopyElementIdTag(CGrElement* target, CGrElement* source)
     {
         *(int*)((byte*)target + 104) = *(int*)((byte*)source + 104);
         ((byte*)target)[108] = ((byte*)source)[108];
@@ -255,16 +255,16 @@ internal static unsafe partial class Module1
     internal static bool CheckLineType(ELineType lineType) => (int)lineType >= 0;
 
     /// <summary>Bounding box: the zero box, a copy, and a flat box from its corners.</summary>
-    internal static void aaum(CGrRect* rect)
+    internal static void ConstructRect(CGrRect* rect)
     {
         for (int i = 0; i < 56; i += 4) *(int*)((byte*)rect + i) = 0;
     }
 
-    internal static void aaum(CGrRect* rect, CGrRect* source) => Buffer.MemoryCopy(source, rect, 56, 56);
+    internal static void ConstructRect(CGrRect* rect, CGrRect* source) => Buffer.MemoryCopy(source, rect, 56, 56);
 
-    internal static void aaum(CGrRect* rect, double minX, double minY, double maxX, double maxY)
+    internal static void ConstructRect(CGrRect* rect, double minX, double minY, double maxX, double maxY)
     {
-        aaum(rect);
+        ConstructRect(rect);
         *(double*)((byte*)rect + 8) = minX;
         *(double*)((byte*)rect + 16) = minY;
         *(double*)((byte*)rect + 32) = maxX;
@@ -272,17 +272,17 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Resets the box so that the first point it is expanded by becomes both corners.</summary>
-    internal static void aaun(CGrRect* rect)
+    internal static void ResetRect(CGrRect* rect)
     {
-        aaum(rect, double.MaxValue, double.MaxValue, -double.MaxValue, -double.MaxValue);
+        ConstructRect(rect, double.MaxValue, double.MaxValue, -double.MaxValue, -double.MaxValue);
     }
 
-    internal static void InitEmptyRect(CGrRect* rect) => aaun(rect);
+    internal static void InitEmptyRect(CGrRect* rect) => ResetRect(rect);
 
     internal static void CopyRect(CGrRect* rect, CGrRect* source) => CopyBoundingBox(rect, source);
 
     // Points and vectors start at the origin.
-    internal static void pml(CTsPoint* point) => SetPoint3(point, 0);
+    internal static void ConstructPointAtOrigin(CTsPoint* point) => SetPoint3(point, 0);
 
     internal static void SetPoint3(CTsPoint* point) => SetPoint3(point, 0);
 
@@ -296,7 +296,7 @@ internal static unsafe partial class Module1
     internal static void SetVectorComponents(CTsVector* vector) => SetVectorComponents(vector, 0, 0, 0);
 
     /// <summary>Turns the vector about the z axis by the angle (radians, counter-clockwise).</summary>
-    internal static void abor(CTsVector* vector, double angle)
+    internal static void RotateVector(CTsVector* vector, double angle)
     {
         double x = *(double*)vector, y = *(double*)((byte*)vector + 8);
         double cos = Math.Cos(angle), sin = Math.Sin(angle);
@@ -305,7 +305,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>A vehicle position: two points and two doubles, 64 bytes.</summary>
-    internal static void qnb(Ts.Engine.Bicycle2d._tagVehPosition2d* target, Ts.Engine.Bicycle2d._tagVehPosition2d* source)
+    internal static void CopyVehPosition(Ts.Engine.Bicycle2d._tagVehPosition2d* target, Ts.Engine.Bicycle2d._tagVehPosition2d* source)
     {
         Buffer.MemoryCopy(source, target, 64, 64);
     }
@@ -320,7 +320,7 @@ internal static unsafe partial class Module1
         *(int*)((byte*)target + 36) = *(int*)((byte*)source + 36);
     }
 
-    internal static CGrCliDcParams* aays(CGrCliDcParams* parameters, CGrCliDcParams* source)
+    internal static CGrCliDcParams* ConstructCliDcParams(CGrCliDcParams* parameters, CGrCliDcParams* source)
     {
         Buffer.MemoryCopy(source, parameters, 120, 120);
         AtlStringData.ConstructCopy((NarrowString*)((byte*)parameters + 20), (NarrowString*)((byte*)source + 20));
@@ -331,7 +331,7 @@ internal static unsafe partial class Module1
     /// An arc drawn as straight segments: the points along the arc, close enough that no segment strays further than
     /// the tolerance from it (at most 10 degrees per segment when there is no usable tolerance).
     /// </summary>
-    internal static CGrLineArc* abhk(CGrLineArc* lineArc, ArcElement* arc, double tolerance)
+    internal static CGrLineArc* ConstructLineArc(CGrLineArc* lineArc, ArcElement* arc, double tolerance)
     {
         byte* p = (byte*)lineArc;
         byte* source = (byte*)arc;
@@ -357,7 +357,7 @@ internal static unsafe partial class Module1
         return lineArc;
     }
 
-    internal static CGrLineArc* abhk(CGrLineArc* lineArc, CGrLineArc* source)
+    internal static CGrLineArc* ConstructLineArc(CGrLineArc* lineArc, CGrLineArc* source)
     {
         CopyGrElement(lineArc, source, 200);
         int bytes = *(int*)((byte*)source + 180) * 24;
@@ -368,13 +368,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The line style's colour (red in the low byte) becomes its subcategory's line colour.</summary>
-    internal static void aaxp(CGrRevitLineStyle* style, Category subcategory, uint color)
+    internal static void SetLineStyleColor(CGrRevitLineStyle* style, Category subcategory, uint color)
     {
         subcategory.LineColor = new Color((byte)color, (byte)(color >> 8), (byte)(color >> 16));
     }
 
     /// <summary>Releases the line style's handles: categories, parent category, style map, style category, name map.</summary>
-    internal static void aayj(CGrRevitLineStyle* style)
+    internal static void DestroyRevitLineStyle(CGrRevitLineStyle* style)
     {
         byte* p = (byte*)style;
         FreeHandleSlot((HandleSlot*)(p + 16));
@@ -387,13 +387,13 @@ internal static unsafe partial class Module1
     /// <summary>The plug-in's one line style and one default text style, released when it unloads.</summary>
     internal static int s_revitLineStyle, s_defaultTextStyle;
 
-    internal static void aaxk()
+    internal static void ReleaseRevitLineStyle()
     {
         fixed (int* holder = &s_revitLineStyle) ReleaseOwnedPointer((PointerHolder*)holder);
         s_revitLineStyle = 0;
     }
 
-    internal static void aavi()
+    internal static void ReleaseDefaultTextStyle()
     {
         byte* style = (byte*)s_defaultTextStyle;
         if (style == null) return;
@@ -469,15 +469,15 @@ internal static unsafe partial class Module1
         return element;
     }
 
-    internal static Autodesk.Revit.DB.Element abcc(CGrRevitLineDc* dc) => DcHostElement(dc);
+    internal static Autodesk.Revit.DB.Element LineDcHostElement(CGrRevitLineDc* dc) => DcHostElement(dc);
 
-    internal static Autodesk.Revit.DB.Element abcr(CGrRevitArcDc* dc) => DcHostElement(dc);
+    internal static Autodesk.Revit.DB.Element ArcDcHostElement(CGrRevitArcDc* dc) => DcHostElement(dc);
 
-    internal static Autodesk.Revit.DB.Element abdg(CGrRevitCircleDc* dc) => DcHostElement(dc);
+    internal static Autodesk.Revit.DB.Element CircleDcHostElement(CGrRevitCircleDc* dc) => DcHostElement(dc);
 
-    internal static Autodesk.Revit.DB.Element abdt(CGrRevitPolylineDc* dc) => DcHostElement(dc);
+    internal static Autodesk.Revit.DB.Element PolylineDcHostElement(CGrRevitPolylineDc* dc) => DcHostElement(dc);
 
-    internal static Autodesk.Revit.DB.Element abeh(CGrRevitBlockDc* dc) => DcHostElement(dc);
+    internal static Autodesk.Revit.DB.Element BlockDcHostElement(CGrRevitBlockDc* dc) => DcHostElement(dc);
 
-    internal static Autodesk.Revit.DB.Element abew(CGrRevitTextDc* dc) => DcHostElement(dc);
+    internal static Autodesk.Revit.DB.Element TextDcHostElement(CGrRevitTextDc* dc) => DcHostElement(dc);
 }

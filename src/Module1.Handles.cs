@@ -385,7 +385,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = aagl(ptr, self);
+				ptr2 = ConstructElementBlock(ptr, self);
 				flag = true;
 			}
 			else
@@ -409,7 +409,7 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetBlockTsElement(CGrElementBlock* self)
 	{
-		return (CTsElement*)aagp(self);
+		return (CTsElement*)GetBlockPart(self);
 	}
 
 	internal unsafe static void RegisterStaticCleanup4()
@@ -747,7 +747,7 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetTextTsElement(CGrText* self)
 	{
-		return (CTsElement*)aarv(self);
+		return (CTsElement*)GetTextPart(self);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -769,7 +769,7 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetArcTsElement(CGrArc* self)
 	{
-		return (CTsElement*)aatb((ArcElement*)self);
+		return (CTsElement*)GetArcPart((ArcElement*)self);
 	}
 
 	internal unsafe static CGrElement* CloneArc(CGrArc* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
@@ -781,7 +781,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = (CGrArc*)aasy((ArcElement*)ptr, (ArcElement*)self);
+				ptr2 = (CGrArc*)ConstructArc((ArcElement*)ptr, (ArcElement*)self);
 				flag = true;
 			}
 			else
@@ -823,7 +823,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterStaticCleanup5()
 	{
-		_atexit_m(&aavi);
+		_atexit_m(&ReleaseDefaultTextStyle);
 	}
 
 	/// <summary>
@@ -925,23 +925,23 @@ internal partial class Module1
 	{
 		if (copyId)
 		{
-			aavy(pElement, self);
+			CopyElementIdTag(pElement, self);
 		}
 	}
 
 	internal unsafe static void RegisterStaticCleanup6()
 	{
-		_atexit_m(&aaxk);
+		_atexit_m(&ReleaseRevitLineStyle);
 	}
 
 	internal static unsafe void DeleteLineStyle(std.xp* self)
 	{
-		// The slot holds an owned line-style pointer. It is torn down by aayj before its memory is
+		// The slot holds an owned line-style pointer. It is torn down by DestroyRevitLineStyle before its memory is
 		// released, and a null slot is skipped.
 		CGrRevitLineStyle* ptr = (CGrRevitLineStyle*)*(long*)self;
 		if (ptr != null)
 		{
-			aayj(ptr);
+			DestroyRevitLineStyle(ptr);
 			delete(ptr);
 		}
 	}
