@@ -1,6 +1,7 @@
-// The vehicle drawings of the dialogs: the vehicle drawing objects (Ts.Vehicle.Draw, set up by Module1.4's Init* and
-// Reset*) draw a vehicle of the library into blocks of graphics elements (layouts in Module1.Graphics.cs), which the
-// profile preview, the plan view and the unit plan view fit to their canvases and hand on as shapes (DrawCanvas).
+// The vehicle drawings of the dialogs: the vehicle drawing objects (Ts.Vehicle.Draw, set up by their Init* and
+// Reset* routines) draw a vehicle of the library into blocks of graphics elements (layouts in Module1.Graphics.cs),
+// which the profile preview, the plan view and the unit plan view fit to their canvases and hand on as shapes
+// (DrawCanvas).
 using System;
 using System.Collections.Generic;
 using AtRevitGuiWrapper;
@@ -58,7 +59,7 @@ internal static unsafe partial class Module1
     /// <summary>The share of the canvas that a fitted drawing fills.</summary>
     private const double FitShare = 0.9;
 
-    // The vehicle drawing objects, laid out as Module1.4's Init* and Reset* set them: the block that receives the
+    // The vehicle drawing objects, laid out as their Init* and Reset* routines set them: the block that receives the
     // object's elements at 8 (the owner), the valid flag at 12, then
     //   body and front and rear connector (24 bytes): the unit's position at 16, its details at 20;
     //   axle group and axle (72): the group (0 front, 1 rear) at 16, the centre at 24, the unit's heading at 48,

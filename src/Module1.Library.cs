@@ -14,7 +14,7 @@ namespace AtRevitGuiNative
 {
     /// <summary>
     /// The native side of the vehicle dialogs: 12 bytes, the presenter at byte 4 and a GC handle to the
-    /// managed view at byte 8 (Module1.5 reads both). The presenter keeps its model at byte 0 and the view at
+    /// managed view at byte 8 (the view's routines read both). The presenter keeps its model at byte 0 and the view at
     /// byte 4.
     /// </summary>
     public unsafe partial struct CAtRevitGuiView

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// The swept-path engine: a vehicle (CAssembly) driven forwards or in reverse along a path, each unit a bicycle
 /// (front pivot, rear pivot, heading), and the envelope its bodies sweep.
 ///
-/// Layouts (32-bit, as the accessors in Module1.2 and Module1.3 read them; lengths in the vehicle's units, meters):
+/// Layouts (32-bit, as their accessors read them; lengths in the vehicle's units, meters):
 ///   CTurnSimulation2d 132: vehicle 4, movement 8, steering lock 16 and articulation limit 24 (degrees), turn
 ///     sections 32, first positions 48, envelopes 64 (vectors of pointers), error handler (CErrHandler) 80.
 ///   CErrHandler 52: errors 0 (vector of 36-byte CError: code 0, step 4, message 8), title 24.

@@ -8,7 +8,7 @@ using System.Threading;
 
 /// <summary>
 /// Layout: settings at byte 0, draw context at 4, active document at 8; bytes 12 to 31 are not used here; the
-/// transaction handle at 32 (Module1.5's ClearTransactionHandle) and the splash screen handle at 36 (Ts.SetSplashSceen).
+/// transaction handle at 32 (ClearTransactionHandle) and the splash screen handle at 36 (Ts.SetSplashSceen).
 /// </summary>
 public unsafe partial struct CAtRevitApp
 {
