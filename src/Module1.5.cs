@@ -253,30 +253,30 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* e)
 	{
-		xjd((CDrawProfile*)(e));
+		DestroyProfile((CDrawProfile*)(e));
 	}
 
 	/// <summary>
-	/// Both profile kinds run xjf only when xje returns 0; the table form also runs xmh on that
-	/// path, and the xje result is returned in every case.
+	/// Both profile kinds run AddProfileDrawing only when ValidateProfile returns 0; the table form also runs AddProfileTable on that
+	/// path, and the ValidateProfile result is returned in every case.
 	/// </summary>
 	internal static unsafe int UpdateDrawProfileTable([In] CDrawProfileTable* e)
 	{
-		int result = xje((CDrawProfile*)(e));
+		int result = ValidateProfile((CDrawProfile*)(e));
 		if (result == 0)
 		{
-			xjf((CDrawProfile*)(e));
-			xmh(e);
+			AddProfileDrawing((CDrawProfile*)(e));
+			AddProfileTable(e);
 		}
 		return result;
 	}
 
 	internal static unsafe int UpdateDrawProfileVehicle([In] CDrawProfileVehicle* e)
 	{
-		int result = xje((CDrawProfile*)(e));
+		int result = ValidateProfile((CDrawProfile*)(e));
 		if (result == 0)
 		{
-			xjf((CDrawProfile*)(e));
+			AddProfileDrawing((CDrawProfile*)(e));
 		}
 		return result;
 	}
@@ -493,24 +493,24 @@ internal partial class Module1
 
 	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
 	{
-		ysa((CAtRevitGuiModel*)*(int*)(e), dbPath);
+		GetModelDbPath((CAtRevitGuiModel*)*(int*)(e), dbPath);
 	}
 
 	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* e, [In] StdString* dbPass)
 	{
-		ysb((CAtRevitGuiModel*)*(int*)(e), dbPass);
+		GetModelDbPassword((CAtRevitGuiModel*)*(int*)(e), dbPass);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
 	{
-		return ysi((CAtRevitGuiModel*)*(int*)(e), vehicle, library, vehicleData);
+		return ReadLibraryVehicle((CAtRevitGuiModel*)*(int*)(e), vehicle, library, vehicleData);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
 	{
-		return ysj((CAtRevitGuiModel*)*(int*)(e), vehicle, library, unitIndex, unitData);
+		return ReadLibraryVehicleUnit((CAtRevitGuiModel*)*(int*)(e), vehicle, library, unitIndex, unitData);
 	}
 
 	internal static unsafe StdString* AppendCharToString([In] StdString* e, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
@@ -661,32 +661,32 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* e)
 	{
-		zhw((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByLibrary((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* e)
 	{
-		zhx((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByType((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* e)
 	{
-		zhy((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByClass((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* e)
 	{
-		zhz((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByRegion((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* e)
 	{
-		zia((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByNumberOfUnits((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* e)
 	{
-		zib((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		ShowDisplayTypes((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
 	}
 
 	/// <summary>
@@ -715,7 +715,7 @@ internal partial class Module1
 
 	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* e, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
 	{
-		zif((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unitCode);
+		ReadVehicleLengthUnit((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unitCode);
 	}
 
 	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* e, StdString* vehicle, StdString* library, CAssembly* vehicleData)
@@ -740,12 +740,12 @@ internal partial class Module1
 
 	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* e, StdString* helpFile)
 	{
-		zhu((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), helpFile);
+		GetHelpFile((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), helpFile);
 	}
 
 	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* e, int* dialogId, int* helpId)
 	{
-		zhv((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dialogId, helpId);
+		GetHelpId((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dialogId, helpId);
 	}
 
 	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* e, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
@@ -755,12 +755,12 @@ internal partial class Module1
 
 	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* e, StdString* vehicle, StdString* library, StdString* infoTag)
 	{
-		zii((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, infoTag);
+		ReadVehicleInfo((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, infoTag);
 	}
 
 	internal static unsafe void OpenViewUrl(CAtRevitGuiView* e, StdString* urlTag, StdString* strUrl)
 	{
-		zij((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), urlTag, strUrl);
+		GetPageAddress((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), urlTag, strUrl);
 	}
 
 	[System.Security.SecuritySafeCritical]

@@ -499,7 +499,7 @@ internal static unsafe partial class Module1
         std.StdString* library = NewStdString(settings->getText(CAtRevitSettings.Library));
         CAtRevitGuiModel* model = CreateGuiModel();
         Ts.Engine.CAssembly* assembly = (Ts.Engine.CAssembly*)@new(48);
-        ysi(model, vehicle, library, assembly);
+        ReadLibraryVehicle(model, vehicle, library, assembly);
         DeleteStdString((std.StdString*)*(int*)model);
         DeleteStdString((std.StdString*)*((int*)model + 1));
         delete(model);

@@ -150,13 +150,13 @@ internal unsafe partial class Module1
 
     // The model.
 
-    internal static void ysa(CAtRevitGuiModel* model, StdString* dbPath)
+    internal static void GetModelDbPath(CAtRevitGuiModel* model, StdString* dbPath)
     {
         DestroyString(null, dbPath);
         marshal_as(marshal_as((StdString*)*(int*)model), dbPath);
     }
 
-    internal static void ysb(CAtRevitGuiModel* model, StdString* dbPass)
+    internal static void GetModelDbPassword(CAtRevitGuiModel* model, StdString* dbPass)
     {
         DestroyString(null, dbPass);
         marshal_as(marshal_as((StdString*)*((int*)model + 1)), dbPass);
@@ -166,7 +166,7 @@ internal unsafe partial class Module1
     /// Reads a vehicle of the library into an empty assembly: its details (a new CAsmDetails) and one unit per
     /// part, each holding a new CAsmUnitDrawDetails. False when the library has no such vehicle.
     /// </summary>
-    internal static bool ysi(CAtRevitGuiModel* model, StdString* vehicle, StdString* library, CAssembly* vehicleData)
+    internal static bool ReadLibraryVehicle(CAtRevitGuiModel* model, StdString* vehicle, StdString* library, CAssembly* vehicleData)
     {
         string name = marshal_as(vehicle), lib = marshal_as(library);
         DataTable rows = QueryLibrary(model, "SELECT * FROM Assemblies WHERE Name = @name AND Library = @library", name, lib);
@@ -198,7 +198,7 @@ internal unsafe partial class Module1
         {
             CAssemblyUnit* unit = (CAssemblyUnit*)@new(28);
             CAsmUnitDrawDetails* unitDetails = (CAsmUnitDrawDetails*)@new(UnitDrawDetailsSize);
-            ysj(model, vehicle, library, &i, unitDetails);
+            ReadLibraryVehicleUnit(model, vehicle, library, &i, unitDetails);
             SetUnitDetails(unit, (IAssemblyUnitDetails*)unitDetails);
             *(int*)units[1] = (int)unit;
             units[1] += 4;
@@ -207,7 +207,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Reads one unit (0 the first) of a vehicle into raw details; false when there is no such unit.</summary>
-    internal static bool ysj(CAtRevitGuiModel* model, StdString* vehicle, StdString* library, int* unitIndex, CAsmUnitDrawDetails* unitData)
+    internal static bool ReadLibraryVehicleUnit(CAtRevitGuiModel* model, StdString* vehicle, StdString* library, int* unitIndex, CAsmUnitDrawDetails* unitData)
     {
         DataTable rows = QueryLibrary(model, "SELECT * FROM AssemblyUnits WHERE Name = @name AND Library = @library AND UnitIndex = @unit",
             marshal_as(vehicle), marshal_as(library), *unitIndex);
@@ -231,7 +231,9 @@ internal unsafe partial class Module1
         return true;
     }
 
-    /// <summary>Frees what ysi gave an assembly besides its details: the units, their details and the unit list.</summary>
+    /// <summary>
+    /// Frees what ReadLibraryVehicle gave an assembly besides its details: the units, their details and the unit list.
+    /// </summary>
     internal static void ReleaseAssemblyUnits(CAssembly* vehicleData)
     {
         int* units = (int*)((byte*)vehicleData + 12);
@@ -286,22 +288,22 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Group by library.</summary>
-    internal static void zhw(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "Library");
+    internal static void GroupByLibrary(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "Library");
 
     /// <summary>Group by type: the type ids, which the dialog translates.</summary>
-    internal static void zhx(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "TypeID");
+    internal static void GroupByType(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "TypeID");
 
     /// <summary>Group by class.</summary>
-    internal static void zhy(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "Class");
+    internal static void GroupByClass(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "Class");
 
     /// <summary>Group by region.</summary>
-    internal static void zhz(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "Region");
+    internal static void GroupByRegion(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "Region");
 
     /// <summary>Group by number of units.</summary>
-    internal static void zia(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "NumParts");
+    internal static void GroupByNumberOfUnits(CAtRevitGuiPresenter* presenter) => ShowLibraryGroups(presenter, "NumParts");
 
     /// <summary>A new view: hands it each type id of the library with the display type stored for it.</summary>
-    internal static void zib(CAtRevitGuiPresenter* presenter)
+    internal static void ShowDisplayTypes(CAtRevitGuiPresenter* presenter)
     {
         fa* ids = (fa*)@new(16);
         fa* names = (fa*)@new(16);
@@ -320,7 +322,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The library's information text on a vehicle; infoTag is left as it is for a vehicle the library lacks.</summary>
-    internal static void zii(CAtRevitGuiPresenter* presenter, StdString* vehicle, StdString* library, StdString* infoTag)
+    internal static void ReadVehicleInfo(CAtRevitGuiPresenter* presenter, StdString* vehicle, StdString* library, StdString* infoTag)
     {
         DataTable rows = QueryLibrary((CAtRevitGuiModel*)*(int*)presenter, "SELECT Info FROM Assemblies WHERE Name = @name AND Library = @library",
             marshal_as(vehicle), marshal_as(library));
@@ -332,7 +334,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The unit a vehicle was made in; unitCode is left as it is for a vehicle the library lacks.</summary>
-    internal static void zif(CAtRevitGuiPresenter* presenter, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
+    internal static void ReadVehicleLengthUnit(CAtRevitGuiPresenter* presenter, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
     {
         DataTable rows = QueryLibrary((CAtRevitGuiModel*)*(int*)presenter, "SELECT Units FROM Assemblies WHERE Name = @name AND Library = @library",
             marshal_as(vehicle), marshal_as(library));

@@ -10,7 +10,7 @@ internal static unsafe partial class Module1
     private static readonly int[] s_profileTableRows = { AsmName, AsmLibrary, AsmType, AsmClass };
 
     /// <summary>~CDrawProfile: the base drawable object's teardown; the profile no longer refers to a drawing.</summary>
-    internal static void xjd(CDrawProfile* profile)
+    internal static void DestroyProfile(CDrawProfile* profile)
     {
         DestroyDrawableObj((Ts.Draw.CDrawableObj*)profile);
         *(int*)((byte*)profile + 16) = 0;
@@ -18,7 +18,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Whether the profile can be drawn: 0 when it has a block to draw into and a drawing with elements, else 1.</summary>
-    internal static int xje(CDrawProfile* profile)
+    internal static int ValidateProfile(CDrawProfile* profile)
     {
         byte* p = (byte*)profile;
         byte* drawing = (byte*)*(int*)(p + 16);
@@ -28,7 +28,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>A copy of the vehicle's drawing joins the block the profile draws into.</summary>
-    internal static void xjf(CDrawProfile* profile)
+    internal static void AddProfileDrawing(CDrawProfile* profile)
     {
         byte* p = (byte*)profile;
         AddProfileElement(p, CloneElementBlock((CGrElementBlock*)*(int*)(p + 16), false));
@@ -47,7 +47,7 @@ internal static unsafe partial class Module1
     /// The table: a text row for each of the vehicle's name, library, type and class, from the left of the drawing's
     /// bounding box downwards below it; a row is a tenth of the drawing's length high (1 for a drawing of no length).
     /// </summary>
-    internal static void xmh(CDrawProfileTable* profile)
+    internal static void AddProfileTable(CDrawProfileTable* profile)
     {
         byte* p = (byte*)profile;
         byte* box = (byte*)*(int*)(p + 16) + 24;
