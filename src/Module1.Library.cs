@@ -1,4 +1,3 @@
-using fa = std.TStringVector;
 using System;
 using System.Data;
 using System.Data.SqlServerCe;
@@ -269,7 +268,7 @@ internal unsafe partial class Module1
 
     private static void ShowLibraryGroups(CAtRevitGuiPresenter* presenter, string column)
     {
-        fa* groups = (fa*)@new(16);
+        TStringVector* groups = (TStringVector*)@new(16);
         foreach (DataRow row in QueryLibrary((CAtRevitGuiModel*)*(int*)presenter, "SELECT DISTINCT " + column + " FROM Assemblies ORDER BY " + column).Rows)
         {
             PushBackString(groups, row[0].ToString());
@@ -305,8 +304,8 @@ internal unsafe partial class Module1
     /// <summary>A new view: hands it each type id of the library with the display type stored for it.</summary>
     internal static void ShowDisplayTypes(CAtRevitGuiPresenter* presenter)
     {
-        fa* ids = (fa*)@new(16);
-        fa* names = (fa*)@new(16);
+        TStringVector* ids = (TStringVector*)@new(16);
+        TStringVector* names = (TStringVector*)@new(16);
         foreach (DataRow row in QueryLibrary((CAtRevitGuiModel*)*(int*)presenter, "SELECT DISTINCT TypeID, DisplayType FROM Assemblies ORDER BY TypeID").Rows)
         {
             PushBackString(ids, row[0].ToString());
