@@ -1,6 +1,7 @@
-// The vehicle drawings of the dialogs: the vehicle drawing objects (Ts.Vehicle.Draw, set up by Module1.4's Init* and
-// Reset*) draw a vehicle of the library into blocks of graphics elements (layouts in Module1.Graphics.cs), which the
-// profile preview, the plan view and the unit plan view fit to their canvases and hand on as shapes (DrawCanvas).
+// The vehicle drawings of the dialogs: the vehicle drawing objects (Ts.Vehicle.Draw, set up by their Init* and
+// Reset* routines) draw a vehicle of the library into blocks of graphics elements (layouts in Module1.Graphics.cs),
+// which the profile preview, the plan view and the unit plan view fit to their canvases and hand on as shapes
+// (DrawCanvas).
 using System;
 using System.Collections.Generic;
 using AtRevitGuiWrapper;
@@ -58,7 +59,7 @@ internal static unsafe partial class Module1
     /// <summary>The share of the canvas that a fitted drawing fills.</summary>
     private const double FitShare = 0.9;
 
-    // The vehicle drawing objects, laid out as Module1.4's Init* and Reset* set them: the block that receives the
+    // The vehicle drawing objects, laid out as their Init* and Reset* routines set them: the block that receives the
     // object's elements at 8 (the owner), the valid flag at 12, then
     //   body and front and rear connector (24 bytes): the unit's position at 16, its details at 20;
     //   axle group and axle (72): the group (0 front, 1 rear) at 16, the centre at 24, the unit's heading at 48,
@@ -493,12 +494,12 @@ internal static unsafe partial class Module1
     /// <summary>The current vehicle (the settings' vehicle and library) from the vehicle library; one the library lacks has no units.</summary>
     internal static CAsm* LoadCurrentVehicle()
     {
-        CAtRevitSettings* settings = vmi()->settings();
+        CAtRevitSettings* settings = GetApplication()->settings();
         std.StdString* vehicle = NewStdString(settings->getText(CAtRevitSettings.Vehicle));
         std.StdString* library = NewStdString(settings->getText(CAtRevitSettings.Library));
         CAtRevitGuiModel* model = CreateGuiModel();
         Ts.Engine.CAssembly* assembly = (Ts.Engine.CAssembly*)@new(48);
-        ysi(model, vehicle, library, assembly);
+        ReadLibraryVehicle(model, vehicle, library, assembly);
         DeleteStdString((std.StdString*)*(int*)model);
         DeleteStdString((std.StdString*)*((int*)model + 1));
         delete(model);
@@ -705,7 +706,7 @@ internal static unsafe partial class Module1
         {
             return block;
         }
-        int unitCode = *(int*)*(int*)vmi()->drawContext();
+        int unitCode = *(int*)*(int*)GetApplication()->drawContext();
         double* origin = stackalloc double[2];
         double margin = (box[3] - box[1]) / 4;
         AddDimension(block, origin, 0, new[] { box[0], box[3], box[2], box[3] }, true, box[3] + margin, margin, box[2] - box[0], unitCode, DrawColor);
@@ -717,7 +718,7 @@ internal static unsafe partial class Module1
     /// The presenter's highlight: the dimension that the context highlighted for the old property goes, and with
     /// highlight set the new property's dimension (-1, none, for a property that is no dimension) takes its place.
     /// </summary>
-    internal static void zig(CAtRevitGuiPresenter* presenter, int* oldPropertyIndex, int* newPropertyIndex, bool highlight, CAtRevitDrawContext* context)
+    internal static void HighlightDimension(CAtRevitGuiPresenter* presenter, int* oldPropertyIndex, int* newPropertyIndex, bool highlight, CAtRevitDrawContext* context)
     {
         int* dimension = (int*)((byte*)*(int*)context + CAtRevitDrawContext.HighlightedDimension);
         if (*dimension == *oldPropertyIndex)

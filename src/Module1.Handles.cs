@@ -100,7 +100,7 @@ internal partial class Module1
 			{
 				// The constructor result becomes the owned object. If the constructor throws, flag
 				// stays false and the raw block is deleted below.
-				result = wyv(ptr);
+				result = ConstructDirectorPathFollowReverse(ptr);
 				flag = true;
 			}
 			else
@@ -123,7 +123,7 @@ internal partial class Module1
 	{
 		// Registers the static cleanup to run at process exit. Each registration must run
 		// only once per static, or the cleanup runs twice.
-		_atexit_m(zwv);
+		_atexit_m(CommandManagerCleanup);
 	}
 
 	internal static unsafe void DestroyBadFunctionCall(boost.bad_function_call* self)
@@ -143,7 +143,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRevitEvent(CTsRevitEvent* self)
 	{
-		zxm((CTsEvent*)self);
+		DestroyTsEvent((CTsEvent*)self);
 	}
 
 	[SecuritySafeCritical]
@@ -154,7 +154,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRevitCommandPlatform(CTsRevitCommandPlatform* self)
 	{
-		aack((CTsCommandPlatform*)self);
+		DestroyTsCommandPlatform((CTsCommandPlatform*)self);
 	}
 
 	/// <summary>
@@ -190,7 +190,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCommandPlatformCleanup()
 	{
-		_atexit_m(&zzr);
+		_atexit_m(&DestroyCommandPlatform);
 	}
 
 	internal static unsafe void DeallocateEventPointers(std.EventPtrAllocator* self, CTsEvent** _Ptr, ulong count)
@@ -200,7 +200,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterEventHandlersCleanup()
 	{
-		_atexit_m(&aaag);
+		_atexit_m(&DestroyEventHandlers);
 	}
 
 	internal static unsafe void DestroyEventHandlerMap(std.ut* self)
@@ -374,7 +374,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = aagl(ptr, self);
+				ptr2 = ConstructElementBlock(ptr, self);
 				flag = true;
 			}
 			else
@@ -398,17 +398,17 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetBlockTsElement(CGrElementBlock* self)
 	{
-		return (CTsElement*)aagp(self);
+		return (CTsElement*)GetBlockPart(self);
 	}
 
 	internal unsafe static void RegisterFactoryCleanup()
 	{
-		_atexit_m(&aahv);
+		_atexit_m(&DestroyGraphicsFactory);
 	}
 
 	internal unsafe static void DestroyRevitFactory(CGrRevitFactory* self)
 	{
-		abav((CGrFactory*)self);
+		DestroyGrFactory((CGrFactory*)self);
 	}
 
 	/// <summary>
@@ -723,7 +723,7 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetTextTsElement(CGrText* self)
 	{
-		return (CTsElement*)aarv(self);
+		return (CTsElement*)GetTextPart(self);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -745,7 +745,7 @@ internal partial class Module1
 
 	internal unsafe static CTsElement* GetArcTsElement(CGrArc* self)
 	{
-		return (CTsElement*)aatb((ArcElement*)self);
+		return (CTsElement*)GetArcPart((ArcElement*)self);
 	}
 
 	internal unsafe static CGrElement* CloneArc(CGrArc* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
@@ -757,7 +757,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				ptr2 = (CGrArc*)aasy((ArcElement*)ptr, (ArcElement*)self);
+				ptr2 = (CGrArc*)ConstructArc((ArcElement*)ptr, (ArcElement*)self);
 				flag = true;
 			}
 			else
@@ -799,7 +799,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterTextStyleCleanup()
 	{
-		_atexit_m(&aavi);
+		_atexit_m(&ReleaseDefaultTextStyle);
 	}
 
 	/// <summary>
@@ -901,23 +901,23 @@ internal partial class Module1
 	{
 		if (copyId)
 		{
-			aavy(pElement, self);
+			CopyElementIdTag(pElement, self);
 		}
 	}
 
 	internal unsafe static void RegisterLineStyleCleanup()
 	{
-		_atexit_m(&aaxk);
+		_atexit_m(&ReleaseRevitLineStyle);
 	}
 
 	internal static unsafe void DeleteLineStyle(std.LineStylePtr* self)
 	{
-		// The slot holds an owned line-style pointer. It is torn down by aayj before its memory is
+		// The slot holds an owned line-style pointer. It is torn down by DestroyRevitLineStyle before its memory is
 		// released, and a null slot is skipped.
 		CGrRevitLineStyle* ptr = (CGrRevitLineStyle*)*(long*)self;
 		if (ptr != null)
 		{
-			aayj(ptr);
+			DestroyRevitLineStyle(ptr);
 			delete(ptr);
 		}
 	}

@@ -39,13 +39,13 @@ namespace AtRevitCommands
 				// Fires on any change to a curve-driven element, which covers the path elements
 				// that simulations follow.
 				UpdaterRegistry.AddTrigger(updater.GetUpdaterId(), filter, changeTypeAny);
-				pApp.ViewActivated += Module1.vmp;
-				pApp.ControlledApplication.DocumentChanged += Module1.vmr;
-				pApp.ControlledApplication.DocumentOpened += Module1.vms;
-				pApp.ControlledApplication.DocumentCreated += Module1.vmt;
+				pApp.ViewActivated += Module1.OnViewActivated;
+				pApp.ControlledApplication.DocumentChanged += Module1.OnDocumentChanged;
+				pApp.ControlledApplication.DocumentOpened += Module1.OnDocumentOpened;
+				pApp.ControlledApplication.DocumentCreated += Module1.OnDocumentCreated;
 				// Called for its side effect of setting up native state; the returned pointer is
 				// discarded here.
-				Module1.vmi();
+				Module1.GetApplication();
 				result = Result.Succeeded;
 			}
 			else
@@ -59,13 +59,13 @@ namespace AtRevitCommands
 		{
 			// Native cleanup runs before the handlers are removed, so one of them could still fire
 			// in between.
-			Module1.vmk(Module1.vmi());
+			Module1.DestroyApplication(Module1.GetApplication());
 			// Removal works with new delegate instances because delegates to the same static
 			// method compare equal.
-			pApp.ViewActivated -= Module1.vmp;
-			pApp.ControlledApplication.DocumentChanged -= Module1.vmr;
-			pApp.ControlledApplication.DocumentOpened -= Module1.vms;
-			pApp.ControlledApplication.DocumentCreated -= Module1.vmt;
+			pApp.ViewActivated -= Module1.OnViewActivated;
+			pApp.ControlledApplication.DocumentChanged -= Module1.OnDocumentChanged;
+			pApp.ControlledApplication.DocumentOpened -= Module1.OnDocumentOpened;
+			pApp.ControlledApplication.DocumentCreated -= Module1.OnDocumentCreated;
 			// Shutdown always reports success, even on products where startup registered nothing.
 			return Result.Succeeded;
 		}
