@@ -9,10 +9,10 @@ internal static partial class Module1
 {
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe CTsVector* pmk(CTsVector* p0, CTsPoint* p1);
+    internal static extern unsafe CTsVector* InitVector(CTsVector* p0, CTsPoint* p1);
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe CTsVector* pmk(CTsVector* p0);
+    internal static extern unsafe CTsVector* InitVector(CTsVector* p0);
 
     internal static unsafe void InsertEnvelope2d(std.jk* vector, Ts.Engine.IEnvelope2d** _Val)
     {
@@ -163,10 +163,9 @@ internal static partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsSameIterator(std.je* iterator, std.je* _Right)
+    internal static unsafe bool IsTurnSectionIteratorDifferent(std.je* iterator, std.je* _Right)
     {
-        // True when the two positions differ, even though the name suggests sameness; callers rely
-        // on this as a loop-continue test.
+        // True when the two positions differ; callers rely on this as a loop-continue test.
         return *(int*)iterator != *(int*)_Right;
     }
 
@@ -777,9 +776,9 @@ internal static partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsSameVehIterator(std.jx* iterator, std.jx* _Right)
+    internal static unsafe bool IsVehIteratorDifferent(std.jx* iterator, std.jx* _Right)
     {
-        // True when the positions differ, the same inverted sense as IsSameIterator.
+        // True when the positions differ, as in IsTurnSectionIteratorDifferent.
         return *(int*)iterator != *(int*)_Right;
     }
 

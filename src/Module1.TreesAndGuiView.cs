@@ -86,7 +86,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe qj* ReleaseTreeHead([In] qj* e)
+	internal static unsafe qj* IncrementTreeIterator([In] qj* e)
 	{
 		xkv((rd*)(e));
 		return e;
@@ -97,14 +97,14 @@ internal partial class Module1
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe qm* SearchRangeForPointer([In] qo* _Tree, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
+	internal static unsafe qm* CopyTreeRange([In] qo* _Tree, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
 		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)_Tree + 12), 0, _Iter_cat);
 	}
 
-	internal static unsafe CAsmUnitData* SearchUnitRangeForPointer([In] qp* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
+	internal static unsafe CAsmUnitData* CopyUnitDataRange([In] qp* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
@@ -134,7 +134,7 @@ internal partial class Module1
 		*(short*)_Pdest = 0;
 	}
 
-	internal static unsafe qj* ReleaseVectorHead([In] qj* e)
+	internal static unsafe qj* DecrementTreeIterator([In] qj* e)
 	{
 		xlg((rd*)(e));
 		return e;
@@ -214,7 +214,7 @@ internal partial class Module1
 		xlu(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe void ClearTreeHead([In] NativeValueBoxB* _Alval, [In] qm* _Pdest)
+	internal static unsafe void DestroyTree([In] NativeValueBoxB* _Alval, [In] qm* _Pdest)
 	{
 		xji((qn*)_Pdest);
 	}
@@ -281,7 +281,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void ClearNameTreeHead([In] rj* t)
+	internal static unsafe void ReleaseNameTree([In] rj* t)
 	{
 		yks((rk*)(t));
 	}
@@ -390,7 +390,7 @@ internal partial class Module1
 		delete(_Ptr);
 	}
 
-	internal static unsafe ri* ReleaseNameTreeIterator([In] ri* e)
+	internal static unsafe ri* IncrementNameTreeIterator([In] ri* e)
 	{
 		ylm((rs*)(e));
 		return e;
@@ -423,7 +423,7 @@ internal partial class Module1
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe ri* ReleaseNameTreeView([In] ri* e)
+	internal static unsafe ri* DecrementNameTreeIterator([In] ri* e)
 	{
 		ylx((rs*)(e));
 		return e;
@@ -486,7 +486,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal static unsafe void ReleaseRxTreeHead([In] rw* e)
+	internal static unsafe void ReleaseSetTree([In] rw* e)
 	{
 		zil((rx*)(e));
 	}
@@ -605,7 +605,7 @@ internal partial class Module1
 		delete(_Ptr);
 	}
 
-	internal static unsafe rv* ReleaseSetIteratorView([In] rv* e)
+	internal static unsafe rv* IncrementSetIterator([In] rv* e)
 	{
 		zjf((sd*)(e));
 		return e;
@@ -621,7 +621,7 @@ internal partial class Module1
 		return (int*)(_Val);
 	}
 
-	internal static unsafe rv* ReleaseSetViewHandle([In] rv* e)
+	internal static unsafe rv* DecrementSetIterator([In] rv* e)
 	{
 		zjo((sd*)(e));
 		return e;
@@ -876,10 +876,10 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsFunctionEmpty([In] function_base* f, boost.detail.function.useless_clear_type* unused)
+	internal static unsafe bool IsFunctionNotEmpty([In] function_base* f, boost.detail.function.useless_clear_type* unused)
 	{
 		// Returns true when the stored function pointer is nonzero, that is when the function is
-		// not empty, despite the name.
+		// not empty.
 		return *(int*)f != 0;
 	}
 

@@ -78,9 +78,9 @@ internal partial class Module1 {
     }
     /// <summary>
     /// Returns true when the points differ: any of the three coordinates apart by more than 1E-06.
-    /// Equal points within tolerance give false, despite the method name.
+    /// Equal points within tolerance give false.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool PointsEqualWithinTolerance(CTsPoint* self, CTsPoint* pt) => !(System.Math.Abs(*(double*)self - *(double*)pt) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 8) - *(double*)((nint)pt + 8)) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 16) - *(double*)((nint)pt + 16)) <= 1E-06);
+    [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool PointNotEqual(CTsPoint* self, CTsPoint* pt) => !(System.Math.Abs(*(double*)self - *(double*)pt) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 8) - *(double*)((nint)pt + 8)) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 16) - *(double*)((nint)pt + 16)) <= 1E-06);
     /// <summary>
     /// The backward follower reports fixed values for this constant, for both bounds (0.0) and for
     /// enabled (true); only the step size, the flag, the tolerance and the path are stored.

@@ -58,30 +58,30 @@ internal partial class Module1
     /// 內部函數：檢查外包框是否有效 (Fail Detection)
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsValidRect(Ts.Engine.CRect2d* rect)
+    internal static unsafe bool IsInvalidRect(Ts.Engine.CRect2d* rect)
     {
         double* bounds = (double*)rect;
-        int isValid;
-        // Despite the method name, the result is true when the box fails this test: a bound beyond
+        int isInvalid;
+        // The result is true when the box fails this test: a bound beyond
         // 1E+20 in magnitude, or min above max by more than 1E-05. A box in range and ordered
         // returns false.
         if (!(Math.Abs(bounds[0]) > 1E+20) && !(Math.Abs(bounds[1]) > 1E+20) && !(Math.Abs(bounds[2]) > 1E+20) && !(Math.Abs(bounds[3]) > 1E+20) && !(bounds[0] > bounds[2] + 1E-05) && !(bounds[1] > bounds[3] + 1E-05))
         {
             // Zero here means the box passed every check.
-            isValid = 0;
+            isInvalid = 0;
         }
         else
         {
-            isValid = 1;
+            isInvalid = 1;
         }
-        return (byte)isValid != 0;
+        return (byte)isInvalid != 0;
     }
 
     internal static unsafe void ResetThreadSplitConfig(CThreadConfigureSplit* config)
     {
     }
 
-    internal static unsafe void ApplyThreadSplitConfig(CThreadConfigureSplit* config)
+    internal static unsafe void ReleaseThreadSplitConfig(CThreadConfigureSplit* config)
     {
         ReleaseThreadParameters((Ts.Thread.CParameters*)config);
     }
@@ -100,7 +100,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void ApplyThreadUnionEnvelope(CThreadUnionEnvelope2d* config)
+    internal static unsafe void ReleaseThreadUnionEnvelope(CThreadUnionEnvelope2d* config)
     {
         ReleaseThreadParameters((Ts.Thread.CParameters*)config);
     }
@@ -886,7 +886,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void ApplyThreadEnvelopeConfig(CThreadConfigureEnvelope2d* config)
+    internal static unsafe void ReleaseThreadEnvelopeConfig(CThreadConfigureEnvelope2d* config)
     {
         ReleaseThreadParameters((Ts.Thread.CParameters*)config);
     }
