@@ -9,10 +9,10 @@ internal static partial class Module1
 {
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe CTsVector* InitVector(CTsVector* p0, CTsPoint* p1);
+    internal static extern unsafe CTsVector* InitVector(CTsVector* vector, CTsPoint* point);
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe CTsVector* InitVector(CTsVector* p0);
+    internal static extern unsafe CTsVector* InitVector(CTsVector* vector);
 
     internal static unsafe void InsertEnvelope2d(std.jk* vector, Ts.Engine.IEnvelope2d** _Val)
     {

@@ -1,4 +1,4 @@
-using fa = std.TStringVector;
+using TStringVector = std.TStringVector;
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
@@ -66,15 +66,15 @@ internal partial class Module1
 				ClearTreeNodes(_Tree, (ra._Node*)*((int*)_Rootnode + 2));
 				_Pnode = (ra._Node*)*(int*)_Rootnode;
 				qq* _Val = (qq*)((byte*)_Rootnode + 16);
-				qq* _Paldest = (qq*)((byte*)_Val + 20);
+				qq* capacity = (qq*)((byte*)_Val + 20);
 				// The string at byte 16 holds its capacity at byte 20 of the value; a capacity of
 				// 8 or more means the text lives in a separate heap block that must be freed
 				// before the node is.
-				if (8 <= *(int*)_Paldest)
+				if (8 <= *(int*)capacity)
 				{
 					delete(*(void**)_Val);
 				}
-				*((int*)_Paldest) = 7;
+				*((int*)capacity) = 7;
 				*((int*)_Val + 4) = 0;
 				*(short*)_Val = 0;
 				// The left link was read into _Pnode before this delete, because the node's memory
@@ -86,10 +86,10 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe qj* IncrementTreeIterator([In] qj* e)
+	internal static unsafe qj* IncrementTreeIterator([In] qj* iterator)
 	{
-		xkv((rd*)(e));
-		return e;
+		xkv((rd*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe StdString* AsStringRef([In] qq* _Val)
@@ -97,18 +97,18 @@ internal partial class Module1
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe qm* CopyTreeRange([In] qo* _Tree, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
+	internal static unsafe qm* CopyTreeRange([In] qo* vector, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)vector + 12), 0, _Iter_cat);
 	}
 
-	internal static unsafe CAsmUnitData* CopyUnitDataRange([In] qp* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
+	internal static unsafe CAsmUnitData* CopyUnitDataRange([In] qp* vector, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag _Iter_cat;
 		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)vector + 12), 0, _Iter_cat);
 	}
 
 	internal static unsafe qq* GetValueAddress([In] qq* _Val)
@@ -124,20 +124,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ClearStringBuffer([In] NativeValueBoxD* _Alval, [In] qq* _Pdest)
 	{
-		qq* _Val = (qq*)((byte*)_Pdest + 20);
-		if (8 <= *(int*)_Val)
+		qq* capacity = (qq*)((byte*)_Pdest + 20);
+		if (8 <= *(int*)capacity)
 		{
 			delete(*(void**)_Pdest);
 		}
-		*((int*)_Val) = 7;
+		*((int*)capacity) = 7;
 		*((int*)_Pdest + 4) = 0;
 		*(short*)_Pdest = 0;
 	}
 
-	internal static unsafe qj* DecrementTreeIterator([In] qj* e)
+	internal static unsafe qj* DecrementTreeIterator([In] qj* iterator)
 	{
-		xlg((rd*)(e));
-		return e;
+		xlg((rd*)(iterator));
+		return iterator;
 	}
 
 	/// <summary>
@@ -251,55 +251,55 @@ internal partial class Module1
 		xly(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* e)
+	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* profile)
 	{
-		xjd((CDrawProfile*)(e));
+		xjd((CDrawProfile*)(profile));
 	}
 
 	/// <summary>
 	/// Both profile kinds run xjf only when xje returns 0; the table form also runs xmh on that
 	/// path, and the xje result is returned in every case.
 	/// </summary>
-	internal static unsafe int UpdateDrawProfileTable([In] CDrawProfileTable* e)
+	internal static unsafe int UpdateDrawProfileTable([In] CDrawProfileTable* profile)
 	{
-		int result = xje((CDrawProfile*)(e));
+		int result = xje((CDrawProfile*)(profile));
 		if (result == 0)
 		{
-			xjf((CDrawProfile*)(e));
-			xmh(e);
+			xjf((CDrawProfile*)(profile));
+			xmh(profile);
 		}
 		return result;
 	}
 
-	internal static unsafe int UpdateDrawProfileVehicle([In] CDrawProfileVehicle* e)
+	internal static unsafe int UpdateDrawProfileVehicle([In] CDrawProfileVehicle* profile)
 	{
-		int result = xje((CDrawProfile*)(e));
+		int result = xje((CDrawProfile*)(profile));
 		if (result == 0)
 		{
-			xjf((CDrawProfile*)(e));
+			xjf((CDrawProfile*)(profile));
 		}
 		return result;
 	}
 
-	internal static unsafe void ReleaseNameTree([In] rj* t)
+	internal static unsafe void ReleaseNameTree([In] rj* tree)
 	{
-		yks((rk*)(t));
+		yks((rk*)(tree));
 	}
 
-	internal static unsafe rl* GetNameTreeSizeInto([In] rk* e, [In] rl* t)
+	internal static unsafe rl* GetNameTreeSizeInto([In] rk* tree, [In] rl* size)
 	{
-		*(int*)t = *((int*)e + 1);
-		return t;
+		*(int*)size = *((int*)tree + 1);
+		return size;
 	}
 
 	internal static unsafe void ResetNameBuffer([In] rm* _Pobj)
 	{
-		rm* _Val = (rm*)((byte*)_Pobj + 20);
-		if (8 <= *(int*)_Val)
+		rm* capacity = (rm*)((byte*)_Pobj + 20);
+		if (8 <= *(int*)capacity)
 		{
 			delete(*(void**)_Pobj);
 		}
-		*((int*)_Val) = 7;
+		*((int*)capacity) = 7;
 		*((int*)_Pobj + 4) = 0;
 		*(short*)_Pobj = 0;
 	}
@@ -308,7 +308,7 @@ internal partial class Module1
 	/// Same walk as ClearTreeNodes for the name tree, whose nodes keep the nil flag at byte 45 and
 	/// the string value at byte 12 instead of 57 and 16.
 	/// </summary>
-	internal static unsafe void DestroyNameTreeNodes([In] rk* e, [In] rq._Node* _Rootnode)
+	internal static unsafe void DestroyNameTreeNodes([In] rk* tree, [In] rq._Node* _Rootnode)
 	{
 		rq._Node* _Pnode;
 
@@ -316,15 +316,15 @@ internal partial class Module1
 		{
 			do
 			{
-				DestroyNameTreeNodes(e, (rq._Node*)*((int*)_Rootnode + 2));
+				DestroyNameTreeNodes(tree, (rq._Node*)*((int*)_Rootnode + 2));
 				_Pnode = (rq._Node*)*(int*)_Rootnode;
 				rm* _Val = (rm*)((byte*)_Rootnode + 12);
-				rm* _Paldest = (rm*)((byte*)_Val + 20);
-				if (8 <= *(int*)_Paldest)
+				rm* capacity = (rm*)((byte*)_Val + 20);
+				if (8 <= *(int*)capacity)
 				{
 					delete(*(void**)_Val);
 				}
-				*((int*)_Paldest) = 7;
+				*((int*)capacity) = 7;
 				*((int*)_Val + 4) = 0;
 				*(short*)_Val = 0;
 				delete(_Rootnode);
@@ -334,14 +334,14 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe rq._Node** GetNameTreeRootPointer([In] rk* e)
+	internal static unsafe rq._Node** GetNameTreeRootPointer([In] rk* tree)
 	{
-		return (rq._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
+		return (rq._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 1);
 	}
 
-	internal static unsafe void ReleaseNameTreeNode([In] rr* e)
+	internal static unsafe void ReleaseNameTreeNode([In] rr* tree)
 	{
-		delete(*((void**)e + 1));
+		delete(*((void**)tree + 1));
 	}
 
 	internal static unsafe StdString* GetNodeNameString([In] rq._Node* _Pnode)
@@ -350,14 +350,14 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsEqualAddress([In] ri* e, [In] ri* _Right)
+	internal static unsafe bool IsEqualAddress([In] ri* iterator, [In] ri* _Right)
 	{
-		return *(int*)e == *(int*)_Right;
+		return *(int*)iterator == *(int*)_Right;
 	}
 
-	internal static unsafe rq._Node* GetNameNodeFromPointer([In] rs* e)
+	internal static unsafe rq._Node* GetNameNodeFromPointer([In] rs* iterator)
 	{
-		return (rq._Node*)(*((int*)e));
+		return (rq._Node*)(*((int*)iterator));
 	}
 
 	internal static unsafe sbyte* GetNameNodeColorFlag([In] rq._Node* _Pnode)
@@ -385,15 +385,15 @@ internal partial class Module1
 		return (rm*)((byte*)_Pnode + 12);
 	}
 
-	internal static unsafe void FreeNameTreeNode([In] rt* e, [In] rq._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeNameTreeNode([In] rt* allocator, [In] rq._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe ri* IncrementNameTreeIterator([In] ri* e)
+	internal static unsafe ri* IncrementNameTreeIterator([In] ri* iterator)
 	{
-		ylm((rs*)(e));
-		return e;
+		ylm((rs*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe sbyte* GetNameNodeIsNilFlag([In] rq._Node* _Pnode)
@@ -408,12 +408,12 @@ internal partial class Module1
 
 	internal static unsafe void ResetNameValueBuffer([In] NativeValueBoxE* _Alval, [In] rm* _Pdest)
 	{
-		rm* _Val = (rm*)((byte*)_Pdest + 20);
-		if (8 <= *(int*)_Val)
+		rm* capacity = (rm*)((byte*)_Pdest + 20);
+		if (8 <= *(int*)capacity)
 		{
 			delete(*(void**)_Pdest);
 		}
-		*((int*)_Val) = 7;
+		*((int*)capacity) = 7;
 		*((int*)_Pdest + 4) = 0;
 		*(short*)_Pdest = 0;
 	}
@@ -423,10 +423,10 @@ internal partial class Module1
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe ri* DecrementNameTreeIterator([In] ri* e)
+	internal static unsafe ri* DecrementNameTreeIterator([In] ri* iterator)
 	{
-		ylx((rs*)(e));
-		return e;
+		ylx((rs*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe void CopyNameValue([In] NativeValueBoxE* _Alval, [In] rm* _Pdest, [In] rm* _Src)
@@ -434,101 +434,101 @@ internal partial class Module1
 		ymb(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe CAtRevitGuiModel* ResetModelFields([In] CAtRevitGuiModel* t)
+	internal static unsafe CAtRevitGuiModel* ResetModelFields([In] CAtRevitGuiModel* model)
 	{
-		*(int*)t = 0;
-		*((int*)(t) + 1) = 0;
-		*((int*)(t) + 2) = 0;
-		return t;
+		*(int*)model = 0;
+		*((int*)(model) + 1) = 0;
+		*((int*)(model) + 2) = 0;
+		return model;
 	}
 
 	/// <summary>
 	/// Copies the detail fields field by field rather than the whole block; the first int, ints 7
-	/// and 29-31 and doubles 13-14 and 27-28 are left as they were in e.
+	/// and 29-31 and doubles 13-14 and 27-28 are left as they were in target.
 	/// </summary>
-	internal static unsafe CAsmUnitDrawDetails* CopyUnitDrawDetails([In] CAsmUnitDrawDetails* e, [In] CAsmUnitDrawDetails* t)
+	internal static unsafe CAsmUnitDrawDetails* CopyUnitDrawDetails([In] CAsmUnitDrawDetails* target, [In] CAsmUnitDrawDetails* source)
 	{
-		*((int*)(e) + 1) = *((int*)(t) + 1);
-		*((int*)(e) + 2) = *((int*)(t) + 2);
-		*((int*)(e) + 3) = *((int*)(t) + 3);
-		*((int*)(e) + 4) = *((int*)(t) + 4);
-		*((int*)(e) + 5) = *((int*)(t) + 5);
-		*((int*)(e) + 6) = *((int*)(t) + 6);
-		*((double*)(e) + 4) = *((double*)(t) + 4);
-		*((double*)(e) + 5) = *((double*)(t) + 5);
-		*((double*)(e) + 6) = *((double*)(t) + 6);
-		*((double*)(e) + 7) = *((double*)(t) + 7);
-		*((double*)(e) + 8) = *((double*)(t) + 8);
-		*((double*)(e) + 9) = *((double*)(t) + 9);
-		*((double*)(e) + 10) = *((double*)(t) + 10);
-		*((double*)(e) + 11) = *((double*)(t) + 11);
-		*((double*)(e) + 12) = *((double*)(t) + 12);
-		*((int*)(e) + 26) = *((int*)(t) + 26);
-		*((int*)(e) + 27) = *((int*)(t) + 27);
-		*((int*)(e) + 28) = *((int*)(t) + 28);
-		*((double*)(e) + 15) = *((double*)(t) + 15);
-		*((double*)(e) + 16) = *((double*)(t) + 16);
-		*((double*)(e) + 17) = *((double*)(t) + 17);
-		*((double*)(e) + 18) = *((double*)(t) + 18);
-		*((double*)(e) + 19) = *((double*)(t) + 19);
-		*((double*)(e) + 20) = *((double*)(t) + 20);
-		*((double*)(e) + 21) = *((double*)(t) + 21);
-		*((double*)(e) + 22) = *((double*)(t) + 22);
-		*((double*)(e) + 23) = *((double*)(t) + 23);
-		*((double*)(e) + 24) = *((double*)(t) + 24);
-		*((double*)(e) + 25) = *((double*)(t) + 25);
-		*((double*)(e) + 26) = *((double*)(t) + 26);
-		*((int*)(e) + 54) = *((int*)(t) + 54);
-		*((int*)(e) + 55) = *((int*)(t) + 55);
-		*((int*)(e) + 56) = *((int*)(t) + 56);
-		*((int*)(e) + 57) = *((int*)(t) + 57);
-		*((double*)(e) + 29) = *((double*)(t) + 29);
-		return e;
+		*((int*)(target) + 1) = *((int*)(source) + 1);
+		*((int*)(target) + 2) = *((int*)(source) + 2);
+		*((int*)(target) + 3) = *((int*)(source) + 3);
+		*((int*)(target) + 4) = *((int*)(source) + 4);
+		*((int*)(target) + 5) = *((int*)(source) + 5);
+		*((int*)(target) + 6) = *((int*)(source) + 6);
+		*((double*)(target) + 4) = *((double*)(source) + 4);
+		*((double*)(target) + 5) = *((double*)(source) + 5);
+		*((double*)(target) + 6) = *((double*)(source) + 6);
+		*((double*)(target) + 7) = *((double*)(source) + 7);
+		*((double*)(target) + 8) = *((double*)(source) + 8);
+		*((double*)(target) + 9) = *((double*)(source) + 9);
+		*((double*)(target) + 10) = *((double*)(source) + 10);
+		*((double*)(target) + 11) = *((double*)(source) + 11);
+		*((double*)(target) + 12) = *((double*)(source) + 12);
+		*((int*)(target) + 26) = *((int*)(source) + 26);
+		*((int*)(target) + 27) = *((int*)(source) + 27);
+		*((int*)(target) + 28) = *((int*)(source) + 28);
+		*((double*)(target) + 15) = *((double*)(source) + 15);
+		*((double*)(target) + 16) = *((double*)(source) + 16);
+		*((double*)(target) + 17) = *((double*)(source) + 17);
+		*((double*)(target) + 18) = *((double*)(source) + 18);
+		*((double*)(target) + 19) = *((double*)(source) + 19);
+		*((double*)(target) + 20) = *((double*)(source) + 20);
+		*((double*)(target) + 21) = *((double*)(source) + 21);
+		*((double*)(target) + 22) = *((double*)(source) + 22);
+		*((double*)(target) + 23) = *((double*)(source) + 23);
+		*((double*)(target) + 24) = *((double*)(source) + 24);
+		*((double*)(target) + 25) = *((double*)(source) + 25);
+		*((double*)(target) + 26) = *((double*)(source) + 26);
+		*((int*)(target) + 54) = *((int*)(source) + 54);
+		*((int*)(target) + 55) = *((int*)(source) + 55);
+		*((int*)(target) + 56) = *((int*)(source) + 56);
+		*((int*)(target) + 57) = *((int*)(source) + 57);
+		*((double*)(target) + 29) = *((double*)(source) + 29);
+		return target;
 	}
 
-	internal static unsafe void ReleaseSetTree([In] rw* e)
+	internal static unsafe void ReleaseSetTree([In] rw* tree)
 	{
-		zil((rx*)(e));
+		zil((rx*)(tree));
 	}
 
-	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
+	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPath)
 	{
-		ysa((CAtRevitGuiModel*)*(int*)(e), dbPath);
+		ysa((CAtRevitGuiModel*)*(int*)(presenter), dbPath);
 	}
 
-	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* e, [In] StdString* dbPass)
+	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPass)
 	{
-		ysb((CAtRevitGuiModel*)*(int*)(e), dbPass);
-	}
-
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
-	{
-		return ysi((CAtRevitGuiModel*)*(int*)(e), vehicle, library, vehicleData);
+		ysb((CAtRevitGuiModel*)*(int*)(presenter), dbPass);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
+	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
 	{
-		return ysj((CAtRevitGuiModel*)*(int*)(e), vehicle, library, unitIndex, unitData);
+		return ysi((CAtRevitGuiModel*)*(int*)(presenter), vehicle, library, vehicleData);
 	}
 
-	internal static unsafe StdString* AppendCharToString([In] StdString* e, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
 	{
-		return qky(e, 1, _Ch);
+		return ysj((CAtRevitGuiModel*)*(int*)(presenter), vehicle, library, unitIndex, unitData);
 	}
 
-	internal static unsafe ry* ReadTreeSizeInto([In] rx* e, [In] ry* t)
+	internal static unsafe StdString* AppendCharToString([In] StdString* text, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
 	{
-		*(int*)(t) = *((int*)(e) + 1);
-		return t;
+		return qky(text, 1, _Ch);
+	}
+
+	internal static unsafe ry* ReadTreeSizeInto([In] rx* tree, [In] ry* size)
+	{
+		*(int*)(size) = *((int*)(tree) + 1);
+		return size;
 	}
 
 	/// <summary>
 	/// Same walk for the set tree, whose nodes hold no string, so each node is deleted directly;
 	/// the nil flag here is at byte 21.
 	/// </summary>
-	internal static unsafe void DestroySetNodes([In] rx* e, [In] sb._Node* _Rootnode)
+	internal static unsafe void DestroySetNodes([In] rx* tree, [In] sb._Node* _Rootnode)
 	{
 		sb._Node* _Pnode;
 
@@ -536,7 +536,7 @@ internal partial class Module1
 		{
 			do
 			{
-				DestroySetNodes(e, (sb._Node*)*((int*)_Rootnode + 2));
+				DestroySetNodes(tree, (sb._Node*)*((int*)_Rootnode + 2));
 				_Pnode = (sb._Node*)*(int*)_Rootnode;
 				delete(_Rootnode);
 				_Rootnode = _Pnode;
@@ -549,19 +549,19 @@ internal partial class Module1
 	/// The head's right link, one of the two extreme-node links kept in the head alongside the
 	/// root.
 	/// </summary>
-	internal static unsafe sb._Node** GetSetHeadRightLink([In] rx* e)
+	internal static unsafe sb._Node** GetSetHeadRightLink([In] rx* tree)
 	{
-		return (sb._Node**)(*(int*)((byte*)(e) + 4) + 4 * 2);
+		return (sb._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 2);
 	}
 
-	internal static unsafe sb._Node** GetSetHeadLeftLink([In] rx* e)
+	internal static unsafe sb._Node** GetSetHeadLeftLink([In] rx* tree)
 	{
-		return (sb._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
+		return (sb._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 1);
 	}
 
-	internal static unsafe void ReleaseSetHead([In] sc* e)
+	internal static unsafe void ReleaseSetHead([In] sc* tree)
 	{
-		delete((void*)*((int*)(e) + 1));
+		delete((void*)*((int*)(tree) + 1));
 	}
 
 	internal static unsafe int* GetSetNodeValueAddress([In] sb._Node* _Pnode)
@@ -570,14 +570,14 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsSetIteratorEqual([In] rv* e, [In] rv* _Right)
+	internal static unsafe bool IsSetIteratorEqual([In] rv* iterator, [In] rv* _Right)
 	{
-		return *(int*)(e) == *(int*)(_Right);
+		return *(int*)(iterator) == *(int*)(_Right);
 	}
 
-	internal static unsafe sb._Node* GetSetNodeFromPointer([In] sd* e)
+	internal static unsafe sb._Node* GetSetNodeFromPointer([In] sd* iterator)
 	{
-		return (sb._Node*)*(int*)(e);
+		return (sb._Node*)*(int*)(iterator);
 	}
 
 	internal static unsafe sbyte* GetSetNodeIsNilFlag([In] sb._Node* _Pnode)
@@ -600,15 +600,15 @@ internal partial class Module1
 		return (sb._Node**)_Pnode + 2;
 	}
 
-	internal static unsafe void FreeSetNode([In] se* e, [In] sb._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeSetNode([In] se* allocator, [In] sb._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe rv* IncrementSetIterator([In] rv* e)
+	internal static unsafe rv* IncrementSetIterator([In] rv* iterator)
 	{
-		zjf((sd*)(e));
-		return e;
+		zjf((sd*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe sbyte* GetSetNodeColorFlag([In] sb._Node* _Pnode)
@@ -621,10 +621,10 @@ internal partial class Module1
 		return (int*)(_Val);
 	}
 
-	internal static unsafe rv* DecrementSetIterator([In] rv* e)
+	internal static unsafe rv* DecrementSetIterator([In] rv* iterator)
 	{
-		zjo((sd*)(e));
-		return e;
+		zjo((sd*)(iterator));
+		return iterator;
 	}
 
 	/// <summary>
@@ -659,169 +659,169 @@ internal partial class Module1
 	/// The view keeps its presenter pointer at byte 4, and every notification and setting below is
 	/// forwarded through it, so that slot must be set before any dialog event arrives.
 	/// </summary>
-	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* view)
 	{
-		zhw((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		zhw((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* view)
 	{
-		zhx((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		zhx((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* view)
 	{
-		zhy((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		zhy((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* view)
 	{
-		zhz((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		zhz((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* view)
 	{
-		zia((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		zia((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* view)
 	{
-		zib((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		zib((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
 	/// <summary>
 	/// Byte 8 of the view holds a GC handle to the managed dialog view; these list setters fail if
 	/// that handle was freed or never given a target.
 	/// </summary>
-	internal static unsafe void SetViewGroupList(CAtRevitGuiView* e, fa* inGroupList)
+	internal static unsafe void SetViewGroupList(CAtRevitGuiView* view, TStringVector* inGroupList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetGroupListToDialog(inGroupList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetGroupListToDialog(inGroupList);
 	}
 
-	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* e, fa* inList)
+	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetTypeIdListToDialog(inList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetTypeIdListToDialog(inList);
 	}
 
-	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* e, fa* inList)
+	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeListToDialog(inList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeListToDialog(inList);
 	}
 
-	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* e, fa* inList)
+	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeIdListToDialog(inList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeIdListToDialog(inList);
 	}
 
-	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* e, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
+	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* view, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
 	{
-		zif((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unitCode);
+		zif((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unitCode);
 	}
 
-	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* e, StdString* vehicle, StdString* library, CAssembly* vehicleData)
+	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* view, StdString* vehicle, StdString* library, CAssembly* vehicleData)
 	{
-		ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, vehicleData);
+		ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, vehicleData);
 	}
 
-	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* e, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
+	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* view, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
 	{
-		ValidateUnitIndexAndDetails((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unit, unitData);
+		ValidateUnitIndexAndDetails((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unit, unitData);
 	}
 
-	internal static unsafe void SetViewDbPath(CAtRevitGuiView* e, StdString* dbPath)
+	internal static unsafe void SetViewDbPath(CAtRevitGuiView* view, StdString* dbPath)
 	{
-		SetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dbPath);
+		SetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPath);
 	}
 
-	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* e, StdString* dbPass)
+	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* view, StdString* dbPass)
 	{
-		SetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dbPass);
+		SetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPass);
 	}
 
-	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* e, StdString* helpFile)
+	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* view, StdString* helpFile)
 	{
-		zhu((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), helpFile);
+		zhu((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), helpFile);
 	}
 
-	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* e, int* dialogId, int* helpId)
+	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* view, int* dialogId, int* helpId)
 	{
-		zhv((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dialogId, helpId);
+		zhv((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dialogId, helpId);
 	}
 
-	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* e, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
+	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* view, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
 	{
-		zig((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
+		zig((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
 	}
 
-	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* e, StdString* vehicle, StdString* library, StdString* infoTag)
+	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* view, StdString* vehicle, StdString* library, StdString* infoTag)
 	{
-		zii((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, infoTag);
+		zii((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, infoTag);
 	}
 
-	internal static unsafe void OpenViewUrl(CAtRevitGuiView* e, StdString* urlTag, StdString* strUrl)
+	internal static unsafe void OpenViewUrl(CAtRevitGuiView* view, StdString* urlTag, StdString* strUrl)
 	{
-		zij((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), urlTag, strUrl);
+		zij((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), urlTag, strUrl);
 	}
 
 	[System.Security.SecuritySafeCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe sg* AllocateViewHandle(sg* e)
+	internal static unsafe sg* AllocateViewHandle(sg* handle)
 	{
 		IntPtr _VoidPtr = (IntPtr)GCHandle.Alloc(null);
-		*(int*)e = (int)_VoidPtr.ToPointer();
-		return e;
+		*(int*)handle = (int)_VoidPtr.ToPointer();
+		return handle;
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe void FreeViewHandle(sg* e)
+	internal static unsafe void FreeViewHandle(sg* handle)
 	{
 		// After Free the slot is zeroed so the stale handle value is not reused.
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
 		_GcHandle.Free();
-		*(int*)e = 0;
+		*(int*)handle = 0;
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe sg* SetViewHandleTarget(sg* e, AtRevitGuiWrapper.CAtRevitGuiViewRef t)
+	internal static unsafe sg* SetViewHandleTarget(sg* handle, AtRevitGuiWrapper.CAtRevitGuiViewRef view)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
-		_GcHandle.Target = t;
-		return e;
+		_GcHandle.Target = view;
+		return handle;
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(sg* e)
+	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(sg* handle)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
 		return (AtRevitGuiWrapper.CAtRevitGuiViewRef)_GcHandle.Target;
 	}
 
-	internal static unsafe void ClearTransactionHandle([In] CAtRevitApp* e)
+	internal static unsafe void ClearTransactionHandle([In] CAtRevitApp* app)
 	{
 		// The transaction handle sits at byte 32 of the app object; clearing sets its target to
 		// null but keeps the handle itself allocated.
-		SetTransactionHandleTarget((nw*)((byte*)e + 32), null);
+		SetTransactionHandleTarget((nw*)((byte*)app + 32), null);
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe nw* SetTransactionHandleTarget(nw* e, Autodesk.Revit.DB.Transaction t)
+	internal static unsafe nw* SetTransactionHandleTarget(nw* handle, Autodesk.Revit.DB.Transaction transaction)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
-		_GcHandle.Target = t;
-		return e;
+		_GcHandle.Target = transaction;
+		return handle;
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(nw* e)
+	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(nw* handle)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
 		return (Autodesk.Revit.DB.Transaction)_GcHandle.Target;
 	}
@@ -864,30 +864,30 @@ internal partial class Module1
 	/// <summary>
 	/// Passes the director ID stored in the fifth int, at byte 16, to SetCommandNumber.
 	/// </summary>
-	internal static unsafe void DisposeDirectorBase([In] CTsDirectorBase* e)
+	internal static unsafe void DisposeDirectorBase([In] CTsDirectorBase* director)
 	{
-		int directorID = *((int*)e + 4);
+		int directorID = *((int*)director + 4);
 		SetCommandNumber(aaam(), directorID);
 	}
 
-	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* e)
+	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* error)
 	{
-		abml((exception*)(e));
+		abml((exception*)(error));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsFunctionNotEmpty([In] function_base* f, boost.detail.function.useless_clear_type* unused)
+	internal static unsafe bool IsFunctionNotEmpty([In] function_base* function, boost.detail.function.useless_clear_type* unused)
 	{
 		// Returns true when the stored function pointer is nonzero, that is when the function is
 		// not empty.
-		return *(int*)f != 0;
+		return *(int*)function != 0;
 	}
 
 	/// <summary>
 	/// A capacity of 8 or more at byte 20 means the prompt text is on the heap behind the stored
 	/// pointer; otherwise the characters are inline at the start of the string.
 	/// </summary>
-	internal static unsafe void SetEventPickPrompt([In] CTsEvent* e, [In] StdString* pickPrompt)
+	internal static unsafe void SetEventPickPrompt([In] CTsEvent* evt, [In] StdString* pickPrompt)
 	{
 		char* _Ptr;
 
@@ -899,15 +899,15 @@ internal partial class Module1
 		{
 			_Ptr = (char*)pickPrompt;
 		}
-		abom((NarrowString*)((byte*)e + 144), _Ptr);
+		abom((NarrowString*)((byte*)evt + 144), _Ptr);
 	}
 
 	/// <summary>
 	/// The event state lives in the 102nd int, at byte 404, and 2 is the value this routine writes
 	/// for an active event.
 	/// </summary>
-	internal static unsafe void MarkEventStateActive([In] CTsEvent* e)
+	internal static unsafe void MarkEventStateActive([In] CTsEvent* evt)
 	{
-		*((int*)e + 101) = 2;
+		*((int*)evt + 101) = 2;
 	}
 }

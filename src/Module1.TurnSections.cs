@@ -335,19 +335,19 @@ internal partial class Module1 {
     /// range does nothing.
     /// </summary>
     unsafe internal static void DestroyPositionRange(std.PositionListVector* self, std.VehiclePositionVector* _First, std.VehiclePositionVector* _Last) {
-        std.VehiclePositionVector* p = _First;
+        std.VehiclePositionVector* current = _First;
         if ((nint)_First != (nint)_Last) {
             do {
-                if (*(int*)p != 0) {
-                    OrphanAll((std._Container_base0*)p);
-                    delete((void*)(*(int*)p));
+                if (*(int*)current != 0) {
+                    OrphanAll((std._Container_base0*)current);
+                    delete((void*)(*(int*)current));
                 }
-                *(int*)p = 0;
-                *(int*)((nint)p + 4) = 0;
-                *(int*)((nint)p + 8) = 0;
-                p = (std.VehiclePositionVector*)((nint)p + 16);
+                *(int*)current = 0;
+                *(int*)((nint)current + 4) = 0;
+                *(int*)((nint)current + 8) = 0;
+                current = (std.VehiclePositionVector*)((nint)current + 16);
             }
-            while ((nint)p != (nint)_Last);
+            while ((nint)current != (nint)_Last);
         }
     }
     unsafe internal static void DeallocatePositionBuffer(std.PositionListAllocator* self, std.VehiclePositionVector* _Ptr, uint count) => delete((void*)_Ptr);
@@ -355,25 +355,25 @@ internal partial class Module1 {
     /// Copies whole 24-byte points forward one at a time and returns one past the last point
     /// written. Elements that already sit at their own destination are skipped. The y value is read
     /// through the fixed distance between the source and destination ranges, which gives the same
-    /// address as p1 + 8.
+    /// address as source + 8.
     /// </summary>
     unsafe internal static CTsPoint* CopyPointRange(CTsPoint* _First, CTsPoint* _Last, CTsPoint* _Dest) {
-        CTsPoint* p = _Dest;
-        CTsPoint* p1 = _First;
-        if ((nint)p1 != (nint)_Last) {
+        CTsPoint* target = _Dest;
+        CTsPoint* source = _First;
+        if ((nint)source != (nint)_Last) {
             int offset = (int)((nint)_First - (nint)_Dest);
             do {
-                if ((nint)p != (nint)p1) {
-                    *(double*)p = *(double*)p1;
-                    *(double*)((nint)p + 8) = *(double*)((nint)p + offset + 8);
-                    *(double*)((nint)p + 16) = *(double*)((nint)p1 + 16);
+                if ((nint)target != (nint)source) {
+                    *(double*)target = *(double*)source;
+                    *(double*)((nint)target + 8) = *(double*)((nint)target + offset + 8);
+                    *(double*)((nint)target + 16) = *(double*)((nint)source + 16);
                 }
-                p = (CTsPoint*)((nint)p + 24);
-                p1 = (CTsPoint*)((nint)p1 + 24);
+                target = (CTsPoint*)((nint)target + 24);
+                source = (CTsPoint*)((nint)source + 24);
             }
-            while ((nint)p1 != (nint)_Last);
+            while ((nint)source != (nint)_Last);
         }
-        return p;
+        return target;
     }
     unsafe internal static CTsPoint* CopyPointsToBuffer(std.PointVector* self, CTsPoint* _First, CTsPoint* _Last, CTsPoint* _Ptr) {
         std._Nonscalar_ptr_iterator_tag _Hint = default(std._Nonscalar_ptr_iterator_tag);
@@ -388,7 +388,7 @@ internal partial class Module1 {
     /// stays false and the finally block hands the slot back.
     /// </summary>
     unsafe internal static void ConstructPoint(std.PointAllocator* _Alval, CTsPoint* _Pdest, CTsPoint* _Src) {
-        CTsPoint* pPtr = _Pdest;
+        CTsPoint* saved = _Pdest;
         bool constructed = false;
         try {
             if (_Pdest != null) {
@@ -400,7 +400,7 @@ internal partial class Module1 {
         }
         finally {
             if (!constructed) {
-                delete((void*)pPtr, (void*)_Pdest);
+                delete((void*)saved, (void*)_Pdest);
             }
         }
     }

@@ -396,14 +396,14 @@ internal partial class Module1
     {
         // The byte length is rounded down to whole 4-byte elements. memmove allows the ranges to
         // overlap. Returns one past the last written element.
-        uint num = (uint)((((int)last - (int)first) >> 2) * 4);
-        return (int*)((byte*)memmove((void*)dest, (void*)first, num) + (int)num);
+        uint byteCount = (uint)((((int)last - (int)first) >> 2) * 4);
+        return (int*)((byte*)memmove((void*)dest, (void*)first, byteCount) + (int)byteCount);
     }
 
     internal static unsafe Ts.Engine.CPoint2d** CopyPointerRange(std.PointerVector* pointerVector, Ts.Engine.CPoint2d** first, Ts.Engine.CPoint2d** last, Ts.Engine.CPoint2d** dest)
     {
-        uint num = (uint)((((int)last - (int)first) >> 2) * 4);
-        return (Ts.Engine.CPoint2d**)((byte*)memmove((void*)dest, (void*)first, num) + (int)num);
+        uint byteCount = (uint)((((int)last - (int)first) >> 2) * 4);
+        return (Ts.Engine.CPoint2d**)((byte*)memmove((void*)dest, (void*)first, byteCount) + (int)byteCount);
     }
 
     internal static unsafe Ts.Engine.CPoint2d* CopyPoint2dRange(std.PathFragment* pointVector, Ts.Engine.CPoint2d* first, Ts.Engine.CPoint2d* last, Ts.Engine.CPoint2d* dest)
@@ -413,8 +413,8 @@ internal partial class Module1
 
     internal static unsafe byte* CopyByteRange(std.ByteVector* byteVector, byte* first, byte* last, byte* dest)
     {
-        uint num = (uint)((int)last - (int)first);
-        return (byte*)((byte*)memmove((void*)dest, (void*)first, num) + (int)num);
+        uint byteCount = (uint)((int)last - (int)first);
+        return (byte*)((byte*)memmove((void*)dest, (void*)first, byteCount) + (int)byteCount);
     }
 
     internal static unsafe std.PathFragment* MovePoint2dVectorElements(std.PathFragment* first, std.PathFragment* last, std.PathFragment* dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -776,16 +776,16 @@ internal partial class Module1
         // Half the clearance is used, clamped to at least zero. Example: a clearance of 0.6 gives
         // 0.3.
         double halfClearance = clearance * 0.5;
-        double current;
+        double clampedHalfClearance;
         if (0.0 > halfClearance)
         {
-            current = 0.0;
+            clampedHalfClearance = 0.0;
         }
         else
         {
-            current = halfClearance;
+            clampedHalfClearance = halfClearance;
         }
-        values[1] = current;
+        values[1] = clampedHalfClearance;
         *(bool*)(flags + 33) = isTwoSideMode;
         values[2] = tolerance;
         if (isHighQuality)
@@ -797,31 +797,31 @@ internal partial class Module1
         {
             *(sbyte*)(flags + 32) = 0;
         }
-        double current2;
+        double step;
         // The step is floored at 0.01. That bounds the divisions below and keeps the step count
         // finite.
         if (values[2] > 0.01)
         {
-            current2 = values[2];
+            step = values[2];
         }
         else
         {
-            current2 = 0.01;
+            step = 0.01;
         }
-        values[2] = current2;
-        double current3;
-        if (current > 0.0)
+        values[2] = step;
+        double positiveHalfClearance;
+        if (clampedHalfClearance > 0.0)
         {
-            current3 = current;
+            positiveHalfClearance = clampedHalfClearance;
         }
         else
         {
-            current3 = 0.0;
+            positiveHalfClearance = 0.0;
         }
         // Both stored values are expressed in step units. Example: tolerance 0.3 and
         // half-clearance 0.3 in high quality give step 0.1, ratio 3 and ratio 3.
-        values[0] = tolerance / current2;
-        values[1] = current3 / current2;
+        values[0] = tolerance / step;
+        values[1] = positiveHalfClearance / step;
     }
 
     internal static unsafe int* GetSweepEnvelopeCountField(Ts.Engine.CSweepEnvelope2d* envelope2d)
@@ -843,36 +843,35 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void local_RemoveSamePoint(Ts.Engine.CPoint2d* pList, int* pointNum)
     {
-        int pointNum2 = *pointNum;
-        if (pointNum2 >= 2)
+        int count = *pointNum;
+        if (count >= 2)
         {
-            int num = pointNum2;
             *pointNum = 1;
-            double* first = (double*)pList;
-            // first is the last kept point and last is the candidate under test; records are 24
+            double* kept = (double*)pList;
+            // kept is the last kept point and candidate is the point under test; records are 24
             // bytes apart.
-            double* last = (double*)((byte*)pList + 24);
-            if (1 < num)
+            double* candidate = (double*)((byte*)pList + 24);
+            if (1 < count)
             {
-                int num2 = num - 1;
+                int remaining = count - 1;
                 do
                 {
-                    if (Math.Abs(first[0] - last[0]) > 1E-05 || Math.Abs(first[1] - last[1]) > 1E-05)
+                    if (Math.Abs(kept[0] - candidate[0]) > 1E-05 || Math.Abs(kept[1] - candidate[1]) > 1E-05)
                     {
-                        first = (double*)((byte*)first + 24);
-                        if (first != last)
+                        kept = (double*)((byte*)kept + 24);
+                        if (kept != candidate)
                         {
                             // Only X and Y are moved down; the flag bytes of the kept slot stay as
                             // they were.
-                            first[0] = last[0];
-                            first[1] = last[1];
+                            kept[0] = candidate[0];
+                            kept[1] = candidate[1];
                         }
                         *pointNum = *pointNum + 1;
                     }
-                    last = (double*)((byte*)last + 24);
-                    num2--;
+                    candidate = (double*)((byte*)candidate + 24);
+                    remaining--;
                 }
-                while (num2 != 0);
+                while (remaining != 0);
             }
         }
     }
