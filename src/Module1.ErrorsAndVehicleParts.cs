@@ -64,7 +64,7 @@ partial class Module1
     internal static unsafe void DestroyStrings(std.NodeAllocator* allocator, std.StdString* _First, std.StdString* _Last)
     {
         std.StdString* current = _First;
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
@@ -81,7 +81,7 @@ partial class Module1
                 // Each string takes 28 bytes. An empty range [_First, _Last) does nothing.
                 current = (std.StdString*)((nint)current + 28);
             }
-            while ((nint)current != (nint)_Last);
+            while (current != _Last);
         }
     }
 
@@ -208,7 +208,7 @@ partial class Module1
         {
             inside = 0;
         }
-        if ((byte)inside != 0)
+        if (inside != 0)
         {
             // The index is taken before the capacity step. The copy then finds the source from the
             // list start as it stands after qve. For example, a value 72 bytes past the start is
@@ -243,7 +243,7 @@ partial class Module1
     {
         // An empty range copies nothing and returns _Dest unchanged. Otherwise the result points
         // one past the last error written.
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
@@ -256,7 +256,7 @@ partial class Module1
                 _Dest = (Ts.CError*)((nint)_Dest + 36);
                 _First = (Ts.CError*)((nint)_First + 36);
             }
-            while ((nint)_First != (nint)_Last);
+            while (_First != _Last);
         }
         return _Dest;
     }
@@ -510,7 +510,6 @@ partial class Module1
     internal static unsafe void ConstructMapValueAt(std.OptionalValue* allocator, std.MapValue* _Ptr, std.MapValue* _Val)
     {
         std.StdString* text;
-        std.MapValue* target = _Ptr;
         bool constructed = false;
         try
         {
@@ -532,7 +531,7 @@ partial class Module1
             // inside the try throws.
             if (!constructed)
             {
-                delete((void*)target, (void*)_Ptr);
+                delete((void*)_Ptr, (void*)_Ptr);
             }
         }
     }
@@ -577,7 +576,7 @@ partial class Module1
         *(int*)((nint)axle + 16) = axleGroupIndex;
         CTsPoint* position = (CTsPoint*)((nint)axle + 24);
         // The position copy is skipped when center already points at this field.
-        if ((nint)position != (nint)center)
+        if (position != center)
         {
             *(double*)position = *(double*)center;
             *(double*)((nint)position + 8) = *(double*)((nint)center + 8);
@@ -614,7 +613,7 @@ partial class Module1
         *(sbyte*)((nint)axleGroup + 12) = (sbyte)valid;
         *(int*)((nint)axleGroup + 16) = axleGroupIndex;
         CTsPoint* position = (CTsPoint*)((nint)axleGroup + 24);
-        if ((nint)position != (nint)center)
+        if (position != center)
         {
             *(double*)position = *(double*)center;
             *(double*)((nint)position + 8) = *(double*)((nint)center + 8);
@@ -760,7 +759,7 @@ partial class Module1
         *(sbyte*)((nint)tire + 12) = (sbyte)valid;
         *(int*)((nint)tire + 16) = axleGroupIndex;
         CTsPoint* position = (CTsPoint*)((nint)tire + 24);
-        if ((nint)position != (nint)center)
+        if (position != center)
         {
             *(double*)position = *(double*)center;
             *(double*)((nint)position + 8) = *(double*)((nint)center + 8);
@@ -821,7 +820,7 @@ partial class Module1
         {
             inside = 0;
         }
-        if ((byte)inside != 0)
+        if (inside != 0)
         {
             // Same rule as for errors, with 8-byte elements. A value 16 bytes past the start is
             // index 2, and it is read again from the list start after qfk has run.
@@ -832,7 +831,6 @@ partial class Module1
             }
             double* source = (double*)(index * 8 + *(int*)list);
             double* target = (double*)*(int*)((nint)list + 4);
-            double* saved = target;
             bool constructed = false;
             try
             {
@@ -849,7 +847,7 @@ partial class Module1
                 // The flag is set only after the copy, so the delete runs only if the copy throws.
                 if (!constructed)
                 {
-                    delete((void*)saved, (void*)target);
+                    delete((void*)target, (void*)target);
                 }
             }
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 8;
@@ -861,7 +859,6 @@ partial class Module1
                 qfk(list, 1u);
             }
             void* slot = (void*)*(int*)((nint)list + 4);
-            double* saved = (double*)slot;
             bool constructed = false;
             try
             {
@@ -875,7 +872,7 @@ partial class Module1
             {
                 if (!constructed)
                 {
-                    delete((void*)saved, slot);
+                    delete(slot, slot);
                 }
             }
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 8;

@@ -172,7 +172,7 @@ internal static partial class Module1
     internal static unsafe void DestroyVectorBlocks(std.jl* vector, std.jm* _First, std.jm* _Last)
     {
         std.jm* current = _First;
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
@@ -186,7 +186,7 @@ internal static partial class Module1
                 *(int*)((nint)current + 4) = 0;
                 *(int*)((nint)current + 8) = 0;
                 current = (std.jm*)((nint)current + 16);
-            } while ((nint)current != (nint)_Last);
+            } while (current != _Last);
         }
     }
 
@@ -373,14 +373,14 @@ internal static partial class Module1
 
     internal static unsafe std.jm* MoveVectorBlocks(std.jm* _First, std.jm* _Last, std.jm* _Dest, std._Nonscalar_ptr_iterator_tag tag)
     {
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             std.jm* source = _First;
             do
             {
                 // Moving a block onto itself is skipped, which would otherwise free its storage
                 // and then copy the freed pointer.
-                if ((nint)_Dest != (nint)source)
+                if (_Dest != source)
                 {
                     // The destination's old storage is freed first, or it would leak when
                     // overwritten.
@@ -406,7 +406,7 @@ internal static partial class Module1
 
                 _Dest = (std.jm*)((nint)_Dest + 16);
                 source = (std.jm*)((nint)source + 16);
-            } while ((nint)source != (nint)_Last);
+            } while (source != _Last);
         }
 
         // One past the last moved block.
@@ -415,7 +415,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyErrorRange(Ts.CError* _First, Ts.CError* _Last, std.StreamState* _Al, std._Nonscalar_ptr_iterator_tag tag)
     {
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
@@ -432,7 +432,7 @@ internal static partial class Module1
                 *(short*)message = 0;
                 // Error records are 36 bytes each, with the message string at offset 8.
                 _First = (Ts.CError*)((nint)_First + 36);
-            } while ((nint)_First != (nint)_Last);
+            } while (_First != _Last);
         }
     }
 
@@ -452,7 +452,7 @@ internal static partial class Module1
     internal static unsafe void MoveAssignVectorBlock(std.jm* block, std.jm* _Right)
     {
         // Self-assignment is skipped, because freeing first would destroy the data being moved.
-        if ((nint)block != (nint)_Right)
+        if (block != _Right)
         {
             if (*(int*)block != 0)
             {
@@ -696,7 +696,7 @@ internal static partial class Module1
         CTsPoint* sourcePoint = (CTsPoint*)((nint)source + 8);
         CTsPoint* targetPoint = (CTsPoint*)((nint)target + 8);
         // The point copy is skipped when source and target are the same record.
-        if ((nint)targetPoint != (nint)sourcePoint)
+        if (targetPoint != sourcePoint)
         {
             *(double*)targetPoint = *(double*)sourcePoint;
             *(double*)((nint)targetPoint + 8) = *(double*)((nint)sourcePoint + 8);
@@ -835,12 +835,12 @@ internal static partial class Module1
 
     internal static unsafe std.ix* MoveVectorBlockRange(std.ix* _First, std.ix* _Last, std.ix* _Dest, std._Nonscalar_ptr_iterator_tag tag)
     {
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             std.ix* source = _First;
             do
             {
-                if ((nint)_Dest != (nint)source)
+                if (_Dest != source)
                 {
                     if (*(int*)_Dest != 0)
                     {
@@ -862,7 +862,7 @@ internal static partial class Module1
 
                 _Dest = (std.ix*)((nint)_Dest + 16);
                 source = (std.ix*)((nint)source + 16);
-            } while ((nint)source != (nint)_Last);
+            } while (source != _Last);
         }
 
         return _Dest;

@@ -12,7 +12,7 @@ internal partial class Module1 {
     /// nothing is copied, so a self-copy cannot release the buffers it is reading from.
     /// </summary>
     internal static unsafe void CopyPathState(Ts.Engine.CSweepPath2d* path, Ts.Engine.CSweepPath2d* other) {
-        if ((nint)path != (nint)other) {
+        if (path != other) {
             pvd((SweepPathVector*)((nint)path + 4), (SweepPathVector*)((nint)other + 4));
             pvf((ExtSweepPathVector*)((nint)path + 20), (ExtSweepPathVector*)((nint)other + 20));
         }
@@ -144,8 +144,8 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe PathFragment* CopyFragments(PathFragment* _First, PathFragment* _Last, PathFragment* _Dest, std._Nonscalar_ptr_iterator_tag tag) {
         PathFragment* source = _First;
-        while ((nint)source != (nint)_Last) {
-            if ((nint)_Dest != (nint)source) {
+        while (source != _Last) {
+            if (_Dest != source) {
                 abni((std._Container_base0*)_Dest);
                 int sourceBegin = *(int*)source;
                 int sourceEnd = *(int*)((nint)source + 4);
@@ -227,7 +227,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe Ts.Engine.CPoint2d* CopyPoints(Ts.Engine.CPoint2d* _First, Ts.Engine.CPoint2d* _Last, Ts.Engine.CPoint2d* _Dest, std._Nonscalar_ptr_iterator_tag tag) {
         Ts.Engine.CPoint2d* source = _First;
-        while ((nint)source != (nint)_Last) {
+        while (source != _Last) {
             *(double*)_Dest = *(double*)source;
             *(double*)((nint)_Dest + 8) = *(double*)((nint)source + 8);
             *(byte*)((nint)_Dest + 16) = *(byte*)((nint)source + 16);
@@ -381,7 +381,7 @@ internal partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsSameAssemblyUnit(Ts.Engine.CAssemblyUnit* unit, Ts.Engine.CAssemblyUnit* other) {
-        if ((nint)unit == (nint)other) {
+        if (unit == other) {
             return true;
         }
         int count = (*(int*)((nint)unit + 16) - *(int*)((nint)unit + 12)) / 56;
@@ -526,7 +526,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe CTsPoint* CopyPoint(CTsPoint* point, CTsPoint* pt) {
-        if ((nint)point != (nint)pt) {
+        if (point != pt) {
             *(double*)point = *(double*)pt;
             *(double*)((nint)point + 8) = *(double*)((nint)pt + 8);
             *(double*)((nint)point + 16) = *(double*)((nint)pt + 16);
@@ -564,7 +564,7 @@ internal partial class Module1 {
     /// The self-assignment check returns early, so copying a position onto itself changes nothing.
     /// </summary>
     internal static unsafe Ts.Engine.CAssemblyUnitPosition* AssignPositionFrom(Ts.Engine.CAssemblyUnitPosition* position, Ts.Engine.CAssemblyUnitPosition* rhs) {
-        if ((nint)position == (nint)rhs) {
+        if (position == rhs) {
             return position;
         }
         *(double*)position = *(double*)rhs;
@@ -577,7 +577,7 @@ internal partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool PositionEqual(Ts.Engine.CAssemblyUnitPosition* position, Ts.Engine.CAssemblyUnitPosition* other) {
-        if ((nint)position == (nint)other) {
+        if (position == other) {
             return true;
         }
         // The angle is checked first, since it is one compare and can end the test early before

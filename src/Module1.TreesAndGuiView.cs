@@ -225,10 +225,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ConstructVehicleUnitData([In] NativeValueBoxC* _Alval, [In] CAsmUnitData* _Pdest, [In] CAsmUnitData* _Src)
 	{
-		CAsmUnitData* _P;
 		bool completed = false;
-
-		_P = _Pdest;
 		try
 		{
 			if (_Pdest != null)
@@ -241,7 +238,7 @@ internal partial class Module1
 		{
 			if (!completed)
 			{
-				delete((void*)_P, _Pdest);
+				delete((void*)_Pdest, _Pdest);
 			}
 		}
 	}
@@ -633,10 +630,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ConstructPairValue([In] NativeValueBoxF* _Alval, [In] rz* _Pdest, [In] rz* _Src)
 	{
-		rz* _P;
 		bool completed = false;
-
-		_P = _Pdest;
 		try
 		{
 			if (_Pdest != null)
@@ -650,7 +644,7 @@ internal partial class Module1
 		{
 			if (!completed)
 			{
-				delete((void*)_P, _Pdest);
+				delete((void*)_Pdest, _Pdest);
 			}
 		}
 	}

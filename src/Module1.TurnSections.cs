@@ -149,7 +149,7 @@ internal partial class Module1 {
     unsafe internal static void SetTurnSteeringPoint(Ts.Engine.CTurnSectionSteering* self, CTsPoint* position) {
         CTsPoint* point = (CTsPoint*)((nint)self + 88);
         // A copy onto itself is skipped when position already points at the stored point.
-        if ((nint)point != (nint)position) {
+        if (point != position) {
             *(double*)point = *(double*)position;
             *(double*)((nint)point + 8) = *(double*)((nint)position + 8);
             *(double*)((nint)point + 16) = *(double*)((nint)position + 16);
@@ -336,7 +336,7 @@ internal partial class Module1 {
     /// </summary>
     unsafe internal static void DestroyPositionRange(std.PositionListVector* self, std.VehiclePositionVector* _First, std.VehiclePositionVector* _Last) {
         std.VehiclePositionVector* current = _First;
-        if ((nint)_First != (nint)_Last) {
+        if (_First != _Last) {
             do {
                 if (*(int*)current != 0) {
                     OrphanAll((std._Container_base0*)current);
@@ -347,7 +347,7 @@ internal partial class Module1 {
                 *(int*)((nint)current + 8) = 0;
                 current = (std.VehiclePositionVector*)((nint)current + 16);
             }
-            while ((nint)current != (nint)_Last);
+            while (current != _Last);
         }
     }
     unsafe internal static void DeallocatePositionBuffer(std.PositionListAllocator* self, std.VehiclePositionVector* _Ptr, uint count) => delete((void*)_Ptr);
@@ -360,10 +360,10 @@ internal partial class Module1 {
     unsafe internal static CTsPoint* CopyPointRange(CTsPoint* _First, CTsPoint* _Last, CTsPoint* _Dest) {
         CTsPoint* target = _Dest;
         CTsPoint* source = _First;
-        if ((nint)source != (nint)_Last) {
+        if (source != _Last) {
             int offset = (int)((nint)_First - (nint)_Dest);
             do {
-                if ((nint)target != (nint)source) {
+                if (target != source) {
                     *(double*)target = *(double*)source;
                     *(double*)((nint)target + 8) = *(double*)((nint)target + offset + 8);
                     *(double*)((nint)target + 16) = *(double*)((nint)source + 16);
@@ -371,7 +371,7 @@ internal partial class Module1 {
                 target = (CTsPoint*)((nint)target + 24);
                 source = (CTsPoint*)((nint)source + 24);
             }
-            while ((nint)source != (nint)_Last);
+            while (source != _Last);
         }
         return target;
     }
@@ -388,7 +388,6 @@ internal partial class Module1 {
     /// stays false and the finally block hands the slot back.
     /// </summary>
     unsafe internal static void ConstructPoint(std.PointAllocator* _Alval, CTsPoint* _Pdest, CTsPoint* _Src) {
-        CTsPoint* saved = _Pdest;
         bool constructed = false;
         try {
             if (_Pdest != null) {
@@ -400,7 +399,7 @@ internal partial class Module1 {
         }
         finally {
             if (!constructed) {
-                delete((void*)saved, (void*)_Pdest);
+                delete((void*)_Pdest, (void*)_Pdest);
             }
         }
     }
@@ -468,7 +467,7 @@ internal partial class Module1 {
     /// is freed and allocated again only when it is too small.
     /// </summary>
     unsafe internal static std.DoubleVector* AssignDoubleList(std.DoubleVector* self, std.DoubleVector* _Right) {
-        if ((nint)self != (nint)_Right) {
+        if (self != _Right) {
             OrphanAll((std._Container_base0*)self);
             int rightEnd = *(int*)((nint)_Right + 4);
             int rightBegin = *(int*)_Right;

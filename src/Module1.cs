@@ -74,7 +74,7 @@ internal partial class Module1
         {
             isInvalid = 1;
         }
-        return (byte)isInvalid != 0;
+        return isInvalid != 0;
     }
 
     internal static unsafe void ResetThreadSplitConfig(CThreadConfigureSplit* config)
