@@ -283,10 +283,10 @@ internal partial class Module1
 		yks((rk*)(tree));
 	}
 
-	internal static unsafe rl* GetNameTreeSizeInto([In] rk* tree, [In] rl* size)
+	internal static unsafe rl* GetNameTreeEnd([In] rk* tree, [In] rl* iterator)
 	{
-		*(int*)size = *((int*)tree + 1);
-		return size;
+		*(int*)iterator = *((int*)tree + 1);
+		return iterator;
 	}
 
 	internal static unsafe void ResetNameBuffer([In] rm* _Pobj)
@@ -336,7 +336,7 @@ internal partial class Module1
 		return (rq._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 1);
 	}
 
-	internal static unsafe void ReleaseNameTreeNode([In] rr* tree)
+	internal static unsafe void ReleaseNameTreeHead([In] rr* tree)
 	{
 		delete(*((void**)tree + 1));
 	}
@@ -515,10 +515,10 @@ internal partial class Module1
 		return qky(text, 1, _Ch);
 	}
 
-	internal static unsafe ry* ReadTreeSizeInto([In] rx* tree, [In] ry* size)
+	internal static unsafe ry* GetSetTreeEnd([In] rx* tree, [In] ry* iterator)
 	{
-		*(int*)(size) = *((int*)(tree) + 1);
-		return size;
+		*(int*)(iterator) = *((int*)(tree) + 1);
+		return iterator;
 	}
 
 	/// <summary>
@@ -551,7 +551,7 @@ internal partial class Module1
 		return (sb._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 2);
 	}
 
-	internal static unsafe sb._Node** GetSetHeadLeftLink([In] rx* tree)
+	internal static unsafe sb._Node** GetSetTreeRootPointer([In] rx* tree)
 	{
 		return (sb._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 1);
 	}
@@ -864,7 +864,7 @@ internal partial class Module1
 		SetCommandNumber(aaam(), directorID);
 	}
 
-	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* error)
+	internal static unsafe void ReleaseBadFunctionCall([In] bad_function_call* error)
 	{
 		abml((exception*)(error));
 	}

@@ -82,10 +82,10 @@ internal partial class Module1 {
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool PointNotEqual(CTsPoint* self, CTsPoint* pt) => !(System.Math.Abs(*(double*)self - *(double*)pt) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 8) - *(double*)((nint)pt + 8)) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 16) - *(double*)((nint)pt + 16)) <= 1E-06);
     /// <summary>
-    /// The backward follower reports fixed values for this constant, for both bounds (0.0) and for
+    /// The backward follower reports fixed values for its design speed, for both bounds (0.0) and for
     /// enabled (true); only the step size, the flag, the tolerance and the path are stored.
     /// </summary>
-    unsafe internal static double BackwardFollowConstant(Ts.Engine.CMoveDescPathFollowBackward* self) => 2.68224035019;
+    unsafe internal static double BackwardFollowDesignSpeed(Ts.Engine.CMoveDescPathFollowBackward* self) => 2.68224035019;
     unsafe internal static double BackwardFollowLowerBound(Ts.Engine.CMoveDescPathFollowBackward* self) => 0.0;
     unsafe internal static double BackwardFollowUpperBound(Ts.Engine.CMoveDescPathFollowBackward* self) => 0.0;
     [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool BackwardFollowIsEnabled(Ts.Engine.CMoveDescPathFollowBackward* self) => true;
@@ -106,12 +106,12 @@ internal partial class Module1 {
     /// The value read back is clamped to at least 0.001, so a stored zero or negative value reads
     /// as 0.001. The same field at offset 24 is written by SetForwardFollowDesignSpeed.
     /// </summary>
-    unsafe internal static double ForwardFollowStepSize(Ts.Engine.CMoveDescPathFollowForward* self) => 0.001 > *(double*)((nint)self + 24) ? 0.001 : *(double*)((nint)self + 24);
+    unsafe internal static double ForwardFollowDesignSpeed(Ts.Engine.CMoveDescPathFollowForward* self) => 0.001 > *(double*)((nint)self + 24) ? 0.001 : *(double*)((nint)self + 24);
     unsafe internal static double ForwardFollowMinDistance(Ts.Engine.CMoveDescPathFollowForward* self) => *(double*)((nint)self + 32);
     unsafe internal static double ForwardFollowMaxDistance(Ts.Engine.CMoveDescPathFollowForward* self) => *(double*)((nint)self + 40);
     /// <summary>
     /// The step length field at offset 8 is the one SetForwardFollowStepLength writes, not the
-    /// field at offset 24 that ForwardFollowStepSize reads.
+    /// field at offset 24 that ForwardFollowDesignSpeed reads.
     /// </summary>
     unsafe internal static double ForwardFollowStepLength(Ts.Engine.CMoveDescPathFollowForward* self) => *(double*)((nint)self + 8);
     [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool ForwardFollowIsLooped(Ts.Engine.CMoveDescPathFollowForward* self) => *(byte*)((nint)self + 48) != 0;
