@@ -318,10 +318,10 @@ internal partial class Module1 {
     }
     /// <summary>
     /// Outer elements are 16-byte vector headers, while the inner vehicle positions are 64 bytes
-    /// each, hence the shift by 6 in PositionListCount.
+    /// each, hence the shift by 6 in VehiclePositionCount.
     /// </summary>
     unsafe internal static std.VehiclePositionVector* PositionListAt(std.PositionListVector* self, uint _Pos) => (std.VehiclePositionVector*)((int)(_Pos * 16u) + *(int*)self);
-    unsafe internal static uint PositionListCount(std.VehiclePositionVector* self) => (uint)(*(int*)((nint)self + 4) - *(int*)self >> 6);
+    unsafe internal static uint VehiclePositionCount(std.VehiclePositionVector* self) => (uint)(*(int*)((nint)self + 4) - *(int*)self >> 6);
     unsafe internal static Ts.Engine.Bicycle2d._tagVehPosition2d* VehiclePositionAt(std.VehiclePositionVector* self, uint _Pos) => (Ts.Engine.Bicycle2d._tagVehPosition2d*)((int)(_Pos * 64u) + *(int*)self);
     /// <summary>
     /// Points take 24 bytes, which is not a power of two, so the count uses a division rather than
@@ -552,7 +552,7 @@ internal partial class Module1 {
     /// The error range is destroyed before the buffer is freed, so each element is cleaned up
     /// before its memory goes.
     /// </summary>
-    unsafe internal static void ReleaseSegmentList(std.ErrorVector* self) {
+    unsafe internal static void ReleaseErrorList(std.ErrorVector* self) {
         if (*(int*)self != 0) {
             OrphanAll((std._Container_base0*)self);
             std._Nonscalar_ptr_iterator_tag _Hint = default(std._Nonscalar_ptr_iterator_tag);
