@@ -218,8 +218,7 @@ internal static partial class Module1
 
     internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.je _First, std.je _Last, Ts.Engine.ITurnSection** _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return qlw(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), tag);
+        return qlw(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructTurnSection(std.ValueHolder* _Alval, Ts.Engine.ITurnSection** _Pdest, Ts.Engine.ITurnSection** _Src)
@@ -307,14 +306,12 @@ internal static partial class Module1
 
     internal static unsafe std.jm* CopyVectorBlocks(std.jl* vector, std.jm* _First, std.jm* _Last, std.jm* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return qma(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, tag);
+        return qma(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe _tagEnvelopePathPosition2D* CopyPathPositionRange(std.jm* vector, _tagEnvelopePathPosition2D* _First, _tagEnvelopePathPosition2D* _Last, _tagEnvelopePathPosition2D* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return qmb(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, tag);
+        return qmb(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe std.StdString* AppendCString(std.StdString* text, char* _Ptr)
@@ -822,15 +819,13 @@ internal static partial class Module1
 
     internal static unsafe std.ix* CopyVectorBlockList(std.iw* list, std.ix* _First, std.ix* _Last, std.ix* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
         // Allocator state at offset 12 follows the three vector pointers.
-        return qnw(_First, _Last, _Ptr, (std.ja*)((nint)list + 12), 0, tag);
+        return qnw(_First, _Last, _Ptr, (std.ja*)((nint)list + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionRange(std.ix* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _First, Ts.Engine.Bicycle2d._tagVehPosition2d* _Last, Ts.Engine.Bicycle2d._tagVehPosition2d* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return qnx(_First, _Last, _Ptr, (std.jd*)((nint)vector + 12), 0, tag);
+        return qnx(_First, _Last, _Ptr, (std.jd*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe std.ix* MoveVectorBlockRange(std.ix* _First, std.ix* _Last, std.ix* _Dest, std._Nonscalar_ptr_iterator_tag tag)

@@ -99,18 +99,15 @@ internal partial class Module1 {
     }
 
     internal static unsafe Ts.Engine.CPathGeomPosition2d* CopyPathPositions(SweepPathVector* vector, Ts.Engine.CPathGeomPosition2d* _First, Ts.Engine.CPathGeomPosition2d* _Last, Ts.Engine.CPathGeomPosition2d* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwb(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), tag);
+        return pwb(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe PathFragment* CopyFragments(PathFragment* _First, PathFragment* _Last, PathFragment* _Dest) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyFragments(_First, _Last, _Dest, tag);
+        return CopyFragments(_First, _Last, _Dest, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe PathFragment* CopyExtFragments(ExtSweepPathVector* vector, PathFragment* _First, PathFragment* _Last, PathFragment* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwe(_First, _Last, _Ptr, (FragmentAllocator*)((nint)vector + 12), tag);
+        return pwe(_First, _Last, _Ptr, (FragmentAllocator*)((nint)vector + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructFragment(FragmentAllocator* _Alval, PathFragment* _Pdest, PathFragment* _Src) {
@@ -128,13 +125,11 @@ internal partial class Module1 {
     }
 
     internal static unsafe Ts.Engine.CPoint2d* CopyPointRange(PathFragment* fragment, PointAllocator _First, PointAllocator _Last, Ts.Engine.CPoint2d* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwf(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), tag);
+        return pwf(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine.CPathGeomPosition2d* CopyPathPositionRange(SweepPathVector* vector, Ts.Engine.CPathGeomPosition2d* _First, Ts.Engine.CPathGeomPosition2d* _Last, Ts.Engine.CPathGeomPosition2d* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pwg(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), 0, tag);
+        return pwg(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     /// <summary>
@@ -492,8 +487,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe Ts.Engine.CAssemblyUnitPosition* CopyPositionRange(AssemblyPositionVector* positions, Ts.Engine.CAssemblyUnitPosition* _First, Ts.Engine.CAssemblyUnitPosition* _Last, Ts.Engine.CAssemblyUnitPosition* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return pzt(_First, _Last, _Ptr, (AssemblyPositionAllocator*)((nint)positions + 12), 0, tag);
+        return pzt(_First, _Last, _Ptr, (AssemblyPositionAllocator*)((nint)positions + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructPositionElement(AssemblyPositionAllocator* _Alval, Ts.Engine.CAssemblyUnitPosition* _Pdest, Ts.Engine.CAssemblyUnitPosition* _Src) {

@@ -99,16 +99,12 @@ internal partial class Module1
 
 	internal static unsafe qm* CopyTreeRange([In] qo* vector, [In] qm* _First, [In] qm* _Last, [In] qm* _Ptr)
 	{
-		_Nonscalar_ptr_iterator_tag _Iter_cat;
-		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)vector + 12), 0, _Iter_cat);
+		return xlp(_First, _Last, _Ptr, (NativeValueBoxB*)((byte*)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
 	}
 
 	internal static unsafe CAsmUnitData* CopyUnitDataRange([In] qp* vector, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
 	{
-		_Nonscalar_ptr_iterator_tag _Iter_cat;
-		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)vector + 12), 0, _Iter_cat);
+		return xlr(_First, _Last, _Ptr, (NativeValueBoxC*)((byte*)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
 	}
 
 	internal static unsafe qq* GetValueAddress([In] qq* _Val)

@@ -376,8 +376,7 @@ internal partial class Module1 {
         return target;
     }
     unsafe internal static CTsPoint* CopyPointsToBuffer(std.PointVector* self, CTsPoint* _First, CTsPoint* _Last, CTsPoint* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag _Hint = default(std._Nonscalar_ptr_iterator_tag);
-        return UninitializedCopyPoints(_First, _Last, _Ptr, (std.PointAllocator*)((nint)self + 12), 0, _Hint);
+        return UninitializedCopyPoints(_First, _Last, _Ptr, (std.PointAllocator*)((nint)self + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
     unsafe internal static double* MoveDoubles(std.DoubleVector* self, double* _First, double* _Last, double* _Ptr) {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 3) * 8);
@@ -555,8 +554,7 @@ internal partial class Module1 {
     unsafe internal static void ReleaseErrorList(std.ErrorVector* self) {
         if (*(int*)self != 0) {
             OrphanAll((std._Container_base0*)self);
-            std._Nonscalar_ptr_iterator_tag _Hint = default(std._Nonscalar_ptr_iterator_tag);
-            DestroyErrorRange((CError*)(*(int*)self), (CError*)(*(int*)((nint)self + 4)), (StreamState*)((nint)self + 12), _Hint);
+            DestroyErrorRange((CError*)(*(int*)self), (CError*)(*(int*)((nint)self + 4)), (StreamState*)((nint)self + 12), default(std._Nonscalar_ptr_iterator_tag));
             delete((void*)(*(int*)self));
         }
         *(int*)self = 0;

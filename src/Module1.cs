@@ -676,20 +676,17 @@ internal partial class Module1
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositions(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyGeometryPositionRecords(first, last, dest, tag);
+        return CopyGeometryPositionRecords(first, last, dest, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* InsertGeometryPositionRange(std.GeometryPositionVector* positionVector, Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), tag);
+        return CopyGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* AppendGeometryPositionRange(std.GeometryPositionVector* positionVector, Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return MoveGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), 0, tag);
+        return MoveGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositionRecords(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -930,14 +927,12 @@ internal partial class Module1
 
     internal static unsafe CTsPolyline* InsertPolylineRange(std.PolylineVector* regionCollect, CTsPolyline* first, CTsPolyline* last, CTsPolyline* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyPolylinesUninitialized(first, last, dest, (std.PolylineAllocator*)((byte*)regionCollect + 12), 0, tag);
+        return CopyPolylinesUninitialized(first, last, dest, (std.PolylineAllocator*)((byte*)regionCollect + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe CPoint* InsertPointRange(std.PointVector* pathExt, CPoint* first, CPoint* last, CPoint* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyPointsUninitialized(first, last, dest, (std.PointAllocator2*)((byte*)pathExt + 12), 0, tag);
+        return CopyPointsUninitialized(first, last, dest, (std.PointAllocator2*)((byte*)pathExt + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructPolyline(std.PolylineAllocator* allocator, CTsPolyline* destination, CTsPolyline* source)
