@@ -58,30 +58,30 @@ internal partial class Module1
     /// 內部函數：檢查外包框是否有效 (Fail Detection)
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsValidRect(Ts.Engine.CRect2d* rect)
+    internal static unsafe bool IsInvalidRect(Ts.Engine.CRect2d* rect)
     {
         double* bounds = (double*)rect;
-        int isValid;
-        // Despite the method name, the result is true when the box fails this test: a bound beyond
+        int isInvalid;
+        // The result is true when the box fails this test: a bound beyond
         // 1E+20 in magnitude, or min above max by more than 1E-05. A box in range and ordered
         // returns false.
         if (!(Math.Abs(bounds[0]) > 1E+20) && !(Math.Abs(bounds[1]) > 1E+20) && !(Math.Abs(bounds[2]) > 1E+20) && !(Math.Abs(bounds[3]) > 1E+20) && !(bounds[0] > bounds[2] + 1E-05) && !(bounds[1] > bounds[3] + 1E-05))
         {
             // Zero here means the box passed every check.
-            isValid = 0;
+            isInvalid = 0;
         }
         else
         {
-            isValid = 1;
+            isInvalid = 1;
         }
-        return (byte)isValid != 0;
+        return isInvalid != 0;
     }
 
     internal static unsafe void ResetThreadSplitConfig(CThreadConfigureSplit* config)
     {
     }
 
-    internal static unsafe void ApplyThreadSplitConfig(CThreadConfigureSplit* config)
+    internal static unsafe void ReleaseThreadSplitConfig(CThreadConfigureSplit* config)
     {
         ReleaseThreadParameters((Ts.Thread.CParameters*)config);
     }
@@ -100,7 +100,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void ApplyThreadUnionEnvelope(CThreadUnionEnvelope2d* config)
+    internal static unsafe void ReleaseThreadUnionEnvelope(CThreadUnionEnvelope2d* config)
     {
         ReleaseThreadParameters((Ts.Thread.CParameters*)config);
     }
@@ -396,14 +396,14 @@ internal partial class Module1
     {
         // The byte length is rounded down to whole 4-byte elements. memmove allows the ranges to
         // overlap. Returns one past the last written element.
-        uint num = (uint)((((int)last - (int)first) >> 2) * 4);
-        return (int*)((byte*)memmove((void*)dest, (void*)first, num) + (int)num);
+        uint byteCount = (uint)((((int)last - (int)first) >> 2) * 4);
+        return (int*)((byte*)memmove((void*)dest, (void*)first, byteCount) + (int)byteCount);
     }
 
     internal static unsafe Ts.Engine.CPoint2d** CopyPointerRange(std.PointerVector* pointerVector, Ts.Engine.CPoint2d** first, Ts.Engine.CPoint2d** last, Ts.Engine.CPoint2d** dest)
     {
-        uint num = (uint)((((int)last - (int)first) >> 2) * 4);
-        return (Ts.Engine.CPoint2d**)((byte*)memmove((void*)dest, (void*)first, num) + (int)num);
+        uint byteCount = (uint)((((int)last - (int)first) >> 2) * 4);
+        return (Ts.Engine.CPoint2d**)((byte*)memmove((void*)dest, (void*)first, byteCount) + (int)byteCount);
     }
 
     internal static unsafe Ts.Engine.CPoint2d* CopyPoint2dRange(std.PathFragment* pointVector, Ts.Engine.CPoint2d* first, Ts.Engine.CPoint2d* last, Ts.Engine.CPoint2d* dest)
@@ -413,8 +413,8 @@ internal partial class Module1
 
     internal static unsafe byte* CopyByteRange(std.ByteVector* byteVector, byte* first, byte* last, byte* dest)
     {
-        uint num = (uint)((int)last - (int)first);
-        return (byte*)((byte*)memmove((void*)dest, (void*)first, num) + (int)num);
+        uint byteCount = (uint)((int)last - (int)first);
+        return (byte*)((byte*)memmove((void*)dest, (void*)first, byteCount) + (int)byteCount);
     }
 
     internal static unsafe std.PathFragment* MovePoint2dVectorElements(std.PathFragment* first, std.PathFragment* last, std.PathFragment* dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -676,20 +676,17 @@ internal partial class Module1
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositions(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyGeometryPositionRecords(first, last, dest, tag);
+        return CopyGeometryPositionRecords(first, last, dest, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* InsertGeometryPositionRange(std.GeometryPositionVector* positionVector, Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), tag);
+        return CopyGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* AppendGeometryPositionRange(std.GeometryPositionVector* positionVector, Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return MoveGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), 0, tag);
+        return MoveGeometryPositionsUninitialized(first, last, dest, (std.GeometryPositionAllocator*)((byte*)positionVector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositionRecords(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -776,16 +773,16 @@ internal partial class Module1
         // Half the clearance is used, clamped to at least zero. Example: a clearance of 0.6 gives
         // 0.3.
         double halfClearance = clearance * 0.5;
-        double current;
+        double clampedHalfClearance;
         if (0.0 > halfClearance)
         {
-            current = 0.0;
+            clampedHalfClearance = 0.0;
         }
         else
         {
-            current = halfClearance;
+            clampedHalfClearance = halfClearance;
         }
-        values[1] = current;
+        values[1] = clampedHalfClearance;
         *(bool*)(flags + 33) = isTwoSideMode;
         values[2] = tolerance;
         if (isHighQuality)
@@ -797,31 +794,31 @@ internal partial class Module1
         {
             *(sbyte*)(flags + 32) = 0;
         }
-        double current2;
+        double step;
         // The step is floored at 0.01. That bounds the divisions below and keeps the step count
         // finite.
         if (values[2] > 0.01)
         {
-            current2 = values[2];
+            step = values[2];
         }
         else
         {
-            current2 = 0.01;
+            step = 0.01;
         }
-        values[2] = current2;
-        double current3;
-        if (current > 0.0)
+        values[2] = step;
+        double positiveHalfClearance;
+        if (clampedHalfClearance > 0.0)
         {
-            current3 = current;
+            positiveHalfClearance = clampedHalfClearance;
         }
         else
         {
-            current3 = 0.0;
+            positiveHalfClearance = 0.0;
         }
         // Both stored values are expressed in step units. Example: tolerance 0.3 and
         // half-clearance 0.3 in high quality give step 0.1, ratio 3 and ratio 3.
-        values[0] = tolerance / current2;
-        values[1] = current3 / current2;
+        values[0] = tolerance / step;
+        values[1] = positiveHalfClearance / step;
     }
 
     internal static unsafe int* GetSweepEnvelopeCountField(Ts.Engine.CSweepEnvelope2d* envelope2d)
@@ -843,36 +840,35 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void local_RemoveSamePoint(Ts.Engine.CPoint2d* pList, int* pointNum)
     {
-        int pointNum2 = *pointNum;
-        if (pointNum2 >= 2)
+        int count = *pointNum;
+        if (count >= 2)
         {
-            int num = pointNum2;
             *pointNum = 1;
-            double* first = (double*)pList;
-            // first is the last kept point and last is the candidate under test; records are 24
+            double* kept = (double*)pList;
+            // kept is the last kept point and candidate is the point under test; records are 24
             // bytes apart.
-            double* last = (double*)((byte*)pList + 24);
-            if (1 < num)
+            double* candidate = (double*)((byte*)pList + 24);
+            if (1 < count)
             {
-                int num2 = num - 1;
+                int remaining = count - 1;
                 do
                 {
-                    if (Math.Abs(first[0] - last[0]) > 1E-05 || Math.Abs(first[1] - last[1]) > 1E-05)
+                    if (Math.Abs(kept[0] - candidate[0]) > 1E-05 || Math.Abs(kept[1] - candidate[1]) > 1E-05)
                     {
-                        first = (double*)((byte*)first + 24);
-                        if (first != last)
+                        kept = (double*)((byte*)kept + 24);
+                        if (kept != candidate)
                         {
                             // Only X and Y are moved down; the flag bytes of the kept slot stay as
                             // they were.
-                            first[0] = last[0];
-                            first[1] = last[1];
+                            kept[0] = candidate[0];
+                            kept[1] = candidate[1];
                         }
                         *pointNum = *pointNum + 1;
                     }
-                    last = (double*)((byte*)last + 24);
-                    num2--;
+                    candidate = (double*)((byte*)candidate + 24);
+                    remaining--;
                 }
-                while (num2 != 0);
+                while (remaining != 0);
             }
         }
     }
@@ -886,7 +882,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void ApplyThreadEnvelopeConfig(CThreadConfigureEnvelope2d* config)
+    internal static unsafe void ReleaseThreadEnvelopeConfig(CThreadConfigureEnvelope2d* config)
     {
         ReleaseThreadParameters((Ts.Thread.CParameters*)config);
     }
@@ -931,14 +927,12 @@ internal partial class Module1
 
     internal static unsafe CTsPolyline* InsertPolylineRange(std.PolylineVector* regionCollect, CTsPolyline* first, CTsPolyline* last, CTsPolyline* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyPolylinesUninitialized(first, last, dest, (std.PolylineAllocator*)((byte*)regionCollect + 12), 0, tag);
+        return CopyPolylinesUninitialized(first, last, dest, (std.PolylineAllocator*)((byte*)regionCollect + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe CPoint* InsertPointRange(std.PointVector* pathExt, CPoint* first, CPoint* last, CPoint* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyPointsUninitialized(first, last, dest, (std.PointAllocator2*)((byte*)pathExt + 12), 0, tag);
+        return CopyPointsUninitialized(first, last, dest, (std.PointAllocator2*)((byte*)pathExt + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructPolyline(std.PolylineAllocator* allocator, CTsPolyline* destination, CTsPolyline* source)

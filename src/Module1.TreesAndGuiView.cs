@@ -66,15 +66,15 @@ internal partial class Module1
 				ClearTreeNodes(_Tree, (NameValueTreeBase._Node*)*((int*)_Rootnode + 2));
 				_Pnode = (NameValueTreeBase._Node*)*(int*)_Rootnode;
 				NameValueEntry* _Val = (NameValueEntry*)((byte*)_Rootnode + 16);
-				NameValueEntry* _Paldest = (NameValueEntry*)((byte*)_Val + 20);
+				NameValueEntry* capacity = (NameValueEntry*)((byte*)_Val + 20);
 				// The string at byte 16 holds its capacity at byte 20 of the value; a capacity of
 				// 8 or more means the text lives in a separate heap block that must be freed
 				// before the node is.
-				if (8 <= *(int*)_Paldest)
+				if (8 <= *(int*)capacity)
 				{
 					delete(*(void**)_Val);
 				}
-				*((int*)_Paldest) = 7;
+				*((int*)capacity) = 7;
 				*((int*)_Val + 4) = 0;
 				*(short*)_Val = 0;
 				// The left link was read into _Pnode before this delete, because the node's memory
@@ -86,10 +86,10 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe NameValueIterator* ReleaseTreeHead([In] NameValueIterator* e)
+	internal static unsafe NameValueIterator* IncrementTreeIterator([In] NameValueIterator* iterator)
 	{
-		IncrementTreeIterator((NameValueIteratorBase*)(e));
-		return e;
+		IncrementTreeIterator((NameValueIteratorBase*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe StdString* AsStringRef([In] NameValueEntry* _Val)
@@ -97,18 +97,14 @@ internal partial class Module1
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe NameValueMap* SearchRangeForPointer([In] NameValueMapVector* _Tree, [In] NameValueMap* _First, [In] NameValueMap* _Last, [In] NameValueMap* _Ptr)
+	internal static unsafe NameValueMap* CopyTreeRange([In] NameValueMapVector* vector, [In] NameValueMap* _First, [In] NameValueMap* _Last, [In] NameValueMap* _Ptr)
 	{
-		_Nonscalar_ptr_iterator_tag _Iter_cat;
-		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return CopyNameValueMapsUninitialized(_First, _Last, _Ptr, (NameValueMapAllocator*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return CopyNameValueMapsUninitialized(_First, _Last, _Ptr, (NameValueMapAllocator*)((byte*)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
 	}
 
-	internal static unsafe CAsmUnitData* SearchUnitRangeForPointer([In] AsmUnitDataVector* _Tree, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
+	internal static unsafe CAsmUnitData* CopyUnitDataRange([In] AsmUnitDataVector* vector, [In] CAsmUnitData* _First, [In] CAsmUnitData* _Last, [In] CAsmUnitData* _Ptr)
 	{
-		_Nonscalar_ptr_iterator_tag _Iter_cat;
-		_Iter_cat = default(_Nonscalar_ptr_iterator_tag);
-		return CopyUnitDataUninitialized(_First, _Last, _Ptr, (AsmUnitDataAllocator*)((byte*)_Tree + 12), 0, _Iter_cat);
+		return CopyUnitDataUninitialized(_First, _Last, _Ptr, (AsmUnitDataAllocator*)((byte*)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
 	}
 
 	internal static unsafe NameValueEntry* GetValueAddress([In] NameValueEntry* _Val)
@@ -124,20 +120,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ClearStringBuffer([In] NameValueEntryAllocator* _Alval, [In] NameValueEntry* _Pdest)
 	{
-		NameValueEntry* _Val = (NameValueEntry*)((byte*)_Pdest + 20);
-		if (8 <= *(int*)_Val)
+		NameValueEntry* capacity = (NameValueEntry*)((byte*)_Pdest + 20);
+		if (8 <= *(int*)capacity)
 		{
 			delete(*(void**)_Pdest);
 		}
-		*((int*)_Val) = 7;
+		*((int*)capacity) = 7;
 		*((int*)_Pdest + 4) = 0;
 		*(short*)_Pdest = 0;
 	}
 
-	internal static unsafe NameValueIterator* ReleaseVectorHead([In] NameValueIterator* e)
+	internal static unsafe NameValueIterator* DecrementTreeIterator([In] NameValueIterator* iterator)
 	{
-		DecrementTreeIterator((NameValueIteratorBase*)(e));
-		return e;
+		DecrementTreeIterator((NameValueIteratorBase*)(iterator));
+		return iterator;
 	}
 
 	/// <summary>
@@ -214,7 +210,7 @@ internal partial class Module1
 		ConstructStringCopy(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe void ClearTreeHead([In] NameValueMapAllocator* _Alval, [In] NameValueMap* _Pdest)
+	internal static unsafe void DestroyTree([In] NameValueMapAllocator* _Alval, [In] NameValueMap* _Pdest)
 	{
 		DestroyTree((NameValueTree*)_Pdest);
 	}
@@ -225,10 +221,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ConstructVehicleUnitData([In] AsmUnitDataAllocator* _Alval, [In] CAsmUnitData* _Pdest, [In] CAsmUnitData* _Src)
 	{
-		CAsmUnitData* _P;
 		bool completed = false;
-
-		_P = _Pdest;
 		try
 		{
 			if (_Pdest != null)
@@ -241,7 +234,7 @@ internal partial class Module1
 		{
 			if (!completed)
 			{
-				delete((void*)_P, _Pdest);
+				delete((void*)_Pdest, _Pdest);
 			}
 		}
 	}
@@ -251,55 +244,55 @@ internal partial class Module1
 		InitStringCopy(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* e)
+	internal static unsafe void ReleaseDrawProfileVehicle([In] CDrawProfileVehicle* profile)
 	{
-		DestroyProfile((CDrawProfile*)(e));
+		DestroyProfile((CDrawProfile*)(profile));
 	}
 
 	/// <summary>
 	/// Both profile kinds run AddProfileDrawing only when ValidateProfile returns 0; the table form also runs AddProfileTable on that
 	/// path, and the ValidateProfile result is returned in every case.
 	/// </summary>
-	internal static unsafe int UpdateDrawProfileTable([In] CDrawProfileTable* e)
+	internal static unsafe int UpdateDrawProfileTable([In] CDrawProfileTable* profile)
 	{
-		int result = ValidateProfile((CDrawProfile*)(e));
+		int result = ValidateProfile((CDrawProfile*)(profile));
 		if (result == 0)
 		{
-			AddProfileDrawing((CDrawProfile*)(e));
-			AddProfileTable(e);
+			AddProfileDrawing((CDrawProfile*)(profile));
+			AddProfileTable(profile);
 		}
 		return result;
 	}
 
-	internal static unsafe int UpdateDrawProfileVehicle([In] CDrawProfileVehicle* e)
+	internal static unsafe int UpdateDrawProfileVehicle([In] CDrawProfileVehicle* profile)
 	{
-		int result = ValidateProfile((CDrawProfile*)(e));
+		int result = ValidateProfile((CDrawProfile*)(profile));
 		if (result == 0)
 		{
-			AddProfileDrawing((CDrawProfile*)(e));
+			AddProfileDrawing((CDrawProfile*)(profile));
 		}
 		return result;
 	}
 
-	internal static unsafe void ClearNameTreeHead([In] NameMap* t)
+	internal static unsafe void ReleaseNameTree([In] NameMap* tree)
 	{
-		DestroyTree((NameTree*)(t));
+		DestroyTree((NameTree*)(tree));
 	}
 
-	internal static unsafe rl* GetNameTreeSizeInto([In] NameTree* e, [In] rl* t)
+	internal static unsafe rl* GetNameTreeEnd([In] NameTree* tree, [In] rl* iterator)
 	{
-		*(int*)t = *((int*)e + 1);
-		return t;
+		*(int*)iterator = *((int*)tree + 1);
+		return iterator;
 	}
 
 	internal static unsafe void ResetNameBuffer([In] NameEntry* _Pobj)
 	{
-		NameEntry* _Val = (NameEntry*)((byte*)_Pobj + 20);
-		if (8 <= *(int*)_Val)
+		NameEntry* capacity = (NameEntry*)((byte*)_Pobj + 20);
+		if (8 <= *(int*)capacity)
 		{
 			delete(*(void**)_Pobj);
 		}
-		*((int*)_Val) = 7;
+		*((int*)capacity) = 7;
 		*((int*)_Pobj + 4) = 0;
 		*(short*)_Pobj = 0;
 	}
@@ -308,7 +301,7 @@ internal partial class Module1
 	/// Same walk as ClearTreeNodes for the name tree, whose nodes keep the nil flag at byte 45 and
 	/// the string value at byte 12 instead of 57 and 16.
 	/// </summary>
-	internal static unsafe void DestroyNameTreeNodes([In] NameTree* e, [In] NameTreeBase._Node* _Rootnode)
+	internal static unsafe void DestroyNameTreeNodes([In] NameTree* tree, [In] NameTreeBase._Node* _Rootnode)
 	{
 		NameTreeBase._Node* _Pnode;
 
@@ -316,15 +309,15 @@ internal partial class Module1
 		{
 			do
 			{
-				DestroyNameTreeNodes(e, (NameTreeBase._Node*)*((int*)_Rootnode + 2));
+				DestroyNameTreeNodes(tree, (NameTreeBase._Node*)*((int*)_Rootnode + 2));
 				_Pnode = (NameTreeBase._Node*)*(int*)_Rootnode;
 				NameEntry* _Val = (NameEntry*)((byte*)_Rootnode + 12);
-				NameEntry* _Paldest = (NameEntry*)((byte*)_Val + 20);
-				if (8 <= *(int*)_Paldest)
+				NameEntry* capacity = (NameEntry*)((byte*)_Val + 20);
+				if (8 <= *(int*)capacity)
 				{
 					delete(*(void**)_Val);
 				}
-				*((int*)_Paldest) = 7;
+				*((int*)capacity) = 7;
 				*((int*)_Val + 4) = 0;
 				*(short*)_Val = 0;
 				delete(_Rootnode);
@@ -334,14 +327,14 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe NameTreeBase._Node** GetNameTreeRootPointer([In] NameTree* e)
+	internal static unsafe NameTreeBase._Node** GetNameTreeRootPointer([In] NameTree* tree)
 	{
-		return (NameTreeBase._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
+		return (NameTreeBase._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 1);
 	}
 
-	internal static unsafe void ReleaseNameTreeNode([In] rr* e)
+	internal static unsafe void ReleaseNameTreeHead([In] rr* tree)
 	{
-		delete(*((void**)e + 1));
+		delete(*((void**)tree + 1));
 	}
 
 	internal static unsafe StdString* GetNodeNameString([In] NameTreeBase._Node* _Pnode)
@@ -350,14 +343,14 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsEqualAddress([In] NameIterator* e, [In] NameIterator* _Right)
+	internal static unsafe bool IsEqualAddress([In] NameIterator* iterator, [In] NameIterator* _Right)
 	{
-		return *(int*)e == *(int*)_Right;
+		return *(int*)iterator == *(int*)_Right;
 	}
 
-	internal static unsafe NameTreeBase._Node* GetNameNodeFromPointer([In] NameIteratorBase* e)
+	internal static unsafe NameTreeBase._Node* GetNameNodeFromPointer([In] NameIteratorBase* iterator)
 	{
-		return (NameTreeBase._Node*)(*((int*)e));
+		return (NameTreeBase._Node*)(*((int*)iterator));
 	}
 
 	internal static unsafe sbyte* GetNameNodeColorFlag([In] NameTreeBase._Node* _Pnode)
@@ -385,15 +378,15 @@ internal partial class Module1
 		return (NameEntry*)((byte*)_Pnode + 12);
 	}
 
-	internal static unsafe void FreeNameTreeNode([In] NameNodeAllocator* e, [In] NameTreeBase._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeNameTreeNode([In] NameNodeAllocator* allocator, [In] NameTreeBase._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe NameIterator* ReleaseNameTreeIterator([In] NameIterator* e)
+	internal static unsafe NameIterator* IncrementNameTreeIterator([In] NameIterator* iterator)
 	{
-		IncrementTreeIterator((NameIteratorBase*)(e));
-		return e;
+		IncrementTreeIterator((NameIteratorBase*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe sbyte* GetNameNodeIsNilFlag([In] NameTreeBase._Node* _Pnode)
@@ -408,12 +401,12 @@ internal partial class Module1
 
 	internal static unsafe void ResetNameValueBuffer([In] NameEntryAllocator* _Alval, [In] NameEntry* _Pdest)
 	{
-		NameEntry* _Val = (NameEntry*)((byte*)_Pdest + 20);
-		if (8 <= *(int*)_Val)
+		NameEntry* capacity = (NameEntry*)((byte*)_Pdest + 20);
+		if (8 <= *(int*)capacity)
 		{
 			delete(*(void**)_Pdest);
 		}
-		*((int*)_Val) = 7;
+		*((int*)capacity) = 7;
 		*((int*)_Pdest + 4) = 0;
 		*(short*)_Pdest = 0;
 	}
@@ -423,10 +416,10 @@ internal partial class Module1
 		return (StdString*)_Val;
 	}
 
-	internal static unsafe NameIterator* ReleaseNameTreeView([In] NameIterator* e)
+	internal static unsafe NameIterator* DecrementNameTreeIterator([In] NameIterator* iterator)
 	{
-		DecrementTreeIterator((NameIteratorBase*)(e));
-		return e;
+		DecrementTreeIterator((NameIteratorBase*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe void CopyNameValue([In] NameEntryAllocator* _Alval, [In] NameEntry* _Pdest, [In] NameEntry* _Src)
@@ -434,101 +427,101 @@ internal partial class Module1
 		ConstructStringCopy(_Alval, _Pdest, _Src);
 	}
 
-	internal static unsafe CAtRevitGuiModel* ResetModelFields([In] CAtRevitGuiModel* t)
+	internal static unsafe CAtRevitGuiModel* ResetModelFields([In] CAtRevitGuiModel* model)
 	{
-		*(int*)t = 0;
-		*((int*)(t) + 1) = 0;
-		*((int*)(t) + 2) = 0;
-		return t;
+		*(int*)model = 0;
+		*((int*)(model) + 1) = 0;
+		*((int*)(model) + 2) = 0;
+		return model;
 	}
 
 	/// <summary>
 	/// Copies the detail fields field by field rather than the whole block; the first int, ints 7
-	/// and 29-31 and doubles 13-14 and 27-28 are left as they were in e.
+	/// and 29-31 and doubles 13-14 and 27-28 are left as they were in target.
 	/// </summary>
-	internal static unsafe CAsmUnitDrawDetails* CopyUnitDrawDetails([In] CAsmUnitDrawDetails* e, [In] CAsmUnitDrawDetails* t)
+	internal static unsafe CAsmUnitDrawDetails* CopyUnitDrawDetails([In] CAsmUnitDrawDetails* target, [In] CAsmUnitDrawDetails* source)
 	{
-		*((int*)(e) + 1) = *((int*)(t) + 1);
-		*((int*)(e) + 2) = *((int*)(t) + 2);
-		*((int*)(e) + 3) = *((int*)(t) + 3);
-		*((int*)(e) + 4) = *((int*)(t) + 4);
-		*((int*)(e) + 5) = *((int*)(t) + 5);
-		*((int*)(e) + 6) = *((int*)(t) + 6);
-		*((double*)(e) + 4) = *((double*)(t) + 4);
-		*((double*)(e) + 5) = *((double*)(t) + 5);
-		*((double*)(e) + 6) = *((double*)(t) + 6);
-		*((double*)(e) + 7) = *((double*)(t) + 7);
-		*((double*)(e) + 8) = *((double*)(t) + 8);
-		*((double*)(e) + 9) = *((double*)(t) + 9);
-		*((double*)(e) + 10) = *((double*)(t) + 10);
-		*((double*)(e) + 11) = *((double*)(t) + 11);
-		*((double*)(e) + 12) = *((double*)(t) + 12);
-		*((int*)(e) + 26) = *((int*)(t) + 26);
-		*((int*)(e) + 27) = *((int*)(t) + 27);
-		*((int*)(e) + 28) = *((int*)(t) + 28);
-		*((double*)(e) + 15) = *((double*)(t) + 15);
-		*((double*)(e) + 16) = *((double*)(t) + 16);
-		*((double*)(e) + 17) = *((double*)(t) + 17);
-		*((double*)(e) + 18) = *((double*)(t) + 18);
-		*((double*)(e) + 19) = *((double*)(t) + 19);
-		*((double*)(e) + 20) = *((double*)(t) + 20);
-		*((double*)(e) + 21) = *((double*)(t) + 21);
-		*((double*)(e) + 22) = *((double*)(t) + 22);
-		*((double*)(e) + 23) = *((double*)(t) + 23);
-		*((double*)(e) + 24) = *((double*)(t) + 24);
-		*((double*)(e) + 25) = *((double*)(t) + 25);
-		*((double*)(e) + 26) = *((double*)(t) + 26);
-		*((int*)(e) + 54) = *((int*)(t) + 54);
-		*((int*)(e) + 55) = *((int*)(t) + 55);
-		*((int*)(e) + 56) = *((int*)(t) + 56);
-		*((int*)(e) + 57) = *((int*)(t) + 57);
-		*((double*)(e) + 29) = *((double*)(t) + 29);
-		return e;
+		*((int*)(target) + 1) = *((int*)(source) + 1);
+		*((int*)(target) + 2) = *((int*)(source) + 2);
+		*((int*)(target) + 3) = *((int*)(source) + 3);
+		*((int*)(target) + 4) = *((int*)(source) + 4);
+		*((int*)(target) + 5) = *((int*)(source) + 5);
+		*((int*)(target) + 6) = *((int*)(source) + 6);
+		*((double*)(target) + 4) = *((double*)(source) + 4);
+		*((double*)(target) + 5) = *((double*)(source) + 5);
+		*((double*)(target) + 6) = *((double*)(source) + 6);
+		*((double*)(target) + 7) = *((double*)(source) + 7);
+		*((double*)(target) + 8) = *((double*)(source) + 8);
+		*((double*)(target) + 9) = *((double*)(source) + 9);
+		*((double*)(target) + 10) = *((double*)(source) + 10);
+		*((double*)(target) + 11) = *((double*)(source) + 11);
+		*((double*)(target) + 12) = *((double*)(source) + 12);
+		*((int*)(target) + 26) = *((int*)(source) + 26);
+		*((int*)(target) + 27) = *((int*)(source) + 27);
+		*((int*)(target) + 28) = *((int*)(source) + 28);
+		*((double*)(target) + 15) = *((double*)(source) + 15);
+		*((double*)(target) + 16) = *((double*)(source) + 16);
+		*((double*)(target) + 17) = *((double*)(source) + 17);
+		*((double*)(target) + 18) = *((double*)(source) + 18);
+		*((double*)(target) + 19) = *((double*)(source) + 19);
+		*((double*)(target) + 20) = *((double*)(source) + 20);
+		*((double*)(target) + 21) = *((double*)(source) + 21);
+		*((double*)(target) + 22) = *((double*)(source) + 22);
+		*((double*)(target) + 23) = *((double*)(source) + 23);
+		*((double*)(target) + 24) = *((double*)(source) + 24);
+		*((double*)(target) + 25) = *((double*)(source) + 25);
+		*((double*)(target) + 26) = *((double*)(source) + 26);
+		*((int*)(target) + 54) = *((int*)(source) + 54);
+		*((int*)(target) + 55) = *((int*)(source) + 55);
+		*((int*)(target) + 56) = *((int*)(source) + 56);
+		*((int*)(target) + 57) = *((int*)(source) + 57);
+		*((double*)(target) + 29) = *((double*)(source) + 29);
+		return target;
 	}
 
-	internal static unsafe void ReleaseRxTreeHead([In] IntMap* e)
+	internal static unsafe void ReleaseSetTree([In] IntMap* tree)
 	{
-		DestroyTree((IntMapTree*)(e));
+		DestroyTree((IntMapTree*)(tree));
 	}
 
-	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* e, [In] StdString* dbPath)
+	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPath)
 	{
-		GetModelDbPath((CAtRevitGuiModel*)*(int*)(e), dbPath);
+		GetModelDbPath((CAtRevitGuiModel*)*(int*)(presenter), dbPath);
 	}
 
-	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* e, [In] StdString* dbPass)
+	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPass)
 	{
-		GetModelDbPassword((CAtRevitGuiModel*)*(int*)(e), dbPass);
-	}
-
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
-	{
-		return ReadLibraryVehicle((CAtRevitGuiModel*)*(int*)(e), vehicle, library, vehicleData);
+		GetModelDbPassword((CAtRevitGuiModel*)*(int*)(presenter), dbPass);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* e, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
+	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
 	{
-		return ReadLibraryVehicleUnit((CAtRevitGuiModel*)*(int*)(e), vehicle, library, unitIndex, unitData);
+		return ReadLibraryVehicle((CAtRevitGuiModel*)*(int*)(presenter), vehicle, library, vehicleData);
 	}
 
-	internal static unsafe StdString* AppendCharToString([In] StdString* e, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
 	{
-		return AppendToString(e, 1, _Ch);
+		return ReadLibraryVehicleUnit((CAtRevitGuiModel*)*(int*)(presenter), vehicle, library, unitIndex, unitData);
 	}
 
-	internal static unsafe ry* ReadTreeSizeInto([In] IntMapTree* e, [In] ry* t)
+	internal static unsafe StdString* AppendCharToString([In] StdString* text, [In][MarshalAs(UnmanagedType.U2)] char _Ch)
 	{
-		*(int*)(t) = *((int*)(e) + 1);
-		return t;
+		return AppendToString(text, 1, _Ch);
+	}
+
+	internal static unsafe ry* GetSetTreeEnd([In] IntMapTree* tree, [In] ry* iterator)
+	{
+		*(int*)(iterator) = *((int*)(tree) + 1);
+		return iterator;
 	}
 
 	/// <summary>
 	/// Same walk for the set tree, whose nodes hold no string, so each node is deleted directly;
 	/// the nil flag here is at byte 21.
 	/// </summary>
-	internal static unsafe void DestroySetNodes([In] IntMapTree* e, [In] IntMapTreeBase._Node* _Rootnode)
+	internal static unsafe void DestroySetNodes([In] IntMapTree* tree, [In] IntMapTreeBase._Node* _Rootnode)
 	{
 		IntMapTreeBase._Node* _Pnode;
 
@@ -536,7 +529,7 @@ internal partial class Module1
 		{
 			do
 			{
-				DestroySetNodes(e, (IntMapTreeBase._Node*)*((int*)_Rootnode + 2));
+				DestroySetNodes(tree, (IntMapTreeBase._Node*)*((int*)_Rootnode + 2));
 				_Pnode = (IntMapTreeBase._Node*)*(int*)_Rootnode;
 				delete(_Rootnode);
 				_Rootnode = _Pnode;
@@ -549,19 +542,19 @@ internal partial class Module1
 	/// The head's right link, one of the two extreme-node links kept in the head alongside the
 	/// root.
 	/// </summary>
-	internal static unsafe IntMapTreeBase._Node** GetSetHeadRightLink([In] IntMapTree* e)
+	internal static unsafe IntMapTreeBase._Node** GetSetHeadRightLink([In] IntMapTree* tree)
 	{
-		return (IntMapTreeBase._Node**)(*(int*)((byte*)(e) + 4) + 4 * 2);
+		return (IntMapTreeBase._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 2);
 	}
 
-	internal static unsafe IntMapTreeBase._Node** GetSetHeadLeftLink([In] IntMapTree* e)
+	internal static unsafe IntMapTreeBase._Node** GetSetTreeRootPointer([In] IntMapTree* tree)
 	{
-		return (IntMapTreeBase._Node**)(*(int*)((byte*)(e) + 4) + 4 * 1);
+		return (IntMapTreeBase._Node**)(*(int*)((byte*)(tree) + 4) + 4 * 1);
 	}
 
-	internal static unsafe void ReleaseSetHead([In] sc* e)
+	internal static unsafe void ReleaseSetHead([In] sc* tree)
 	{
-		delete((void*)*((int*)(e) + 1));
+		delete((void*)*((int*)(tree) + 1));
 	}
 
 	internal static unsafe int* GetSetNodeValueAddress([In] IntMapTreeBase._Node* _Pnode)
@@ -570,14 +563,14 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsSetIteratorEqual([In] IntMapIterator* e, [In] IntMapIterator* _Right)
+	internal static unsafe bool IsSetIteratorEqual([In] IntMapIterator* iterator, [In] IntMapIterator* _Right)
 	{
-		return *(int*)(e) == *(int*)(_Right);
+		return *(int*)(iterator) == *(int*)(_Right);
 	}
 
-	internal static unsafe IntMapTreeBase._Node* GetSetNodeFromPointer([In] IntMapIteratorBase* e)
+	internal static unsafe IntMapTreeBase._Node* GetSetNodeFromPointer([In] IntMapIteratorBase* iterator)
 	{
-		return (IntMapTreeBase._Node*)*(int*)(e);
+		return (IntMapTreeBase._Node*)*(int*)(iterator);
 	}
 
 	internal static unsafe sbyte* GetSetNodeIsNilFlag([In] IntMapTreeBase._Node* _Pnode)
@@ -600,15 +593,15 @@ internal partial class Module1
 		return (IntMapTreeBase._Node**)_Pnode + 2;
 	}
 
-	internal static unsafe void FreeSetNode([In] se* e, [In] IntMapTreeBase._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeSetNode([In] se* allocator, [In] IntMapTreeBase._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe IntMapIterator* ReleaseSetIteratorView([In] IntMapIterator* e)
+	internal static unsafe IntMapIterator* IncrementSetIterator([In] IntMapIterator* iterator)
 	{
-		IncrementTreeIterator((IntMapIteratorBase*)(e));
-		return e;
+		IncrementTreeIterator((IntMapIteratorBase*)(iterator));
+		return iterator;
 	}
 
 	internal static unsafe sbyte* GetSetNodeColorFlag([In] IntMapTreeBase._Node* _Pnode)
@@ -621,10 +614,10 @@ internal partial class Module1
 		return (int*)(_Val);
 	}
 
-	internal static unsafe IntMapIterator* ReleaseSetViewHandle([In] IntMapIterator* e)
+	internal static unsafe IntMapIterator* DecrementSetIterator([In] IntMapIterator* iterator)
 	{
-		DecrementTreeIterator((IntMapIteratorBase*)(e));
-		return e;
+		DecrementTreeIterator((IntMapIteratorBase*)(iterator));
+		return iterator;
 	}
 
 	/// <summary>
@@ -633,10 +626,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ConstructPairValue([In] IntMapEntryAllocator* _Alval, [In] IntMapEntry* _Pdest, [In] IntMapEntry* _Src)
 	{
-		IntMapEntry* _P;
 		bool completed = false;
-
-		_P = _Pdest;
 		try
 		{
 			if (_Pdest != null)
@@ -650,7 +640,7 @@ internal partial class Module1
 		{
 			if (!completed)
 			{
-				delete((void*)_P, _Pdest);
+				delete((void*)_Pdest, _Pdest);
 			}
 		}
 	}
@@ -659,169 +649,169 @@ internal partial class Module1
 	/// The view keeps its presenter pointer at byte 4, and every notification and setting below is
 	/// forwarded through it, so that slot must be set before any dialog event arrives.
 	/// </summary>
-	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* view)
 	{
-		GroupByLibrary((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByLibrary((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* view)
 	{
-		GroupByType((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByType((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* view)
 	{
-		GroupByClass((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByClass((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* view)
 	{
-		GroupByRegion((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByRegion((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* view)
 	{
-		GroupByNumberOfUnits((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		GroupByNumberOfUnits((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* e)
+	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* view)
 	{
-		ShowDisplayTypes((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4));
+		ShowDisplayTypes((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
 	/// <summary>
 	/// Byte 8 of the view holds a GC handle to the managed dialog view; these list setters fail if
 	/// that handle was freed or never given a target.
 	/// </summary>
-	internal static unsafe void SetViewGroupList(CAtRevitGuiView* e, TStringVector* inGroupList)
+	internal static unsafe void SetViewGroupList(CAtRevitGuiView* view, TStringVector* inGroupList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetGroupListToDialog(inGroupList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetGroupListToDialog(inGroupList);
 	}
 
-	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* e, TStringVector* inList)
+	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetTypeIdListToDialog(inList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetTypeIdListToDialog(inList);
 	}
 
-	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* e, TStringVector* inList)
+	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeListToDialog(inList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeListToDialog(inList);
 	}
 
-	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* e, TStringVector* inList)
+	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)e + 8)).SetDisplayTypeIdListToDialog(inList);
+		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeIdListToDialog(inList);
 	}
 
-	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* e, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
+	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* view, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
 	{
-		ReadVehicleLengthUnit((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unitCode);
+		ReadVehicleLengthUnit((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unitCode);
 	}
 
-	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* e, StdString* vehicle, StdString* library, CAssembly* vehicleData)
+	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* view, StdString* vehicle, StdString* library, CAssembly* vehicleData)
 	{
-		ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, vehicleData);
+		ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, vehicleData);
 	}
 
-	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* e, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
+	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* view, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
 	{
-		ValidateUnitIndexAndDetails((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, unit, unitData);
+		ValidateUnitIndexAndDetails((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unit, unitData);
 	}
 
-	internal static unsafe void SetViewDbPath(CAtRevitGuiView* e, StdString* dbPath)
+	internal static unsafe void SetViewDbPath(CAtRevitGuiView* view, StdString* dbPath)
 	{
-		SetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dbPath);
+		SetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPath);
 	}
 
-	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* e, StdString* dbPass)
+	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* view, StdString* dbPass)
 	{
-		SetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dbPass);
+		SetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPass);
 	}
 
-	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* e, StdString* helpFile)
+	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* view, StdString* helpFile)
 	{
-		GetHelpFile((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), helpFile);
+		GetHelpFile((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), helpFile);
 	}
 
-	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* e, int* dialogId, int* helpId)
+	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* view, int* dialogId, int* helpId)
 	{
-		GetHelpId((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), dialogId, helpId);
+		GetHelpId((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dialogId, helpId);
 	}
 
-	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* e, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
+	internal static unsafe void HighlightViewPropertyChange(CAtRevitGuiView* view, int* oldPropertyIndex, int* newPropertyIndex, [MarshalAs(UnmanagedType.U1)] bool highlight, CAtRevitDrawContext* context)
 	{
-		HighlightDimension((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
+		HighlightDimension((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
 	}
 
-	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* e, StdString* vehicle, StdString* library, StdString* infoTag)
+	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* view, StdString* vehicle, StdString* library, StdString* infoTag)
 	{
-		ReadVehicleInfo((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), vehicle, library, infoTag);
+		ReadVehicleInfo((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, infoTag);
 	}
 
-	internal static unsafe void OpenViewUrl(CAtRevitGuiView* e, StdString* urlTag, StdString* strUrl)
+	internal static unsafe void OpenViewUrl(CAtRevitGuiView* view, StdString* urlTag, StdString* strUrl)
 	{
-		GetPageAddress((CAtRevitGuiPresenter*)*(int*)((byte*)e + 4), urlTag, strUrl);
+		GetPageAddress((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), urlTag, strUrl);
 	}
 
 	[System.Security.SecuritySafeCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe sg* AllocateViewHandle(sg* e)
+	internal static unsafe sg* AllocateViewHandle(sg* handle)
 	{
 		IntPtr _VoidPtr = (IntPtr)GCHandle.Alloc(null);
-		*(int*)e = (int)_VoidPtr.ToPointer();
-		return e;
+		*(int*)handle = (int)_VoidPtr.ToPointer();
+		return handle;
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe void FreeViewHandle(sg* e)
+	internal static unsafe void FreeViewHandle(sg* handle)
 	{
 		// After Free the slot is zeroed so the stale handle value is not reused.
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
 		_GcHandle.Free();
-		*(int*)e = 0;
+		*(int*)handle = 0;
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe sg* SetViewHandleTarget(sg* e, AtRevitGuiWrapper.CAtRevitGuiViewRef t)
+	internal static unsafe sg* SetViewHandleTarget(sg* handle, AtRevitGuiWrapper.CAtRevitGuiViewRef view)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
-		_GcHandle.Target = t;
-		return e;
+		_GcHandle.Target = view;
+		return handle;
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(sg* e)
+	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(sg* handle)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
 		return (AtRevitGuiWrapper.CAtRevitGuiViewRef)_GcHandle.Target;
 	}
 
-	internal static unsafe void ClearTransactionHandle([In] CAtRevitApp* e)
+	internal static unsafe void ClearTransactionHandle([In] CAtRevitApp* app)
 	{
 		// The transaction handle sits at byte 32 of the app object; clearing sets its target to
 		// null but keeps the handle itself allocated.
-		SetTransactionHandleTarget((TransactionHandle*)((byte*)e + 32), null);
+		SetTransactionHandleTarget((TransactionHandle*)((byte*)app + 32), null);
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe TransactionHandle* SetTransactionHandleTarget(TransactionHandle* e, Autodesk.Revit.DB.Transaction t)
+	internal static unsafe TransactionHandle* SetTransactionHandleTarget(TransactionHandle* handle, Autodesk.Revit.DB.Transaction transaction)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
-		_GcHandle.Target = t;
-		return e;
+		_GcHandle.Target = transaction;
+		return handle;
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(TransactionHandle* e)
+	internal static unsafe Autodesk.Revit.DB.Transaction GetTransactionHandleTarget(TransactionHandle* handle)
 	{
-		IntPtr _VoidPtr = (IntPtr)(*(int*)e);
+		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
 		return (Autodesk.Revit.DB.Transaction)_GcHandle.Target;
 	}
@@ -864,30 +854,30 @@ internal partial class Module1
 	/// <summary>
 	/// Passes the director ID stored in the fifth int, at byte 16, to SetCommandNumber.
 	/// </summary>
-	internal static unsafe void DisposeDirectorBase([In] CTsDirectorBase* e)
+	internal static unsafe void DisposeDirectorBase([In] CTsDirectorBase* director)
 	{
-		int directorID = *((int*)e + 4);
+		int directorID = *((int*)director + 4);
 		SetCommandNumber(GetCommandManager(), directorID);
 	}
 
-	internal static unsafe void ThrowBadFunctionCall([In] bad_function_call* e)
+	internal static unsafe void ReleaseBadFunctionCall([In] bad_function_call* error)
 	{
-		DestroyException((exception*)(e));
+		DestroyException((exception*)(error));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsFunctionEmpty([In] function_base* f, boost.detail.function.useless_clear_type* unused)
+	internal static unsafe bool IsFunctionNotEmpty([In] function_base* function, boost.detail.function.useless_clear_type* unused)
 	{
 		// Returns true when the stored function pointer is nonzero, that is when the function is
-		// not empty, despite the name.
-		return *(int*)f != 0;
+		// not empty.
+		return *(int*)function != 0;
 	}
 
 	/// <summary>
 	/// A capacity of 8 or more at byte 20 means the prompt text is on the heap behind the stored
 	/// pointer; otherwise the characters are inline at the start of the string.
 	/// </summary>
-	internal static unsafe void SetEventPickPrompt([In] CTsEvent* e, [In] StdString* pickPrompt)
+	internal static unsafe void SetEventPickPrompt([In] CTsEvent* evt, [In] StdString* pickPrompt)
 	{
 		char* _Ptr;
 
@@ -899,15 +889,15 @@ internal partial class Module1
 		{
 			_Ptr = (char*)pickPrompt;
 		}
-		AssignCString((NarrowString*)((byte*)e + 144), _Ptr);
+		AssignCString((NarrowString*)((byte*)evt + 144), _Ptr);
 	}
 
 	/// <summary>
 	/// The event state lives in the 102nd int, at byte 404, and 2 is the value this routine writes
 	/// for an active event.
 	/// </summary>
-	internal static unsafe void MarkEventStateActive([In] CTsEvent* e)
+	internal static unsafe void MarkEventStateActive([In] CTsEvent* evt)
 	{
-		*((int*)e + 101) = 2;
+		*((int*)evt + 101) = 2;
 	}
 }

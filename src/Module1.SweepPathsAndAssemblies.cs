@@ -12,7 +12,7 @@ internal partial class Module1 {
     /// nothing is copied, so a self-copy cannot release the buffers it is reading from.
     /// </summary>
     internal static unsafe void CopyPathState(Ts.Engine.CSweepPath2d* path, Ts.Engine.CSweepPath2d* other) {
-        if ((nint)path != (nint)other) {
+        if (path != other) {
             AssignPathPositionVector((SweepPathVector*)((nint)path + 4), (SweepPathVector*)((nint)other + 4));
             AssignFragmentVector((ExtSweepPathVector*)((nint)path + 20), (ExtSweepPathVector*)((nint)other + 20));
         }
@@ -99,18 +99,15 @@ internal partial class Module1 {
     }
 
     internal static unsafe Ts.Engine.CPathGeomPosition2d* CopyPathPositions(SweepPathVector* vector, Ts.Engine.CPathGeomPosition2d* _First, Ts.Engine.CPathGeomPosition2d* _Last, Ts.Engine.CPathGeomPosition2d* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyPathPositionsUninitialized(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), tag);
+        return CopyPathPositionsUninitialized(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe PathFragment* CopyFragments(PathFragment* _First, PathFragment* _Last, PathFragment* _Dest) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyFragments(_First, _Last, _Dest, tag);
+        return CopyFragments(_First, _Last, _Dest, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe PathFragment* CopyExtFragments(ExtSweepPathVector* vector, PathFragment* _First, PathFragment* _Last, PathFragment* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyFragmentsUninitialized(_First, _Last, _Ptr, (FragmentAllocator*)((nint)vector + 12), tag);
+        return CopyFragmentsUninitialized(_First, _Last, _Ptr, (FragmentAllocator*)((nint)vector + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructFragment(FragmentAllocator* _Alval, PathFragment* _Pdest, PathFragment* _Src) {
@@ -128,13 +125,11 @@ internal partial class Module1 {
     }
 
     internal static unsafe Ts.Engine.CPoint2d* CopyPointRange(PathFragment* fragment, PointAllocator _First, PointAllocator _Last, Ts.Engine.CPoint2d* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyPoint2dUninitialized(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), tag);
+        return CopyPoint2dUninitialized(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine.CPathGeomPosition2d* CopyPathPositionRange(SweepPathVector* vector, Ts.Engine.CPathGeomPosition2d* _First, Ts.Engine.CPathGeomPosition2d* _Last, Ts.Engine.CPathGeomPosition2d* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return MovePathPositionsUninitialized(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), 0, tag);
+        return MovePathPositionsUninitialized(_First, _Last, _Ptr, (PathPositionAllocator*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     /// <summary>
@@ -144,8 +139,8 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe PathFragment* CopyFragments(PathFragment* _First, PathFragment* _Last, PathFragment* _Dest, std._Nonscalar_ptr_iterator_tag tag) {
         PathFragment* source = _First;
-        while ((nint)source != (nint)_Last) {
-            if ((nint)_Dest != (nint)source) {
+        while (source != _Last) {
+            if (_Dest != source) {
                 OrphanAllIterators((std._Container_base0*)_Dest);
                 int sourceBegin = *(int*)source;
                 int sourceEnd = *(int*)((nint)source + 4);
@@ -227,7 +222,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe Ts.Engine.CPoint2d* CopyPoints(Ts.Engine.CPoint2d* _First, Ts.Engine.CPoint2d* _Last, Ts.Engine.CPoint2d* _Dest, std._Nonscalar_ptr_iterator_tag tag) {
         Ts.Engine.CPoint2d* source = _First;
-        while ((nint)source != (nint)_Last) {
+        while (source != _Last) {
             *(double*)_Dest = *(double*)source;
             *(double*)((nint)_Dest + 8) = *(double*)((nint)source + 8);
             *(byte*)((nint)_Dest + 16) = *(byte*)((nint)source + 16);
@@ -381,7 +376,7 @@ internal partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsSameAssemblyUnit(Ts.Engine.CAssemblyUnit* unit, Ts.Engine.CAssemblyUnit* other) {
-        if ((nint)unit == (nint)other) {
+        if (unit == other) {
             return true;
         }
         int count = (*(int*)((nint)unit + 16) - *(int*)((nint)unit + 12)) / 56;
@@ -492,8 +487,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe Ts.Engine.CAssemblyUnitPosition* CopyPositionRange(AssemblyPositionVector* positions, Ts.Engine.CAssemblyUnitPosition* _First, Ts.Engine.CAssemblyUnitPosition* _Last, Ts.Engine.CAssemblyUnitPosition* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyUnitPositionsUninitialized(_First, _Last, _Ptr, (AssemblyPositionAllocator*)((nint)positions + 12), 0, tag);
+        return CopyUnitPositionsUninitialized(_First, _Last, _Ptr, (AssemblyPositionAllocator*)((nint)positions + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructPositionElement(AssemblyPositionAllocator* _Alval, Ts.Engine.CAssemblyUnitPosition* _Pdest, Ts.Engine.CAssemblyUnitPosition* _Src) {
@@ -526,7 +520,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe CTsPoint* CopyPoint(CTsPoint* point, CTsPoint* pt) {
-        if ((nint)point != (nint)pt) {
+        if (point != pt) {
             *(double*)point = *(double*)pt;
             *(double*)((nint)point + 8) = *(double*)((nint)pt + 8);
             *(double*)((nint)point + 16) = *(double*)((nint)pt + 16);
@@ -564,7 +558,7 @@ internal partial class Module1 {
     /// The self-assignment check returns early, so copying a position onto itself changes nothing.
     /// </summary>
     internal static unsafe Ts.Engine.CAssemblyUnitPosition* AssignPositionFrom(Ts.Engine.CAssemblyUnitPosition* position, Ts.Engine.CAssemblyUnitPosition* rhs) {
-        if ((nint)position == (nint)rhs) {
+        if (position == rhs) {
             return position;
         }
         *(double*)position = *(double*)rhs;
@@ -577,7 +571,7 @@ internal partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool PositionEqual(Ts.Engine.CAssemblyUnitPosition* position, Ts.Engine.CAssemblyUnitPosition* other) {
-        if ((nint)position == (nint)other) {
+        if (position == other) {
             return true;
         }
         // The angle is checked first, since it is one compare and can end the test early before

@@ -9,10 +9,10 @@ internal static partial class Module1
 {
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe CTsVector* pmk(CTsVector* p0, CTsPoint* p1);
+    internal static extern unsafe CTsVector* InitVector(CTsVector* vector, CTsPoint* point);
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe CTsVector* pmk(CTsVector* p0);
+    internal static extern unsafe CTsVector* InitVector(CTsVector* vector);
 
     internal static unsafe void InsertEnvelope2d(std.EnvelopePtrVector* vector, Ts.Engine.IEnvelope2d** _Val)
     {
@@ -163,17 +163,16 @@ internal static partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsSameIterator(std.TurnSectionIterator* iterator, std.TurnSectionIterator* _Right)
+    internal static unsafe bool IsTurnSectionIteratorDifferent(std.TurnSectionIterator* iterator, std.TurnSectionIterator* _Right)
     {
-        // True when the two positions differ, even though the name suggests sameness; callers rely
-        // on this as a loop-continue test.
+        // True when the two positions differ; callers rely on this as a loop-continue test.
         return *(int*)iterator != *(int*)_Right;
     }
 
     internal static unsafe void DestroyVectorBlocks(std.EnvelopePathPositionListVector* vector, std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last)
     {
         std.EnvelopePathPositionVector* current = _First;
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
@@ -187,7 +186,7 @@ internal static partial class Module1
                 *(int*)((nint)current + 4) = 0;
                 *(int*)((nint)current + 8) = 0;
                 current = (std.EnvelopePathPositionVector*)((nint)current + 16);
-            } while ((nint)current != (nint)_Last);
+            } while (current != _Last);
         }
     }
 
@@ -219,8 +218,7 @@ internal static partial class Module1
 
     internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.TurnSectionIterator _First, std.TurnSectionIterator _Last, Ts.Engine.ITurnSection** _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return CopyTurnSectionsUninitialized(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), tag);
+        return CopyTurnSectionsUninitialized(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructTurnSection(std.ValueHolder* _Alval, Ts.Engine.ITurnSection** _Pdest, Ts.Engine.ITurnSection** _Src)
@@ -308,14 +306,12 @@ internal static partial class Module1
 
     internal static unsafe std.EnvelopePathPositionVector* CopyVectorBlocks(std.EnvelopePathPositionListVector* vector, std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last, std.EnvelopePathPositionVector* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return MoveVectorBlocksUninitialized(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, tag);
+        return MoveVectorBlocksUninitialized(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe _tagEnvelopePathPosition2D* CopyPathPositionRange(std.EnvelopePathPositionVector* vector, _tagEnvelopePathPosition2D* _First, _tagEnvelopePathPosition2D* _Last, _tagEnvelopePathPosition2D* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return CopyEnvelopePositionsUninitialized(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, tag);
+        return CopyEnvelopePositionsUninitialized(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe std.StdString* AppendCString(std.StdString* text, char* _Ptr)
@@ -374,14 +370,14 @@ internal static partial class Module1
 
     internal static unsafe std.EnvelopePathPositionVector* MoveVectorBlocks(std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last, std.EnvelopePathPositionVector* _Dest, std._Nonscalar_ptr_iterator_tag tag)
     {
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             std.EnvelopePathPositionVector* source = _First;
             do
             {
                 // Moving a block onto itself is skipped, which would otherwise free its storage
                 // and then copy the freed pointer.
-                if ((nint)_Dest != (nint)source)
+                if (_Dest != source)
                 {
                     // The destination's old storage is freed first, or it would leak when
                     // overwritten.
@@ -407,7 +403,7 @@ internal static partial class Module1
 
                 _Dest = (std.EnvelopePathPositionVector*)((nint)_Dest + 16);
                 source = (std.EnvelopePathPositionVector*)((nint)source + 16);
-            } while ((nint)source != (nint)_Last);
+            } while (source != _Last);
         }
 
         // One past the last moved block.
@@ -416,7 +412,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyErrorRange(Ts.CError* _First, Ts.CError* _Last, std.StreamState* _Al, std._Nonscalar_ptr_iterator_tag tag)
     {
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
@@ -433,7 +429,7 @@ internal static partial class Module1
                 *(short*)message = 0;
                 // Error records are 36 bytes each, with the message string at offset 8.
                 _First = (Ts.CError*)((nint)_First + 36);
-            } while ((nint)_First != (nint)_Last);
+            } while (_First != _Last);
         }
     }
 
@@ -453,7 +449,7 @@ internal static partial class Module1
     internal static unsafe void MoveAssignVectorBlock(std.EnvelopePathPositionVector* block, std.EnvelopePathPositionVector* _Right)
     {
         // Self-assignment is skipped, because freeing first would destroy the data being moved.
-        if ((nint)block != (nint)_Right)
+        if (block != _Right)
         {
             if (*(int*)block != 0)
             {
@@ -697,7 +693,7 @@ internal static partial class Module1
         CTsPoint* sourcePoint = (CTsPoint*)((nint)source + 8);
         CTsPoint* targetPoint = (CTsPoint*)((nint)target + 8);
         // The point copy is skipped when source and target are the same record.
-        if ((nint)targetPoint != (nint)sourcePoint)
+        if (targetPoint != sourcePoint)
         {
             *(double*)targetPoint = *(double*)sourcePoint;
             *(double*)((nint)targetPoint + 8) = *(double*)((nint)sourcePoint + 8);
@@ -777,9 +773,9 @@ internal static partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsSameVehIterator(std.jx* iterator, std.jx* _Right)
+    internal static unsafe bool IsVehIteratorDifferent(std.jx* iterator, std.jx* _Right)
     {
-        // True when the positions differ, the same inverted sense as IsSameIterator.
+        // True when the positions differ, as in IsTurnSectionIteratorDifferent.
         return *(int*)iterator != *(int*)_Right;
     }
 
@@ -823,25 +819,23 @@ internal static partial class Module1
 
     internal static unsafe std.VehPositionVector* CopyVectorBlockList(std.VehPositionListVector* list, std.VehPositionVector* _First, std.VehPositionVector* _Last, std.VehPositionVector* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
         // Allocator state at offset 12 follows the three vector pointers.
-        return MoveVehPositionVectorsUninitialized(_First, _Last, _Ptr, (std.VehPositionListAllocator*)((nint)list + 12), 0, tag);
+        return MoveVehPositionVectorsUninitialized(_First, _Last, _Ptr, (std.VehPositionListAllocator*)((nint)list + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionRange(std.VehPositionVector* vector, Ts.Engine.Bicycle2d._tagVehPosition2d* _First, Ts.Engine.Bicycle2d._tagVehPosition2d* _Last, Ts.Engine.Bicycle2d._tagVehPosition2d* _Ptr)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default;
-        return CopyVehPositionsUninitialized(_First, _Last, _Ptr, (std.VehPositionAllocator*)((nint)vector + 12), 0, tag);
+        return CopyVehPositionsUninitialized(_First, _Last, _Ptr, (std.VehPositionAllocator*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe std.VehPositionVector* MoveVectorBlockRange(std.VehPositionVector* _First, std.VehPositionVector* _Last, std.VehPositionVector* _Dest, std._Nonscalar_ptr_iterator_tag tag)
     {
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             std.VehPositionVector* source = _First;
             do
             {
-                if ((nint)_Dest != (nint)source)
+                if (_Dest != source)
                 {
                     if (*(int*)_Dest != 0)
                     {
@@ -863,7 +857,7 @@ internal static partial class Module1
 
                 _Dest = (std.VehPositionVector*)((nint)_Dest + 16);
                 source = (std.VehPositionVector*)((nint)source + 16);
-            } while ((nint)source != (nint)_Last);
+            } while (source != _Last);
         }
 
         return _Dest;

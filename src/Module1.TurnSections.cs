@@ -78,14 +78,14 @@ internal partial class Module1 {
     }
     /// <summary>
     /// Returns true when the points differ: any of the three coordinates apart by more than 1E-06.
-    /// Equal points within tolerance give false, despite the method name.
+    /// Equal points within tolerance give false.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool PointsEqualWithinTolerance(CTsPoint* self, CTsPoint* pt) => !(System.Math.Abs(*(double*)self - *(double*)pt) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 8) - *(double*)((nint)pt + 8)) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 16) - *(double*)((nint)pt + 16)) <= 1E-06);
+    [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool PointNotEqual(CTsPoint* self, CTsPoint* pt) => !(System.Math.Abs(*(double*)self - *(double*)pt) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 8) - *(double*)((nint)pt + 8)) <= 1E-06 && System.Math.Abs(*(double*)((nint)self + 16) - *(double*)((nint)pt + 16)) <= 1E-06);
     /// <summary>
-    /// The backward follower reports fixed values for this constant, for both bounds (0.0) and for
+    /// The backward follower reports fixed values for its design speed, for both bounds (0.0) and for
     /// enabled (true); only the step size, the flag, the tolerance and the path are stored.
     /// </summary>
-    unsafe internal static double BackwardFollowConstant(Ts.Engine.CMoveDescPathFollowBackward* self) => 2.68224035019;
+    unsafe internal static double BackwardFollowDesignSpeed(Ts.Engine.CMoveDescPathFollowBackward* self) => 2.68224035019;
     unsafe internal static double BackwardFollowLowerBound(Ts.Engine.CMoveDescPathFollowBackward* self) => 0.0;
     unsafe internal static double BackwardFollowUpperBound(Ts.Engine.CMoveDescPathFollowBackward* self) => 0.0;
     [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool BackwardFollowIsEnabled(Ts.Engine.CMoveDescPathFollowBackward* self) => true;
@@ -106,12 +106,12 @@ internal partial class Module1 {
     /// The value read back is clamped to at least 0.001, so a stored zero or negative value reads
     /// as 0.001. The same field at offset 24 is written by SetForwardFollowDesignSpeed.
     /// </summary>
-    unsafe internal static double ForwardFollowStepSize(Ts.Engine.CMoveDescPathFollowForward* self) => 0.001 > *(double*)((nint)self + 24) ? 0.001 : *(double*)((nint)self + 24);
+    unsafe internal static double ForwardFollowDesignSpeed(Ts.Engine.CMoveDescPathFollowForward* self) => 0.001 > *(double*)((nint)self + 24) ? 0.001 : *(double*)((nint)self + 24);
     unsafe internal static double ForwardFollowMinDistance(Ts.Engine.CMoveDescPathFollowForward* self) => *(double*)((nint)self + 32);
     unsafe internal static double ForwardFollowMaxDistance(Ts.Engine.CMoveDescPathFollowForward* self) => *(double*)((nint)self + 40);
     /// <summary>
     /// The step length field at offset 8 is the one SetForwardFollowStepLength writes, not the
-    /// field at offset 24 that ForwardFollowStepSize reads.
+    /// field at offset 24 that ForwardFollowDesignSpeed reads.
     /// </summary>
     unsafe internal static double ForwardFollowStepLength(Ts.Engine.CMoveDescPathFollowForward* self) => *(double*)((nint)self + 8);
     [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool ForwardFollowIsLooped(Ts.Engine.CMoveDescPathFollowForward* self) => *(byte*)((nint)self + 48) != 0;
@@ -149,7 +149,7 @@ internal partial class Module1 {
     unsafe internal static void SetTurnSteeringPoint(Ts.Engine.CTurnSectionSteering* self, CTsPoint* position) {
         CTsPoint* point = (CTsPoint*)((nint)self + 88);
         // A copy onto itself is skipped when position already points at the stored point.
-        if ((nint)point != (nint)position) {
+        if (point != position) {
             *(double*)point = *(double*)position;
             *(double*)((nint)point + 8) = *(double*)((nint)position + 8);
             *(double*)((nint)point + 16) = *(double*)((nint)position + 16);
@@ -318,10 +318,10 @@ internal partial class Module1 {
     }
     /// <summary>
     /// Outer elements are 16-byte vector headers, while the inner vehicle positions are 64 bytes
-    /// each, hence the shift by 6 in PositionListCount.
+    /// each, hence the shift by 6 in VehiclePositionCount.
     /// </summary>
     unsafe internal static std.VehiclePositionVector* PositionListAt(std.PositionListVector* self, uint _Pos) => (std.VehiclePositionVector*)((int)(_Pos * 16u) + *(int*)self);
-    unsafe internal static uint PositionListCount(std.VehiclePositionVector* self) => (uint)(*(int*)((nint)self + 4) - *(int*)self >> 6);
+    unsafe internal static uint VehiclePositionCount(std.VehiclePositionVector* self) => (uint)(*(int*)((nint)self + 4) - *(int*)self >> 6);
     unsafe internal static Ts.Engine.Bicycle2d._tagVehPosition2d* VehiclePositionAt(std.VehiclePositionVector* self, uint _Pos) => (Ts.Engine.Bicycle2d._tagVehPosition2d*)((int)(_Pos * 64u) + *(int*)self);
     /// <summary>
     /// Points take 24 bytes, which is not a power of two, so the count uses a division rather than
@@ -335,19 +335,19 @@ internal partial class Module1 {
     /// range does nothing.
     /// </summary>
     unsafe internal static void DestroyPositionRange(std.PositionListVector* self, std.VehiclePositionVector* _First, std.VehiclePositionVector* _Last) {
-        std.VehiclePositionVector* p = _First;
-        if ((nint)_First != (nint)_Last) {
+        std.VehiclePositionVector* current = _First;
+        if (_First != _Last) {
             do {
-                if (*(int*)p != 0) {
-                    OrphanAll((std._Container_base0*)p);
-                    delete((void*)(*(int*)p));
+                if (*(int*)current != 0) {
+                    OrphanAll((std._Container_base0*)current);
+                    delete((void*)(*(int*)current));
                 }
-                *(int*)p = 0;
-                *(int*)((nint)p + 4) = 0;
-                *(int*)((nint)p + 8) = 0;
-                p = (std.VehiclePositionVector*)((nint)p + 16);
+                *(int*)current = 0;
+                *(int*)((nint)current + 4) = 0;
+                *(int*)((nint)current + 8) = 0;
+                current = (std.VehiclePositionVector*)((nint)current + 16);
             }
-            while ((nint)p != (nint)_Last);
+            while (current != _Last);
         }
     }
     unsafe internal static void DeallocatePositionBuffer(std.PositionListAllocator* self, std.VehiclePositionVector* _Ptr, uint count) => delete((void*)_Ptr);
@@ -355,29 +355,28 @@ internal partial class Module1 {
     /// Copies whole 24-byte points forward one at a time and returns one past the last point
     /// written. Elements that already sit at their own destination are skipped. The y value is read
     /// through the fixed distance between the source and destination ranges, which gives the same
-    /// address as p1 + 8.
+    /// address as source + 8.
     /// </summary>
     unsafe internal static CTsPoint* CopyPointRange(CTsPoint* _First, CTsPoint* _Last, CTsPoint* _Dest) {
-        CTsPoint* p = _Dest;
-        CTsPoint* p1 = _First;
-        if ((nint)p1 != (nint)_Last) {
+        CTsPoint* target = _Dest;
+        CTsPoint* source = _First;
+        if (source != _Last) {
             int offset = (int)((nint)_First - (nint)_Dest);
             do {
-                if ((nint)p != (nint)p1) {
-                    *(double*)p = *(double*)p1;
-                    *(double*)((nint)p + 8) = *(double*)((nint)p + offset + 8);
-                    *(double*)((nint)p + 16) = *(double*)((nint)p1 + 16);
+                if (target != source) {
+                    *(double*)target = *(double*)source;
+                    *(double*)((nint)target + 8) = *(double*)((nint)target + offset + 8);
+                    *(double*)((nint)target + 16) = *(double*)((nint)source + 16);
                 }
-                p = (CTsPoint*)((nint)p + 24);
-                p1 = (CTsPoint*)((nint)p1 + 24);
+                target = (CTsPoint*)((nint)target + 24);
+                source = (CTsPoint*)((nint)source + 24);
             }
-            while ((nint)p1 != (nint)_Last);
+            while (source != _Last);
         }
-        return p;
+        return target;
     }
     unsafe internal static CTsPoint* CopyPointsToBuffer(std.PointVector* self, CTsPoint* _First, CTsPoint* _Last, CTsPoint* _Ptr) {
-        std._Nonscalar_ptr_iterator_tag _Hint = default(std._Nonscalar_ptr_iterator_tag);
-        return UninitializedCopyPoints(_First, _Last, _Ptr, (std.PointAllocator*)((nint)self + 12), 0, _Hint);
+        return UninitializedCopyPoints(_First, _Last, _Ptr, (std.PointAllocator*)((nint)self + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
     unsafe internal static double* MoveDoubles(std.DoubleVector* self, double* _First, double* _Last, double* _Ptr) {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 3) * 8);
@@ -388,7 +387,6 @@ internal partial class Module1 {
     /// stays false and the finally block hands the slot back.
     /// </summary>
     unsafe internal static void ConstructPoint(std.PointAllocator* _Alval, CTsPoint* _Pdest, CTsPoint* _Src) {
-        CTsPoint* pPtr = _Pdest;
         bool constructed = false;
         try {
             if (_Pdest != null) {
@@ -400,7 +398,7 @@ internal partial class Module1 {
         }
         finally {
             if (!constructed) {
-                delete((void*)pPtr, (void*)_Pdest);
+                delete((void*)_Pdest, (void*)_Pdest);
             }
         }
     }
@@ -468,7 +466,7 @@ internal partial class Module1 {
     /// is freed and allocated again only when it is too small.
     /// </summary>
     unsafe internal static std.DoubleVector* AssignDoubleList(std.DoubleVector* self, std.DoubleVector* _Right) {
-        if ((nint)self != (nint)_Right) {
+        if (self != _Right) {
             OrphanAll((std._Container_base0*)self);
             int rightEnd = *(int*)((nint)_Right + 4);
             int rightBegin = *(int*)_Right;
@@ -553,11 +551,10 @@ internal partial class Module1 {
     /// The error range is destroyed before the buffer is freed, so each element is cleaned up
     /// before its memory goes.
     /// </summary>
-    unsafe internal static void ReleaseSegmentList(std.ErrorVector* self) {
+    unsafe internal static void ReleaseErrorList(std.ErrorVector* self) {
         if (*(int*)self != 0) {
             OrphanAll((std._Container_base0*)self);
-            std._Nonscalar_ptr_iterator_tag _Hint = default(std._Nonscalar_ptr_iterator_tag);
-            DestroyErrorRange((CError*)(*(int*)self), (CError*)(*(int*)((nint)self + 4)), (StreamState*)((nint)self + 12), _Hint);
+            DestroyErrorRange((CError*)(*(int*)self), (CError*)(*(int*)((nint)self + 4)), (StreamState*)((nint)self + 12), default(std._Nonscalar_ptr_iterator_tag));
             delete((void*)(*(int*)self));
         }
         *(int*)self = 0;
