@@ -46,7 +46,7 @@ public unsafe partial struct CRevitAuthorizationView
 
     public void OnPurchase() { Presenter()->Send(LicenseRequest.Purchase, SecurityStringId.PurchaseRefused); }
 
-    public void OnHelp(int helpID) { Module1.wla((int)Presenter(), helpID); }
+    public void OnHelp(int helpID) { Module1.OnSecurityViewHelp((int)Presenter(), helpID); }
 }
 
 public unsafe partial struct CRevitRequestAuthView
@@ -128,25 +128,25 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Help: the text of the help id.</summary>
-    internal static void wla(int presenter, int helpID)
+    internal static void OnSecurityViewHelp(int presenter, int helpID)
     {
         CRevitSecurityPresenter.ShowMessage((SecurityStringId)helpID);
     }
 
     /// <summary>Rental view, Purchase.</summary>
-    internal static bool wlg(int presenter, IRentalView* view)
+    internal static bool OnRentalViewPurchase(int presenter, IRentalView* view)
     {
         return ((CRevitSecurityPresenter*)presenter)->Send(LicenseRequest.Purchase, SecurityStringId.PurchaseRefused);
     }
 
     /// <summary>Rental view, Request Authorization.</summary>
-    internal static bool wlh(int presenter, IRentalView* view)
+    internal static bool OnRentalViewRequestAuth(int presenter, IRentalView* view)
     {
         return ((CRevitSecurityPresenter*)presenter)->RequestAuthorization() == CRevitSecurityPresenter.IDOK;
     }
 
     /// <summary>Request view, OK: what the user typed goes to the server.</summary>
-    internal static bool wlk(int presenter, IRequestAuthView* view)
+    internal static bool OnRequestViewOK(int presenter, IRequestAuthView* view)
     {
         CRevitRequestAuthViewRef viewRef = (CRevitRequestAuthViewRef)GetSecurityViewRef(view);
         return ((CRevitSecurityPresenter*)presenter)->Send(LicenseRequest.Authorization, SecurityStringId.RequestRefused,
@@ -155,13 +155,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Request view, Cancel: the dialog may close.</summary>
-    internal static bool wll(int presenter, IRequestAuthView* view)
+    internal static bool OnRequestViewCancel(int presenter, IRequestAuthView* view)
     {
         return true;
     }
 
     /// <summary>Map renewal view, Renew Map.</summary>
-    internal static bool wlm(int presenter, IMapRenewalView* view)
+    internal static bool OnMapRenewalViewRenew(int presenter, IMapRenewalView* view)
     {
         return ((CRevitSecurityPresenter*)presenter)->Send(LicenseRequest.MapRenewal, SecurityStringId.MapRenewalRefused);
     }

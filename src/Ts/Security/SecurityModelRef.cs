@@ -88,7 +88,7 @@ namespace Ts.Security
 			// The native view is read at byte offset 4 and passed along with the view itself, so a
 			// null m_pView faults here rather than throwing a managed exception.
 			CRevitMapRenewalView* ptr = this.m_pView;
-			return Module1.wlm(*(int*)((long)ptr + 4L), (IMapRenewalView*)ptr);
+			return Module1.OnMapRenewalViewRenew(*(int*)((long)ptr + 4L), (IMapRenewalView*)ptr);
 		}
 
 		/// <summary>
@@ -216,14 +216,14 @@ namespace Ts.Security
 		{
 			// Uses the same offset-4 read as the other native calls, so a view must be set first.
 			CRevitRentalView* ptr = this.m_pView;
-			return Module1.wlh(*(int*)((long)ptr + 4L), (IRentalView*)ptr);
+			return Module1.OnRentalViewRequestAuth(*(int*)((long)ptr + 4L), (IRentalView*)ptr);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool OnPurchase()
 		{
 			CRevitRentalView* ptr = this.m_pView;
-			return Module1.wlg(*(int*)((long)ptr + 4L), (IRentalView*)ptr);
+			return Module1.OnRentalViewPurchase(*(int*)((long)ptr + 4L), (IRentalView*)ptr);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -454,14 +454,14 @@ namespace Ts.Security
 		public unsafe bool OnOK()
 		{
 			CRevitRequestAuthView* ptr = this.m_pView;
-			return Module1.wlk(*(int*)((long)ptr + 4L), (IRequestAuthView*)ptr);
+			return Module1.OnRequestViewOK(*(int*)((long)ptr + 4L), (IRequestAuthView*)ptr);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool OnCancel()
 		{
 			CRevitRequestAuthView* ptr = this.m_pView;
-			return Module1.wll(*(int*)((long)ptr + 4L), (IRequestAuthView*)ptr);
+			return Module1.OnRequestViewCancel(*(int*)((long)ptr + 4L), (IRequestAuthView*)ptr);
 		}
 
 		/// <summary>
@@ -469,7 +469,7 @@ namespace Ts.Security
 		/// </summary>
 		public unsafe void OnHelp(int helpID)
 		{
-			Module1.wla(*(int*)((long)this.m_pView + 4L), helpID);
+			Module1.OnSecurityViewHelp(*(int*)((long)this.m_pView + 4L), helpID);
 		}
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
