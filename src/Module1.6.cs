@@ -28,7 +28,7 @@ internal unsafe partial class Module1
         *(int*)((long)self + 404L) = 6;
         return 1;
     }
-    internal static unsafe int ProcessEventQueue(CTsEvent* self)
+    internal static unsafe int ProcessEvent(CTsEvent* self)
     {
         int result = 0;
         // The handler slot at offset 312 is only invoked when its first word is non-zero, so an
@@ -211,7 +211,7 @@ internal unsafe partial class Module1
     {
         int result = 0;
         CTsRevitEvent* handler = (CTsRevitEvent*)((long)self + 344L);
-        // Unlike ProcessEventQueue, this leaves the state word untouched and returns only the
+        // Unlike ProcessEvent, this leaves the state word untouched and returns only the
         // handler's result, 0 when no handler is set at offset 344.
         if (*(int*)handler != 0)
         {
@@ -223,7 +223,7 @@ internal unsafe partial class Module1
     /// Same append logic as InsertElementPointer, including the guard for a value that aliases the
     /// list's own storage.
     /// </summary>
-    internal static unsafe void InsertElementAt(ElementList* self, CGrElement** _Val)
+    internal static unsafe void AppendElement(ElementList* self, CGrElement** _Val)
     {
         uint last = *(uint*)((long)self + 4L);
         bool insideList = (uint)_Val < last && (uint)(*(int*)self) <= (uint)_Val;
@@ -302,7 +302,7 @@ internal unsafe partial class Module1
     internal static unsafe void OnPlatformShutdown(CTsRevitCommandPlatform* self)
     {
     }
-    internal static unsafe int GetCommandStatus(CTsRevitCommandPlatform* self, CTsDirectorBase* pCommand)
+    internal static unsafe int RunPlatformCommand(CTsRevitCommandPlatform* self, CTsDirectorBase* pCommand)
     {
         return 0;
     }
@@ -314,7 +314,7 @@ internal unsafe partial class Module1
     {
         return 0;
     }
-    internal static unsafe void RegisterExitHandler2()
+    internal static unsafe void RegisterCommandPlatformCleanup()
     {
         _atexit_m((delegate*<void>)(&zzr));
     }
@@ -419,11 +419,11 @@ internal unsafe partial class Module1
     {
         _atexit_m((delegate*<void>)(&aaag));
     }
-    internal static unsafe void ClearUpContainer(std.up* self)
+    internal static unsafe void DestroyEventHandlerMap(std.up* self)
     {
         aaas((std.uv*)self);
     }
-    internal static unsafe void ClearUqContainer(std.uq* self)
+    internal static unsafe void DestroyCommandMap(std.uq* self)
     {
         aaar((std.ut*)self);
     }
@@ -538,11 +538,11 @@ internal unsafe partial class Module1
     {
         aach(_Pdest);
     }
-    internal static unsafe std.uy* IdentityKey(std.uy* _Val)
+    internal static unsafe std.uy* IdentityMapValue(std.uy* _Val)
     {
         return _Val;
     }
-    internal static unsafe void DestroyKeyAt(std.vf* _Alval, std.uy* _Pdest)
+    internal static unsafe void DestroyMapValueAt(std.vf* _Alval, std.uy* _Pdest)
     {
         aaao((boost.us*)((long)_Pdest + 4L));
     }
@@ -732,14 +732,14 @@ internal unsafe partial class Module1
         return aadt(aaec(self, aaeb(self)), value);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsNumericValue(GrJson.Value* self)
+    internal static unsafe bool IsArrayValue(GrJson.Value* self)
     {
         byte type = *(byte*)((long)self + 8L);
-        // Type 0 is accepted alongside 6, so a value of type 0 counts as both numeric and string.
+        // Type 0 (null) is accepted alongside 6 (array), so a null value counts as array and object.
         return type == 6 || type == 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsStringValue(GrJson.Value* self)
+    internal static unsafe bool IsObjectValue(GrJson.Value* self)
     {
         byte type = *(byte*)((long)self + 8L);
         return type == 7 || type == 0;
@@ -883,7 +883,7 @@ internal unsafe partial class Module1
         return result;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsElementHidden(CGrElement* self)
+    internal static unsafe bool IsElementVisible(CGrElement* self)
     {
         return *(byte*)((long)self + 96L) != 0;
     }
@@ -1008,7 +1008,7 @@ internal unsafe partial class Module1
         }
         return aawc((CGrElement*)self, true, pDcParams);
     }
-    internal static unsafe void RegisterElementExitHandler()
+    internal static unsafe void RegisterFactoryCleanup()
     {
         _atexit_m((delegate*<void>)(&aahv));
     }

@@ -509,16 +509,16 @@ unsafe static partial class Module1
     }
 
     /// <summary>
-    /// Sets flag value 2048 inside mask 3584. Bits in the mask outside 2048 are cleared, and bits
-    /// outside the mask are kept.
+    /// Sets hex (2048) inside the base field mask 3584, as std::hex does. The other base flags are
+    /// cleared, and bits outside the mask are kept.
     /// </summary>
-    internal static std.ios_base* SetFixedFormat(std.ios_base* _Iosbase)
+    internal static std.ios_base* SetHexFormat(std.ios_base* _Iosbase)
     {
         SetFormatFlags(_Iosbase, 2048, 3584);
         return _Iosbase;
     }
 
-    internal static std.ios_base* SetStreamFlag(std.ios_base* _Iosbase)
+    internal static std.ios_base* SetUppercaseFormat(std.ios_base* _Iosbase)
     {
         SetFormatFlags(_Iosbase, 4);
         return _Iosbase;
@@ -1010,7 +1010,7 @@ unsafe static partial class Module1
     /// Appends one pointer at the end. If position points into the vector's own storage, its index
     /// is saved first, because ReserveCurves may move the storage and invalidate it.
     /// </summary>
-    internal static void InsertCurveAt(std.CurveVector* vec, IGrCurve** position)
+    internal static void AppendCurve(std.CurveVector* vec, IGrCurve** position)
     {
         /* end of vector */
         uint vec_last = (uint)*(int*)((int)vec + 4);

@@ -394,7 +394,7 @@ internal static unsafe partial class Module1
   }
 
   // Called through the curve interface, which sits 120 bytes into the arc.
-  internal static CTsVector* GetArcPointAt(ArcElement* e, CTsVector* result, double par)
+  internal static CTsVector* GetArcTangentAt(ArcElement* e, CTsVector* result, double par)
   {
     byte* curve = (byte*)e;
     double sweep = *(double*)(curve + 48);
@@ -671,7 +671,7 @@ internal static unsafe partial class Module1
     return false;
   }
 
-  internal static void RegisterAtExitCleanup()
+  internal static void RegisterTextStyleCleanup()
   {
     _atexit_m(&aavi);
   }
@@ -787,7 +787,7 @@ internal static unsafe partial class Module1
     return null;
   }
 
-  internal static void RegisterRevitCleanup()
+  internal static void RegisterLineStyleCleanup()
   {
     _atexit_m(&aaxk);
   }

@@ -355,10 +355,10 @@ internal static partial class Module1
                 return (CGrElement*)ptr;
         }
         /// <summary>
-        /// Draws through the shared element routine with true as the second argument, passing the
+        /// Runs the base display update (aawc) with true as the second argument, passing the
         /// same parameters along.
         /// </summary>
-        internal unsafe static int DrawGroup(CGrGroup* e, CGrDcParams* pDcParams)
+        internal unsafe static int UpdateGroupDisplay(CGrGroup* e, CGrDcParams* pDcParams)
         {
                 return aawc((CGrElement*)e, true, pDcParams);
         }
@@ -573,9 +573,9 @@ internal static partial class Module1
                 return f;
         }
         /// <summary>
-        /// Same as GetBlockOrigin, but reads the three doubles at offset 152.
+        /// Same as GetBlockOrigin, but reads the scale, the three doubles at offset 152.
         /// </summary>
-        internal unsafe static CTsVector* GetBlockOffset(CGrElementBlock* e, CTsVector* f)
+        internal unsafe static CTsVector* GetBlockScale(CGrElementBlock* e, CTsVector* f)
         {
                 *(double*)f = *(double*)((byte*)e + 152);
                 *(double*)((byte*)f + 8) = *(double*)((byte*)e + 152 + 8);
@@ -587,10 +587,10 @@ internal static partial class Module1
                 return abeh(e);
         }
         /// <summary>
-        /// The height is the double at offset 144 multiplied by the integer abpo returns for the
-        /// string at offset 160. If that integer is 0, the height is 0.
+        /// The width is the text height at offset 144 multiplied by the length abpo returns for the
+        /// string at offset 160. If that length is 0, the width is 0.
         /// </summary>
-        internal unsafe static double GetTextHeight(CGrText* e)
+        internal unsafe static double GetTextWidth(CGrText* e)
         {
                 int value = abpo((NativeCString*)((byte*)e + 160));
                 return *(double*)((byte*)e + 144) * value;
@@ -733,10 +733,10 @@ internal static partial class Module1
                 return 1;
         }
         /// <summary>
-        /// Reports whether the 64-bit field at offset 16 is non-zero.
+        /// Reports whether the 64-bit key at offset 16 is non-zero.
         /// </summary>
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal unsafe static bool HasElements(DrawingContext* e)
+        internal unsafe static bool HasDcSecondaryKey(DrawingContext* e)
         {
                 int value;
                 if (*(long*)((byte*)e + 16) == 0L)
@@ -752,9 +752,9 @@ internal static partial class Module1
                 return (byte)value != 0;
         }
         /// <summary>
-        /// Zeroes both 64-bit fields at offsets 8 and 16. HasElements then returns false.
+        /// Zeroes both 64-bit keys at offsets 8 and 16. HasDcSecondaryKey then returns false.
         /// </summary>
-        internal unsafe static void ClearElements(DrawingContext* e)
+        internal unsafe static void ClearDcKeys(DrawingContext* e)
         {
                 *(long*)((byte*)e + 16) = 0L;
                 *(long*)((byte*)e + 8) = 0L;
@@ -923,9 +923,9 @@ internal static partial class Module1
         }
         /// <summary>
         /// This uses the same pattern with a 200-byte CGrLineArc. The 200 must stay in step with
-        /// the arc layout, and it is also used by GetArcCurve.
+        /// the arc layout, and it is also used by CloneLineArcAsCurve.
         /// </summary>
-        internal unsafe static CGrElement* CloneArcElement(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+        internal unsafe static CGrElement* CloneLineArc(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
                 CGrLineArc* pDst = (CGrLineArc*)@new(200u);
                 CGrLineArc* ptr = null;
@@ -953,7 +953,7 @@ internal static partial class Module1
         /// The pointer is moved back 120 bytes to the full object before copying and forward 120
         /// bytes on return. Both adjustments must change together if the layout changes.
         /// </summary>
-        internal unsafe static IGrCurve* GetArcCurve(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+        internal unsafe static IGrCurve* CloneLineArcAsCurve(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
                 CGrLineArc* pDst = (CGrLineArc*)@new(200u);
                 CGrLineArc* ptr = null;

@@ -35,12 +35,12 @@ internal unsafe partial class Module1
         if (s_commandPlatform == null)
         {
             s_commandPlatform = (CTsRevitCommandPlatform*)@new(24);
-            RegisterExitHandler2();
+            RegisterCommandPlatformCleanup();
         }
         return (long)s_commandPlatform;
     }
 
-    /// <summary>The unload step RegisterExitHandler2 registers: the command platform's teardown.</summary>
+    /// <summary>The unload step RegisterCommandPlatformCleanup registers: the command platform's teardown.</summary>
     internal static void zzr()
     {
         if (s_commandPlatform == null) return;
@@ -66,7 +66,7 @@ internal unsafe partial class Module1
     internal static void aaag()
     {
         if (s_eventHandlers == null) return;
-        ClearUpContainer(s_eventHandlers);
+        DestroyEventHandlerMap(s_eventHandlers);
         delete(s_eventHandlers);
         s_eventHandlers = null;
     }
@@ -74,7 +74,7 @@ internal unsafe partial class Module1
     /// <summary>The plug-in's graphics factory, when there is one.</summary>
     private static CGrRevitFactory* s_revitFactory;
 
-    /// <summary>The unload step RegisterElementExitHandler registers: the graphics factory is torn down.</summary>
+    /// <summary>The unload step RegisterFactoryCleanup registers: the graphics factory is torn down.</summary>
     internal static void aahv()
     {
         if (s_revitFactory == null) return;
@@ -93,7 +93,7 @@ internal unsafe partial class Module1
     {
     }
 
-    /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEventQueue's) and 344 (ProcessRevitEvent's).</summary>
+    /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEvent's) and 344 (ProcessRevitEvent's).</summary>
     internal static void zxm(CTsEvent* p0)
     {
         aaao((boost.us*)((byte*)p0 + 344));

@@ -152,7 +152,7 @@ internal static unsafe partial class Module1
             case CGrElement.ElementType.Text: return CloneText((CGrText*)e, copyId);
             case CGrElement.ElementType.Group: return CloneGroup((CGrGroup*)e, copyId);
             case CGrElement.ElementType.Block: return CloneElementBlock((CGrElementBlock*)e, copyId);
-            case CGrElement.ElementType.Line: return CloneArcElement((CGrLineArc*)e, copyId);
+            case CGrElement.ElementType.Line: return CloneLineArc((CGrLineArc*)e, copyId);
             default: return null;
         }
     }
@@ -180,7 +180,7 @@ internal static unsafe partial class Module1
             switch ((CGrElement.ElementType)(*(int*)((byte*)curve - 120)))
             {
                 case CGrElement.ElementType.Arc: curves[i] = (int)CloneArcAsCurve((ArcElement*)curve, true); break;
-                case CGrElement.ElementType.Line: curves[i] = (int)GetArcCurve((CGrLineArc*)curve, true); break;
+                case CGrElement.ElementType.Line: curves[i] = (int)CloneLineArcAsCurve((CGrLineArc*)curve, true); break;
                 default: curves[i] = (int)CloneAsCurve((CGrLine*)curve, true); break;
             }
         }

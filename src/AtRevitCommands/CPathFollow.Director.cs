@@ -21,7 +21,7 @@ namespace AtRevitCommands
 			CTsRevitCommandPlatform* platform = (CTsRevitCommandPlatform*)Module1.zxb();
 			*(int*)((byte*)platform + 20) = (int)director;
 			// The host's platform's run step: the host itself runs the command, so it has nothing to do.
-			Module1.GetCommandStatus(platform, (CTsDirectorBase*)director);
+			Module1.RunPlatformCommand(platform, (CTsDirectorBase*)director);
 			try
 			{
 				return Run(uiDoc, vehicle, data, ref message);
@@ -49,7 +49,7 @@ namespace AtRevitCommands
 			};
 			*(int*)((byte*)pick + 312) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(pickPath));
 			Module1.MarkEventStateActive(pick);
-			Module1.ProcessEventQueue(pick);
+			Module1.ProcessEvent(pick);
 			Module1.zxm(pick);
 			AtlStringData.Release((char*)*(int*)((byte*)pick + 144));
 			Module1.delete(pick);
