@@ -660,28 +660,28 @@ internal unsafe partial class Module1
     }
     internal static unsafe GrJson.Value* SetIntValue(GrJson.Value* self, int value)
     {
-        *(byte*)((long)self + 8L) = 1;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.intValue;
         *(int*)((long)self + 12L) = 0;
         *(int*)self = value;
         return self;
     }
     internal static unsafe GrJson.Value* SetUIntValue(GrJson.Value* self, uint value)
     {
-        *(byte*)((long)self + 8L) = 2;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.uintValue;
         *(int*)((long)self + 12L) = 0;
         *(int*)self = (int)value;
         return self;
     }
     internal static unsafe GrJson.Value* SetDoubleValue(GrJson.Value* self, double value)
     {
-        *(byte*)((long)self + 8L) = 3;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.realValue;
         *(int*)((long)self + 12L) = 0;
         *(double*)self = value;
         return self;
     }
     internal static unsafe GrJson.Value* SetBoolValue(GrJson.Value* self, [MarshalAs(UnmanagedType.U1)] bool value)
     {
-        *(byte*)((long)self + 8L) = 5;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.booleanValue;
         *(int*)((long)self + 12L) = 0;
         *(bool*)self = value;
         return self;
@@ -735,14 +735,14 @@ internal unsafe partial class Module1
     internal static unsafe bool IsArrayValue(GrJson.Value* self)
     {
         byte type = *(byte*)((long)self + 8L);
-        // Type 0 (null) is accepted alongside 6 (array), so a null value counts as array and object.
-        return type == 6 || type == 0;
+        // A null value is accepted alongside an array, so it counts as both an array and an object.
+        return type == (byte)GrJson.ValueType.arrayValue || type == (byte)GrJson.ValueType.nullValue;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsObjectValue(GrJson.Value* self)
     {
         byte type = *(byte*)((long)self + 8L);
-        return type == 7 || type == 0;
+        return type == (byte)GrJson.ValueType.objectValue || type == (byte)GrJson.ValueType.nullValue;
     }
     internal static unsafe void SetCommentText(GrJson.Value* self, StdString* comment, GrJson.CommentPlacement placement)
     {

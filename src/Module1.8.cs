@@ -313,9 +313,9 @@ internal static unsafe partial class Module1
     arc[16] = 1;
     // A start angle of 2π is kept as given; anything else is reduced modulo 2π. A negative input
     // stays negative, because C# % keeps the sign of the dividend.
-    if (!(Math.Abs(startAngle - 6.283185307179586) <= 1e-06))
+    if (!(Math.Abs(startAngle - GrTwoPi) <= 1e-06))
     {
-      *(double*)(arc + 160) = startAngle % 6.283185307179586;
+      *(double*)(arc + 160) = startAngle % GrTwoPi;
     }
   }
 
@@ -327,11 +327,11 @@ internal static unsafe partial class Module1
     // full circle keeps 2π instead of becoming 0. Example: start 5.0, sweep 2.0 gives 7.0 % 2π ≈
     // 0.717.
     double endAngle = *(double*)(curve + 48) + *(double*)(curve + 40);
-    if (!(Math.Abs(endAngle - 6.283185307179586) <= 1e-06))
+    if (!(Math.Abs(endAngle - GrTwoPi) <= 1e-06))
     {
       // Start and sweep are read from 40 and 48 here but written at 160 and 168 on the arc: both
       // layouts are the same field seen through the curve interface at offset 120.
-      return endAngle % 6.283185307179586;
+      return endAngle % GrTwoPi;
     }
     return endAngle;
   }
@@ -344,9 +344,9 @@ internal static unsafe partial class Module1
     arc[16] = 1;
     // A full-turn sweep within 1e-06 of 2π survives unchanged so a whole circle is not collapsed
     // to zero sweep. The sign of a negative sweep is preserved by %.
-    if (!(Math.Abs(sweep - 6.283185307179586) <= 1e-06))
+    if (!(Math.Abs(sweep - GrTwoPi) <= 1e-06))
     {
-      *(double*)(arc + 168) = sweep % 6.283185307179586;
+      *(double*)(arc + 168) = sweep % GrTwoPi;
     }
   }
 
