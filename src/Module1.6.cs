@@ -716,16 +716,16 @@ internal unsafe partial class Module1
     }
     internal static unsafe GrJson.Value* FindMemberValue(GrJson.Value* self, StdString* key)
     {
-        char* name;
+        char* keyText;
         if (8U <= *(uint*)((long)key + 20L))
         {
-            name = (char*)(*(int*)key);
+            keyText = (char*)(*(int*)key);
         }
         else
         {
-            name = (char*)key;
+            keyText = (char*)key;
         }
-        return abxw(self, name);
+        return abxw(self, keyText);
     }
     internal static unsafe GrJson.Value* AppendMemberValue(GrJson.Value* self, GrJson.Value* value)
     {
@@ -929,16 +929,16 @@ internal unsafe partial class Module1
     }
     internal static unsafe void SetElementLabelText(CGrElementBlock* self, StdString* label)
     {
-        char* newStr;
+        char* labelText;
         if (8U <= *(uint*)((long)label + 20L))
         {
-            newStr = (char*)(*(int*)label);
+            labelText = (char*)(*(int*)label);
         }
         else
         {
-            newStr = (char*)label;
+            labelText = (char*)label;
         }
-        abom((NarrowString*)((long)self + 212L), newStr);
+        abom((NarrowString*)((long)self + 212L), labelText);
         *(byte*)((long)self + 16L) = 1;
     }
     internal static unsafe void SetElementPosition(CGrElementBlock* self, double x, double y, double z)

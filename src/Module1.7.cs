@@ -33,7 +33,7 @@ unsafe static partial class Module1
                 // The raw block is freed in the finally only if the constructor throws. Once
                 // construction returns, ownership passes to the returned pointer.
                 CGrLine* lineMemory = (CGrLine*)@new(176u);
-                bool exception = false;
+                bool constructed = false;
                 try
                 {
                     if (lineMemory != null)
@@ -46,11 +46,11 @@ unsafe static partial class Module1
                     }
                     // The flag is set only after construction returns normally, so the finally
                     // frees the memory only on the exception path.
-                    exception = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!exception)
+                    if (!constructed)
                     {
                         delete((void*)lineMemory);
                     }
@@ -67,7 +67,7 @@ unsafe static partial class Module1
                 {
                     ArcElement* grArc = null;
                     ArcElement* arcMemory = (ArcElement*)@new(176u);
-                    bool exception = false;
+                    bool constructed = false;
                     try
                     {
                         if (arcMemory != null)
@@ -78,11 +78,11 @@ unsafe static partial class Module1
                         {
                             grArc = null;
                         }
-                        exception = true;
+                        constructed = true;
                     }
                     finally
                     {
-                        if (!exception)
+                        if (!constructed)
                         {
                             delete((void*)arcMemory);
                         }
@@ -93,7 +93,7 @@ unsafe static partial class Module1
                 {
                     CGrCircle* grCircle = null;
                     CGrCircle* circleMemory = (CGrCircle*)@new(176u);
-                    bool exception = false;
+                    bool constructed = false;
                     try
                     {
                         if (circleMemory != null)
@@ -104,11 +104,11 @@ unsafe static partial class Module1
                         {
                             grCircle = null;
                         }
-                        exception = true;
+                        constructed = true;
                     }
                     finally
                     {
-                        if (!exception)
+                        if (!constructed)
                         {
                             delete((void*)circleMemory);
                         }
@@ -119,25 +119,25 @@ unsafe static partial class Module1
             else if (elementType.Equals(typeof(Autodesk.Revit.DB.Group)))
             {
                 CGrElementBlock* grElementBlock = null;
-                Group instance = (Group)pElement;
+                Group group = (Group)pElement;
                 // Group blocks need 216 bytes, which is larger than the curve items.
                 CGrElementBlock* blockMemory = (CGrElementBlock*)@new(216u);
-                bool exception = false;
+                bool constructed = false;
                 try
                 {
                     if (blockMemory != null)
                     {
-                        grElementBlock = ConstructElementBlock(blockMemory, instance);
+                        grElementBlock = ConstructElementBlock(blockMemory, group);
                     }
                     else
                     {
                         grElementBlock = null;
                     }
-                    exception = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!exception)
+                    if (!constructed)
                     {
                         delete((void*)blockMemory);
                     }
@@ -150,7 +150,7 @@ unsafe static partial class Module1
                 TextNote revitTextNote = (TextNote)pElement;
                 // Text items use 168 bytes.
                 CGrText* textMemory = (CGrText*)@new(168u);
-                bool exception = false;
+                bool constructed = false;
                 try
                 {
                     if (textMemory != null)
@@ -161,11 +161,11 @@ unsafe static partial class Module1
                     {
                         grText = null;
                     }
-                    exception = true;
+                    constructed = true;
                 }
                 finally
                 {
-                    if (!exception)
+                    if (!constructed)
                     {
                         delete((void*)textMemory);
                     }
@@ -210,7 +210,7 @@ unsafe static partial class Module1
     {
         CGrRevitUnits* revitUnits = null;
         CGrRevitUnits* unitsMemory = (CGrRevitUnits*)@new(8u);
-        bool exception = false;
+        bool constructed = false;
         try
         {
             if (unitsMemory != null)
@@ -221,11 +221,11 @@ unsafe static partial class Module1
             {
                 revitUnits = null;
             }
-            exception = true;
+            constructed = true;
         }
         finally
         {
-            if (!exception)
+            if (!constructed)
             {
                 delete((void*)unitsMemory);
             }
@@ -361,28 +361,28 @@ unsafe static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ReadDocument(GrJson.Reader* reader, StdString* document, GrJson.Value* root, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool collectComments)
     {
-        StdString* arString = (StdString*)((int)reader + 48);
-        AssignString(arString, document, 0u, uint.MaxValue);
+        StdString* readerDocument = (StdString*)((int)reader + 48);
+        AssignString(readerDocument, document, 0u, uint.MaxValue);
 
-        char* arCharPt;
+        char* begin;
 
         // A capacity of 8 or more means the characters are on the heap and the first word is the
         // pointer. A smaller capacity means they sit inline in the string object.
-        if (8u <= (uint)*(int*)((int)arString + 20))
+        if (8u <= (uint)*(int*)((int)readerDocument + 20))
         {
-            arCharPt = (char*)*(int*)arString;
+            begin = (char*)*(int*)readerDocument;
         }
         else
         {
-            arCharPt = (char*)arString;
+            begin = (char*)readerDocument;
         }
 
         uint documentLength = (uint)*(int*)((int)reader + 64);
         // The end pointer is advanced in bytes, so length is doubled for 2-byte characters. For
         // example, 10 characters from 0x1000 end at 0x1014.
-        char* end_doc = (char*)((int)(documentLength * 2u) + (int)arCharPt);
+        char* end = (char*)((int)(documentLength * 2u) + (int)begin);
 
-        return ReadDocument(reader, arCharPt, end_doc, root, collectComments);
+        return ReadDocument(reader, begin, end, root, collectComments);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -403,22 +403,22 @@ unsafe static partial class Module1
 
         if (patlen != 0)
         {
-            int patlen2 = patlen;
+            int index = patlen;
             // Compares from the last character back to the first. A zero-length pattern always
             // matches and leaves the position unchanged.
             do
             {
-                patlen2 = patlen2 - 1;
+                index = index - 1;
 
-                ushort val1 = *(ushort*)(currentPosition + patlen2 * 2);
-                ushort val2 = *(ushort*)((int)pattern + patlen2 * 2);
+                ushort val1 = *(ushort*)(currentPosition + index * 2);
+                ushort val2 = *(ushort*)((int)pattern + index * 2);
 
                 if (val1 != val2)
                 {
                     return false;
                 }
 
-            } while (patlen2 != 0);
+            } while (index != 0);
         }
 
         *(int*)((int)reader + 84) = patlen * 2 + currentPosition;
@@ -430,23 +430,23 @@ unsafe static partial class Module1
     /// Resets the message string to empty inline state: length 0, capacity 7, and a terminating
     /// zero in the buffer. Nothing is freed, so any heap buffer must already be released.
     /// </summary>
-    internal static GrJson.Reader.ErrorInfo* ResetErrorInfo(GrJson.Reader.ErrorInfo* ret)
+    internal static GrJson.Reader.ErrorInfo* ResetErrorInfo(GrJson.Reader.ErrorInfo* info)
     {
-        StdString* pString = (StdString*)((int)ret + 12);
-        *(int*)((int)pString + 20) = 7;
-        *(int*)((int)pString + 16) = 0;
-        *(short*)pString = 0;
-        return ret;
+        StdString* message = (StdString*)((int)info + 12);
+        *(int*)((int)message + 20) = 7;
+        *(int*)((int)message + 16) = 0;
+        *(short*)message = 0;
+        return info;
     }
 
     /// <summary>
     /// These two have empty bodies. Iterators over string storage own nothing.
     /// </summary>
-    internal static void NoOpRelease(std.ConstStringIterator* pairString)
+    internal static void NoOpRelease(std.ConstStringIterator* iterator)
     {
     }
 
-    internal static void NoOpDestroy(std.StringIterator* pairString)
+    internal static void NoOpDestroy(std.StringIterator* iterator)
     {
     }
 
@@ -454,53 +454,53 @@ unsafe static partial class Module1
     /// Builds an iterator at the start of the data, with offset 12 as its position and no container
     /// proxy.
     /// </summary>
-    internal static std.StringIterator* CreateRangeFromBegin(std.StringStorage* pair, std.StringIterator* other)
+    internal static std.StringIterator* GetStringBegin(std.StringStorage* storage, std.StringIterator* result)
     {
-        uint second_uint = (uint)*(int*)((int)pair + 12);
-        *(int*)((int)other + 4) = 0;
-        *(int*)other = *(int*)pair;
-        *(int*)((int)other + 8) = (int)second_uint;
+        uint begin = (uint)*(int*)((int)storage + 12);
+        *(int*)((int)result + 4) = 0;
+        *(int*)result = *(int*)storage;
+        *(int*)((int)result + 8) = (int)begin;
 
-        return other;
+        return result;
     }
 
-    internal static std.StringIterator* CreateRangeToEnd(std.StringStorage* pair, std.StringIterator* other)
+    internal static std.StringIterator* GetStringEnd(std.StringStorage* storage, std.StringIterator* result)
     {
         // The end position is the start offset plus the length. Start 3 with length 5 gives 8.
-        uint second_uint = (uint)(*(int*)((int)pair + 16) + *(int*)((int)pair + 12));
-        *(int*)((int)other + 4) = 0;
-        *(int*)(other) = *(int*)pair;
-        *(int*)((int)other + 8) = (int)second_uint;
+        uint end = (uint)(*(int*)((int)storage + 16) + *(int*)((int)storage + 12));
+        *(int*)((int)result + 4) = 0;
+        *(int*)(result) = *(int*)storage;
+        *(int*)((int)result + 8) = (int)end;
 
-        return other;
+        return result;
     }
 
-    internal static std.WideStringIterator* CreateRangeToEndWide(std.WideStringStorage* kmpair, std.WideStringIterator* ret)
+    internal static std.WideStringIterator* GetWideStringEnd(std.WideStringStorage* storage, std.WideStringIterator* result)
     {
-        int first_second = *(int*)((int)kmpair + 16) + *(int*)((int)kmpair + 12);
-        *(int*)((int)ret + 4) = 0;
-        *(int*)ret = *(int*)kmpair;
-        *(int*)((int)ret + 8) = first_second;
-        return ret;
+        int end = *(int*)((int)storage + 16) + *(int*)((int)storage + 12);
+        *(int*)((int)result + 4) = 0;
+        *(int*)result = *(int*)storage;
+        *(int*)((int)result + 8) = end;
+        return result;
     }
 
     /// <summary>
-    /// The container pointer stays 0 when pair is null. The position is always taken from other2.
+    /// The container pointer stays 0 when storage is null. The offset is always taken from position.
     /// </summary>
-    internal static std.StringIterator* CreateRangeFromIterator(std.StringStorage* pair, std.StringIterator* other, std.ConstStringIterator* other2)
+    internal static std.StringIterator* MakeStringIterator(std.StringStorage* storage, std.StringIterator* result, std.ConstStringIterator* position)
     {
-        int first_uint = *(int*)((int)other2 + 8);
-        *(int*)other = 0;
-        *(int*)((int)other + 4) = 0;
+        int offset = *(int*)((int)position + 8);
+        *(int*)result = 0;
+        *(int*)((int)result + 4) = 0;
 
-        if (pair != null)
+        if (storage != null)
         {
-            *(int*)other = *(int*)pair;
+            *(int*)result = *(int*)storage;
         }
 
-        *(int*)((int)other + 8) = first_uint;
+        *(int*)((int)result + 8) = offset;
 
-        return other;
+        return result;
     }
 
     internal static void CopyErrorInfo(MapEntry* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
@@ -527,34 +527,34 @@ unsafe static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ContainsControlCharacter(char* str)
     {
-        uint str_v1 = *(ushort*)str;
+        uint current = *(ushort*)str;
 
-        if (str_v1 != 0)
+        if (current != 0)
         {
             do
             {
-                byte val_bool;
-                uint str_v2 = str_v1;
+                byte isControl;
+                uint code = current;
 
-                if ((ushort)(str_v2 + 65535) <= 30)
+                if ((ushort)(code + 65535) <= 30)
                 {
-                    val_bool = 1;
+                    isControl = 1;
                 }
                 else
                 {
-                    val_bool = 0;
+                    isControl = 0;
                 }
 
                 ++str;
 
-                if (val_bool != 0)
+                if (isControl != 0)
                 {
                     return true;
                 }
 
-                str_v1 = *(ushort*)str;
+                current = *(ushort*)str;
 
-            } while (str_v1 != 0);
+            } while (current != 0);
         }
 
         return false;
@@ -589,41 +589,41 @@ unsafe static partial class Module1
     {
         // Before the indent is appended, the output is made to end on a line break, unless it is
         // empty or ends with a space.
-        StdString* str = (StdString*)((int)writer + 20);
+        StdString* document = (StdString*)((int)writer + 20);
 
-        uint str_uint = (uint)*(int*)((int)writer + 36);
+        uint length = (uint)*(int*)((int)writer + 36);
 
-        if (str_uint != 0)
+        if (length != 0)
         {
             char* text;
-            if (8u <= (uint)*(int*)((int)str + 20))
+            if (8u <= (uint)*(int*)((int)document + 20))
             {
-                text = (char*)*(int*)str;
+                text = (char*)*(int*)document;
             }
             else
             {
-                text = (char*)str;
+                text = (char*)document;
             }
 
             /* last character written so far */
-            char char_before_last_tag = (char)*(ushort*)((int)(str_uint * 2u) + (int)text - 2);
+            char lastChar = (char)*(ushort*)((int)(length * 2u) + (int)text - 2);
 
             /* a trailing space means nothing more is written */
-            if (char_before_last_tag == ' ')
+            if (lastChar == ' ')
             {
                 return;
             }
 
             /* make sure the output ends with a newline */
-            if (char_before_last_tag != '\n')
+            if (lastChar != '\n')
             {
-                AppendString(str, 1u, '\n');
+                AppendString(document, 1u, '\n');
             }
         }
 
         // Appended in every case that does not return early, including when the buffer is still
         // empty.
-        AppendString(str, (StdString*)((int)writer + 48), 0u, uint.MaxValue);
+        AppendString(document, (StdString*)((int)writer + 48), 0u, uint.MaxValue);
     }
 
     /// <summary>
@@ -633,39 +633,39 @@ unsafe static partial class Module1
     internal static void WriteIndentation(GrJson.StyledWriter* writer)
     {
         /* get length of indent */
-        uint length_indent_remaining = (uint)(*(int*)((int)writer + 64) - *(int*)((int)writer + 80));
+        uint wantedLength = (uint)(*(int*)((int)writer + 64) - *(int*)((int)writer + 80));
 
         StdString* indentString = (StdString*)((int)writer + 48);
 
         uint indentLength = (uint)*(int*)((int)indentString + 16);
 
         /* if indent is too long, truncate indent string */
-        if (length_indent_remaining <= indentLength)
+        if (wantedLength <= indentLength)
         {
-            EraseString(indentString, length_indent_remaining, uint.MaxValue);
+            EraseString(indentString, wantedLength, uint.MaxValue);
         }
         /* otherwise extend indent string */
         else
         {
-            AppendString(indentString, length_indent_remaining - indentLength, '\0');
+            AppendString(indentString, wantedLength - indentLength, '\0');
         }
     }
 
     /// <summary>
-    /// Returns the direction from toPoint to fromPoint in radians, in [0, 2π), using only X and Y.
+    /// Returns the direction from startPoint to endPoint in radians, in [0, 2π), using only X and Y.
     /// Points closer than 1e-6 on both axes give 0 instead of Atan2's sign-dependent result.
     /// </summary>
-    internal static double GetAngleBetweenPoints(CTsPoint* fromPoint, CTsPoint* toPoint)
+    internal static double GetAngleBetweenPoints(CTsPoint* endPoint, CTsPoint* startPoint)
     {
-        double dpx = (*(double*)fromPoint) - (*(double*)toPoint);
-        double dpy = *(double*)((int)fromPoint + 8) - *(double*)((int)toPoint + 8);
+        double dx = (*(double*)endPoint) - (*(double*)startPoint);
+        double dy = *(double*)((int)endPoint + 8) - *(double*)((int)startPoint + 8);
 
-        if (System.Math.Abs(dpx) < 0.000001 && System.Math.Abs(dpy) < 0.000001)
+        if (System.Math.Abs(dx) < 0.000001 && System.Math.Abs(dy) < 0.000001)
         {
             return 0;
         }
 
-        double angle = System.Math.Atan2(dpy, dpx);
+        double angle = System.Math.Atan2(dy, dx);
 
         // Atan2 returns values in (-π, π]. Adding 2π turns -π/2 into 3π/2.
         if (angle < 0.0)
@@ -680,21 +680,21 @@ unsafe static partial class Module1
 
     internal static CTsPoint* GetLineStartPoint(CGrLine* grLine, CTsPoint* outPoint)
     {
-        CTsPoint* _CTsPoint_08 = (CTsPoint*)((int)grLine + 8);
+        CTsPoint* start = (CTsPoint*)((int)grLine + 8);
 
-        *(double*)outPoint = *(double*)_CTsPoint_08;
-        *(double*)((int)outPoint + 8) = *(double*)((int)_CTsPoint_08 + 8);
-        *(double*)((int)outPoint + 16) = *(double*)((int)_CTsPoint_08 + 16);
+        *(double*)outPoint = *(double*)start;
+        *(double*)((int)outPoint + 8) = *(double*)((int)start + 8);
+        *(double*)((int)outPoint + 16) = *(double*)((int)start + 16);
         return outPoint;
     }
 
     internal static CTsPoint* GetLineEndPoint(CGrLine* grLine, CTsPoint* outPoint)
     {
-        CTsPoint* _CTsPoint_20 = (CTsPoint*)((int)grLine + 32);
+        CTsPoint* end = (CTsPoint*)((int)grLine + 32);
 
-        *(double*)outPoint = *(double*)_CTsPoint_20;
-        *(double*)((int)outPoint + 8) = *(double*)((int)_CTsPoint_20 + 8);
-        *(double*)((int)outPoint + 16) = *(double*)((int)_CTsPoint_20 + 16);
+        *(double*)outPoint = *(double*)end;
+        *(double*)((int)outPoint + 8) = *(double*)((int)end + 8);
+        *(double*)((int)outPoint + 16) = *(double*)((int)end + 16);
         return outPoint;
     }
 
@@ -714,33 +714,33 @@ unsafe static partial class Module1
     /// </summary>
     internal static CGrElement* CloneLine(CGrLine* grLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
     {
-        CGrLine* clonedLine;
+        CGrLine* clone;
 
-        CGrLine* _clonedLine = (CGrLine*)@new(176u);
+        CGrLine* memory = (CGrLine*)@new(176u);
 
-        bool exception = false;
+        bool constructed = false;
         try
         {
-            if (_clonedLine != null)
+            if (memory != null)
             {
-                clonedLine = ConstructLine(_clonedLine, grLine);
+                clone = ConstructLine(memory, grLine);
             }
             else
             {
-                clonedLine = null;
+                clone = null;
             }
-            exception = true;
+            constructed = true;
         }
         finally
         {
-            if (!exception)
+            if (!constructed)
             {
-                delete((void*)_clonedLine);
+                delete((void*)memory);
             }
         }
 
-        CopyElementId((CGrElement*)grLine, copyId, (CGrElement*)clonedLine);
-        return (CGrElement*)clonedLine;
+        CopyElementId((CGrElement*)grLine, copyId, (CGrElement*)clone);
+        return (CGrElement*)clone;
     }
 
     internal static CTsElement* AsTsElement(CGrLine* grLine)
@@ -754,19 +754,19 @@ unsafe static partial class Module1
     /// </summary>
     internal static void SetLineEndpoints(CGrLine* grLine, CTsPoint* startPt, CTsPoint* endPt)
     {
-        CTsPoint* _CTsPoint_128 = (CTsPoint*)((int)grLine + 128);
-        if ((int)_CTsPoint_128 != (int)startPt)
+        CTsPoint* start = (CTsPoint*)((int)grLine + 128);
+        if ((int)start != (int)startPt)
         {
-            *(double*)_CTsPoint_128 = *(double*)startPt;
-            *(double*)((int)_CTsPoint_128 + 8) = *(double*)((int)startPt + 8);
-            *(double*)((int)_CTsPoint_128 + 16) = *(double*)((int)startPt + 16);
+            *(double*)start = *(double*)startPt;
+            *(double*)((int)start + 8) = *(double*)((int)startPt + 8);
+            *(double*)((int)start + 16) = *(double*)((int)startPt + 16);
         }
-        CTsPoint* _CTsPoint_152 = (CTsPoint*)((int)grLine + 128 + 24);
-        if ((int)_CTsPoint_152 != (int)endPt)
+        CTsPoint* end = (CTsPoint*)((int)grLine + 128 + 24);
+        if ((int)end != (int)endPt)
         {
-            *(double*)_CTsPoint_152 = *(double*)endPt;
-            *(double*)((int)_CTsPoint_152 + 8) = *(double*)((int)endPt + 8);
-            *(double*)((int)_CTsPoint_152 + 16) = *(double*)((int)endPt + 16);
+            *(double*)end = *(double*)endPt;
+            *(double*)((int)end + 8) = *(double*)((int)endPt + 8);
+            *(double*)((int)end + 16) = *(double*)((int)endPt + 16);
         }
 
         *(sbyte*)((int)grLine + 80) = 1;
@@ -775,12 +775,12 @@ unsafe static partial class Module1
 
     internal static void SetLineStartPoint(CGrLine* grLine, CTsPoint* pt)
     {
-        CTsPoint* _CTsPoint_128 = (CTsPoint*)((int)grLine + 128);
-        if ((int)_CTsPoint_128 != (int)pt)
+        CTsPoint* start = (CTsPoint*)((int)grLine + 128);
+        if ((int)start != (int)pt)
         {
-            *(double*)_CTsPoint_128 = *(double*)pt;
-            *(double*)((int)_CTsPoint_128 + 8) = *(double*)((int)pt + 8);
-            *(double*)((int)_CTsPoint_128 + 16) = *(double*)((int)pt + 16);
+            *(double*)start = *(double*)pt;
+            *(double*)((int)start + 8) = *(double*)((int)pt + 8);
+            *(double*)((int)start + 16) = *(double*)((int)pt + 16);
         }
 
         *(sbyte*)((int)grLine + 80) = 1;
@@ -789,12 +789,12 @@ unsafe static partial class Module1
 
     internal static void SetLineEndPoint(CGrLine* grLine, CTsPoint* pt)
     {
-        CTsPoint* _CTsPoint_152 = (CTsPoint*)((int)grLine + 128 + 24);
-        if ((int)_CTsPoint_152 != (int)pt)
+        CTsPoint* end = (CTsPoint*)((int)grLine + 128 + 24);
+        if ((int)end != (int)pt)
         {
-            *(double*)_CTsPoint_152 = *(double*)pt;
-            *(double*)((int)_CTsPoint_152 + 8) = *(double*)((int)pt + 8);
-            *(double*)((int)_CTsPoint_152 + 16) = *(double*)((int)pt + 16);
+            *(double*)end = *(double*)pt;
+            *(double*)((int)end + 8) = *(double*)((int)pt + 8);
+            *(double*)((int)end + 16) = *(double*)((int)pt + 16);
         }
         *(sbyte*)((int)grLine + 80) = 1;
         *(sbyte*)((int)grLine + 16) = 1;
@@ -863,20 +863,20 @@ unsafe static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsLineEqual(CGrLine* grLine, CGrLine* rhs)
     {
-        byte val_byte;
+        byte equal;
 
         // Style and both endpoints must match, and endpoint order counts. A reversed line is not
         // equal.
         if (HasSameStyle((CGrElement*)grLine, (CGrElement*)rhs) && PointEqual((CTsPoint*)((int)grLine + 128), (CTsPoint*)((int)rhs + 128)) && PointEqual((CTsPoint*)((int)grLine + 128 + 24), (CTsPoint*)((int)rhs + 128 + 24)))
         {
-            val_byte = 1;
+            equal = 1;
         }
         else
         {
-            val_byte = 0;
+            equal = 0;
         }
 
-        return val_byte != 0;
+        return equal != 0;
     }
 
     /// <summary>
@@ -886,60 +886,60 @@ unsafe static partial class Module1
     /// </summary>
     internal static IGrCurve* CloneAsCurve(CGrLine* grLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
     {
-        CGrLine* clonedLine;
+        CGrLine* clone;
 
-        CGrLine* _clonedLine = (CGrLine*)@new(176u);
-        bool exception = false;
+        CGrLine* memory = (CGrLine*)@new(176u);
+        bool constructed = false;
         try
         {
-            if (_clonedLine != null)
+            if (memory != null)
             {
-                clonedLine = ConstructLine(_clonedLine, (CGrLine*)((int)grLine - 120));
+                clone = ConstructLine(memory, (CGrLine*)((int)grLine - 120));
             }
             else
             {
-                clonedLine = null;
+                clone = null;
             }
-            exception = true;
+            constructed = true;
         }
         finally
         {
-            if (!exception)
+            if (!constructed)
             {
-                delete((void*)_clonedLine);
+                delete((void*)memory);
             }
         }
 
-        CopyElementId((CGrElement*)((int)grLine - 120), copyId, (CGrElement*)clonedLine);
+        CopyElementId((CGrElement*)((int)grLine - 120), copyId, (CGrElement*)clone);
 
-        int returnInt;
-        if (clonedLine != null)
+        int curve;
+        if (clone != null)
         {
-            returnInt = (int)clonedLine + 120;
+            curve = (int)clone + 120;
         }
         else
         {
-            returnInt = 0;
+            curve = 0;
         }
 
-        return (IGrCurve*)returnInt;
+        return (IGrCurve*)curve;
     }
 
     internal static CGrRect* GetLineBounds(CGrLine* grLine, CGrRect* grRect)
     {
         // The cached box is recomputed when the dirty flag is set or when it is degenerate,
         // meaning under 0.001 in both width and height. This rebuilds it lazily after edits.
-        CGrRect* _grRect_ptr = (CGrRect*)((int)grLine + 24);
+        CGrRect* cached = (CGrRect*)((int)grLine + 24);
 
-        if (*(byte*)((int)grLine + 80) != 0 || (GetBoundingBoxWidth(_grRect_ptr) < 0.001 && GetBoundingBoxHeight(_grRect_ptr) < 0.001))
+        if (*(byte*)((int)grLine + 80) != 0 || (GetBoundingBoxWidth(cached) < 0.001 && GetBoundingBoxHeight(cached) < 0.001))
         {
-            InitEmptyRect(_grRect_ptr);
-            ExpandBoundingBox(_grRect_ptr, (CTsPoint*)((int)grLine + 128)); // start pt
-            ExpandBoundingBox(_grRect_ptr, (CTsPoint*)((int)grLine + 152)); // end pt
+            InitEmptyRect(cached);
+            ExpandBoundingBox(cached, (CTsPoint*)((int)grLine + 128)); // start pt
+            ExpandBoundingBox(cached, (CTsPoint*)((int)grLine + 152)); // end pt
             *(sbyte*)((int)grLine + 80) = 0;
         }
 
-        CopyRect(grRect, _grRect_ptr);
+        CopyRect(grRect, cached);
         return grRect;
     }
 
@@ -956,31 +956,31 @@ unsafe static partial class Module1
 
     internal static CGrElement* ClonePolyline(CGrPolyline* polyLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
     {
-        CGrPolyline* ret;
+        CGrPolyline* clone;
         // Polylines use a 144-byte block, not the 176 bytes used for lines and circles.
-        CGrPolyline* _ret = (CGrPolyline*)@new(144u);
-        bool exception = false;
+        CGrPolyline* memory = (CGrPolyline*)@new(144u);
+        bool constructed = false;
         try
         {
-            if (_ret != null)
+            if (memory != null)
             {
-                ret = ConstructPolyline(_ret, polyLine);
+                clone = ConstructPolyline(memory, polyLine);
             }
             else
             {
-                ret = null;
+                clone = null;
             }
-            exception = true;
+            constructed = true;
         }
         finally
         {
-            if (!exception)
+            if (!constructed)
             {
-                delete((void*)_ret);
+                delete((void*)memory);
             }
         }
-        CopyElementId((CGrElement*)polyLine, copyId, (CGrElement*)ret);
-        return (CGrElement*)ret;
+        CopyElementId((CGrElement*)polyLine, copyId, (CGrElement*)clone);
+        return (CGrElement*)clone;
     }
 
     internal static CTsElement* AsPolylineTsElement(CGrPolyline* polyLine)
@@ -1007,55 +1007,55 @@ unsafe static partial class Module1
     }
 
     /// <summary>
-    /// Appends one pointer at the end. If position points into the vector's own storage, its index
+    /// Appends one pointer at the end. If _Val points into the vector's own storage, its index
     /// is saved first, because ReserveCurves may move the storage and invalidate it.
     /// </summary>
-    internal static void AppendCurve(std.CurveVector* vec, IGrCurve** position)
+    internal static void AppendCurve(std.CurveVector* vec, IGrCurve** _Val)
     {
         /* end of vector */
-        uint vec_last = (uint)*(int*)((int)vec + 4);
+        uint last = (uint)*(int*)((int)vec + 4);
 
-        /* check if position points inside the vector itself */
-        int valid_416 = 0;
-        // In range means begin <= position < end.
-        if (!((uint)position >= vec_last) && !((uint)*(int*)vec > (uint)position))
+        /* check if _Val points inside the vector itself */
+        int inside = 0;
+        // In range means begin <= _Val < end.
+        if (!((uint)_Val >= last) && !((uint)*(int*)vec > (uint)_Val))
         {
-            valid_416 = 1;
+            inside = 1;
         }
 
-        if (valid_416 != 0)
+        if (inside != 0)
         {
-            /* index of input position */
-            int position_offset = (int)position - *(int*)vec >> 2;
+            /* index of the value */
+            int index = (int)_Val - *(int*)vec >> 2;
             // End equal to capacity means the vector is full.
-            if ((int)vec_last == *(int*)((int)vec + 8))
+            if ((int)last == *(int*)((int)vec + 8))
             {
                 /* grow if no room in vector */
                 ReserveCurves(vec, 1u);
             }
 
-            /* position may have moved when the vector grew */
-            IGrCurve** _position = (IGrCurve**)(position_offset * 4 + *(int*)vec);
+            /* _Val may have moved when the vector grew */
+            IGrCurve** source = (IGrCurve**)(index * 4 + *(int*)vec);
 
             /* slot after the last element */
-            IGrCurve** m = (IGrCurve**)*(int*)((int)vec + 4);
-            IGrCurve** p = m;
+            IGrCurve** slot = (IGrCurve**)*(int*)((int)vec + 4);
+            IGrCurve** target = slot;
 
-            bool exception = false;
+            bool constructed = false;
             try
             {
-                if (m != null)
+                if (slot != null)
                 {
                     /* copy value from curve */
-                    *(int*)m = *(int*)_position;
+                    *(int*)slot = *(int*)source;
                 }
-                exception = true;
+                constructed = true;
             }
             finally
             {
-                if (!exception)
+                if (!constructed)
                 {
-                    delete((void*)p, (void*)m);
+                    delete((void*)target, (void*)slot);
                 }
             }
 
@@ -1063,27 +1063,27 @@ unsafe static partial class Module1
         }
         else
         {
-            if ((int)vec_last == *(int*)((int)vec + 8))
+            if ((int)last == *(int*)((int)vec + 8))
             {
                 ReserveCurves(vec, 1u);
             }
-            void* temp = (void*)*(int*)((int)vec + 4);
-            IGrCurve** ptr = (IGrCurve**)temp;
+            void* slot = (void*)*(int*)((int)vec + 4);
+            IGrCurve** target = (IGrCurve**)slot;
 
-            bool exception = false;
+            bool constructed = false;
             try
             {
-                if (temp != null)
+                if (slot != null)
                 {
-                    *(int*)temp = *(int*)position;
+                    *(int*)slot = *(int*)_Val;
                 }
-                exception = true;
+                constructed = true;
             }
             finally
             {
-                if (!exception)
+                if (!constructed)
                 {
-                    delete((void*)ptr, temp);
+                    delete((void*)target, slot);
                 }
             }
 
@@ -1103,8 +1103,8 @@ unsafe static partial class Module1
     internal static IGrCurve** MoveCurveRange(std.CurveVector* v, IGrCurve** _First, IGrCurve** _Last, IGrCurve** _Ptr)
     {
         /* bytes */
-        uint copy_size_bytes = (uint)(((int)_Last - (int)_First >> 2) * 4);
-        return (IGrCurve**)((int)memmove((void*)_Ptr, (void*)_First, copy_size_bytes) + (int)copy_size_bytes);
+        uint byteCount = (uint)(((int)_Last - (int)_First >> 2) * 4);
+        return (IGrCurve**)((int)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
     }
 
     /// <summary>
@@ -1114,76 +1114,76 @@ unsafe static partial class Module1
     internal static void RotateCurveRange(IGrCurve** _First, IGrCurve** _Mid, IGrCurve** _Last, int* unnamed_param_3, IGrCurve** unnamed_param_4)
     {
         /* number of curve ptrs from first to mid */
-        int curve_size_first_to_mid = (int)_Mid - (int)_First >> 2;
+        int shift = (int)_Mid - (int)_First >> 2;
 
         /* number of curve ptrs from first to last */
-        int dist_first_to_last = (int)_Last - (int)_First >> 2;
+        int count = (int)_Last - (int)_First >> 2;
 
         /* greatest common divisor of both counts */
-        int std_gcd = dist_first_to_last;
-        int divisor = curve_size_first_to_mid;
+        int cycles = count;
+        int divisor = shift;
         // If k is 0 the gcd stays n, and the guard below makes this a no-op. The same happens when
         // k equals n.
-        if (curve_size_first_to_mid != 0)
+        if (shift != 0)
         {
             int remainder;
             do
             {
-                remainder = std_gcd % divisor;
-                std_gcd = divisor;
+                remainder = cycles % divisor;
+                cycles = divisor;
                 divisor = remainder;
             } while (remainder != 0);
         }
 
-        if (std_gcd < dist_first_to_last && 0 < std_gcd)
+        if (cycles < count && 0 < cycles)
         {
-            IGrCurve** cycleStart = (IGrCurve**)(std_gcd * 4 + (int)_First);
+            IGrCurve** hole = (IGrCurve**)(cycles * 4 + (int)_First);
 
             do
             {
-                IGrCurve** _Ptr = cycleStart;
-                IGrCurve** next = (IGrCurve**)(curve_size_first_to_mid * 4 + (int)cycleStart);
+                IGrCurve** current = hole;
+                IGrCurve** afterHole = (IGrCurve**)(shift * 4 + (int)hole);
 
-                IGrCurve** _Ptr_offset;
-                if ((int)next == (int)_Last)
+                IGrCurve** next;
+                if ((int)afterHole == (int)_Last)
                 {
-                    _Ptr_offset = _First;
+                    next = _First;
                 }
                 else
                 {
-                    _Ptr_offset = next;
+                    next = afterHole;
                 }
 
-                IGrCurve** nextOffset;
+                IGrCurve** following;
                 do
                 {
                     /* swap the hole with the element shifted into it */
-                    int _Ptr_val = *(int*)_Ptr;
-                    *(int*)_Ptr = *(int*)_Ptr_offset;
-                    *(int*)_Ptr_offset = _Ptr_val;
+                    int moved = *(int*)current;
+                    *(int*)current = *(int*)next;
+                    *(int*)next = moved;
 
-                    _Ptr = _Ptr_offset;
+                    current = next;
 
-                    int remaining = (int)_Last - (int)_Ptr_offset >> 2;
+                    int remaining = (int)_Last - (int)next >> 2;
 
                     // Steps k ahead, wrapping past Last back into the range from First.
-                    if (curve_size_first_to_mid < remaining)
+                    if (shift < remaining)
                     {
-                        nextOffset = (IGrCurve**)(curve_size_first_to_mid * 4 + (int)_Ptr_offset);
+                        following = (IGrCurve**)(shift * 4 + (int)next);
                     }
                     else
                     {
-                        nextOffset = (IGrCurve**)((curve_size_first_to_mid - remaining) * 4 + (int)_First);
+                        following = (IGrCurve**)((shift - remaining) * 4 + (int)_First);
                     }
 
-                    _Ptr_offset = nextOffset;
+                    next = following;
 
-                } while ((int)nextOffset != (int)cycleStart);
+                } while ((int)following != (int)hole);
 
-                std_gcd = std_gcd - 1;
-                cycleStart = (IGrCurve**)((int)cycleStart - 4);
+                cycles = cycles - 1;
+                hole = (IGrCurve**)((int)hole - 4);
 
-            } while (std_gcd > 0);
+            } while (cycles > 0);
         }
     }
 
@@ -1194,32 +1194,32 @@ unsafe static partial class Module1
 
     internal static CGrElement* CloneCircle(CGrCircle* grCircle, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
     {
-        CGrCircle* ret_grCircle;
+        CGrCircle* clone;
 
-        CGrCircle* _grCircle_ptr = (CGrCircle*)@new(176u);
-        bool exception = false;
+        CGrCircle* memory = (CGrCircle*)@new(176u);
+        bool constructed = false;
         try
         {
-            if (_grCircle_ptr != null)
+            if (memory != null)
             {
-                ret_grCircle = ConstructCircle(_grCircle_ptr, grCircle);
+                clone = ConstructCircle(memory, grCircle);
             }
             else
             {
-                ret_grCircle = null;
+                clone = null;
             }
-            exception = true;
+            constructed = true;
         }
         finally
         {
-            if (!exception)
+            if (!constructed)
             {
-                delete((void*)(_grCircle_ptr));
+                delete((void*)(memory));
             }
         }
 
-        CopyElementId((CGrElement*)grCircle, copyId, (CGrElement*)ret_grCircle);
-        return (CGrElement*)ret_grCircle;
+        CopyElementId((CGrElement*)grCircle, copyId, (CGrElement*)clone);
+        return (CGrElement*)clone;
     }
 
     internal static CTsElement* AsCircleTsElement(CGrCircle* grCircle)
@@ -1233,12 +1233,12 @@ unsafe static partial class Module1
     /// </summary>
     internal static void SetCircleCenter(CGrCircle* grCircle, CTsPoint* center)
     {
-        CTsPoint* pt = (CTsPoint*)((int)grCircle + 120);
-        if ((int)pt != (int)center)
+        CTsPoint* current = (CTsPoint*)((int)grCircle + 120);
+        if ((int)current != (int)center)
         {
-            *(double*)pt = *(double*)center;
-            *(double*)((int)pt + 8) = *(double*)((int)center + 8);
-            *(double*)((int)pt + 16) = *(double*)((int)center + 16);
+            *(double*)current = *(double*)center;
+            *(double*)((int)current + 8) = *(double*)((int)center + 8);
+            *(double*)((int)current + 16) = *(double*)((int)center + 16);
         }
         *(sbyte*)((int)grCircle + 80) = 1;
         *(sbyte*)((int)grCircle + 16) = 1;

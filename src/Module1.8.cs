@@ -483,15 +483,15 @@ internal static unsafe partial class Module1
     return -1;
   }
 
-  internal static CGrRect* CopyBoundingBox(CGrRect* e, CGrRect* pt)
+  internal static CGrRect* CopyBoundingBox(CGrRect* e, CGrRect* rect)
   {
     // Copying a box onto itself would be a no-op, so it returns early.
-    if (e == pt)
+    if (e == rect)
     {
       return e;
     }
     byte* target = (byte*)e;
-    byte* source = (byte*)pt;
+    byte* source = (byte*)rect;
     byte* sourceMin = source + 8;
     byte* targetMin = target + 8;
     if (targetMin != sourceMin)

@@ -11,16 +11,16 @@ internal static partial class Module1
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.Category GetCategoryFromHandle(CategoryHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::Autodesk.Revit.DB.Category)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::Autodesk.Revit.DB.Category)handle.Target;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.Category ReadCategoryHandle(CategoryHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::Autodesk.Revit.DB.Category)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::Autodesk.Revit.DB.Category)handle.Target;
         }
         /// <summary>
         /// Allocates a normal GCHandle with no target and stores it in the slot, so
@@ -31,8 +31,8 @@ internal static partial class Module1
         [System.Diagnostics.DebuggerStepThrough]
         internal unsafe static HandleSlot* AllocateHandleSlot(HandleSlot* e)
         {
-                System.IntPtr f = (System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
-                *(int*)e = f.ToInt32();
+                System.IntPtr handlePointer = (System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
+                *(int*)e = handlePointer.ToInt32();
                 return e;
         }
         /// <summary>
@@ -43,9 +43,9 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeHandleSlot(HandleSlot* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
-                gCHandle.Free();
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Free();
                 *(int*)e = 0;
         }
         /// <summary>
@@ -56,17 +56,17 @@ internal static partial class Module1
         [System.Diagnostics.DebuggerStepThrough]
         internal unsafe static HandleSlot* StoreCategoryNameMap(HandleSlot* e, global::Autodesk.Revit.DB.CategoryNameMap t)
         {
-                System.IntPtr intPtr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
-                gCHandle.Target = t;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Target = t;
                 return e;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.CategoryNameMap LoadCategoryNameMap(HandleSlot* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::Autodesk.Revit.DB.CategoryNameMap)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::Autodesk.Revit.DB.CategoryNameMap)handle.Target;
         }
         /// <summary>
         /// Same free-then-zero rule as FreeHandleSlot, for the style map slot.
@@ -75,17 +75,17 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeStyleHandle(StyleHandle* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
-                gCHandle.Free();
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Free();
                 *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle> LoadGraphicsStyleMap(StyleHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle>)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle>)handle.Target;
         }
         /// <summary>
         /// Copies the two 32-bit words of the element pointer. A null destination is ignored,
@@ -221,14 +221,14 @@ internal static partial class Module1
                 // The buffer is allocated at a fixed 120 bytes, which must match the size of
                 // CGrCliDcParams. The constructor call runs inside try, and the buffer is freed in
                 // finally only if construction threw, so a failed copy does not leak it.
-                CGrCliDcParams* pDst = (CGrCliDcParams*)@new(120u);
+                CGrCliDcParams* memory = (CGrCliDcParams*)@new(120u);
                 CGrCliDcParams* result = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                result = aays(pDst, e);
+                                result = aays(memory, e);
                         }
                         // constructed is set after the constructor call, so an exception from aays
                         // leaves it false and the finally block deletes the raw buffer. When the
@@ -239,7 +239,7 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
                 // The CGrCliDcParams copy is returned as CGrDcParams*. Callers own it and must
@@ -253,17 +253,17 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeCanvasHandle(CanvasHandle* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
-                gCHandle.Free();
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Free();
                 *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas GetCanvasFromHandle(CanvasHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::System.Windows.Controls.Canvas)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::System.Windows.Controls.Canvas)handle.Target;
         }
         internal static CGrElement.ElementTypeBitmap ConvertElementType(CGrElement.ElementType type)
         {
@@ -333,14 +333,14 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static CGrElement* CloneGroup(CGrGroup* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
-                CGrGroup* pDst = (CGrGroup*)@new(144u);
-                CGrGroup* ptr = null;
+                CGrGroup* memory = (CGrGroup*)@new(144u);
+                CGrGroup* clone = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                ptr = aazj(pDst, e);
+                                clone = aazj(memory, e);
                         }
                         constructed = true;
                 }
@@ -348,11 +348,11 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
-                CopyElementId((CGrElement*)e, copyId, (CGrElement*)ptr);
-                return (CGrElement*)ptr;
+                CopyElementId((CGrElement*)e, copyId, (CGrElement*)clone);
+                return (CGrElement*)clone;
         }
         /// <summary>
         /// Runs the base display update (aawc) with true as the second argument, passing the
@@ -408,9 +408,9 @@ internal static partial class Module1
                                 }
                                 do
                                 {
-                                        CGrElement* bx = *current;
+                                        CGrElement* moved = *current;
                                         *current = *next;
-                                        *next = bx;
+                                        *next = moved;
                                         current = next;
                                         // Distance from next to the end decides the wrap. Stepping
                                         // by shift only when shift < remaining stops next from
@@ -529,9 +529,9 @@ internal static partial class Module1
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas ReadCanvasHandle(CanvasHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::System.Windows.Controls.Canvas)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::System.Windows.Controls.Canvas)handle.Target;
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetLineElement(CGrRevitLineDc* e)
         {
@@ -565,22 +565,22 @@ internal static partial class Module1
         /// Copies the three doubles at offset 120 into the caller's point and returns that same
         /// pointer, so the call can be chained.
         /// </summary>
-        internal unsafe static CTsPoint* GetBlockOrigin(CGrElementBlock* e, CTsPoint* f)
+        internal unsafe static CTsPoint* GetBlockOrigin(CGrElementBlock* e, CTsPoint* origin)
         {
-                *(double*)f = *(double*)((byte*)e + 120);
-                *(double*)((byte*)f + 8) = *(double*)((byte*)e + 120 + 8);
-                *(double*)((byte*)f + 16) = *(double*)((byte*)e + 120 + 16);
-                return f;
+                *(double*)origin = *(double*)((byte*)e + 120);
+                *(double*)((byte*)origin + 8) = *(double*)((byte*)e + 120 + 8);
+                *(double*)((byte*)origin + 16) = *(double*)((byte*)e + 120 + 16);
+                return origin;
         }
         /// <summary>
         /// Same as GetBlockOrigin, but reads the scale, the three doubles at offset 152.
         /// </summary>
-        internal unsafe static CTsVector* GetBlockScale(CGrElementBlock* e, CTsVector* f)
+        internal unsafe static CTsVector* GetBlockScale(CGrElementBlock* e, CTsVector* scale)
         {
-                *(double*)f = *(double*)((byte*)e + 152);
-                *(double*)((byte*)f + 8) = *(double*)((byte*)e + 152 + 8);
-                *(double*)((byte*)f + 16) = *(double*)((byte*)e + 152 + 16);
-                return f;
+                *(double*)scale = *(double*)((byte*)e + 152);
+                *(double*)((byte*)scale + 8) = *(double*)((byte*)e + 152 + 8);
+                *(double*)((byte*)scale + 16) = *(double*)((byte*)e + 152 + 16);
+                return scale;
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetBlockElement(CGrRevitBlockDc* e)
         {
@@ -781,12 +781,12 @@ internal static partial class Module1
         {
         }
         /// <summary>
-        /// aaum(f) fills the output rectangle. The drawing context itself is not read.
+        /// aaum(rect) fills the output rectangle. The drawing context itself is not read.
         /// </summary>
-        internal unsafe static CGrRect* GetBoundingRect(DrawingContext* e, CGrRect* f)
+        internal unsafe static CGrRect* GetBoundingRect(DrawingContext* e, CGrRect* rect)
         {
-                aaum(f);
-                return f;
+                aaum(rect);
+                return rect;
         }
         internal unsafe static int IsElementInDc(DrawingContext* e, CGrElement* pElement)
         {
@@ -828,12 +828,12 @@ internal static partial class Module1
         {
         }
         /// <summary>
-        /// The centre is filled by SetPoint3(f, 0), not read from the arc.
+        /// The centre is filled by SetPoint3(center, 0), not read from the arc.
         /// </summary>
-        internal unsafe static CTsPoint* GetArcCenter(CGrLineArc* e, CTsPoint* f)
+        internal unsafe static CTsPoint* GetArcCenter(CGrLineArc* e, CTsPoint* center)
         {
-                SetPoint3(f, 0);
-                return f;
+                SetPoint3(center, 0);
+                return center;
         }
         internal unsafe static double GetStartAngle(CGrLineArc* e)
         {
@@ -885,25 +885,25 @@ internal static partial class Module1
         {
                 return false;
         }
-        internal unsafe static CTsPoint* GetPointAtParam(CGrLineArc* e, CTsPoint* f, double par)
+        internal unsafe static CTsPoint* GetPointAtParam(CGrLineArc* e, CTsPoint* point, double par)
         {
-                SetPoint3(f);
-                return f;
+                SetPoint3(point);
+                return point;
         }
-        internal unsafe static CTsVector* GetStartTangent(CGrLineArc* e, CTsVector* f)
+        internal unsafe static CTsVector* GetStartTangent(CGrLineArc* e, CTsVector* tangent)
         {
-                SetVectorComponents(f);
-                return f;
+                SetVectorComponents(tangent);
+                return tangent;
         }
-        internal unsafe static CTsVector* GetEndTangent(CGrLineArc* e, CTsVector* f)
+        internal unsafe static CTsVector* GetEndTangent(CGrLineArc* e, CTsVector* tangent)
         {
-                SetVectorComponents(f);
-                return f;
+                SetVectorComponents(tangent);
+                return tangent;
         }
-        internal unsafe static CTsVector* GetTangentAtParam(CGrLineArc* e, CTsVector* f, double par)
+        internal unsafe static CTsVector* GetTangentAtParam(CGrLineArc* e, CTsVector* tangent, double par)
         {
-                SetVectorComponents(f);
-                return f;
+                SetVectorComponents(tangent);
+                return tangent;
         }
         internal unsafe static double GetClosestPointParam(CGrLineArc* e, CTsPoint* pt, CTsPoint* @out)
         {
@@ -927,14 +927,14 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static CGrElement* CloneLineArc(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
-                CGrLineArc* pDst = (CGrLineArc*)@new(200u);
-                CGrLineArc* ptr = null;
+                CGrLineArc* memory = (CGrLineArc*)@new(200u);
+                CGrLineArc* clone = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                ptr = abhk(pDst, e);
+                                clone = abhk(memory, e);
                         }
                         constructed = true;
                 }
@@ -942,11 +942,11 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
-                CopyElementId((CGrElement*)e, copyId, (CGrElement*)ptr);
-                return (CGrElement*)ptr;
+                CopyElementId((CGrElement*)e, copyId, (CGrElement*)clone);
+                return (CGrElement*)clone;
         }
         /// <summary>
         /// This is reached through the IGrCurve sub-object, which sits 120 bytes into a CGrLineArc.
@@ -955,14 +955,14 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static IGrCurve* CloneLineArcAsCurve(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
-                CGrLineArc* pDst = (CGrLineArc*)@new(200u);
-                CGrLineArc* ptr = null;
+                CGrLineArc* memory = (CGrLineArc*)@new(200u);
+                CGrLineArc* clone = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                ptr = abhk(pDst, (CGrLineArc*)((byte*)e - 120));
+                                clone = abhk(memory, (CGrLineArc*)((byte*)e - 120));
                         }
                         constructed = true;
                 }
@@ -970,19 +970,19 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
                 // The id is copied from the full element, not from the interface pointer, for the
                 // same 120-byte reason.
-                CopyElementId((CGrElement*)((byte*)e - 120), copyId, (CGrElement*)ptr);
+                CopyElementId((CGrElement*)((byte*)e - 120), copyId, (CGrElement*)clone);
                 // The null check comes before the +120 adjustment. Without it, a failed allocation
                 // would return a non-null pointer 120 bytes past null.
-                if (ptr == null)
+                if (clone == null)
                 {
                         return null;
                 }
-                return (IGrCurve*)((byte*)ptr + 120);
+                return (IGrCurve*)((byte*)clone + 120);
         }
         /// <summary>
         /// Adds the vector to every stored point. The points are 24-byte blocks of x, y and z
@@ -990,23 +990,23 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static void OffsetArcPoints(CGrLineArc* e, CTsVector* inputVector)
         {
-                uint num = 0u;
+                uint index = 0u;
                 if (0u < (uint)(*(int*)((byte*)e + 180)))
                 {
                         byte** points = (byte**)((byte*)e + 176);
-                        CTsVector* ptr2 = (CTsVector*)((byte*)inputVector + 8);
-                        CTsVector* ptr3 = (CTsVector*)((byte*)inputVector + 16);
+                        CTsVector* offsetY = (CTsVector*)((byte*)inputVector + 8);
+                        CTsVector* offsetZ = (CTsVector*)((byte*)inputVector + 16);
                         int offset = 0;
                         do
                         {
-                                CTsPoint* ptr = (CTsPoint*)(*(int*)points + offset);
-                                *(double*)ptr = *(double*)ptr + *(double*)inputVector;
-                                *(double*)((byte*)ptr + 8) = *(double*)ptr2 + *(double*)((byte*)ptr + 8);
-                                *(double*)((byte*)ptr + 16) = *(double*)ptr3 + *(double*)((byte*)ptr + 16);
-                                num++;
+                                CTsPoint* point = (CTsPoint*)(*(int*)points + offset);
+                                *(double*)point = *(double*)point + *(double*)inputVector;
+                                *(double*)((byte*)point + 8) = *(double*)offsetY + *(double*)((byte*)point + 8);
+                                *(double*)((byte*)point + 16) = *(double*)offsetZ + *(double*)((byte*)point + 16);
+                                index++;
                                 offset += 24;
                         }
-                        while (num < (uint)(*(int*)((byte*)e + 180)));
+                        while (index < (uint)(*(int*)((byte*)e + 180)));
                 }
                 *(bool*)((byte*)e + 80) = true;
                 *(bool*)((byte*)e + 16) = true;
@@ -1017,21 +1017,21 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static void ScaleArcPoints(CGrLineArc* e, double scale)
         {
-                uint num = 0u;
+                uint index = 0u;
                 if (0u < (uint)(*(int*)((byte*)e + 180)))
                 {
                         byte** points = (byte**)((byte*)e + 176);
                         int offset = 0;
                         do
                         {
-                                CTsPoint* ptr = (CTsPoint*)(*(int*)points + offset);
-                                *(double*)ptr = *(double*)ptr * scale;
-                                *(double*)((byte*)ptr + 8) = scale * *(double*)((byte*)ptr + 8);
-                                *(double*)((byte*)ptr + 16) = scale * *(double*)((byte*)ptr + 16);
-                                num++;
+                                CTsPoint* point = (CTsPoint*)(*(int*)points + offset);
+                                *(double*)point = *(double*)point * scale;
+                                *(double*)((byte*)point + 8) = scale * *(double*)((byte*)point + 8);
+                                *(double*)((byte*)point + 16) = scale * *(double*)((byte*)point + 16);
+                                index++;
                                 offset += 24;
                         }
-                        while (num < (uint)(*(int*)((byte*)e + 180)));
+                        while (index < (uint)(*(int*)((byte*)e + 180)));
                 }
                 *(double*)((byte*)e + 184) = scale * *(double*)((byte*)e + 184);
                 *(bool*)((byte*)e + 80) = true;
@@ -1042,15 +1042,15 @@ internal static partial class Module1
         /// flag at offset 80 is set, or when the cached box is smaller than 0.001 in both width and
         /// height. That second case catches a box that was never filled.
         /// </summary>
-        internal unsafe static CGrRect* GetArcBoundingBox(CGrLineArc* e, CGrRect* f)
+        internal unsafe static CGrRect* GetArcBoundingBox(CGrLineArc* e, CGrRect* bounds)
         {
-                CGrRect* ptr = (CGrRect*)((byte*)e + 24);
-                if (*(bool*)((byte*)e + 80) || (GetBoundingBoxWidth(ptr) < 0.001 && GetBoundingBoxHeight(ptr) < 0.001))
+                CGrRect* cached = (CGrRect*)((byte*)e + 24);
+                if (*(bool*)((byte*)e + 80) || (GetBoundingBoxWidth(cached) < 0.001 && GetBoundingBoxHeight(cached) < 0.001))
                 {
                         // The box is reset before it is expanded point by point. Otherwise the
                         // stale bounds would remain inside the new box.
-                        aaun(ptr);
-                        uint num = 0u;
+                        aaun(cached);
+                        uint index = 0u;
                         // The point count is read as unsigned, so an arc with zero points leaves
                         // the box in its reset state and skips the loop.
                         if (0u < (uint)(*(int*)((byte*)e + 180)))
@@ -1059,32 +1059,32 @@ internal static partial class Module1
                                 int offset = 0;
                                 do
                                 {
-                                        ExpandBoundingBox(ptr, (CTsPoint*)(*(int*)points + offset));
-                                        num++;
+                                        ExpandBoundingBox(cached, (CTsPoint*)(*(int*)points + offset));
+                                        index++;
                                         offset += 24;
                                 }
-                                while (num < (uint)(*(int*)((byte*)e + 180)));
+                                while (index < (uint)(*(int*)((byte*)e + 180)));
                         }
                         *(bool*)((byte*)e + 80) = false;
                 }
-                aaum(f, ptr);
-                return f;
+                aaum(bounds, cached);
+                return bounds;
         }
         /// <summary>
         /// Returns the first stored point when the count at offset 60 is non-zero. Otherwise the
         /// output is filled by SetPoint3.
         /// </summary>
-        internal unsafe static CTsPoint* GetArcStartPoint(CGrLineArc* e, CTsPoint* f)
+        internal unsafe static CTsPoint* GetArcStartPoint(CGrLineArc* e, CTsPoint* point)
         {
                 if ((uint)(*(int*)((byte*)e + 60)) > 0u)
                 {
-                        CTsPoint* ptr = (CTsPoint*)*(int*)((byte*)e + 56);
-                        *(double*)f = *(double*)ptr;
-                        *(double*)((byte*)f + 8) = *(double*)((byte*)ptr + 8);
-                        *(double*)((byte*)f + 16) = *(double*)((byte*)ptr + 16);
-                        return f;
+                        CTsPoint* first = (CTsPoint*)*(int*)((byte*)e + 56);
+                        *(double*)point = *(double*)first;
+                        *(double*)((byte*)point + 8) = *(double*)((byte*)first + 8);
+                        *(double*)((byte*)point + 16) = *(double*)((byte*)first + 16);
+                        return point;
                 }
-                SetPoint3(f);
-                return f;
+                SetPoint3(point);
+                return point;
         }
 }
