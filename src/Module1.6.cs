@@ -841,7 +841,6 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsVectorEqual(CTsVector* self, CTsVector* vec)
     {
-        bool result;
         // Components count as equal within an absolute tolerance of 1E-06; for example 1.0000005
         // matches 1.0, but 1.000002 does not.
         bool sameX = Math.Abs(*(double*)self - *(double*)vec) <= 1E-06;
@@ -853,18 +852,15 @@ internal unsafe partial class Module1
                 bool sameZ = Math.Abs(*(double*)((long)self + 16L) - *(double*)((long)vec + 16L)) <= 1E-06;
                 if (sameZ)
                 {
-                    result = true;
-                    return result;
+                    return true;
                 }
             }
         }
-        result = false;
-        return result;
+        return false;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsVectorNotEqual(CTsVector* self, CTsVector* vec)
     {
-        bool result;
         bool sameX = Math.Abs(*(double*)self - *(double*)vec) <= 1E-06;
         if (sameX)
         {
@@ -874,13 +870,11 @@ internal unsafe partial class Module1
                 bool sameZ = Math.Abs(*(double*)((long)self + 16L) - *(double*)((long)vec + 16L)) <= 1E-06;
                 if (sameZ)
                 {
-                    result = false;
-                    return result;
+                    return false;
                 }
             }
         }
-        result = true;
-        return result;
+        return true;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsElementVisible(CGrElement* self)
@@ -953,7 +947,7 @@ internal unsafe partial class Module1
     {
         CTsPoint* current = (CTsPoint*)((long)self + 120L);
         // Skips the copy when the caller passes the element's own position field.
-        if ((long)current != (long)position)
+        if (current != position)
         {
             *(double*)current = *(double*)position;
             *(double*)((long)current + 8L) = *(double*)((long)position + 8L);
@@ -971,7 +965,7 @@ internal unsafe partial class Module1
     internal static unsafe void SetElementScale(CGrElementBlock* self, CTsVector* scale)
     {
         CTsVector* current = (CTsVector*)((long)self + 152L);
-        if ((long)current != (long)scale)
+        if (current != scale)
         {
             *(double*)current = *(double*)scale;
             *(double*)((long)current + 8L) = *(double*)((long)scale + 8L);

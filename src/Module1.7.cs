@@ -231,9 +231,7 @@ unsafe static partial class Module1
             }
         }
 
-        CGrUnits* units = (CGrUnits*)revitUnits;
-
-        return units;
+        return (CGrUnits*)revitUnits;
     }
 
     /// <summary>
@@ -388,22 +386,20 @@ unsafe static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ConsumePattern(GrJson.Reader* reader, char* pattern, int patternLength)
     {
-        int patlen = patternLength;
-
         int currentPosition = *(int*)((int)reader + 84);
 
         // The byte distance from the current position to the stream end, shifted right by one,
         // gives the characters left. 12 bytes left means 6 characters.
         int streamRemaining = *(int*)((int)reader + 80) - currentPosition >> 1;
 
-        if (streamRemaining < patlen)
+        if (streamRemaining < patternLength)
         {
             return false;
         }
 
-        if (patlen != 0)
+        if (patternLength != 0)
         {
-            int index = patlen;
+            int index = patternLength;
             // Compares from the last character back to the first. A zero-length pattern always
             // matches and leaves the position unchanged.
             do
@@ -421,7 +417,7 @@ unsafe static partial class Module1
             } while (index != 0);
         }
 
-        *(int*)((int)reader + 84) = patlen * 2 + currentPosition;
+        *(int*)((int)reader + 84) = patternLength * 2 + currentPosition;
 
         return true;
     }
@@ -533,21 +529,11 @@ unsafe static partial class Module1
         {
             do
             {
-                byte isControl;
-                uint code = current;
-
-                if ((ushort)(code + 65535) <= 30)
-                {
-                    isControl = 1;
-                }
-                else
-                {
-                    isControl = 0;
-                }
+                bool isControl = (ushort)(current + 65535) <= 30;
 
                 ++str;
 
-                if (isControl != 0)
+                if (isControl)
                 {
                     return true;
                 }
@@ -755,14 +741,14 @@ unsafe static partial class Module1
     internal static void SetLineEndpoints(CGrLine* grLine, CTsPoint* startPt, CTsPoint* endPt)
     {
         CTsPoint* start = (CTsPoint*)((int)grLine + 128);
-        if ((int)start != (int)startPt)
+        if (start != startPt)
         {
             *(double*)start = *(double*)startPt;
             *(double*)((int)start + 8) = *(double*)((int)startPt + 8);
             *(double*)((int)start + 16) = *(double*)((int)startPt + 16);
         }
         CTsPoint* end = (CTsPoint*)((int)grLine + 128 + 24);
-        if ((int)end != (int)endPt)
+        if (end != endPt)
         {
             *(double*)end = *(double*)endPt;
             *(double*)((int)end + 8) = *(double*)((int)endPt + 8);
@@ -776,7 +762,7 @@ unsafe static partial class Module1
     internal static void SetLineStartPoint(CGrLine* grLine, CTsPoint* pt)
     {
         CTsPoint* start = (CTsPoint*)((int)grLine + 128);
-        if ((int)start != (int)pt)
+        if (start != pt)
         {
             *(double*)start = *(double*)pt;
             *(double*)((int)start + 8) = *(double*)((int)pt + 8);
@@ -790,7 +776,7 @@ unsafe static partial class Module1
     internal static void SetLineEndPoint(CGrLine* grLine, CTsPoint* pt)
     {
         CTsPoint* end = (CTsPoint*)((int)grLine + 128 + 24);
-        if ((int)end != (int)pt)
+        if (end != pt)
         {
             *(double*)end = *(double*)pt;
             *(double*)((int)end + 8) = *(double*)((int)pt + 8);
@@ -863,20 +849,9 @@ unsafe static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsLineEqual(CGrLine* grLine, CGrLine* rhs)
     {
-        byte equal;
-
         // Style and both endpoints must match, and endpoint order counts. A reversed line is not
         // equal.
-        if (HasSameStyle((CGrElement*)grLine, (CGrElement*)rhs) && PointEqual((CTsPoint*)((int)grLine + 128), (CTsPoint*)((int)rhs + 128)) && PointEqual((CTsPoint*)((int)grLine + 128 + 24), (CTsPoint*)((int)rhs + 128 + 24)))
-        {
-            equal = 1;
-        }
-        else
-        {
-            equal = 0;
-        }
-
-        return equal != 0;
+        return HasSameStyle((CGrElement*)grLine, (CGrElement*)rhs) && PointEqual((CTsPoint*)((int)grLine + 128), (CTsPoint*)((int)rhs + 128)) && PointEqual((CTsPoint*)((int)grLine + 128 + 24), (CTsPoint*)((int)rhs + 128 + 24));
     }
 
     /// <summary>
@@ -912,17 +887,7 @@ unsafe static partial class Module1
 
         CopyElementId((CGrElement*)((int)grLine - 120), copyId, (CGrElement*)clone);
 
-        int curve;
-        if (clone != null)
-        {
-            curve = (int)clone + 120;
-        }
-        else
-        {
-            curve = 0;
-        }
-
-        return (IGrCurve*)curve;
+        return clone != null ? (IGrCurve*)((int)clone + 120) : null;
     }
 
     internal static CGrRect* GetLineBounds(CGrLine* grLine, CGrRect* grRect)
@@ -1016,14 +981,10 @@ unsafe static partial class Module1
         uint last = (uint)*(int*)((int)vec + 4);
 
         /* check if _Val points inside the vector itself */
-        int inside = 0;
         // In range means begin <= _Val < end.
-        if (!((uint)_Val >= last) && !((uint)*(int*)vec > (uint)_Val))
-        {
-            inside = 1;
-        }
+        bool inside = !((uint)_Val >= last) && !((uint)*(int*)vec > (uint)_Val);
 
-        if (inside != 0)
+        if (inside)
         {
             /* index of the value */
             int index = (int)_Val - *(int*)vec >> 2;
@@ -1039,7 +1000,6 @@ unsafe static partial class Module1
 
             /* slot after the last element */
             IGrCurve** slot = (IGrCurve**)*(int*)((int)vec + 4);
-            IGrCurve** target = slot;
 
             bool constructed = false;
             try
@@ -1055,7 +1015,7 @@ unsafe static partial class Module1
             {
                 if (!constructed)
                 {
-                    delete((void*)target, (void*)slot);
+                    delete((void*)slot, (void*)slot);
                 }
             }
 
@@ -1145,7 +1105,7 @@ unsafe static partial class Module1
                 IGrCurve** afterHole = (IGrCurve**)(shift * 4 + (int)hole);
 
                 IGrCurve** next;
-                if ((int)afterHole == (int)_Last)
+                if (afterHole == _Last)
                 {
                     next = _First;
                 }
@@ -1178,7 +1138,7 @@ unsafe static partial class Module1
 
                     next = following;
 
-                } while ((int)following != (int)hole);
+                } while (following != hole);
 
                 cycles = cycles - 1;
                 hole = (IGrCurve**)((int)hole - 4);
@@ -1189,7 +1149,7 @@ unsafe static partial class Module1
 
     internal static CGrElement.ElementType GetCircleElementType(CGrCircle* grCircle)
     {
-        return (CGrElement.ElementType.grCircle);
+        return CGrElement.ElementType.grCircle;
     }
 
     internal static CGrElement* CloneCircle(CGrCircle* grCircle, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
@@ -1214,7 +1174,7 @@ unsafe static partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)(memory));
+                delete((void*)memory);
             }
         }
 
@@ -1234,7 +1194,7 @@ unsafe static partial class Module1
     internal static void SetCircleCenter(CGrCircle* grCircle, CTsPoint* center)
     {
         CTsPoint* current = (CTsPoint*)((int)grCircle + 120);
-        if ((int)current != (int)center)
+        if (current != center)
         {
             *(double*)current = *(double*)center;
             *(double*)((int)current + 8) = *(double*)((int)center + 8);

@@ -298,11 +298,7 @@ internal static partial class Module1
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal unsafe static bool DrawingContextParamsEquals(CGrDcParams* e, CGrDcParams* rhs)
         {
-                if (abth((NarrowString*)((byte*)e + 20), abne((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 9.9999999999999995E-07)
-                {
-                        return true;
-                }
-                return false;
+                return abth((NarrowString*)((byte*)e + 20), abne((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 1E-06;
         }
         /// <summary>
         /// The element count is the distance between the end and begin pointers stored at offsets
@@ -324,7 +320,7 @@ internal static partial class Module1
         }
         internal unsafe static CTsElement* GetGroupOwner(CGrGroup* e)
         {
-                return (CTsElement*)0;
+                return null;
         }
         /// <summary>
         /// This uses the same allocate, construct, free-on-throw pattern, with 144 bytes for
@@ -439,71 +435,71 @@ internal static partial class Module1
         }
         internal unsafe static CGrElement* CreateElement(CGrFactory* e, AcDbObject* @object)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElement(CGrFactory* e, int* elementDescr)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElementBySessionId(CGrFactory* e, ulong sessionId)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrLine* CreateLineBySessionId(CGrFactory* e, ulong sessionId)
         {
-                return (CGrLine*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElementByPersistentId(CGrFactory* e, ulong persistentId)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElement(CGrFactory* e, CTsPoint* point)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForLine(CGrFactory* e, CGrDcParams* pDcParams, CGrLine* pLine)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForArc(CGrFactory* e, CGrDcParams* pDcParams, ArcElement* pArc)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForCircle(CGrFactory* e, CGrDcParams* pDcParams, CGrCircle* pCircle)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForPolyline(CGrFactory* e, CGrDcParams* pDcParams, CGrPolyline* pPolyline)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForBlock(CGrFactory* e, CGrDcParams* pDcParams, CGrElementBlock* pElementBlock)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForGroup(CGrFactory* e, CGrDcParams* pDcParams, CGrGroup* pGroup)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForText(CGrFactory* e, CGrDcParams* pDcParams, CGrText* pText)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForHatch(CGrFactory* e, CGrDcParams* pDcParams, CGrHatch* pHatch)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static CGrLayer* CreateLayer(CGrFactory* e, NarrowString* layerName)
         {
-                return (CGrLayer*)0;
+                return null;
         }
         internal unsafe static CGrLayerTable* GetLayerTable(CGrFactory* e)
         {
-                return (CGrLayerTable*)0;
+                return null;
         }
         internal unsafe static CGrBlockLibrary* GetBlockLibrary(CGrFactory* e, NarrowString* libName)
         {
-                return (CGrBlockLibrary*)0;
+                return null;
         }
         /// <summary>
         /// Frees the list's buffer if its first word is non-null, after abni runs on the container.
@@ -524,7 +520,7 @@ internal static partial class Module1
         }
         internal unsafe static CGrUnits* CreateUnits(CGrFactory* e)
         {
-                return (CGrUnits*)0;
+                return null;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas ReadCanvasHandle(CanvasHandle* e)
@@ -670,27 +666,27 @@ internal static partial class Module1
         }
         internal unsafe static AcDbEntity* GetDcEntity(DrawingContext* e)
         {
-                return (AcDbEntity*)(void*)0;
+                return null;
         }
         internal unsafe static AcDbObject* GetDcObject(DrawingContext* e)
         {
-                return (AcDbObject*)(void*)0;
+                return null;
         }
         internal unsafe static AcDbObject* GetDcOwnerObject(DrawingContext* e)
         {
-                return (AcDbObject*)(void*)0;
+                return null;
         }
         internal unsafe static int* GetDcDescriptor(DrawingContext* e)
         {
-                return (int*)(void*)0;
+                return null;
         }
         internal unsafe static int* GetDcDescriptorAlt(DrawingContext* e)
         {
-                return (int*)(void*)0;
+                return null;
         }
         internal unsafe static int* GetDcDescriptorOwner(DrawingContext* e)
         {
-                return (int*)(void*)0;
+                return null;
         }
         internal unsafe static int Update(DrawingContext* e)
         {
@@ -738,18 +734,7 @@ internal static partial class Module1
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal unsafe static bool HasDcSecondaryKey(DrawingContext* e)
         {
-                int value;
-                if (*(long*)((byte*)e + 16) == 0L)
-                {
-                        bool result = false;
-                        value = (result ? 1 : 0);
-                }
-                else
-                {
-                        bool result2 = true;
-                        value = (result2 ? 1 : 0);
-                }
-                return (byte)value != 0;
+                return *(long*)((byte*)e + 16) != 0L;
         }
         /// <summary>
         /// Zeroes both 64-bit keys at offsets 8 and 16. HasDcSecondaryKey then returns false.
@@ -919,7 +904,7 @@ internal static partial class Module1
         }
         internal unsafe static CGrLineArc* ExplodeArc(CGrLineArc* e, CGrDcParams* pDcParams)
         {
-                return (CGrLineArc*)(void*)0;
+                return null;
         }
         /// <summary>
         /// This uses the same pattern with a 200-byte CGrLineArc. The 200 must stay in step with
