@@ -363,5 +363,5 @@ namespace Ts.Vehicle.RevitDB
 
 
 
-// Imported by Module1.8.cs; nothing of it is used.
+// Imported by Module1.TextArcsAndStyles.cs; nothing of it is used.
 namespace AcWrapper { }
