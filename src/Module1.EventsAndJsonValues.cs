@@ -149,11 +149,11 @@ internal unsafe partial class Module1
     {
         return (sbyte*)_Pnode + 25;
     }
-    internal static unsafe std.ue._Node** GetNodeHeadPtr(std.ue._Node* _Pnode)
+    internal static unsafe std.ue._Node** GetNodeLeftLinkPtr(std.ue._Node* _Pnode)
     {
         return (std.ue._Node**)_Pnode;
     }
-    internal static unsafe std.ue._Node** GetNodeLeftChildPtr(std.ue._Node* _Pnode)
+    internal static unsafe std.ue._Node** GetNodeParentLinkPtr(std.ue._Node* _Pnode)
     {
         return (std.ue._Node**)((long)_Pnode + 4L);
     }
@@ -182,9 +182,10 @@ internal unsafe partial class Module1
             while (*(byte*)((long)node + 25L) == 0);
         }
     }
-    internal static unsafe std.ue._Node** GetTreeHeadPtr(std.tw* self)
+    internal static unsafe std.ue._Node** GetTreeRootPtr(std.tw* self)
     {
-        // The head pointer is stored 4 bytes into the block that offset 4 of the tree points to.
+        // The root pointer is the head node's parent link, 4 bytes into the head node that offset 4
+        // of the tree points to.
         return (std.ue._Node**)(*(int*)((long)self + 4L) + 4);
     }
     internal static unsafe CGrElement** CopyElementRange(ElementList* self, CGrElement** _First, CGrElement** _Last, CGrElement** _Ptr)
@@ -437,7 +438,7 @@ internal unsafe partial class Module1
             aaaq(self);
         }
     }
-    internal static unsafe std.vd._Node** GetCommandTreeHeadPtr(std.ut* self)
+    internal static unsafe std.vd._Node** GetCommandTreeRootPtr(std.ut* self)
     {
         return (std.vd._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -455,11 +456,11 @@ internal unsafe partial class Module1
         // in the other trees, because their values are larger.
         return (sbyte*)_Pnode + 57;
     }
-    internal static unsafe std.vd._Node** GetCommandNodeHeadPtr(std.vd._Node* _Pnode)
+    internal static unsafe std.vd._Node** GetCommandNodeLeftLinkPtr(std.vd._Node* _Pnode)
     {
         return (std.vd._Node**)_Pnode;
     }
-    internal static unsafe std.vd._Node** GetCommandNodeLeftPtr(std.vd._Node* _Pnode)
+    internal static unsafe std.vd._Node** GetCommandNodeParentLinkPtr(std.vd._Node* _Pnode)
     {
         return (std.vd._Node**)((long)_Pnode + 4L);
     }
@@ -506,7 +507,7 @@ internal unsafe partial class Module1
             while (*(byte*)((long)node + 25L) == 0);
         }
     }
-    internal static unsafe std.vk._Node** GetMapTreeHeadPtr(std.uv* self)
+    internal static unsafe std.vk._Node** GetMapTreeRootPtr(std.uv* self)
     {
         return (std.vk._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -518,11 +519,11 @@ internal unsafe partial class Module1
     {
         return (sbyte*)_Pnode + 25;
     }
-    internal static unsafe std.vk._Node** GetMapNodeHeadPtr(std.vk._Node* _Pnode)
+    internal static unsafe std.vk._Node** GetMapNodeLeftLinkPtr(std.vk._Node* _Pnode)
     {
         return (std.vk._Node**)_Pnode;
     }
-    internal static unsafe std.vk._Node** GetMapNodeLeftPtr(std.vk._Node* _Pnode)
+    internal static unsafe std.vk._Node** GetMapNodeParentLinkPtr(std.vk._Node* _Pnode)
     {
         return (std.vk._Node**)((long)_Pnode + 4L);
     }
@@ -587,7 +588,7 @@ internal unsafe partial class Module1
         // The value lies 24 bytes into the node the iterator points at.
         return (GrJson.Value*)(*(int*)self + 24);
     }
-    internal static unsafe void DestroyValueIterator(GrJson.ValueIteratorBase* self)
+    internal static unsafe void IncrementIteratorBase(GrJson.ValueIteratorBase* self)
     {
         aafr((std.vx*)self);
     }
@@ -757,17 +758,18 @@ internal unsafe partial class Module1
         }
         aael(self, commentText, placement);
     }
-    internal static unsafe std.vv* GetMapBeginIterator(std.wb* self, std.vv* f)
+    internal static unsafe std.vv* GetMemberMapEnd(std.wb* self, std.vv* result)
     {
-        *(int*)f = *(int*)((long)self + 4L);
-        return f;
+        // The iterator is the head node at offset 4, which is end().
+        *(int*)result = *(int*)((long)self + 4L);
+        return result;
     }
-    internal static unsafe std.vu* ClearValueIterator(std.vu* self)
+    internal static unsafe std.vu* IncrementValueIterator(std.vu* self)
     {
         aafr((std.vx*)self);
         return self;
     }
-    internal static unsafe std.vu* ResetValueIterator(std.vu* self)
+    internal static unsafe std.vu* DecrementValueIterator(std.vu* self)
     {
         aafs((std.vx*)self);
         return self;
@@ -777,11 +779,11 @@ internal unsafe partial class Module1
     {
         return *(int*)self == *(int*)_Right;
     }
-    internal static unsafe std.wf._Node** GetMemberTreeEndPtr(std.wb* self)
+    internal static unsafe std.wf._Node** GetMemberTreeRightmostPtr(std.wb* self)
     {
         return (std.wf._Node**)(*(int*)((long)self + 4L) + 8);
     }
-    internal static unsafe std.wf._Node** GetMemberTreeHeadPtr(std.wb* self)
+    internal static unsafe std.wf._Node** GetMemberTreeRootPtr(std.wb* self)
     {
         return (std.wf._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -801,11 +803,11 @@ internal unsafe partial class Module1
     {
         return (GrJson.Value.CZString*)((long)_Pnode + 16L);
     }
-    internal static unsafe std.wf._Node** GetMemberNodeHeadPtr(std.wf._Node* _Pnode)
+    internal static unsafe std.wf._Node** GetMemberNodeLeftLinkPtr(std.wf._Node* _Pnode)
     {
         return (std.wf._Node**)_Pnode;
     }
-    internal static unsafe std.wf._Node** GetMemberNodeLeftPtr(std.wf._Node* _Pnode)
+    internal static unsafe std.wf._Node** GetMemberNodeParentLinkPtr(std.wf._Node* _Pnode)
     {
         return (std.wf._Node**)((long)_Pnode + 4L);
     }

@@ -266,7 +266,7 @@ internal static unsafe partial class Module1
     /// <summary>~map for the command tree: each node's value is destroyed (aach) before the node is freed.</summary>
     internal static void aaar(std.ut* p0)
     {
-        EraseCommandNodes(p0, (std.vd._Node*)*(int*)GetCommandTreeHeadPtr(p0));
+        EraseCommandNodes(p0, (std.vd._Node*)*(int*)GetCommandTreeRootPtr(p0));
         NativeTree.FreeHead(p0);
     }
 
@@ -275,7 +275,7 @@ internal static unsafe partial class Module1
         while (*GetCommandNodeIsNilPtr(node) == 0)
         {
             EraseCommandNodes(tree, (std.vd._Node*)*(int*)GetCommandNodeRightPtr(node));
-            std.vd._Node* left = (std.vd._Node*)*(int*)GetCommandNodeHeadPtr(node);
+            std.vd._Node* left = (std.vd._Node*)*(int*)GetCommandNodeLeftLinkPtr(node);
             DestroyValueAt(null, GetCommandNodeValuePtr(node));
             DeallocateCommandNode(null, node, 1);
             node = left;
