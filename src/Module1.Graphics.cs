@@ -171,7 +171,7 @@ internal static unsafe partial class Module1
     internal static CGrPolyline* ConstructPolyline(CGrPolyline* polyline, CGrPolyline* source)
     {
         CopyGrElement(polyline, source, 144);
-        int count = GetPointCount(source);
+        int count = GetPolylineCurveCount(source);
         int* curves = NewGrPointerVector((byte*)polyline + 124, count);
         int* sourceCurves = (int*)*(int*)((byte*)source + 124);
         for (int i = 0; i < count; i++)

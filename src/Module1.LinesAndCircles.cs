@@ -571,7 +571,7 @@ unsafe static partial class Module1
         }
     }
 
-    internal static void WriteTrailingNewline(GrJson.StyledWriter* writer)
+    internal static void WriteIndent(GrJson.StyledWriter* writer)
     {
         // Before the indent is appended, the output is made to end on a line break, unless it is
         // empty or ends with a space.
@@ -613,10 +613,10 @@ unsafe static partial class Module1
     }
 
     /// <summary>
-    /// Resizes the indent string to the value at offset 64 minus the one at offset 80. For example,
-    /// 8 minus 4 gives 4 characters. Growth pads with zero characters, not spaces.
+    /// Resizes the indent string to its length (offset 64) minus the indent size (offset 80). For
+    /// example, 8 minus 4 gives 4 characters. Growth pads with zero characters, not spaces.
     /// </summary>
-    internal static void WriteIndentation(GrJson.StyledWriter* writer)
+    internal static void Unindent(GrJson.StyledWriter* writer)
     {
         /* get length of indent */
         uint wantedLength = (uint)(*(int*)((int)writer + 64) - *(int*)((int)writer + 80));
@@ -908,9 +908,9 @@ unsafe static partial class Module1
         return grRect;
     }
 
-    internal static int GetPointCount(CGrPolyline* polyLine)
+    internal static int GetPolylineCurveCount(CGrPolyline* polyLine)
     {
-        // The point list holds 4-byte pointers. 40 bytes between begin and end means 10 points.
+        // The curve list holds 4-byte pointers. 40 bytes between begin and end means 10 curves.
         return *(int*)((int)polyLine + 124 + 4) - *(int*)((int)polyLine + 124) >> 2;
     }
 
