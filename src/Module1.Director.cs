@@ -9,7 +9,7 @@ internal unsafe partial class Module1
     private static CTsCommandManager* s_commandManager;
     private static CTsRevitCommandPlatform* s_commandPlatform;
 
-    /// <summary>The unload step RegisterExitCleanup registers: the command manager's teardown.</summary>
+    /// <summary>The unload step RegisterCommandManagerCleanup registers: the command manager's teardown.</summary>
     internal static delegate*<void> CommandManagerCleanup = &DestroyCommandManager;
 
     /// <summary>The command manager; it keeps the current command number at 24.</summary>
@@ -18,7 +18,7 @@ internal unsafe partial class Module1
         if (s_commandManager == null)
         {
             s_commandManager = (CTsCommandManager*)@new(28);
-            RegisterExitCleanup();
+            RegisterCommandManagerCleanup();
         }
         return s_commandManager;
     }
@@ -35,12 +35,12 @@ internal unsafe partial class Module1
         if (s_commandPlatform == null)
         {
             s_commandPlatform = (CTsRevitCommandPlatform*)@new(24);
-            RegisterExitHandler2();
+            RegisterCommandPlatformCleanup();
         }
         return (long)s_commandPlatform;
     }
 
-    /// <summary>The unload step RegisterExitHandler2 registers: the command platform's teardown.</summary>
+    /// <summary>The unload step RegisterCommandPlatformCleanup registers: the command platform's teardown.</summary>
     internal static void DestroyCommandPlatform()
     {
         if (s_commandPlatform == null) return;
@@ -62,11 +62,11 @@ internal unsafe partial class Module1
     /// <summary>The events' handler functions by event number (a std::map&lt;int, boost::function&gt;), when there is one.</summary>
     private static std.EventHandlerMap* s_eventHandlers;
 
-    /// <summary>The unload step RegisterEventExitHandler registers: the events' handler map is torn down.</summary>
+    /// <summary>The unload step RegisterEventHandlersCleanup registers: the events' handler map is torn down.</summary>
     internal static void DestroyEventHandlers()
     {
         if (s_eventHandlers == null) return;
-        ClearUpContainer(s_eventHandlers);
+        DestroyEventHandlerMap(s_eventHandlers);
         delete(s_eventHandlers);
         s_eventHandlers = null;
     }
@@ -74,7 +74,7 @@ internal unsafe partial class Module1
     /// <summary>The plug-in's graphics factory, when there is one.</summary>
     private static CGrRevitFactory* s_revitFactory;
 
-    /// <summary>The unload step RegisterElementExitHandler registers: the graphics factory is torn down.</summary>
+    /// <summary>The unload step RegisterFactoryCleanup registers: the graphics factory is torn down.</summary>
     internal static void DestroyGraphicsFactory()
     {
         if (s_revitFactory == null) return;
@@ -93,7 +93,7 @@ internal unsafe partial class Module1
     {
     }
 
-    /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEventQueue's) and 344 (ProcessRevitEvent's).</summary>
+    /// <summary>~CTsEvent: releases the handler functions at 312 (ProcessEvent's) and 344 (ProcessRevitEvent's).</summary>
     internal static void DestroyTsEvent(CTsEvent* p0)
     {
         DestroyFunction((boost.function*)((byte*)p0 + 344));

@@ -119,13 +119,6 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void RegisterCommandManagerCleanup()
-	{
-		// Registers the static cleanup to run at process exit. Each registration must run
-		// only once per static, or the cleanup runs twice.
-		_atexit_m(CommandManagerCleanup);
-	}
-
 	internal static unsafe void DestroyBadFunctionCall(boost.bad_function_call* self)
 	{
 		DestroyException((std.exception*)self);
@@ -188,19 +181,9 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static void RegisterCommandPlatformCleanup()
-	{
-		_atexit_m(&DestroyCommandPlatform);
-	}
-
 	internal static unsafe void DeallocateEventPointers(std.EventPtrAllocator* self, CTsEvent** _Ptr, ulong count)
 	{
 		delete(_Ptr);
-	}
-
-	internal unsafe static void RegisterEventHandlersCleanup()
-	{
-		_atexit_m(&DestroyEventHandlers);
 	}
 
 	internal static unsafe void DestroyEventHandlerMap(std.ut* self)
@@ -399,11 +382,6 @@ internal partial class Module1
 	internal unsafe static CTsElement* GetBlockTsElement(CGrElementBlock* self)
 	{
 		return (CTsElement*)GetBlockPart(self);
-	}
-
-	internal unsafe static void RegisterFactoryCleanup()
-	{
-		_atexit_m(&DestroyGraphicsFactory);
 	}
 
 	internal unsafe static void DestroyRevitFactory(CGrRevitFactory* self)
@@ -797,11 +775,6 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static void RegisterTextStyleCleanup()
-	{
-		_atexit_m(&ReleaseDefaultTextStyle);
-	}
-
 	/// <summary>
 	/// Colour indexes 1 to 8 map to fixed packed values; for example 255 is 0x0000FF and 65280 is
 	/// 0x00FF00. Any other index, including 0 and negatives, returns 0.
@@ -903,11 +876,6 @@ internal partial class Module1
 		{
 			CopyElementIdTag(pElement, self);
 		}
-	}
-
-	internal unsafe static void RegisterLineStyleCleanup()
-	{
-		_atexit_m(&ReleaseRevitLineStyle);
 	}
 
 	internal static unsafe void DeleteLineStyle(std.LineStylePtr* self)

@@ -846,8 +846,10 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void RegisterExitCleanup()
+	internal static unsafe void RegisterCommandManagerCleanup()
 	{
+		// Registers the static cleanup to run at process exit. Each registration must run
+		// only once per static, or the cleanup runs twice.
 		_atexit_m(CommandManagerCleanup);
 	}
 

@@ -266,7 +266,7 @@ internal static unsafe partial class Module1
     /// <summary>~map for the command tree: each node's value is destroyed (DestroyCommandValue) before the node is freed.</summary>
     internal static void DestroyTree(std.ut* p0)
     {
-        EraseCommandNodes(p0, (std.CommandTreeBase._Node*)*(int*)GetCommandTreeHeadPtr(p0));
+        EraseCommandNodes(p0, (std.CommandTreeBase._Node*)*(int*)GetCommandTreeRootPtr(p0));
         NativeTree.FreeHead(p0);
     }
 
@@ -275,7 +275,7 @@ internal static unsafe partial class Module1
         while (*GetCommandNodeIsNilPtr(node) == 0)
         {
             EraseCommandNodes(tree, (std.CommandTreeBase._Node*)*(int*)GetCommandNodeRightPtr(node));
-            std.CommandTreeBase._Node* left = (std.CommandTreeBase._Node*)*(int*)GetCommandNodeHeadPtr(node);
+            std.CommandTreeBase._Node* left = (std.CommandTreeBase._Node*)*(int*)GetCommandNodeLeftLinkPtr(node);
             DestroyValueAt(null, GetCommandNodeValuePtr(node));
             DeallocateCommandNode(null, node, 1);
             node = left;

@@ -11,16 +11,16 @@ internal static partial class Module1
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.Category GetCategoryFromHandle(CategoryHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::Autodesk.Revit.DB.Category)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::Autodesk.Revit.DB.Category)handle.Target;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.Category ReadCategoryHandle(CategoryHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::Autodesk.Revit.DB.Category)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::Autodesk.Revit.DB.Category)handle.Target;
         }
         /// <summary>
         /// Allocates a normal GCHandle with no target and stores it in the slot, so
@@ -31,8 +31,8 @@ internal static partial class Module1
         [System.Diagnostics.DebuggerStepThrough]
         internal unsafe static HandleSlot* AllocateHandleSlot(HandleSlot* e)
         {
-                System.IntPtr f = (System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
-                *(int*)e = f.ToInt32();
+                System.IntPtr handlePointer = (System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
+                *(int*)e = handlePointer.ToInt32();
                 return e;
         }
         /// <summary>
@@ -43,9 +43,9 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeHandleSlot(HandleSlot* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
-                gCHandle.Free();
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Free();
                 *(int*)e = 0;
         }
         /// <summary>
@@ -56,17 +56,17 @@ internal static partial class Module1
         [System.Diagnostics.DebuggerStepThrough]
         internal unsafe static HandleSlot* StoreCategoryNameMap(HandleSlot* e, global::Autodesk.Revit.DB.CategoryNameMap t)
         {
-                System.IntPtr intPtr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
-                gCHandle.Target = t;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Target = t;
                 return e;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::Autodesk.Revit.DB.CategoryNameMap LoadCategoryNameMap(HandleSlot* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::Autodesk.Revit.DB.CategoryNameMap)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::Autodesk.Revit.DB.CategoryNameMap)handle.Target;
         }
         /// <summary>
         /// Same free-then-zero rule as FreeHandleSlot, for the style map slot.
@@ -75,17 +75,17 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeStyleHandle(StyleHandle* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
-                gCHandle.Free();
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Free();
                 *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle> LoadGraphicsStyleMap(StyleHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle>)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle>)handle.Target;
         }
         /// <summary>
         /// Copies the two 32-bit words of the element pointer. A null destination is ignored,
@@ -221,14 +221,14 @@ internal static partial class Module1
                 // The buffer is allocated at a fixed 120 bytes, which must match the size of
                 // CGrCliDcParams. The constructor call runs inside try, and the buffer is freed in
                 // finally only if construction threw, so a failed copy does not leak it.
-                CGrCliDcParams* pDst = (CGrCliDcParams*)@new(120u);
+                CGrCliDcParams* memory = (CGrCliDcParams*)@new(120u);
                 CGrCliDcParams* result = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                result = ConstructCliDcParams(pDst, e);
+                                result = ConstructCliDcParams(memory, e);
                         }
                         // constructed is set after the constructor call, so an exception from ConstructCliDcParams
                         // leaves it false and the finally block deletes the raw buffer. When the
@@ -239,7 +239,7 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
                 // The CGrCliDcParams copy is returned as CGrDcParams*. Callers own it and must
@@ -253,17 +253,17 @@ internal static partial class Module1
         [System.Security.SecurityCritical]
         internal unsafe static void FreeCanvasHandle(CanvasHandle* e)
         {
-                System.IntPtr iptr = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)iptr;
-                gCHandle.Free();
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                handle.Free();
                 *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas GetCanvasFromHandle(CanvasHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::System.Windows.Controls.Canvas)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::System.Windows.Controls.Canvas)handle.Target;
         }
         internal static CGrElement.ElementTypeBitmap ConvertElementType(CGrElement.ElementType type)
         {
@@ -298,11 +298,7 @@ internal static partial class Module1
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal unsafe static bool DrawingContextParamsEquals(CGrDcParams* e, CGrDcParams* rhs)
         {
-                if (CompareNoCase((NarrowString*)((byte*)e + 20), GetCStringChars((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 9.9999999999999995E-07)
-                {
-                        return true;
-                }
-                return false;
+                return CompareNoCase((NarrowString*)((byte*)e + 20), GetCStringChars((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 1E-06;
         }
         /// <summary>
         /// The element count is the distance between the end and begin pointers stored at offsets
@@ -324,7 +320,7 @@ internal static partial class Module1
         }
         internal unsafe static CTsElement* GetGroupOwner(CGrGroup* e)
         {
-                return (CTsElement*)0;
+                return null;
         }
         /// <summary>
         /// This uses the same allocate, construct, free-on-throw pattern, with 144 bytes for
@@ -333,14 +329,14 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static CGrElement* CloneGroup(CGrGroup* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
-                CGrGroup* pDst = (CGrGroup*)@new(144u);
-                CGrGroup* ptr = null;
+                CGrGroup* memory = (CGrGroup*)@new(144u);
+                CGrGroup* clone = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                ptr = ConstructGroup(pDst, e);
+                                clone = ConstructGroup(memory, e);
                         }
                         constructed = true;
                 }
@@ -348,17 +344,17 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
-                CopyElementId((CGrElement*)e, copyId, (CGrElement*)ptr);
-                return (CGrElement*)ptr;
+                CopyElementId((CGrElement*)e, copyId, (CGrElement*)clone);
+                return (CGrElement*)clone;
         }
         /// <summary>
-        /// Draws through the shared element routine with true as the second argument, passing the
+        /// Runs the base display update (UpdateGrElementDisplay) with true as the second argument, passing the
         /// same parameters along.
         /// </summary>
-        internal unsafe static int DrawGroup(CGrGroup* e, CGrDcParams* pDcParams)
+        internal unsafe static int UpdateGroupDisplay(CGrGroup* e, CGrDcParams* pDcParams)
         {
                 return UpdateGrElementDisplay((CGrElement*)e, true, pDcParams);
         }
@@ -408,9 +404,9 @@ internal static partial class Module1
                                 }
                                 do
                                 {
-                                        CGrElement* bx = *current;
+                                        CGrElement* moved = *current;
                                         *current = *next;
-                                        *next = bx;
+                                        *next = moved;
                                         current = next;
                                         // Distance from next to the end decides the wrap. Stepping
                                         // by shift only when shift < remaining stops next from
@@ -439,71 +435,71 @@ internal static partial class Module1
         }
         internal unsafe static CGrElement* CreateElement(CGrFactory* e, AcDbObject* @object)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElement(CGrFactory* e, int* elementDescr)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElementBySessionId(CGrFactory* e, ulong sessionId)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrLine* CreateLineBySessionId(CGrFactory* e, ulong sessionId)
         {
-                return (CGrLine*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElementByPersistentId(CGrFactory* e, ulong persistentId)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static CGrElement* CreateElement(CGrFactory* e, CTsPoint* point)
         {
-                return (CGrElement*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForLine(CGrFactory* e, CGrDcParams* pDcParams, CGrLine* pLine)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForArc(CGrFactory* e, CGrDcParams* pDcParams, ArcElement* pArc)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForCircle(CGrFactory* e, CGrDcParams* pDcParams, CGrCircle* pCircle)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForPolyline(CGrFactory* e, CGrDcParams* pDcParams, CGrPolyline* pPolyline)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForBlock(CGrFactory* e, CGrDcParams* pDcParams, CGrElementBlock* pElementBlock)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForGroup(CGrFactory* e, CGrDcParams* pDcParams, CGrGroup* pGroup)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForText(CGrFactory* e, CGrDcParams* pDcParams, CGrText* pText)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static DrawingContext* CreateDcForHatch(CGrFactory* e, CGrDcParams* pDcParams, CGrHatch* pHatch)
         {
-                return (DrawingContext*)0;
+                return null;
         }
         internal unsafe static CGrLayer* CreateLayer(CGrFactory* e, NarrowString* layerName)
         {
-                return (CGrLayer*)0;
+                return null;
         }
         internal unsafe static CGrLayerTable* GetLayerTable(CGrFactory* e)
         {
-                return (CGrLayerTable*)0;
+                return null;
         }
         internal unsafe static CGrBlockLibrary* GetBlockLibrary(CGrFactory* e, NarrowString* libName)
         {
-                return (CGrBlockLibrary*)0;
+                return null;
         }
         /// <summary>
         /// Frees the list's buffer if its first word is non-null, after OrphanAllIterators runs on the container.
@@ -524,14 +520,14 @@ internal static partial class Module1
         }
         internal unsafe static CGrUnits* CreateUnits(CGrFactory* e)
         {
-                return (CGrUnits*)0;
+                return null;
         }
         [System.Security.SecuritySafeCritical]
         internal unsafe static global::System.Windows.Controls.Canvas ReadCanvasHandle(CanvasHandle* e)
         {
-                System.IntPtr f = new System.IntPtr(*(int*)e);
-                System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)f;
-                return (global::System.Windows.Controls.Canvas)gCHandle.Target;
+                System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
+                System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
+                return (global::System.Windows.Controls.Canvas)handle.Target;
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetLineElement(CGrRevitLineDc* e)
         {
@@ -565,32 +561,32 @@ internal static partial class Module1
         /// Copies the three doubles at offset 120 into the caller's point and returns that same
         /// pointer, so the call can be chained.
         /// </summary>
-        internal unsafe static CTsPoint* GetBlockOrigin(CGrElementBlock* e, CTsPoint* f)
+        internal unsafe static CTsPoint* GetBlockOrigin(CGrElementBlock* e, CTsPoint* origin)
         {
-                *(double*)f = *(double*)((byte*)e + 120);
-                *(double*)((byte*)f + 8) = *(double*)((byte*)e + 120 + 8);
-                *(double*)((byte*)f + 16) = *(double*)((byte*)e + 120 + 16);
-                return f;
+                *(double*)origin = *(double*)((byte*)e + 120);
+                *(double*)((byte*)origin + 8) = *(double*)((byte*)e + 120 + 8);
+                *(double*)((byte*)origin + 16) = *(double*)((byte*)e + 120 + 16);
+                return origin;
         }
         /// <summary>
-        /// Same as GetBlockOrigin, but reads the three doubles at offset 152.
+        /// Same as GetBlockOrigin, but reads the scale, the three doubles at offset 152.
         /// </summary>
-        internal unsafe static CTsVector* GetBlockOffset(CGrElementBlock* e, CTsVector* f)
+        internal unsafe static CTsVector* GetBlockScale(CGrElementBlock* e, CTsVector* scale)
         {
-                *(double*)f = *(double*)((byte*)e + 152);
-                *(double*)((byte*)f + 8) = *(double*)((byte*)e + 152 + 8);
-                *(double*)((byte*)f + 16) = *(double*)((byte*)e + 152 + 16);
-                return f;
+                *(double*)scale = *(double*)((byte*)e + 152);
+                *(double*)((byte*)scale + 8) = *(double*)((byte*)e + 152 + 8);
+                *(double*)((byte*)scale + 16) = *(double*)((byte*)e + 152 + 16);
+                return scale;
         }
         internal unsafe static global::Autodesk.Revit.DB.Element GetBlockElement(CGrRevitBlockDc* e)
         {
                 return BlockDcHostElement(e);
         }
         /// <summary>
-        /// The height is the double at offset 144 multiplied by the integer GetCStringLength returns for the
-        /// string at offset 160. If that integer is 0, the height is 0.
+        /// The width is the text height at offset 144 multiplied by the length GetCStringLength returns for the
+        /// string at offset 160. If that length is 0, the width is 0.
         /// </summary>
-        internal unsafe static double GetTextHeight(CGrText* e)
+        internal unsafe static double GetTextWidth(CGrText* e)
         {
                 int value = GetCStringLength((NativeCString*)((byte*)e + 160));
                 return *(double*)((byte*)e + 144) * value;
@@ -670,27 +666,27 @@ internal static partial class Module1
         }
         internal unsafe static AcDbEntity* GetDcEntity(DrawingContext* e)
         {
-                return (AcDbEntity*)(void*)0;
+                return null;
         }
         internal unsafe static AcDbObject* GetDcObject(DrawingContext* e)
         {
-                return (AcDbObject*)(void*)0;
+                return null;
         }
         internal unsafe static AcDbObject* GetDcOwnerObject(DrawingContext* e)
         {
-                return (AcDbObject*)(void*)0;
+                return null;
         }
         internal unsafe static int* GetDcDescriptor(DrawingContext* e)
         {
-                return (int*)(void*)0;
+                return null;
         }
         internal unsafe static int* GetDcDescriptorAlt(DrawingContext* e)
         {
-                return (int*)(void*)0;
+                return null;
         }
         internal unsafe static int* GetDcDescriptorOwner(DrawingContext* e)
         {
-                return (int*)(void*)0;
+                return null;
         }
         internal unsafe static int Update(DrawingContext* e)
         {
@@ -733,28 +729,17 @@ internal static partial class Module1
                 return 1;
         }
         /// <summary>
-        /// Reports whether the 64-bit field at offset 16 is non-zero.
+        /// Reports whether the 64-bit key at offset 16 is non-zero.
         /// </summary>
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal unsafe static bool HasElements(DrawingContext* e)
+        internal unsafe static bool HasDcSecondaryKey(DrawingContext* e)
         {
-                int value;
-                if (*(long*)((byte*)e + 16) == 0L)
-                {
-                        bool result = false;
-                        value = (result ? 1 : 0);
-                }
-                else
-                {
-                        bool result2 = true;
-                        value = (result2 ? 1 : 0);
-                }
-                return (byte)value != 0;
+                return *(long*)((byte*)e + 16) != 0L;
         }
         /// <summary>
-        /// Zeroes both 64-bit fields at offsets 8 and 16. HasElements then returns false.
+        /// Zeroes both 64-bit keys at offsets 8 and 16. HasDcSecondaryKey then returns false.
         /// </summary>
-        internal unsafe static void ClearElements(DrawingContext* e)
+        internal unsafe static void ClearDcKeys(DrawingContext* e)
         {
                 *(long*)((byte*)e + 16) = 0L;
                 *(long*)((byte*)e + 8) = 0L;
@@ -781,12 +766,12 @@ internal static partial class Module1
         {
         }
         /// <summary>
-        /// ConstructRect(f) fills the output rectangle. The drawing context itself is not read.
+        /// ConstructRect(rect) fills the output rectangle. The drawing context itself is not read.
         /// </summary>
-        internal unsafe static CGrRect* GetBoundingRect(DrawingContext* e, CGrRect* f)
+        internal unsafe static CGrRect* GetBoundingRect(DrawingContext* e, CGrRect* rect)
         {
-                ConstructRect(f);
-                return f;
+                ConstructRect(rect);
+                return rect;
         }
         internal unsafe static int IsElementInDc(DrawingContext* e, CGrElement* pElement)
         {
@@ -828,12 +813,12 @@ internal static partial class Module1
         {
         }
         /// <summary>
-        /// The centre is filled by SetPoint3(f, 0), not read from the arc.
+        /// The centre is filled by SetPoint3(center, 0), not read from the arc.
         /// </summary>
-        internal unsafe static CTsPoint* GetArcCenter(CGrLineArc* e, CTsPoint* f)
+        internal unsafe static CTsPoint* GetArcCenter(CGrLineArc* e, CTsPoint* center)
         {
-                SetPoint3(f, 0);
-                return f;
+                SetPoint3(center, 0);
+                return center;
         }
         internal unsafe static double GetStartAngle(CGrLineArc* e)
         {
@@ -885,25 +870,25 @@ internal static partial class Module1
         {
                 return false;
         }
-        internal unsafe static CTsPoint* GetPointAtParam(CGrLineArc* e, CTsPoint* f, double par)
+        internal unsafe static CTsPoint* GetPointAtParam(CGrLineArc* e, CTsPoint* point, double par)
         {
-                SetPoint3(f);
-                return f;
+                SetPoint3(point);
+                return point;
         }
-        internal unsafe static CTsVector* GetStartTangent(CGrLineArc* e, CTsVector* f)
+        internal unsafe static CTsVector* GetStartTangent(CGrLineArc* e, CTsVector* tangent)
         {
-                SetVectorComponents(f);
-                return f;
+                SetVectorComponents(tangent);
+                return tangent;
         }
-        internal unsafe static CTsVector* GetEndTangent(CGrLineArc* e, CTsVector* f)
+        internal unsafe static CTsVector* GetEndTangent(CGrLineArc* e, CTsVector* tangent)
         {
-                SetVectorComponents(f);
-                return f;
+                SetVectorComponents(tangent);
+                return tangent;
         }
-        internal unsafe static CTsVector* GetTangentAtParam(CGrLineArc* e, CTsVector* f, double par)
+        internal unsafe static CTsVector* GetTangentAtParam(CGrLineArc* e, CTsVector* tangent, double par)
         {
-                SetVectorComponents(f);
-                return f;
+                SetVectorComponents(tangent);
+                return tangent;
         }
         internal unsafe static double GetClosestPointParam(CGrLineArc* e, CTsPoint* pt, CTsPoint* @out)
         {
@@ -919,22 +904,22 @@ internal static partial class Module1
         }
         internal unsafe static CGrLineArc* ExplodeArc(CGrLineArc* e, CGrDcParams* pDcParams)
         {
-                return (CGrLineArc*)(void*)0;
+                return null;
         }
         /// <summary>
         /// This uses the same pattern with a 200-byte CGrLineArc. The 200 must stay in step with
-        /// the arc layout, and it is also used by GetArcCurve.
+        /// the arc layout, and it is also used by CloneLineArcAsCurve.
         /// </summary>
-        internal unsafe static CGrElement* CloneArcElement(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+        internal unsafe static CGrElement* CloneLineArc(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
-                CGrLineArc* pDst = (CGrLineArc*)@new(200u);
-                CGrLineArc* ptr = null;
+                CGrLineArc* memory = (CGrLineArc*)@new(200u);
+                CGrLineArc* clone = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                ptr = ConstructLineArc(pDst, e);
+                                clone = ConstructLineArc(memory, e);
                         }
                         constructed = true;
                 }
@@ -942,27 +927,27 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
-                CopyElementId((CGrElement*)e, copyId, (CGrElement*)ptr);
-                return (CGrElement*)ptr;
+                CopyElementId((CGrElement*)e, copyId, (CGrElement*)clone);
+                return (CGrElement*)clone;
         }
         /// <summary>
         /// This is reached through the IGrCurve sub-object, which sits 120 bytes into a CGrLineArc.
         /// The pointer is moved back 120 bytes to the full object before copying and forward 120
         /// bytes on return. Both adjustments must change together if the layout changes.
         /// </summary>
-        internal unsafe static IGrCurve* GetArcCurve(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
+        internal unsafe static IGrCurve* CloneLineArcAsCurve(CGrLineArc* e, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool copyId)
         {
-                CGrLineArc* pDst = (CGrLineArc*)@new(200u);
-                CGrLineArc* ptr = null;
+                CGrLineArc* memory = (CGrLineArc*)@new(200u);
+                CGrLineArc* clone = null;
                 bool constructed = false;
                 try
                 {
-                        if (pDst != null)
+                        if (memory != null)
                         {
-                                ptr = ConstructLineArc(pDst, (CGrLineArc*)((byte*)e - 120));
+                                clone = ConstructLineArc(memory, (CGrLineArc*)((byte*)e - 120));
                         }
                         constructed = true;
                 }
@@ -970,19 +955,19 @@ internal static partial class Module1
                 {
                         if (!constructed)
                         {
-                                delete((void*)pDst);
+                                delete((void*)memory);
                         }
                 }
                 // The id is copied from the full element, not from the interface pointer, for the
                 // same 120-byte reason.
-                CopyElementId((CGrElement*)((byte*)e - 120), copyId, (CGrElement*)ptr);
+                CopyElementId((CGrElement*)((byte*)e - 120), copyId, (CGrElement*)clone);
                 // The null check comes before the +120 adjustment. Without it, a failed allocation
                 // would return a non-null pointer 120 bytes past null.
-                if (ptr == null)
+                if (clone == null)
                 {
                         return null;
                 }
-                return (IGrCurve*)((byte*)ptr + 120);
+                return (IGrCurve*)((byte*)clone + 120);
         }
         /// <summary>
         /// Adds the vector to every stored point. The points are 24-byte blocks of x, y and z
@@ -990,23 +975,23 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static void OffsetArcPoints(CGrLineArc* e, CTsVector* inputVector)
         {
-                uint num = 0u;
+                uint index = 0u;
                 if (0u < (uint)(*(int*)((byte*)e + 180)))
                 {
                         byte** points = (byte**)((byte*)e + 176);
-                        CTsVector* ptr2 = (CTsVector*)((byte*)inputVector + 8);
-                        CTsVector* ptr3 = (CTsVector*)((byte*)inputVector + 16);
+                        CTsVector* offsetY = (CTsVector*)((byte*)inputVector + 8);
+                        CTsVector* offsetZ = (CTsVector*)((byte*)inputVector + 16);
                         int offset = 0;
                         do
                         {
-                                CTsPoint* ptr = (CTsPoint*)(*(int*)points + offset);
-                                *(double*)ptr = *(double*)ptr + *(double*)inputVector;
-                                *(double*)((byte*)ptr + 8) = *(double*)ptr2 + *(double*)((byte*)ptr + 8);
-                                *(double*)((byte*)ptr + 16) = *(double*)ptr3 + *(double*)((byte*)ptr + 16);
-                                num++;
+                                CTsPoint* point = (CTsPoint*)(*(int*)points + offset);
+                                *(double*)point = *(double*)point + *(double*)inputVector;
+                                *(double*)((byte*)point + 8) = *(double*)offsetY + *(double*)((byte*)point + 8);
+                                *(double*)((byte*)point + 16) = *(double*)offsetZ + *(double*)((byte*)point + 16);
+                                index++;
                                 offset += 24;
                         }
-                        while (num < (uint)(*(int*)((byte*)e + 180)));
+                        while (index < (uint)(*(int*)((byte*)e + 180)));
                 }
                 *(bool*)((byte*)e + 80) = true;
                 *(bool*)((byte*)e + 16) = true;
@@ -1017,21 +1002,21 @@ internal static partial class Module1
         /// </summary>
         internal unsafe static void ScaleArcPoints(CGrLineArc* e, double scale)
         {
-                uint num = 0u;
+                uint index = 0u;
                 if (0u < (uint)(*(int*)((byte*)e + 180)))
                 {
                         byte** points = (byte**)((byte*)e + 176);
                         int offset = 0;
                         do
                         {
-                                CTsPoint* ptr = (CTsPoint*)(*(int*)points + offset);
-                                *(double*)ptr = *(double*)ptr * scale;
-                                *(double*)((byte*)ptr + 8) = scale * *(double*)((byte*)ptr + 8);
-                                *(double*)((byte*)ptr + 16) = scale * *(double*)((byte*)ptr + 16);
-                                num++;
+                                CTsPoint* point = (CTsPoint*)(*(int*)points + offset);
+                                *(double*)point = *(double*)point * scale;
+                                *(double*)((byte*)point + 8) = scale * *(double*)((byte*)point + 8);
+                                *(double*)((byte*)point + 16) = scale * *(double*)((byte*)point + 16);
+                                index++;
                                 offset += 24;
                         }
-                        while (num < (uint)(*(int*)((byte*)e + 180)));
+                        while (index < (uint)(*(int*)((byte*)e + 180)));
                 }
                 *(double*)((byte*)e + 184) = scale * *(double*)((byte*)e + 184);
                 *(bool*)((byte*)e + 80) = true;
@@ -1042,15 +1027,15 @@ internal static partial class Module1
         /// flag at offset 80 is set, or when the cached box is smaller than 0.001 in both width and
         /// height. That second case catches a box that was never filled.
         /// </summary>
-        internal unsafe static CGrRect* GetArcBoundingBox(CGrLineArc* e, CGrRect* f)
+        internal unsafe static CGrRect* GetArcBoundingBox(CGrLineArc* e, CGrRect* bounds)
         {
-                CGrRect* ptr = (CGrRect*)((byte*)e + 24);
-                if (*(bool*)((byte*)e + 80) || (GetBoundingBoxWidth(ptr) < 0.001 && GetBoundingBoxHeight(ptr) < 0.001))
+                CGrRect* cached = (CGrRect*)((byte*)e + 24);
+                if (*(bool*)((byte*)e + 80) || (GetBoundingBoxWidth(cached) < 0.001 && GetBoundingBoxHeight(cached) < 0.001))
                 {
                         // The box is reset before it is expanded point by point. Otherwise the
                         // stale bounds would remain inside the new box.
-                        ResetRect(ptr);
-                        uint num = 0u;
+                        ResetRect(cached);
+                        uint index = 0u;
                         // The point count is read as unsigned, so an arc with zero points leaves
                         // the box in its reset state and skips the loop.
                         if (0u < (uint)(*(int*)((byte*)e + 180)))
@@ -1059,32 +1044,32 @@ internal static partial class Module1
                                 int offset = 0;
                                 do
                                 {
-                                        ExpandBoundingBox(ptr, (CTsPoint*)(*(int*)points + offset));
-                                        num++;
+                                        ExpandBoundingBox(cached, (CTsPoint*)(*(int*)points + offset));
+                                        index++;
                                         offset += 24;
                                 }
-                                while (num < (uint)(*(int*)((byte*)e + 180)));
+                                while (index < (uint)(*(int*)((byte*)e + 180)));
                         }
                         *(bool*)((byte*)e + 80) = false;
                 }
-                ConstructRect(f, ptr);
-                return f;
+                ConstructRect(bounds, cached);
+                return bounds;
         }
         /// <summary>
         /// Returns the first stored point when the count at offset 60 is non-zero. Otherwise the
         /// output is filled by SetPoint3.
         /// </summary>
-        internal unsafe static CTsPoint* GetArcStartPoint(CGrLineArc* e, CTsPoint* f)
+        internal unsafe static CTsPoint* GetArcStartPoint(CGrLineArc* e, CTsPoint* point)
         {
                 if ((uint)(*(int*)((byte*)e + 60)) > 0u)
                 {
-                        CTsPoint* ptr = (CTsPoint*)*(int*)((byte*)e + 56);
-                        *(double*)f = *(double*)ptr;
-                        *(double*)((byte*)f + 8) = *(double*)((byte*)ptr + 8);
-                        *(double*)((byte*)f + 16) = *(double*)((byte*)ptr + 16);
-                        return f;
+                        CTsPoint* first = (CTsPoint*)*(int*)((byte*)e + 56);
+                        *(double*)point = *(double*)first;
+                        *(double*)((byte*)point + 8) = *(double*)((byte*)first + 8);
+                        *(double*)((byte*)point + 16) = *(double*)((byte*)first + 16);
+                        return point;
                 }
-                SetPoint3(f);
-                return f;
+                SetPoint3(point);
+                return point;
         }
 }

@@ -28,7 +28,7 @@ internal unsafe partial class Module1
         *(int*)((long)self + 404L) = 6;
         return 1;
     }
-    internal static unsafe int ProcessEventQueue(CTsEvent* self)
+    internal static unsafe int ProcessEvent(CTsEvent* self)
     {
         int result = 0;
         // The handler slot at offset 312 is only invoked when its first word is non-zero, so an
@@ -149,11 +149,11 @@ internal unsafe partial class Module1
     {
         return (sbyte*)_Pnode + 25;
     }
-    internal static unsafe std.ue._Node** GetNodeHeadPtr(std.ue._Node* _Pnode)
+    internal static unsafe std.ue._Node** GetNodeLeftLinkPtr(std.ue._Node* _Pnode)
     {
         return (std.ue._Node**)_Pnode;
     }
-    internal static unsafe std.ue._Node** GetNodeLeftChildPtr(std.ue._Node* _Pnode)
+    internal static unsafe std.ue._Node** GetNodeParentLinkPtr(std.ue._Node* _Pnode)
     {
         return (std.ue._Node**)((long)_Pnode + 4L);
     }
@@ -182,9 +182,10 @@ internal unsafe partial class Module1
             while (*(byte*)((long)node + 25L) == 0);
         }
     }
-    internal static unsafe std.ue._Node** GetTreeHeadPtr(std.tw* self)
+    internal static unsafe std.ue._Node** GetTreeRootPtr(std.tw* self)
     {
-        // The head pointer is stored 4 bytes into the block that offset 4 of the tree points to.
+        // The root pointer is the head node's parent link, 4 bytes into the head node that offset 4
+        // of the tree points to.
         return (std.ue._Node**)(*(int*)((long)self + 4L) + 4);
     }
     internal static unsafe CGrElement** CopyElementRange(ElementList* self, CGrElement** _First, CGrElement** _Last, CGrElement** _Ptr)
@@ -211,7 +212,7 @@ internal unsafe partial class Module1
     {
         int result = 0;
         CTsRevitEvent* handler = (CTsRevitEvent*)((long)self + 344L);
-        // Unlike ProcessEventQueue, this leaves the state word untouched and returns only the
+        // Unlike ProcessEvent, this leaves the state word untouched and returns only the
         // handler's result, 0 when no handler is set at offset 344.
         if (*(int*)handler != 0)
         {
@@ -223,7 +224,7 @@ internal unsafe partial class Module1
     /// Same append logic as InsertElementPointer, including the guard for a value that aliases the
     /// list's own storage.
     /// </summary>
-    internal static unsafe void InsertElementAt(ElementList* self, CGrElement** _Val)
+    internal static unsafe void AppendElement(ElementList* self, CGrElement** _Val)
     {
         uint last = *(uint*)((long)self + 4L);
         bool insideList = (uint)_Val < last && (uint)(*(int*)self) <= (uint)_Val;
@@ -302,7 +303,7 @@ internal unsafe partial class Module1
     internal static unsafe void OnPlatformShutdown(CTsRevitCommandPlatform* self)
     {
     }
-    internal static unsafe int GetCommandStatus(CTsRevitCommandPlatform* self, CTsDirectorBase* pCommand)
+    internal static unsafe int RunPlatformCommand(CTsRevitCommandPlatform* self, CTsDirectorBase* pCommand)
     {
         return 0;
     }
@@ -314,7 +315,7 @@ internal unsafe partial class Module1
     {
         return 0;
     }
-    internal static unsafe void RegisterExitHandler2()
+    internal static unsafe void RegisterCommandPlatformCleanup()
     {
         _atexit_m((delegate*<void>)(&DestroyCommandPlatform));
     }
@@ -415,15 +416,15 @@ internal unsafe partial class Module1
         uint byteCount = (uint)((int)((long)_Last - (long)_First >> 2) * 4);
         return (CTsEvent**)((long)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
     }
-    internal static unsafe void RegisterEventExitHandler()
+    internal static unsafe void RegisterEventHandlersCleanup()
     {
         _atexit_m((delegate*<void>)(&DestroyEventHandlers));
     }
-    internal static unsafe void ClearUpContainer(std.EventHandlerMap* self)
+    internal static unsafe void DestroyEventHandlerMap(std.EventHandlerMap* self)
     {
         DestroyTree((std.EventHandlerTree*)self);
     }
-    internal static unsafe void ClearUqContainer(std.CommandMap* self)
+    internal static unsafe void DestroyCommandMap(std.CommandMap* self)
     {
         DestroyTree((std.ut*)self);
     }
@@ -437,7 +438,7 @@ internal unsafe partial class Module1
             ClearCommandNumber(self);
         }
     }
-    internal static unsafe std.CommandTreeBase._Node** GetCommandTreeHeadPtr(std.ut* self)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandTreeRootPtr(std.ut* self)
     {
         return (std.CommandTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -455,11 +456,11 @@ internal unsafe partial class Module1
         // in the other trees, because their values are larger.
         return (sbyte*)_Pnode + 57;
     }
-    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeHeadPtr(std.CommandTreeBase._Node* _Pnode)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeLeftLinkPtr(std.CommandTreeBase._Node* _Pnode)
     {
         return (std.CommandTreeBase._Node**)_Pnode;
     }
-    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeLeftPtr(std.CommandTreeBase._Node* _Pnode)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandNodeParentLinkPtr(std.CommandTreeBase._Node* _Pnode)
     {
         return (std.CommandTreeBase._Node**)((long)_Pnode + 4L);
     }
@@ -506,7 +507,7 @@ internal unsafe partial class Module1
             while (*(byte*)((long)node + 25L) == 0);
         }
     }
-    internal static unsafe std.EventHandlerTreeBase._Node** GetMapTreeHeadPtr(std.EventHandlerTree* self)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapTreeRootPtr(std.EventHandlerTree* self)
     {
         return (std.EventHandlerTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -518,11 +519,11 @@ internal unsafe partial class Module1
     {
         return (sbyte*)_Pnode + 25;
     }
-    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeHeadPtr(std.EventHandlerTreeBase._Node* _Pnode)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeLeftLinkPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
         return (std.EventHandlerTreeBase._Node**)_Pnode;
     }
-    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeLeftPtr(std.EventHandlerTreeBase._Node* _Pnode)
+    internal static unsafe std.EventHandlerTreeBase._Node** GetMapNodeParentLinkPtr(std.EventHandlerTreeBase._Node* _Pnode)
     {
         return (std.EventHandlerTreeBase._Node**)((long)_Pnode + 4L);
     }
@@ -538,11 +539,11 @@ internal unsafe partial class Module1
     {
         DestroyCommandValue(_Pdest);
     }
-    internal static unsafe std.EventHandlerEntry* IdentityKey(std.EventHandlerEntry* _Val)
+    internal static unsafe std.EventHandlerEntry* IdentityMapValue(std.EventHandlerEntry* _Val)
     {
         return _Val;
     }
-    internal static unsafe void DestroyKeyAt(std.EventHandlerEntryAllocator* _Alval, std.EventHandlerEntry* _Pdest)
+    internal static unsafe void DestroyMapValueAt(std.EventHandlerEntryAllocator* _Alval, std.EventHandlerEntry* _Pdest)
     {
         DestroyFunction((boost.function*)((long)_Pdest + 4L));
     }
@@ -587,7 +588,7 @@ internal unsafe partial class Module1
         // The value lies 24 bytes into the node the iterator points at.
         return (GrJson.Value*)(*(int*)self + 24);
     }
-    internal static unsafe void DestroyValueIterator(GrJson.ValueIteratorBase* self)
+    internal static unsafe void IncrementIteratorBase(GrJson.ValueIteratorBase* self)
     {
         IncrementTreeIterator((std.MemberIteratorBase*)self);
     }
@@ -660,28 +661,28 @@ internal unsafe partial class Module1
     }
     internal static unsafe GrJson.Value* SetIntValue(GrJson.Value* self, int value)
     {
-        *(byte*)((long)self + 8L) = 1;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.intValue;
         *(int*)((long)self + 12L) = 0;
         *(int*)self = value;
         return self;
     }
     internal static unsafe GrJson.Value* SetUIntValue(GrJson.Value* self, uint value)
     {
-        *(byte*)((long)self + 8L) = 2;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.uintValue;
         *(int*)((long)self + 12L) = 0;
         *(int*)self = (int)value;
         return self;
     }
     internal static unsafe GrJson.Value* SetDoubleValue(GrJson.Value* self, double value)
     {
-        *(byte*)((long)self + 8L) = 3;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.realValue;
         *(int*)((long)self + 12L) = 0;
         *(double*)self = value;
         return self;
     }
     internal static unsafe GrJson.Value* SetBoolValue(GrJson.Value* self, [MarshalAs(UnmanagedType.U1)] bool value)
     {
-        *(byte*)((long)self + 8L) = 5;
+        *(byte*)((long)self + 8L) = (byte)GrJson.ValueType.booleanValue;
         *(int*)((long)self + 12L) = 0;
         *(bool*)self = value;
         return self;
@@ -716,33 +717,33 @@ internal unsafe partial class Module1
     }
     internal static unsafe GrJson.Value* FindMemberValue(GrJson.Value* self, StdString* key)
     {
-        char* name;
+        char* keyText;
         if (8U <= *(uint*)((long)key + 20L))
         {
-            name = (char*)(*(int*)key);
+            keyText = (char*)(*(int*)key);
         }
         else
         {
-            name = (char*)key;
+            keyText = (char*)key;
         }
-        return JsonFindMember(self, name);
+        return JsonFindMember(self, keyText);
     }
     internal static unsafe GrJson.Value* AppendMemberValue(GrJson.Value* self, GrJson.Value* value)
     {
         return JsonAssignValue(JsonElementAt(self, JsonSize(self)), value);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsNumericValue(GrJson.Value* self)
+    internal static unsafe bool IsArrayValue(GrJson.Value* self)
     {
         byte type = *(byte*)((long)self + 8L);
-        // Type 0 is accepted alongside 6, so a value of type 0 counts as both numeric and string.
-        return type == 6 || type == 0;
+        // A null value is accepted alongside an array, so it counts as both an array and an object.
+        return type == (byte)GrJson.ValueType.arrayValue || type == (byte)GrJson.ValueType.nullValue;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsStringValue(GrJson.Value* self)
+    internal static unsafe bool IsObjectValue(GrJson.Value* self)
     {
         byte type = *(byte*)((long)self + 8L);
-        return type == 7 || type == 0;
+        return type == (byte)GrJson.ValueType.objectValue || type == (byte)GrJson.ValueType.nullValue;
     }
     internal static unsafe void SetCommentText(GrJson.Value* self, StdString* comment, GrJson.CommentPlacement placement)
     {
@@ -757,17 +758,18 @@ internal unsafe partial class Module1
         }
         JsonSetComment(self, commentText, placement);
     }
-    internal static unsafe std.vv* GetMapBeginIterator(std.wb* self, std.vv* f)
+    internal static unsafe std.vv* GetMemberMapEnd(std.wb* self, std.vv* result)
     {
-        *(int*)f = *(int*)((long)self + 4L);
-        return f;
+        // The iterator is the head node at offset 4, which is end().
+        *(int*)result = *(int*)((long)self + 4L);
+        return result;
     }
-    internal static unsafe std.MemberIterator* ClearValueIterator(std.MemberIterator* self)
+    internal static unsafe std.MemberIterator* IncrementValueIterator(std.MemberIterator* self)
     {
         IncrementTreeIterator((std.MemberIteratorBase*)self);
         return self;
     }
-    internal static unsafe std.MemberIterator* ResetValueIterator(std.MemberIterator* self)
+    internal static unsafe std.MemberIterator* DecrementValueIterator(std.MemberIterator* self)
     {
         DecrementTreeIterator((std.MemberIteratorBase*)self);
         return self;
@@ -777,11 +779,11 @@ internal unsafe partial class Module1
     {
         return *(int*)self == *(int*)_Right;
     }
-    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeEndPtr(std.wb* self)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeRightmostPtr(std.wb* self)
     {
         return (std.MemberTreeBase._Node**)(*(int*)((long)self + 4L) + 8);
     }
-    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeHeadPtr(std.wb* self)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeRootPtr(std.wb* self)
     {
         return (std.MemberTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -801,11 +803,11 @@ internal unsafe partial class Module1
     {
         return (GrJson.Value.CZString*)((long)_Pnode + 16L);
     }
-    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeHeadPtr(std.MemberTreeBase._Node* _Pnode)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeLeftLinkPtr(std.MemberTreeBase._Node* _Pnode)
     {
         return (std.MemberTreeBase._Node**)_Pnode;
     }
-    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeLeftPtr(std.MemberTreeBase._Node* _Pnode)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberNodeParentLinkPtr(std.MemberTreeBase._Node* _Pnode)
     {
         return (std.MemberTreeBase._Node**)((long)_Pnode + 4L);
     }
@@ -841,7 +843,6 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsVectorEqual(CTsVector* self, CTsVector* vec)
     {
-        bool result;
         // Components count as equal within an absolute tolerance of 1E-06; for example 1.0000005
         // matches 1.0, but 1.000002 does not.
         bool sameX = Math.Abs(*(double*)self - *(double*)vec) <= 1E-06;
@@ -853,18 +854,15 @@ internal unsafe partial class Module1
                 bool sameZ = Math.Abs(*(double*)((long)self + 16L) - *(double*)((long)vec + 16L)) <= 1E-06;
                 if (sameZ)
                 {
-                    result = true;
-                    return result;
+                    return true;
                 }
             }
         }
-        result = false;
-        return result;
+        return false;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsVectorNotEqual(CTsVector* self, CTsVector* vec)
     {
-        bool result;
         bool sameX = Math.Abs(*(double*)self - *(double*)vec) <= 1E-06;
         if (sameX)
         {
@@ -874,16 +872,14 @@ internal unsafe partial class Module1
                 bool sameZ = Math.Abs(*(double*)((long)self + 16L) - *(double*)((long)vec + 16L)) <= 1E-06;
                 if (sameZ)
                 {
-                    result = false;
-                    return result;
+                    return false;
                 }
             }
         }
-        result = true;
-        return result;
+        return true;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsElementHidden(CGrElement* self)
+    internal static unsafe bool IsElementVisible(CGrElement* self)
     {
         return *(byte*)((long)self + 96L) != 0;
     }
@@ -929,16 +925,16 @@ internal unsafe partial class Module1
     }
     internal static unsafe void SetElementLabelText(CGrElementBlock* self, StdString* label)
     {
-        char* newStr;
+        char* labelText;
         if (8U <= *(uint*)((long)label + 20L))
         {
-            newStr = (char*)(*(int*)label);
+            labelText = (char*)(*(int*)label);
         }
         else
         {
-            newStr = (char*)label;
+            labelText = (char*)label;
         }
-        AssignCString((NarrowString*)((long)self + 212L), newStr);
+        AssignCString((NarrowString*)((long)self + 212L), labelText);
         *(byte*)((long)self + 16L) = 1;
     }
     internal static unsafe void SetElementPosition(CGrElementBlock* self, double x, double y, double z)
@@ -953,7 +949,7 @@ internal unsafe partial class Module1
     {
         CTsPoint* current = (CTsPoint*)((long)self + 120L);
         // Skips the copy when the caller passes the element's own position field.
-        if ((long)current != (long)position)
+        if (current != position)
         {
             *(double*)current = *(double*)position;
             *(double*)((long)current + 8L) = *(double*)((long)position + 8L);
@@ -971,7 +967,7 @@ internal unsafe partial class Module1
     internal static unsafe void SetElementScale(CGrElementBlock* self, CTsVector* scale)
     {
         CTsVector* current = (CTsVector*)((long)self + 152L);
-        if ((long)current != (long)scale)
+        if (current != scale)
         {
             *(double*)current = *(double*)scale;
             *(double*)((long)current + 8L) = *(double*)((long)scale + 8L);
@@ -1008,7 +1004,7 @@ internal unsafe partial class Module1
         }
         return UpdateGrElementDisplay((CGrElement*)self, true, pDcParams);
     }
-    internal static unsafe void RegisterElementExitHandler()
+    internal static unsafe void RegisterFactoryCleanup()
     {
         _atexit_m((delegate*<void>)(&DestroyGraphicsFactory));
     }
