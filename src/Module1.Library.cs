@@ -27,7 +27,7 @@ namespace AtRevitGuiNative
             *((int*)presenter + 1) = (int)pView;
             *(int*)((byte*)pView + 4) = (int)presenter;
             // The presenter hands the library's display types to the new view straight away.
-            Module1.NotifyViewActivated(pView);
+            Module1.ViewShowDisplayTypes(pView);
             return pView;
         }
 

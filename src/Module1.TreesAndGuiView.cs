@@ -484,24 +484,24 @@ internal partial class Module1
 		DestroyTree((IntMapTree*)(tree));
 	}
 
-	internal static unsafe void SetPresenterDbPath([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPath)
+	internal static unsafe void GetPresenterDbPath([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPath)
 	{
 		GetModelDbPath((CAtRevitGuiModel*)*(int*)(presenter), dbPath);
 	}
 
-	internal static unsafe void SetPresenterDbPassword([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPass)
+	internal static unsafe void GetPresenterDbPassword([In] CAtRevitGuiPresenter* presenter, [In] StdString* dbPass)
 	{
 		GetModelDbPassword((CAtRevitGuiModel*)*(int*)(presenter), dbPass);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ValidateVehicleAssembly([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
+	internal static unsafe bool ReadPresenterVehicle([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [Out] CAssembly* vehicleData)
 	{
 		return ReadLibraryVehicle((CAtRevitGuiModel*)*(int*)(presenter), vehicle, library, vehicleData);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ValidateUnitIndexAndDetails([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
+	internal static unsafe bool ReadPresenterVehicleUnit([In] CAtRevitGuiPresenter* presenter, [In] StdString* vehicle, [In] StdString* library, [In] int* unitIndex, [Out] CAsmUnitDrawDetails* unitData)
 	{
 		return ReadLibraryVehicleUnit((CAtRevitGuiModel*)*(int*)(presenter), vehicle, library, unitIndex, unitData);
 	}
@@ -646,35 +646,35 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The view keeps its presenter pointer at byte 4, and every notification and setting below is
+	/// The view keeps its presenter pointer at byte 4, and every grouping and reading call below is
 	/// forwarded through it, so that slot must be set before any dialog event arrives.
 	/// </summary>
-	internal static unsafe void NotifyViewPropertiesChanged([In] CAtRevitGuiView* view)
+	internal static unsafe void ViewGroupByLibrary([In] CAtRevitGuiView* view)
 	{
 		GroupByLibrary((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewLayoutChanged([In] CAtRevitGuiView* view)
+	internal static unsafe void ViewGroupByType([In] CAtRevitGuiView* view)
 	{
 		GroupByType((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewSelectionChanged([In] CAtRevitGuiView* view)
+	internal static unsafe void ViewGroupByClass([In] CAtRevitGuiView* view)
 	{
 		GroupByClass((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewRefreshChanged([In] CAtRevitGuiView* view)
+	internal static unsafe void ViewGroupByRegion([In] CAtRevitGuiView* view)
 	{
 		GroupByRegion((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewClosed([In] CAtRevitGuiView* view)
+	internal static unsafe void ViewGroupByNumberOfUnits([In] CAtRevitGuiView* view)
 	{
 		GroupByNumberOfUnits((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
 
-	internal static unsafe void NotifyViewActivated(CAtRevitGuiView* view)
+	internal static unsafe void ViewShowDisplayTypes(CAtRevitGuiView* view)
 	{
 		ShowDisplayTypes((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4));
 	}
@@ -703,37 +703,37 @@ internal partial class Module1
 		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeIdListToDialog(inList);
 	}
 
-	internal static unsafe void ShowViewUnitLength(CAtRevitGuiView* view, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
+	internal static unsafe void ReadViewUnitLength(CAtRevitGuiView* view, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
 	{
 		ReadVehicleLengthUnit((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unitCode);
 	}
 
-	internal static unsafe void ShowViewVehicleData(CAtRevitGuiView* view, StdString* vehicle, StdString* library, CAssembly* vehicleData)
+	internal static unsafe void ReadViewVehicle(CAtRevitGuiView* view, StdString* vehicle, StdString* library, CAssembly* vehicleData)
 	{
-		ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, vehicleData);
+		ReadPresenterVehicle((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, vehicleData);
 	}
 
-	internal static unsafe void ShowViewUnitDrawDetails(CAtRevitGuiView* view, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
+	internal static unsafe void ReadViewUnitDrawDetails(CAtRevitGuiView* view, StdString* vehicle, StdString* library, int* unit, CAsmUnitDrawDetails* unitData)
 	{
-		ValidateUnitIndexAndDetails((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unit, unitData);
+		ReadPresenterVehicleUnit((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, unit, unitData);
 	}
 
-	internal static unsafe void SetViewDbPath(CAtRevitGuiView* view, StdString* dbPath)
+	internal static unsafe void GetViewDbPath(CAtRevitGuiView* view, StdString* dbPath)
 	{
-		SetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPath);
+		GetPresenterDbPath((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPath);
 	}
 
-	internal static unsafe void SetViewDbPassword(CAtRevitGuiView* view, StdString* dbPass)
+	internal static unsafe void GetViewDbPassword(CAtRevitGuiView* view, StdString* dbPass)
 	{
-		SetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPass);
+		GetPresenterDbPassword((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dbPass);
 	}
 
-	internal static unsafe void SetViewHelpFile(CAtRevitGuiView* view, StdString* helpFile)
+	internal static unsafe void GetViewHelpFile(CAtRevitGuiView* view, StdString* helpFile)
 	{
 		GetHelpFile((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), helpFile);
 	}
 
-	internal static unsafe void SetViewHelpIds(CAtRevitGuiView* view, int* dialogId, int* helpId)
+	internal static unsafe void GetViewHelpIds(CAtRevitGuiView* view, int* dialogId, int* helpId)
 	{
 		GetHelpId((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), dialogId, helpId);
 	}
@@ -743,12 +743,12 @@ internal partial class Module1
 		HighlightDimension((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), oldPropertyIndex, newPropertyIndex, highlight, context);
 	}
 
-	internal static unsafe void ShowViewInfoTag(CAtRevitGuiView* view, StdString* vehicle, StdString* library, StdString* infoTag)
+	internal static unsafe void ReadViewInfoTag(CAtRevitGuiView* view, StdString* vehicle, StdString* library, StdString* infoTag)
 	{
 		ReadVehicleInfo((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), vehicle, library, infoTag);
 	}
 
-	internal static unsafe void OpenViewUrl(CAtRevitGuiView* view, StdString* urlTag, StdString* strUrl)
+	internal static unsafe void GetViewPageAddress(CAtRevitGuiView* view, StdString* urlTag, StdString* strUrl)
 	{
 		GetPageAddress((CAtRevitGuiPresenter*)*(int*)((byte*)view + 4), urlTag, strUrl);
 	}

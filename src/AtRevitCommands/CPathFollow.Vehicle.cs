@@ -45,7 +45,7 @@ namespace AtRevitCommands
 			std.StdString* vehicle = Module1.NewStdString(name);
 			std.StdString* library = Module1.NewStdString(libraryName);
 			Ts.Engine.CAssembly* assembly = (Ts.Engine.CAssembly*)Module1.@new(48);
-			bool found = Module1.ValidateVehicleAssembly((CAtRevitGuiPresenter*)*(int*)((byte*)view.NativeView + 4), vehicle, library, assembly);
+			bool found = Module1.ReadPresenterVehicle((CAtRevitGuiPresenter*)*(int*)((byte*)view.NativeView + 4), vehicle, library, assembly);
 			Module1.DeleteStdString(vehicle);
 			Module1.DeleteStdString(library);
 			view.Dispose();

@@ -19,12 +19,12 @@ namespace AtRevitGuiWrapper
 
         public string GetCurrentDbPath()
         {
-            return ReadViewString(&Module1.SetViewDbPath);
+            return ReadViewString(&Module1.GetViewDbPath);
         }
 
         public string GetCurrentDbPassword()
         {
-            return ReadViewString(&Module1.SetViewDbPassword);
+            return ReadViewString(&Module1.GetViewDbPassword);
         }
 
         /// <summary>A string that the native view writes into a wide string of ours.</summary>
@@ -43,7 +43,7 @@ namespace AtRevitGuiWrapper
             std.StdString* vehicle = Module1.NewStdString(vehicleName);
             std.StdString* library = Module1.NewStdString(libraryName);
             Ts.Math.enumLengthUnitsType unitCode = (Ts.Math.enumLengthUnitsType)(-1);
-            Module1.ShowViewUnitLength(m_pView, vehicle, library, &unitCode);
+            Module1.ReadViewUnitLength(m_pView, vehicle, library, &unitCode);
             Module1.DeleteStdString(vehicle);
             Module1.DeleteStdString(library);
             return (int)unitCode;
@@ -55,7 +55,7 @@ namespace AtRevitGuiWrapper
             std.StdString* vehicle = Module1.NewStdString(vehicleName);
             std.StdString* library = Module1.NewStdString(libraryName);
             std.StdString* infoTag = Module1.NewStdString("");
-            Module1.ShowViewInfoTag(m_pView, vehicle, library, infoTag);
+            Module1.ReadViewInfoTag(m_pView, vehicle, library, infoTag);
             string info = Module1.marshal_as(infoTag);
             Module1.DeleteStdString(vehicle);
             Module1.DeleteStdString(library);
@@ -65,23 +65,23 @@ namespace AtRevitGuiWrapper
 
         public void OnGroupByLibraryChecked()
         {
-            Module1.NotifyViewPropertiesChanged(m_pView);
+            Module1.ViewGroupByLibrary(m_pView);
         }
         public void OnGroupByTypeChecked()
         {
-            Module1.NotifyViewLayoutChanged(m_pView);
+            Module1.ViewGroupByType(m_pView);
         }
         public void OnGroupByClassChecked()
         {
-            Module1.NotifyViewSelectionChanged(m_pView);
+            Module1.ViewGroupByClass(m_pView);
         }
         public void OnGroupByRegionChecked()
         {
-            Module1.NotifyViewRefreshChanged(m_pView);
+            Module1.ViewGroupByRegion(m_pView);
         }
         public void OnGroupByNumUnitsChecked()
         {
-            Module1.NotifyViewClosed(m_pView);
+            Module1.ViewGroupByNumberOfUnits(m_pView);
         }
 
         /// <summary>Fills vehicleData with the library's details of the vehicle; a vehicle the library lacks leaves it unfilled.</summary>
@@ -90,7 +90,7 @@ namespace AtRevitGuiWrapper
             std.StdString* vehicle = Module1.NewStdString(vehicleName);
             std.StdString* library = Module1.NewStdString(libraryName);
             Ts.Engine.CAssembly* assembly = (Ts.Engine.CAssembly*)Module1.@new(48);
-            Module1.ShowViewVehicleData(m_pView, vehicle, library, assembly);
+            Module1.ReadViewVehicle(m_pView, vehicle, library, assembly);
             Ts.Vehicle.CAsmDetails* details = (Ts.Vehicle.CAsmDetails*)Module1.GetDetails(assembly);
             if (details != null)
             {
@@ -108,7 +108,7 @@ namespace AtRevitGuiWrapper
             std.StdString* vehicle = Module1.NewStdString(vehicleName);
             std.StdString* library = Module1.NewStdString(libraryName);
             Ts.Vehicle.CAsmUnitDrawDetails* details = (Ts.Vehicle.CAsmUnitDrawDetails*)Module1.@new(Module1.UnitDrawDetailsSize);
-            Module1.ShowViewUnitDrawDetails(m_pView, vehicle, library, &unitIndex, details);
+            Module1.ReadViewUnitDrawDetails(m_pView, vehicle, library, &unitIndex, details);
             // A unit the library lacks leaves the details as made: zeros and empty strings.
             unitData.SetDetails(details);
             Module1.ReleaseUnitDrawDetails(details);
