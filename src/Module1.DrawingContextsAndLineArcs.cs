@@ -91,7 +91,7 @@ internal static partial class Module1
         /// Copies the two 32-bit words of the element pointer. A null destination is ignored,
         /// following placement-construct semantics. The source must not be null.
         /// </summary>
-        internal unsafe static void CopyConstructAt(ErrorInfo2* _Alval, ElementPointer* _Pdest, ElementPointer* _Src)
+        internal unsafe static void CopyConstructAt(ElementPointerAllocator* _Alval, ElementPointer* _Pdest, ElementPointer* _Src)
         {
                 if (_Pdest == null)
                 {

@@ -216,7 +216,7 @@ internal partial class Module1
     }
 
     /// <summary>The error allocator's construct: copy-constructs at target unless target is null.</summary>
-    internal static unsafe void ErrorAllocatorConstruct(std.StreamState* allocator, Ts.CError* target, Ts.CError* source)
+    internal static unsafe void ErrorAllocatorConstruct(std.ErrorAllocator* allocator, Ts.CError* target, Ts.CError* source)
     {
         if (target != null)
         {
@@ -224,7 +224,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ConstructErrorValue(std.StreamState* allocator, Ts.CError* target, Ts.CError* source)
+    internal static unsafe void ConstructErrorValue(std.ErrorAllocator* allocator, Ts.CError* target, Ts.CError* source)
     {
         ErrorAllocatorConstruct(allocator, target, source);
     }

@@ -154,19 +154,19 @@ partial class Module1
         *(int*)((nint)view + 8) = 0;
     }
 
-    internal static unsafe void DeallocateLongs(std.QueueSlot* allocator, long* _Ptr, uint count)
+    internal static unsafe void DeallocateLongs(std.LongAllocator* allocator, long* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void DeallocateThreadInfos(std.PairBox* allocator, Ts.Thread._tagInfo* _Ptr, uint count)
+    internal static unsafe void DeallocateThreadInfos(std.ThreadInfoAllocator* allocator, Ts.Thread._tagInfo* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
 
     internal static unsafe Ts.Thread._tagInfo* MoveThreadInfos(std.TableView* view, Ts.Thread._tagInfo* _First, Ts.Thread._tagInfo* _Last, Ts.Thread._tagInfo* _Ptr)
     {
-        return MoveThreadInfoUninitialized(_First, _Last, _Ptr, (std.PairBox*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return MoveThreadInfoUninitialized(_First, _Last, _Ptr, (std.ThreadInfoAllocator*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
     internal static unsafe long* MoveLongs(std.TableBase* table, long* _First, long* _Last, long* _Ptr)
@@ -220,7 +220,7 @@ partial class Module1
             }
             // The new error is written at the old end, and the end pointer moves on by one 36-byte
             // error only after the copy returns.
-            ErrorAllocatorConstruct((std.StreamState*)((nint)list + 12), (Ts.CError*)*(int*)((nint)list + 4), (Ts.CError*)((int)(index * 36u) + *(int*)list));
+            ErrorAllocatorConstruct((std.ErrorAllocator*)((nint)list + 12), (Ts.CError*)*(int*)((nint)list + 4), (Ts.CError*)((int)(index * 36u) + *(int*)list));
             *(int*)((nint)list + 4) = *(int*)((nint)list + 4) + 36;
         }
         else
@@ -236,7 +236,7 @@ partial class Module1
 
     internal static unsafe Ts.CError* MoveErrors(std.ErrorListBase* list, Ts.CError* _First, Ts.CError* _Last, Ts.CError* _Ptr)
     {
-        return CopyErrorsUninitialized(_First, _Last, _Ptr, (std.StreamState*)((nint)list + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return CopyErrorsUninitialized(_First, _Last, _Ptr, (std.ErrorAllocator*)((nint)list + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
     internal static unsafe Ts.CError* CopyErrors(Ts.CError* _First, Ts.CError* _Last, Ts.CError* _Dest, std._Nonscalar_ptr_iterator_tag tag)
@@ -261,7 +261,7 @@ partial class Module1
         return _Dest;
     }
 
-    internal static unsafe void ConstructError(std.StreamState* _Alval, Ts.CError* _Pdest, Ts.CError* _Src)
+    internal static unsafe void ConstructError(std.ErrorAllocator* _Alval, Ts.CError* _Pdest, Ts.CError* _Src)
     {
         ConstructErrorValue(_Alval, _Pdest, _Src);
     }
@@ -490,7 +490,7 @@ partial class Module1
         return _Val;
     }
 
-    internal static unsafe void DestroyMapValue(std.OptionalValue* _Alval, std.MapValue* _Pdest)
+    internal static unsafe void DestroyMapValue(std.MapValueAllocator* _Alval, std.MapValue* _Pdest)
     {
         std.StdString* text = (std.StdString*)((nint)_Pdest + 4);
         if (8u <= (uint)(*(int*)((nint)text + 20)))
@@ -502,12 +502,12 @@ partial class Module1
         *(short*)text = 0;
     }
 
-    internal static unsafe void ConstructMapValue(std.OptionalValue* _Alval, std.MapValue* _Pdest, std.MapValue* _Src)
+    internal static unsafe void ConstructMapValue(std.MapValueAllocator* _Alval, std.MapValue* _Pdest, std.MapValue* _Src)
     {
         ConstructMapValueAt(_Alval, _Pdest, _Src);
     }
 
-    internal static unsafe void ConstructMapValueAt(std.OptionalValue* allocator, std.MapValue* _Ptr, std.MapValue* _Val)
+    internal static unsafe void ConstructMapValueAt(std.MapValueAllocator* allocator, std.MapValue* _Ptr, std.MapValue* _Val)
     {
         std.StdString* text;
         bool constructed = false;

@@ -116,14 +116,14 @@ internal static partial class Module1
             if ((int)last == *(int*)((nint)vector + 8))
                 ReserveEnvelopePositions(vector, 1u);
             // The allocator state sits at offset 12, after the first, end and capacity pointers.
-            ConstructPathPosition((std.ListNode*)((nint)vector + 12), (_tagEnvelopePathPosition2D*)*(int*)((nint)vector + 4), (_tagEnvelopePathPosition2D*)((int)(index * 40u) + *(int*)vector));
+            ConstructPathPosition((std.EnvelopePathPositionAllocator*)((nint)vector + 12), (_tagEnvelopePathPosition2D*)*(int*)((nint)vector + 4), (_tagEnvelopePathPosition2D*)((int)(index * 40u) + *(int*)vector));
             *(int*)((nint)vector + 4) = *(int*)((nint)vector + 4) + 40;
         }
         else
         {
             if ((int)last == *(int*)((nint)vector + 8))
                 ReserveEnvelopePositions(vector, 1u);
-            AssignPathPosition((std.ListNode*)((nint)vector + 12), (_tagEnvelopePathPosition2D*)*(int*)((nint)vector + 4), _Val);
+            AssignPathPosition((std.EnvelopePathPositionAllocator*)((nint)vector + 12), (_tagEnvelopePathPosition2D*)*(int*)((nint)vector + 4), _Val);
             *(int*)((nint)vector + 4) = *(int*)((nint)vector + 4) + 40;
         }
     }
@@ -147,17 +147,17 @@ internal static partial class Module1
         *(int*)((nint)buffer + 8) = 0;
     }
 
-    internal static unsafe void DeallocateErrorBlock(std.StreamState* allocator, Ts.CError* _Ptr, uint count)
+    internal static unsafe void DeallocateErrorBlock(std.ErrorAllocator* allocator, Ts.CError* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void DeallocateTurnSectionBlock(std.ValueHolder* allocator, Ts.Engine.ITurnSection** _Ptr, uint count)
+    internal static unsafe void DeallocateTurnSectionBlock(std.TurnSectionPtrAllocator* allocator, Ts.Engine.ITurnSection** _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void DeallocateEnvelopeBlock(std.RefHolder* allocator, Ts.Engine.IEnvelope2d** _Ptr, uint count)
+    internal static unsafe void DeallocateEnvelopeBlock(std.EnvelopePtrAllocator* allocator, Ts.Engine.IEnvelope2d** _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
@@ -190,12 +190,12 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void DeallocateVectorBlock(std.BufferHandle* allocator, std.EnvelopePathPositionVector* _Ptr, uint count)
+    internal static unsafe void DeallocateVectorBlock(std.EnvelopePathPositionListAllocator* allocator, std.EnvelopePathPositionVector* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void DeallocatePathPositionBlock(std.ListNode* allocator, _tagEnvelopePathPosition2D* _Ptr, uint count)
+    internal static unsafe void DeallocatePathPositionBlock(std.EnvelopePathPositionAllocator* allocator, _tagEnvelopePathPosition2D* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
@@ -218,10 +218,10 @@ internal static partial class Module1
 
     internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.TurnSectionIterator _First, std.TurnSectionIterator _Last, Ts.Engine.ITurnSection** _Ptr)
     {
-        return CopyTurnSectionsUninitialized(_First, _Last, _Ptr, (std.ValueHolder*)((nint)container + 12), default(std._Nonscalar_ptr_iterator_tag));
+        return CopyTurnSectionsUninitialized(_First, _Last, _Ptr, (std.TurnSectionPtrAllocator*)((nint)container + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 
-    internal static unsafe void ConstructTurnSection(std.ValueHolder* _Alval, Ts.Engine.ITurnSection** _Pdest, Ts.Engine.ITurnSection** _Src)
+    internal static unsafe void ConstructTurnSection(std.TurnSectionPtrAllocator* _Alval, Ts.Engine.ITurnSection** _Pdest, Ts.Engine.ITurnSection** _Src)
     {
         if (_Pdest == null)
             return;
@@ -240,7 +240,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void ConstructPathPosition(std.ListNode* _Alval, _tagEnvelopePathPosition2D* _Pdest, _tagEnvelopePathPosition2D* _Src)
+    internal static unsafe void ConstructPathPosition(std.EnvelopePathPositionAllocator* _Alval, _tagEnvelopePathPosition2D* _Pdest, _tagEnvelopePathPosition2D* _Src)
     {
         if (_Pdest == null)
             return;
@@ -266,7 +266,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void AssignPathPosition(std.ListNode* _Alval, _tagEnvelopePathPosition2D* _Pdest, _tagEnvelopePathPosition2D* _Src)
+    internal static unsafe void AssignPathPosition(std.EnvelopePathPositionAllocator* _Alval, _tagEnvelopePathPosition2D* _Pdest, _tagEnvelopePathPosition2D* _Src)
     {
         if (_Pdest == null)
             return;
@@ -306,12 +306,12 @@ internal static partial class Module1
 
     internal static unsafe std.EnvelopePathPositionVector* CopyVectorBlocks(std.EnvelopePathPositionListVector* vector, std.EnvelopePathPositionVector* _First, std.EnvelopePathPositionVector* _Last, std.EnvelopePathPositionVector* _Ptr)
     {
-        return MoveVectorBlocksUninitialized(_First, _Last, _Ptr, (std.BufferHandle*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
+        return MoveVectorBlocksUninitialized(_First, _Last, _Ptr, (std.EnvelopePathPositionListAllocator*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe _tagEnvelopePathPosition2D* CopyPathPositionRange(std.EnvelopePathPositionVector* vector, _tagEnvelopePathPosition2D* _First, _tagEnvelopePathPosition2D* _Last, _tagEnvelopePathPosition2D* _Ptr)
     {
-        return CopyEnvelopePositionsUninitialized(_First, _Last, _Ptr, (std.ListNode*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
+        return CopyEnvelopePositionsUninitialized(_First, _Last, _Ptr, (std.EnvelopePathPositionAllocator*)((nint)vector + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe std.StdString* AppendCString(std.StdString* text, char* _Ptr)
@@ -410,7 +410,7 @@ internal static partial class Module1
         return _Dest;
     }
 
-    internal static unsafe void DestroyErrorRange(Ts.CError* _First, Ts.CError* _Last, std.StreamState* _Al, std._Nonscalar_ptr_iterator_tag tag)
+    internal static unsafe void DestroyErrorRange(Ts.CError* _First, Ts.CError* _Last, std.ErrorAllocator* _Al, std._Nonscalar_ptr_iterator_tag tag)
     {
         if (_First != _Last)
         {
@@ -470,7 +470,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void ConstructVectorBlock(std.BufferHandle* _Alval, std.EnvelopePathPositionVector* _Pdest, std.EnvelopePathPositionVector* _Src)
+    internal static unsafe void ConstructVectorBlock(std.EnvelopePathPositionListAllocator* _Alval, std.EnvelopePathPositionVector* _Pdest, std.EnvelopePathPositionVector* _Src)
     {
         if (_Pdest == null)
             return;
@@ -492,7 +492,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void DestroyVectorBlock(std.BufferHandle* _Alval, std.EnvelopePathPositionVector* _Pdest)
+    internal static unsafe void DestroyVectorBlock(std.EnvelopePathPositionListAllocator* _Alval, std.EnvelopePathPositionVector* _Pdest)
     {
         if (*(int*)_Pdest != 0)
         {
@@ -505,7 +505,7 @@ internal static partial class Module1
         *(int*)((nint)_Pdest + 8) = 0;
     }
 
-    internal static unsafe void ResetErrorBlock(std.StreamState* _Alval, Ts.CError* _Pdest)
+    internal static unsafe void ResetErrorBlock(std.ErrorAllocator* _Alval, Ts.CError* _Pdest)
     {
         std.StdString* message = (std.StdString*)((nint)_Pdest + 8);
         if (8u <= (uint)(*(int*)((nint)message + 20)))
@@ -518,7 +518,7 @@ internal static partial class Module1
         *(short*)message = 0;
     }
 
-    internal static unsafe void CopyConstructPathPosition(std.ListNode* _Alval, _tagEnvelopePathPosition2D* _Pdest, _tagEnvelopePathPosition2D* _Src)
+    internal static unsafe void CopyConstructPathPosition(std.EnvelopePathPositionAllocator* _Alval, _tagEnvelopePathPosition2D* _Pdest, _tagEnvelopePathPosition2D* _Src)
     {
         if (_Pdest == null)
             return;

@@ -1,5 +1,5 @@
 using CError = Ts.CError;
-using StreamState = std.StreamState;
+using ErrorAllocator = std.ErrorAllocator;
 using ContainerProxy = std.ContainerProxy;
 using PolylineVector = std.PolylineVector;
 using StdString = std.StdString;
@@ -554,7 +554,7 @@ internal partial class Module1 {
     unsafe internal static void ReleaseErrorList(std.ErrorVector* self) {
         if (*(int*)self != 0) {
             OrphanAll((std._Container_base0*)self);
-            DestroyErrorRange((CError*)(*(int*)self), (CError*)(*(int*)((nint)self + 4)), (StreamState*)((nint)self + 12), default(std._Nonscalar_ptr_iterator_tag));
+            DestroyErrorRange((CError*)(*(int*)self), (CError*)(*(int*)((nint)self + 4)), (ErrorAllocator*)((nint)self + 12), default(std._Nonscalar_ptr_iterator_tag));
             delete((void*)(*(int*)self));
         }
         *(int*)self = 0;

@@ -126,7 +126,7 @@ public enum ELineType
 }
 public unsafe partial struct ElementList { }
 public unsafe partial struct ElementPointer { }
-public unsafe partial struct ErrorInfo2 { }
+public unsafe partial struct ElementPointerAllocator { }
 public unsafe partial struct HandleSlot { }
 public unsafe partial struct IGrCurve
 {

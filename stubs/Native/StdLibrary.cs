@@ -137,22 +137,22 @@ internal static unsafe partial class Module1
         ReserveElements(vector, count, 64, (first, last, dest) => (int)CopyVehPositionRange(vector, (Ts.Engine.Bicycle2d._tagVehPosition2d*)first, (Ts.Engine.Bicycle2d._tagVehPosition2d*)last, (Ts.Engine.Bicycle2d._tagVehPosition2d*)dest), null);
 
     // The uninitialized copies and moves: each element is built in place at the destination; the end is returned.
-    internal static Ts.Engine.ITurnSection** CopyTurnSectionsUninitialized(std.TurnSectionIterator first, std.TurnSectionIterator last, Ts.Engine.ITurnSection** dest, std.ValueHolder* al, std._Nonscalar_ptr_iterator_tag tag)
+    internal static Ts.Engine.ITurnSection** CopyTurnSectionsUninitialized(std.TurnSectionIterator first, std.TurnSectionIterator last, Ts.Engine.ITurnSection** dest, std.TurnSectionPtrAllocator* al, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first._Ptr != last._Ptr; first._Ptr += 4, dest++)
             ConstructTurnSection(al, dest, (Ts.Engine.ITurnSection**)first._Ptr);
         return dest;
     }
 
-    internal static std.EnvelopePathPositionVector* MoveVectorBlocksUninitialized(std.EnvelopePathPositionVector* first, std.EnvelopePathPositionVector* last, std.EnvelopePathPositionVector* dest, std.BufferHandle* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static std.EnvelopePathPositionVector* MoveVectorBlocksUninitialized(std.EnvelopePathPositionVector* first, std.EnvelopePathPositionVector* last, std.EnvelopePathPositionVector* dest, std.EnvelopePathPositionListAllocator* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (std.EnvelopePathPositionVector*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock(al, (std.EnvelopePathPositionVector*)d, (std.EnvelopePathPositionVector*)s));
 
-    internal static _tagEnvelopePathPosition2D* CopyEnvelopePositionsUninitialized(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.ListNode* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static _tagEnvelopePathPosition2D* CopyEnvelopePositionsUninitialized(_tagEnvelopePathPosition2D* first, _tagEnvelopePathPosition2D* last, _tagEnvelopePathPosition2D* dest, std.EnvelopePathPositionAllocator* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (_tagEnvelopePathPosition2D*)ConstructElements((int)first, (int)last, (int)dest, 40, (d, s) => ConstructPathPosition(al, (_tagEnvelopePathPosition2D*)d, (_tagEnvelopePathPosition2D*)s));
 
     // The vectors of vehicle positions are moved like any 16-byte vector: the storage changes owner.
     internal static std.VehPositionVector* MoveVehPositionVectorsUninitialized(std.VehPositionVector* first, std.VehPositionVector* last, std.VehPositionVector* dest, std.VehPositionListAllocator* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
-        (std.VehPositionVector*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock((std.BufferHandle*)al, (std.EnvelopePathPositionVector*)d, (std.EnvelopePathPositionVector*)s));
+        (std.VehPositionVector*)ConstructElements((int)first, (int)last, (int)dest, 16, (d, s) => ConstructVectorBlock((std.EnvelopePathPositionListAllocator*)al, (std.EnvelopePathPositionVector*)d, (std.EnvelopePathPositionVector*)s));
 
     internal static Ts.Engine.Bicycle2d._tagVehPosition2d* CopyVehPositionsUninitialized(Ts.Engine.Bicycle2d._tagVehPosition2d* first, Ts.Engine.Bicycle2d._tagVehPosition2d* last, Ts.Engine.Bicycle2d._tagVehPosition2d* dest, std.VehPositionAllocator* al, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Engine.Bicycle2d._tagVehPosition2d*)ConstructElements((int)first, (int)last, (int)dest, 64, (d, s) => ConstructVehPosition(al, (Ts.Engine.Bicycle2d._tagVehPosition2d*)d, (Ts.Engine.Bicycle2d._tagVehPosition2d*)s));

@@ -193,7 +193,7 @@ internal static unsafe partial class Module1
     internal static void ReserveErrors(std.ErrorListBase* vector, uint count) =>
         ReserveElements(vector, count, 36,
             (first, last, dest) => (int)MoveErrors(vector, (Ts.CError*)first, (Ts.CError*)last, (Ts.CError*)dest),
-            (first, last) => DestroyErrorRange((Ts.CError*)first, (Ts.CError*)last, (std.StreamState*)((byte*)vector + 12), default(std._Nonscalar_ptr_iterator_tag)));
+            (first, last) => DestroyErrorRange((Ts.CError*)first, (Ts.CError*)last, (std.ErrorAllocator*)((byte*)vector + 12), default(std._Nonscalar_ptr_iterator_tag)));
 
     /// <summary>Room for more 28-byte polylines; each is copied and the old ones destroyed.</summary>
     internal static void ReservePolylines(std.PolylineVector* vector, uint count) =>
@@ -332,7 +332,7 @@ internal static unsafe partial class Module1
         (Ts.Engine.CAssemblyUnitPosition*)ConstructElements((int)first, (int)last, (int)dest, 56, (d, s) => ConstructPositionElement(allocator, (Ts.Engine.CAssemblyUnitPosition*)d, (Ts.Engine.CAssemblyUnitPosition*)s));
 
     /// <summary>Copies 36-byte errors, each with a string of its own.</summary>
-    internal static Ts.CError* CopyErrorsUninitialized(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.StreamState* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.CError* CopyErrorsUninitialized(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.ErrorAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.CError*)ConstructElements((int)first, (int)last, (int)dest, 36, (d, s) => ConstructError(allocator, (Ts.CError*)d, (Ts.CError*)s));
 
     /// <summary>Copies 496-byte unit records.</summary>
@@ -340,7 +340,7 @@ internal static unsafe partial class Module1
         (CAsmUnitData*)ConstructElements((int)first, (int)last, (int)dest, 496, (d, s) => ConstructVehicleUnitData(allocator, (CAsmUnitData*)d, (CAsmUnitData*)s));
 
     /// <summary>Moves thread records, each a plain pair of 32-bit words.</summary>
-    internal static Ts.Thread._tagInfo* MoveThreadInfoUninitialized(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.PairBox* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Thread._tagInfo* MoveThreadInfoUninitialized(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.ThreadInfoAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Thread._tagInfo*)ConstructElements((int)first, (int)last, (int)dest, 8, (d, s) => *(long*)d = *(long*)s);
 }
 

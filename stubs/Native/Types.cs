@@ -48,7 +48,7 @@ namespace boost.detail.function
 
 namespace std
 {
-    public unsafe partial struct BufferHandle { }
+    public unsafe partial struct EnvelopePathPositionListAllocator { }
     public unsafe partial struct ByteAllocator { }
     public unsafe partial struct ByteVector { }
     public unsafe partial struct ColorList { }
@@ -67,7 +67,7 @@ namespace std
     public unsafe partial struct GeometryPositionAllocator { }
     public unsafe partial struct GeometryPositionVector { }
     public unsafe partial struct IntAllocator { }
-    public unsafe partial struct ListNode { }
+    public unsafe partial struct EnvelopePathPositionAllocator { }
     public unsafe partial struct MapEntry { }
     public unsafe partial struct MapHead { }
     public unsafe partial struct MapIteratorBase { }
@@ -77,9 +77,9 @@ namespace std
     public unsafe partial struct MapValue { }
     public unsafe partial struct NestedContainer { }
     public unsafe partial struct NodeAllocator { }
-    public unsafe partial struct OptionalValue { }
+    public unsafe partial struct MapValueAllocator { }
     public unsafe partial struct OutputStream { }
-    public unsafe partial struct PairBox { }
+    public unsafe partial struct ThreadInfoAllocator { }
     public unsafe partial struct PathFragment { }
     public unsafe partial struct Point2dAllocator { }
     public unsafe partial struct PointAllocator { }
@@ -91,11 +91,11 @@ namespace std
     public unsafe partial struct PolylineVector { }
     public unsafe partial struct PositionListAllocator { }
     public unsafe partial struct PositionListVector { }
-    public unsafe partial struct QueueSlot { }
-    public unsafe partial struct RefHolder { }
+    public unsafe partial struct LongAllocator { }
+    public unsafe partial struct EnvelopePtrAllocator { }
     public unsafe partial struct StdString { }
     public unsafe partial struct StreamBase { }
-    public unsafe partial struct StreamState { }
+    public unsafe partial struct ErrorAllocator { }
     public unsafe partial struct StringAllocator { }
     public unsafe partial struct StringBase { }
     public unsafe partial struct StringIterator { }
@@ -109,7 +109,7 @@ namespace std
     }
     public unsafe partial struct TreeHeadBase { }
     public unsafe partial struct TurnSectionPtrVector { }
-    public unsafe partial struct ValueHolder { }
+    public unsafe partial struct TurnSectionPtrAllocator { }
     public unsafe partial struct VehiclePositionAllocator { }
     public unsafe partial struct VehiclePositionVector { }
     public unsafe partial struct WideStringIterator { }
