@@ -110,7 +110,7 @@ internal static unsafe partial class Module1
     {
         byte* block = (byte*)NewGrElement(216, ElementType.Block, DrawColor);
         SetVectorComponents((CTsVector*)(block + 152), 1, 1, 1);
-        AtlStringData.Construct((NarrowString*)(block + 212));
+        AtlStringData.Construct((CStringW*)(block + 212));
         return (CGrElementBlock*)block;
     }
 
@@ -167,8 +167,8 @@ internal static unsafe partial class Module1
         byte* text = (byte*)NewGrElement(168, ElementType.Text, color);
         SetVectorComponents((CTsVector*)(text + 120), at[0], at[1], 0);
         *(double*)(text + 144) = LabelHeight;
-        AtlStringData.Construct((NarrowString*)(text + 160));
-        fixed (char* chars = label) AssignCString((NarrowString*)(text + 160), chars);
+        AtlStringData.Construct((CStringW*)(text + 160));
+        fixed (char* chars = label) AssignCString((CStringW*)(text + 160), chars);
         AddGrMember(block, (CGrElement*)text);
     }
 

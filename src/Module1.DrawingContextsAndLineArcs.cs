@@ -29,7 +29,7 @@ internal static partial class Module1
         /// </summary>
         [System.Security.SecuritySafeCritical]
         [System.Diagnostics.DebuggerStepThrough]
-        internal unsafe static HandleSlot* AllocateHandleSlot(HandleSlot* e)
+        internal unsafe static CategoryNameMapHandle* AllocateHandleSlot(CategoryNameMapHandle* e)
         {
                 System.IntPtr handlePointer = (System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
                 *(int*)e = handlePointer.ToInt32();
@@ -41,7 +41,7 @@ internal static partial class Module1
         /// </summary>
         [System.Diagnostics.DebuggerStepThrough]
         [System.Security.SecurityCritical]
-        internal unsafe static void FreeHandleSlot(HandleSlot* e)
+        internal unsafe static void FreeHandleSlot(CategoryNameMapHandle* e)
         {
                 System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
@@ -54,7 +54,7 @@ internal static partial class Module1
         /// </summary>
         [System.Security.SecurityCritical]
         [System.Diagnostics.DebuggerStepThrough]
-        internal unsafe static HandleSlot* StoreCategoryNameMap(HandleSlot* e, global::Autodesk.Revit.DB.CategoryNameMap t)
+        internal unsafe static CategoryNameMapHandle* StoreCategoryNameMap(CategoryNameMapHandle* e, global::Autodesk.Revit.DB.CategoryNameMap t)
         {
                 System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
@@ -62,7 +62,7 @@ internal static partial class Module1
                 return e;
         }
         [System.Security.SecuritySafeCritical]
-        internal unsafe static global::Autodesk.Revit.DB.CategoryNameMap LoadCategoryNameMap(HandleSlot* e)
+        internal unsafe static global::Autodesk.Revit.DB.CategoryNameMap LoadCategoryNameMap(CategoryNameMapHandle* e)
         {
                 System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
@@ -73,7 +73,7 @@ internal static partial class Module1
         /// </summary>
         [System.Diagnostics.DebuggerStepThrough]
         [System.Security.SecurityCritical]
-        internal unsafe static void FreeStyleHandle(StyleHandle* e)
+        internal unsafe static void FreeStyleHandle(GraphicsStyleMapHandle* e)
         {
                 System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
@@ -81,7 +81,7 @@ internal static partial class Module1
                 *(int*)e = 0;
         }
         [System.Security.SecuritySafeCritical]
-        internal unsafe static global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle> LoadGraphicsStyleMap(StyleHandle* e)
+        internal unsafe static global::System.Collections.Generic.Dictionary<string, global::Autodesk.Revit.DB.GraphicsStyle> LoadGraphicsStyleMap(GraphicsStyleMapHandle* e)
         {
                 System.IntPtr handlePointer = new System.IntPtr(*(int*)e);
                 System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
@@ -298,7 +298,7 @@ internal static partial class Module1
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal unsafe static bool DrawingContextParamsEquals(CGrDcParams* e, CGrDcParams* rhs)
         {
-                return CompareNoCase((NarrowString*)((byte*)e + 20), GetCStringChars((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 1E-06;
+                return CompareNoCase((CStringW*)((byte*)e + 20), GetCStringChars((NativeCString*)((byte*)rhs + 20))) == 0 && *(sbyte*)((byte*)e + 16) == *(sbyte*)((byte*)rhs + 16) && System.Math.Abs(*(double*)((byte*)e + 8) - *(double*)((byte*)rhs + 8)) <= 1E-06;
         }
         /// <summary>
         /// The element count is the distance between the end and begin pointers stored at offsets
@@ -489,7 +489,7 @@ internal static partial class Module1
         {
                 return null;
         }
-        internal unsafe static CGrLayer* CreateLayer(CGrFactory* e, NarrowString* layerName)
+        internal unsafe static CGrLayer* CreateLayer(CGrFactory* e, CStringW* layerName)
         {
                 return null;
         }
@@ -497,7 +497,7 @@ internal static partial class Module1
         {
                 return null;
         }
-        internal unsafe static CGrBlockLibrary* GetBlockLibrary(CGrFactory* e, NarrowString* libName)
+        internal unsafe static CGrBlockLibrary* GetBlockLibrary(CGrFactory* e, CStringW* libName)
         {
                 return null;
         }

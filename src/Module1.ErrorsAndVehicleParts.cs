@@ -91,7 +91,7 @@ partial class Module1
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void DestroyErrorInfo(std.MapEntry* _Alval, GrJson.Reader.ErrorInfo* _Pdest)
+    internal static unsafe void DestroyErrorInfo(std.ErrorInfoAllocator* _Alval, GrJson.Reader.ErrorInfo* _Pdest)
     {
         std.StdString* message = (std.StdString*)((nint)_Pdest + 12);
         // Only the message string at offset 12 is released and reset, and it is left as an empty
@@ -392,7 +392,7 @@ partial class Module1
         return uint.MaxValue;
     }
 
-    internal static unsafe std.MapIteratorBase* GetEnd(std.TreeHeadBase* tree, std.MapIteratorBase* iterator)
+    internal static unsafe std.MapTreeIterator* GetEnd(std.TreeHeadBase* tree, std.MapTreeIterator* iterator)
     {
         *(int*)iterator = *(int*)((nint)tree + 4);
         return iterator;
@@ -409,12 +409,12 @@ partial class Module1
         return *(int*)_Left < *(int*)_Right;
     }
 
-    internal static unsafe bool IsSameIterator(std.MapKey* iterator, std.MapKey* _Right)
+    internal static unsafe bool IsSameIterator(std.MapIterator* iterator, std.MapIterator* _Right)
     {
         return *(int*)iterator == *(int*)_Right;
     }
 
-    internal static unsafe std.TreeBase._Node* GetNode(std.MapHead* iterator)
+    internal static unsafe std.TreeBase._Node* GetNode(std.MapIteratorBase* iterator)
     {
         return (std.TreeBase._Node*)*(int*)iterator;
     }
@@ -463,15 +463,15 @@ partial class Module1
         return (std.TreeBase._Node**)(*(int*)((nint)tree + 4) + 8);
     }
 
-    internal static unsafe std.MapKey* Increment(std.MapKey* iterator)
+    internal static unsafe std.MapIterator* Increment(std.MapIterator* iterator)
     {
-        IncrementTreeIterator((std.MapHead*)iterator);
+        IncrementTreeIterator((std.MapIteratorBase*)iterator);
         return iterator;
     }
 
-    internal static unsafe std.MapKey* Decrement(std.MapKey* iterator)
+    internal static unsafe std.MapIterator* Decrement(std.MapIterator* iterator)
     {
-        DecrementTreeIterator((std.MapHead*)iterator);
+        DecrementTreeIterator((std.MapIteratorBase*)iterator);
         return iterator;
     }
 

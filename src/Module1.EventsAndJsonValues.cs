@@ -283,7 +283,7 @@ internal unsafe partial class Module1
         }
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe Autodesk.Revit.UI.UIDocument GetUiDocumentFromHandle(ObjectHandle* self)
+    internal static unsafe Autodesk.Revit.UI.UIDocument GetUiDocumentFromHandle(UIDocumentHandle* self)
     {
         // The first word holds a GCHandle packed as an int; Target is cast to UIDocument, so the
         // handle must refer to one or the cast throws.
@@ -311,7 +311,7 @@ internal unsafe partial class Module1
     {
         return 0;
     }
-    internal static unsafe int GetAbbreviationStatus(CTsRevitCommandPlatform* self, NarrowString* abbrev)
+    internal static unsafe int GetAbbreviationStatus(CTsRevitCommandPlatform* self, CStringW* abbrev)
     {
         return 0;
     }
@@ -918,9 +918,9 @@ internal unsafe partial class Module1
     {
         return (CTsElement*)GetBlockPart(self);
     }
-    internal static unsafe void SetElementLabel(CGrElementBlock* self, NarrowString* label)
+    internal static unsafe void SetElementLabel(CGrElementBlock* self, CStringW* label)
     {
-        AssignCString((NarrowString*)((long)self + 212L), GetCStringChars((NativeCString*)label));
+        AssignCString((CStringW*)((long)self + 212L), GetCStringChars((NativeCString*)label));
         *(byte*)((long)self + 16L) = 1;
     }
     internal static unsafe void SetElementLabelText(CGrElementBlock* self, StdString* label)
@@ -934,7 +934,7 @@ internal unsafe partial class Module1
         {
             labelText = (char*)label;
         }
-        AssignCString((NarrowString*)((long)self + 212L), labelText);
+        AssignCString((CStringW*)((long)self + 212L), labelText);
         *(byte*)((long)self + 16L) = 1;
     }
     internal static unsafe void SetElementPosition(CGrElementBlock* self, double x, double y, double z)

@@ -27,7 +27,7 @@ internal static unsafe partial class Module1
         byte* p = (byte*)e;
         *(int*)p = (int)type;
         ConstructRect((CGrRect*)(p + 24));
-        AtlStringData.Construct((NarrowString*)(p + 88));
+        AtlStringData.Construct((CStringW*)(p + 88));
         p[96] = 1;
         p[80] = 1;
         p[16] = 1;
@@ -37,7 +37,7 @@ internal static unsafe partial class Module1
     private static void CopyGrElement(void* target, void* source, int size)
     {
         Buffer.MemoryCopy(source, target, size, size);
-        AtlStringData.ConstructCopy((NarrowString*)((byte*)target + 88), (NarrowString*)((byte*)source + 88));
+        AtlStringData.ConstructCopy((CStringW*)((byte*)target + 88), (CStringW*)((byte*)source + 88));
     }
 
     private static void SetGrPoint(byte* p, XYZ point)
@@ -108,8 +108,8 @@ internal static unsafe partial class Module1
         byte* p = (byte*)text;
         InitGrElement((CGrElement*)text, CGrElement.ElementType.Text);
         SetGrPoint(p + 120, note.Coord);
-        AtlStringData.Construct((NarrowString*)(p + 160));
-        fixed (char* chars = note.Text) AssignCString((NarrowString*)(p + 160), chars);
+        AtlStringData.Construct((CStringW*)(p + 160));
+        fixed (char* chars = note.Text) AssignCString((CStringW*)(p + 160), chars);
         SetElementIdTag((CGrElement*)text, note.Id.IntegerValue, false);
         return text;
     }
@@ -117,15 +117,15 @@ internal static unsafe partial class Module1
     internal static CGrText* ConstructText(CGrText* text, CGrText* source)
     {
         CopyGrElement(text, source, 168);
-        AtlStringData.ConstructCopy((NarrowString*)((byte*)text + 160), (NarrowString*)((byte*)source + 160));
+        AtlStringData.ConstructCopy((CStringW*)((byte*)text + 160), (CStringW*)((byte*)source + 160));
         return text;
     }
 
     internal static CGrTextStyle* ConstructTextStyle(CGrTextStyle* style, CGrTextStyle* source)
     {
         Buffer.MemoryCopy(source, style, 28, 28);
-        AtlStringData.ConstructCopy((NarrowString*)((byte*)style + 4), (NarrowString*)((byte*)source + 4));
-        AtlStringData.ConstructCopy((NarrowString*)((byte*)style + 8), (NarrowString*)((byte*)source + 8));
+        AtlStringData.ConstructCopy((CStringW*)((byte*)style + 4), (CStringW*)((byte*)source + 4));
+        AtlStringData.ConstructCopy((CStringW*)((byte*)style + 8), (CStringW*)((byte*)source + 8));
         return style;
     }
 
@@ -210,7 +210,7 @@ internal static unsafe partial class Module1
     {
         CopyGrElement(block, source, 216);
         CloneGrElements((byte*)block + 176, (byte*)source + 176);
-        AtlStringData.ConstructCopy((NarrowString*)((byte*)block + 212), (NarrowString*)((byte*)source + 212));
+        AtlStringData.ConstructCopy((CStringW*)((byte*)block + 212), (CStringW*)((byte*)source + 212));
         return block;
     }
 
@@ -230,8 +230,8 @@ internal static unsafe partial class Module1
             if (member != null) members[count++] = (int)member;
         }
         *(int*)(p + 180) = (int)(members + count);
-        AtlStringData.Construct((NarrowString*)(p + 212));
-        fixed (char* name = group.Name) AssignCString((NarrowString*)(p + 212), name);
+        AtlStringData.Construct((CStringW*)(p + 212));
+        fixed (char* name = group.Name) AssignCString((CStringW*)(p + 212), name);
         p[208] = 1;
         SetElementIdTag((CGrElement*)block, group.Id.IntegerValue, false);
         return block;
@@ -311,7 +311,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>A reader's error: the token (12 bytes), a copy of the message, and the extra location.</summary>
-    internal static void ConstructErrorInfoCopy(std.MapEntry* allocator, GrJson.Reader.ErrorInfo* target, GrJson.Reader.ErrorInfo* source)
+    internal static void ConstructErrorInfoCopy(std.ErrorInfoAllocator* allocator, GrJson.Reader.ErrorInfo* target, GrJson.Reader.ErrorInfo* source)
     {
         if (target == null) return;
         Buffer.MemoryCopy(source, target, 12, 12);
@@ -323,7 +323,7 @@ internal static unsafe partial class Module1
     internal static CGrCliDcParams* ConstructCliDcParams(CGrCliDcParams* parameters, CGrCliDcParams* source)
     {
         Buffer.MemoryCopy(source, parameters, 120, 120);
-        AtlStringData.ConstructCopy((NarrowString*)((byte*)parameters + 20), (NarrowString*)((byte*)source + 20));
+        AtlStringData.ConstructCopy((CStringW*)((byte*)parameters + 20), (CStringW*)((byte*)source + 20));
         return parameters;
     }
 
@@ -336,7 +336,7 @@ internal static unsafe partial class Module1
         byte* p = (byte*)lineArc;
         byte* source = (byte*)arc;
         Buffer.MemoryCopy(source, p, 120, 120);
-        AtlStringData.ConstructCopy((NarrowString*)(p + 88), (NarrowString*)(source + 88));
+        AtlStringData.ConstructCopy((CStringW*)(p + 88), (CStringW*)(source + 88));
         *(int*)p = (int)CGrElement.ElementType.Line;
         p[80] = 1;
         double radius = *(double*)(source + 152), start = *(double*)(source + 160), sweep = *(double*)(source + 168);
@@ -377,9 +377,9 @@ internal static unsafe partial class Module1
     internal static void DestroyRevitLineStyle(CGrRevitLineStyle* style)
     {
         byte* p = (byte*)style;
-        FreeHandleSlot((HandleSlot*)(p + 16));
+        FreeHandleSlot((CategoryNameMapHandle*)(p + 16));
         FreeCategoryHandle((CategoryHandle*)(p + 12));
-        FreeStyleHandle((StyleHandle*)(p + 8));
+        FreeStyleHandle((GraphicsStyleMapHandle*)(p + 8));
         FreeCategoryHandle((CategoryHandle*)(p + 4));
         FreeCategoriesHandle((CategoriesHandle*)p);
     }
@@ -389,7 +389,7 @@ internal static unsafe partial class Module1
 
     internal static void ReleaseRevitLineStyle()
     {
-        fixed (int* holder = &s_revitLineStyle) ReleaseOwnedPointer((PointerHolder*)holder);
+        fixed (int* holder = &s_revitLineStyle) ReleaseOwnedPointer((LineStylePtr*)holder);
         s_revitLineStyle = 0;
     }
 

@@ -17,7 +17,7 @@ internal partial class Module1
 
 	internal static unsafe std.sa* IncrementMapIterator(std.sa* self)
 	{
-		IncrementTreeIterator((std.MapHead*)self);
+		IncrementTreeIterator((std.MapIteratorBase*)self);
 		return self;
 	}
 
@@ -28,7 +28,7 @@ internal partial class Module1
 
 	internal static unsafe std.sa* DecrementMapIterator(std.sa* self)
 	{
-		DecrementTreeIterator((std.MapHead*)self);
+		DecrementTreeIterator((std.MapIteratorBase*)self);
 		return self;
 	}
 
@@ -643,9 +643,9 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void ConstructErrorInfo(std.ErrorInfoAllocator* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
+	internal static unsafe void ConstructErrorInfo(std.ErrorInfoAllocator64* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
 	{
-		ConstructErrorInfoCopy((std.MapEntry*)_Alval, _Pdest, _Src);
+		ConstructErrorInfoCopy((std.ErrorInfoAllocator*)_Alval, _Pdest, _Src);
 	}
 
 	internal static unsafe std.ios_base* HexManipulator(std.ios_base* _Iosbase)
@@ -708,7 +708,7 @@ internal partial class Module1
 	internal static unsafe bool StringsEqual(ATL.CStringT* str1, ATL.CStringT* str2)
 	{
 		// The strings are equal when the comparison returns 0.
-		return CompareCString((NarrowString*)str1, GetCStringChars((NativeCString*)str2)) == 0;
+		return CompareCString((CStringW*)str1, GetCStringChars((NativeCString*)str2)) == 0;
 	}
 
 	internal unsafe static CGrElement.ElementType GetArcElementType(CGrArc* self)
@@ -878,7 +878,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void DeleteLineStyle(std.LineStylePtr* self)
+	internal static unsafe void DeleteLineStyle(std.LineStylePtr64* self)
 	{
 		// The slot holds an owned line-style pointer. It is torn down by DestroyRevitLineStyle before its memory is
 		// released, and a null slot is skipped.

@@ -1,5 +1,5 @@
 using ColorList = std.ColorList;
-using MapEntry = std.MapEntry;
+using ErrorInfoAllocator = std.ErrorInfoAllocator;
 using StdString = std.StdString;
 using System;
 using System.Linq;
@@ -297,7 +297,7 @@ unsafe static partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void FreeObjectHandle(ObjectHandle* pHandle)
+    internal static void FreeObjectHandle(UIDocumentHandle* pHandle)
     {
         IntPtr handlePointer = new IntPtr(*(int*)pHandle);
         System.Runtime.InteropServices.GCHandle _Handle = (System.Runtime.InteropServices.GCHandle)handlePointer;
@@ -499,7 +499,7 @@ unsafe static partial class Module1
         return result;
     }
 
-    internal static void CopyErrorInfo(MapEntry* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
+    internal static void CopyErrorInfo(ErrorInfoAllocator* _Alval, GrJson.Reader.ErrorInfo* _Pdest, GrJson.Reader.ErrorInfo* _Src)
     {
         ConstructErrorInfoCopy(_Alval, _Pdest, _Src);
     }

@@ -60,8 +60,8 @@ internal static unsafe partial class Module1
             InitGrElement((CGrElement*)text, CGrElement.ElementType.Text);
             SetVectorComponents((CTsVector*)(text + 120), *(double*)(box + 8), *(double*)(box + 16) - (row + 1.5) * height, 0);
             *(double*)(text + 144) = height * 0.8;
-            AtlStringData.Construct((NarrowString*)(text + 160));
-            AssignCString((NarrowString*)(text + 160), StdWideString.Data((std.StdString*)(details + s_profileTableRows[row])));
+            AtlStringData.Construct((CStringW*)(text + 160));
+            AssignCString((CStringW*)(text + 160), StdWideString.Data((std.StdString*)(details + s_profileTableRows[row])));
             AddProfileElement(p, (CGrElement*)text);
         }
     }

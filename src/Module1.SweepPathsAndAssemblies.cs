@@ -2,7 +2,7 @@ using Point2dAllocator = std.Point2dAllocator;
 using ExtSweepPathVector = std.ExtSweepPathVector;
 using FragmentAllocator = std.FragmentAllocator;
 using PathFragment = std.PathFragment;
-using PointAllocator = std.PointAllocator;
+using Point2dIterator = std.Point2dIterator;
 using System;
 using System.Runtime.InteropServices;
 
@@ -124,7 +124,7 @@ internal partial class Module1 {
         }
     }
 
-    internal static unsafe Ts.Engine.CPoint2d* CopyPointRange(PathFragment* fragment, PointAllocator _First, PointAllocator _Last, Ts.Engine.CPoint2d* _Ptr) {
+    internal static unsafe Ts.Engine.CPoint2d* CopyPointRange(PathFragment* fragment, Point2dIterator _First, Point2dIterator _Last, Ts.Engine.CPoint2d* _Ptr) {
         return CopyPoint2dUninitialized(_First, _Last, _Ptr, (Point2dAllocator*)((nint)fragment + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
 

@@ -103,14 +103,14 @@ internal static unsafe partial class Module1
     text[16] = 1;
   }
 
-  internal static void SetTextContent(CGrText* e, NarrowString* msg)
+  internal static void SetTextContent(CGrText* e, CStringW* msg)
   {
     // Content longer than 256 characters is silently ignored and the old text is kept, without
     // raising any flag.
     if (GetCStringLength((NativeCString*)msg) <= 256)
     {
       byte* text = (byte*)e;
-      AssignCString((NarrowString*)(text + 160), GetCStringChars((NativeCString*)msg));
+      AssignCString((CStringW*)(text + 160), GetCStringChars((NativeCString*)msg));
       text[80] = 1;
       text[16] = 1;
     }
@@ -125,7 +125,7 @@ internal static unsafe partial class Module1
       // characters sit inline in the object.
       char* chars = 8u <= (uint)*(int*)(source + 20) ? (char*)*(int*)source : (char*)source;
       byte* text = (byte*)e;
-      AssignCString((NarrowString*)(text + 160), chars);
+      AssignCString((CStringW*)(text + 160), chars);
       text[80] = 1;
       text[16] = 1;
     }
@@ -181,7 +181,7 @@ internal static unsafe partial class Module1
     text[16] = 1;
   }
 
-  internal static bool NativeStringEquals(NarrowString* str1, NarrowString* str2)
+  internal static bool NativeStringEquals(CStringW* str1, CStringW* str2)
   {
     return CompareCString(str1, GetCStringChars((NativeCString*)str2)) == 0;
   }
@@ -620,20 +620,20 @@ internal static unsafe partial class Module1
   {
     byte* left = (byte*)e;
     byte* right = (byte*)rhs;
-    return CompareCString((NarrowString*)(left + 4), GetCStringChars((NativeCString*)(right + 4))) == 0
-      && CompareCString((NarrowString*)(left + 8), GetCStringChars((NativeCString*)(right + 8))) == 0
+    return CompareCString((CStringW*)(left + 4), GetCStringChars((NativeCString*)(right + 4))) == 0
+      && CompareCString((CStringW*)(left + 8), GetCStringChars((NativeCString*)(right + 8))) == 0
       && left[12] == right[12]
       && left[13] == right[13]
       && *(int*)(left + 16) == *(int*)(right + 16)
       && *(int*)(left + 20) == *(int*)(right + 20);
   }
 
-  internal static void SetStyleName(CGrTextStyle* e, NarrowString* styleName)
+  internal static void SetStyleName(CGrTextStyle* e, CStringW* styleName)
   {
-    AssignCString((NarrowString*)((byte*)e + 4), styleName);
+    AssignCString((CStringW*)((byte*)e + 4), styleName);
   }
 
-  internal static int CompareStyleName(CGrTextStyle* e, NarrowString* styleName)
+  internal static int CompareStyleName(CGrTextStyle* e, CStringW* styleName)
   {
     return 0;
   }
@@ -732,10 +732,10 @@ internal static unsafe partial class Module1
     element[16] = 1;
   }
 
-  internal static void SetElementLayer(CGrElement* e, NarrowString* layerName, bool recursive)
+  internal static void SetElementLayer(CGrElement* e, CStringW* layerName, bool recursive)
   {
     byte* element = (byte*)e;
-    AssignCString((NarrowString*)(element + 88), layerName);
+    AssignCString((CStringW*)(element + 88), layerName);
     element[16] = 1;
   }
 
@@ -776,7 +776,7 @@ internal static unsafe partial class Module1
     element[108] = 1;
   }
 
-  internal static CGrElement* MatchElementTag(CGrElement* e, NarrowString* tag)
+  internal static CGrElement* MatchElementTag(CGrElement* e, CStringW* tag)
   {
     int ownTag = *(int*)((byte*)e + 100);
     // A zero tag means the element has no tag and never matches.
@@ -807,7 +807,7 @@ internal static unsafe partial class Module1
       SetCategoryHandleTarget(parentHandle, subcategory.Parent);
       CategoryHandle* styleCategoryHandle = (CategoryHandle*)((byte*)e + 12);
       SetCategoryHandleTarget(styleCategoryHandle, graphicsStyle.GraphicsStyleCategory);
-      StoreCategoryNameMap((HandleSlot*)((byte*)e + 16), ReadCategoryHandle(styleCategoryHandle).SubCategories);
+      StoreCategoryNameMap((CategoryNameMapHandle*)((byte*)e + 16), ReadCategoryHandle(styleCategoryHandle).SubCategories);
     }
     catch (Exception)
     {
@@ -815,7 +815,7 @@ internal static unsafe partial class Module1
     return graphicsStyle;
   }
 
-  internal static void ReleaseOwnedPointer(PointerHolder* e)
+  internal static void ReleaseOwnedPointer(LineStylePtr* e)
   {
     // The holder stores a 32-bit address, which assumes a 32-bit process; the line style is torn
     // down before its memory is released.

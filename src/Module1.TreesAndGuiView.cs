@@ -891,7 +891,7 @@ internal partial class Module1
 		{
 			_Ptr = (char*)pickPrompt;
 		}
-		AssignCString((NarrowString*)((byte*)evt + 144), _Ptr);
+		AssignCString((CStringW*)((byte*)evt + 144), _Ptr);
 	}
 
 	/// <summary>

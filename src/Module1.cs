@@ -381,7 +381,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsVectorIteratorDifferent(std.PointAllocator* left, std.PointAllocator* right)
+    internal static unsafe bool IsVectorIteratorDifferent(std.Point2dIterator* left, std.Point2dIterator* right)
     {
         return *(int*)left != *(int*)right;
     }

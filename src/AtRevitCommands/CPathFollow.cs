@@ -249,7 +249,7 @@ namespace AtRevitCommands
 			Module1.FreeDocumentHandle((DocumentHandle*)((byte*)dc + 24));
 			if (*(int*)((byte*)dc + 28) != 0)
 			{
-				Module1.FreeObjectHandle((ObjectHandle*)((byte*)dc + 28));
+				Module1.FreeObjectHandle((UIDocumentHandle*)((byte*)dc + 28));
 			}
 			Module1.delete(dc);
 			Module1.delete(members[0]);

@@ -127,7 +127,7 @@ public enum ELineType
 public unsafe partial struct ElementList { }
 public unsafe partial struct ElementPointer { }
 public unsafe partial struct ElementPointerAllocator { }
-public unsafe partial struct HandleSlot { }
+public unsafe partial struct CategoryNameMapHandle { }
 public unsafe partial struct IGrCurve
 {
     public enum eCurveType
@@ -152,7 +152,7 @@ public unsafe partial struct IRentalView
 public unsafe partial struct IRequestAuthView { }
 public unsafe partial struct ITsCurve { }
 public partial class ManagedToNativeParameter { }
-public unsafe partial struct NarrowString { }
+public unsafe partial struct CStringW { }
 public unsafe partial struct NativeAllocator { }
 public unsafe partial struct NativeBlockA { }
 public unsafe partial struct NativeBlockB { }
@@ -166,14 +166,14 @@ public unsafe partial struct AsmUnitDataAllocator { }
 public unsafe partial struct NameValueEntryAllocator { }
 public unsafe partial struct NameEntryAllocator { }
 public unsafe partial struct IntMapEntryAllocator { }
-public unsafe partial struct ObjectHandle { }
+public unsafe partial struct UIDocumentHandle { }
 public partial class ObserverId { }
 public unsafe partial struct PathPositionAllocator { }
-public unsafe partial struct PointerHolder { }
+public unsafe partial struct LineStylePtr { }
 public partial class PublicAPICreator { }
 public partial class PublicAPIRuntimeMap { }
 public unsafe partial struct SchemaHandle { }
-public unsafe partial struct StyleHandle { }
+public unsafe partial struct GraphicsStyleMapHandle { }
 public unsafe partial struct SweepPathVector { }
 public unsafe partial struct TargetHandle { }
 public unsafe partial struct _api_publictype_tag_commontype { }

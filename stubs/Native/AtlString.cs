@@ -34,10 +34,10 @@ internal static unsafe class AtlStringData
     }
 
     /// <summary>Makes an empty string in the slot.</summary>
-    internal static void Construct(NarrowString* s) => *(int*)s = (int)Allocate(null, 0);
+    internal static void Construct(CStringW* s) => *(int*)s = (int)Allocate(null, 0);
 
     /// <summary>Makes the slot a string of its own holding the same characters as source.</summary>
-    internal static void ConstructCopy(NarrowString* s, NarrowString* source)
+    internal static void ConstructCopy(CStringW* s, CStringW* source)
     {
         char* chars = (char*)*(int*)source;
         *(int*)s = (int)Allocate(chars, *(int*)((byte*)chars - 12));
@@ -47,7 +47,7 @@ internal static unsafe class AtlStringData
 internal static unsafe partial class Module1
 {
     // CStringW::operator=(const wchar_t*)
-    internal static void AssignCString(NarrowString* s, char* text)
+    internal static void AssignCString(CStringW* s, char* text)
     {
         char* old = (char*)*(int*)s;
         *(int*)s = (int)AtlStringData.Allocate(text, text == null ? 0 : AtlStringData.Length(text));
@@ -55,16 +55,16 @@ internal static unsafe partial class Module1
     }
 
     // CStringW::operator=(const CStringW&)
-    internal static void AssignCString(NarrowString* s, NarrowString* source) => AssignCString(s, (char*)*(int*)source);
+    internal static void AssignCString(CStringW* s, CStringW* source) => AssignCString(s, (char*)*(int*)source);
 
     // CStringW::GetLength
     internal static int GetCStringLength(NativeCString* s) => *(int*)((byte*)*(int*)s - 12);
 
     // CStringW::Compare: ordinal, negative, zero or positive.
-    internal static int CompareCString(NarrowString* s, char* text) => string.CompareOrdinal(new string((char*)*(int*)s), new string(text));
+    internal static int CompareCString(CStringW* s, char* text) => string.CompareOrdinal(new string((char*)*(int*)s), new string(text));
 
     // CStringW::CompareNoCase, and the same comparison on two plain strings.
-    internal static int CompareNoCase(NarrowString* s, char* text) => CompareNoCase((char*)*(int*)s, text);
+    internal static int CompareNoCase(CStringW* s, char* text) => CompareNoCase((char*)*(int*)s, text);
 
     internal static int CompareNoCase(char* left, char* right) => string.Compare(new string(left), new string(right), StringComparison.OrdinalIgnoreCase);
 }

@@ -218,9 +218,9 @@ internal static unsafe partial class Module1
     private static readonly NativeTree.Layout MemberNodes = new NativeTree.Layout(40, 41, 48);    // MemberTreeBase: JSON key at 16, value at 24
 
     // The directory map's nodes (a key at 12, colour 44, nil 45) step as the name tree's do.
-    internal static void IncrementTreeIterator(std.MapHead* p0) => NativeTree.Increment(p0, NameNodes);
+    internal static void IncrementTreeIterator(std.MapIteratorBase* p0) => NativeTree.Increment(p0, NameNodes);
 
-    internal static void DecrementTreeIterator(std.MapHead* p0) => NativeTree.Decrement(p0, NameNodes);
+    internal static void DecrementTreeIterator(std.MapIteratorBase* p0) => NativeTree.Decrement(p0, NameNodes);
 
     internal static void IncrementTreeIterator(NameValueIteratorBase* p0) => NativeTree.Increment(p0, NameValueNodes);
 

@@ -292,7 +292,7 @@ internal static unsafe partial class Module1
         CopyPoint2dRecords(first, last, dest, tag);
 
     /// <summary>The same copy, from a range given by two iterators.</summary>
-    internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(std.PointAllocator first, std.PointAllocator last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(std.Point2dIterator first, std.Point2dIterator last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
         CopyPoint2dRecords((Ts.Engine.CPoint2d*)*(int*)&first, (Ts.Engine.CPoint2d*)*(int*)&last, dest, tag);
 
     internal static Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositionsUninitialized(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest, std.GeometryPositionAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
@@ -347,7 +347,7 @@ internal static unsafe partial class Module1
 namespace std
 {
     /// <summary>A vector iterator passed by value: the element's address.</summary>
-    public unsafe partial struct PointAllocator
+    public unsafe partial struct Point2dIterator
     {
         private int _Ptr;
     }

@@ -68,10 +68,10 @@ namespace std
     public unsafe partial struct GeometryPositionVector { }
     public unsafe partial struct IntAllocator { }
     public unsafe partial struct EnvelopePathPositionAllocator { }
-    public unsafe partial struct MapEntry { }
-    public unsafe partial struct MapHead { }
+    public unsafe partial struct ErrorInfoAllocator { }
     public unsafe partial struct MapIteratorBase { }
-    public unsafe partial struct MapKey { }
+    public unsafe partial struct MapTreeIterator { }
+    public unsafe partial struct MapIterator { }
     public unsafe partial struct MapLessCompare { }
     public unsafe partial struct MapNodeAllocator { }
     public unsafe partial struct MapValue { }
@@ -128,7 +128,7 @@ namespace std
     public unsafe partial struct EnvelopePathPositionListVector { }
     public unsafe partial struct EnvelopePathPositionVector { }
     public unsafe partial struct jx { }
-    public unsafe partial struct ErrorInfoAllocator { }
+    public unsafe partial struct ErrorInfoAllocator64 { }
     public unsafe partial struct sa { }
     public unsafe partial struct se { }
     public unsafe partial struct sg
@@ -200,5 +200,5 @@ namespace std
     public unsafe partial struct wy { }
     public unsafe partial struct wz { }
     public unsafe partial struct GrCurvePtrAllocator { }
-    public unsafe partial struct LineStylePtr { }
+    public unsafe partial struct LineStylePtr64 { }
 }
