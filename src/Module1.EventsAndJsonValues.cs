@@ -407,7 +407,7 @@ internal unsafe partial class Module1
             *(int*)((long)self + 4L) += 4;
         }
     }
-    internal static unsafe void DeallocateEventPointer(std.ui* self, CTsEvent** _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateEventPointer(std.EventPtrAllocator* self, CTsEvent** _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -426,7 +426,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void DestroyCommandMap(std.CommandMap* self)
     {
-        DestroyTree((std.ut*)self);
+        DestroyTree((std.CommandTree*)self);
     }
     internal static unsafe void SetCommandNumber(CTsCommandManager* self, int cmdNum)
     {
@@ -438,7 +438,7 @@ internal unsafe partial class Module1
             ClearCommandNumber(self);
         }
     }
-    internal static unsafe std.CommandTreeBase._Node** GetCommandTreeRootPtr(std.ut* self)
+    internal static unsafe std.CommandTreeBase._Node** GetCommandTreeRootPtr(std.CommandTree* self)
     {
         return (std.CommandTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -635,8 +635,8 @@ internal unsafe partial class Module1
             case GrJson.ValueType.arrayValue:
             case GrJson.ValueType.objectValue:
                 {
-                    std.vy* memory = (std.vy*)@new(16U);
-                    std.vy* members = null;
+                    std.MemberMap* memory = (std.MemberMap*)@new(16U);
+                    std.MemberMap* members = null;
                     bool constructed = false;
                     try
                     {
@@ -758,7 +758,7 @@ internal unsafe partial class Module1
         }
         JsonSetComment(self, commentText, placement);
     }
-    internal static unsafe std.vv* GetMemberMapEnd(std.wb* self, std.vv* result)
+    internal static unsafe std.vv* GetMemberMapEnd(std.MemberTree* self, std.vv* result)
     {
         // The iterator is the head node at offset 4, which is end().
         *(int*)result = *(int*)((long)self + 4L);
@@ -779,11 +779,11 @@ internal unsafe partial class Module1
     {
         return *(int*)self == *(int*)_Right;
     }
-    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeRightmostPtr(std.wb* self)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeRightmostPtr(std.MemberTree* self)
     {
         return (std.MemberTreeBase._Node**)(*(int*)((long)self + 4L) + 8);
     }
-    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeRootPtr(std.wb* self)
+    internal static unsafe std.MemberTreeBase._Node** GetMemberTreeRootPtr(std.MemberTree* self)
     {
         return (std.MemberTreeBase._Node**)(*(int*)((long)self + 4L) + 4);
     }
@@ -815,16 +815,16 @@ internal unsafe partial class Module1
     {
         return (std.MemberTreeBase._Node**)((long)_Pnode + 8L);
     }
-    internal static unsafe std.vz* GetMemberNodeValuePtr(std.MemberTreeBase._Node* _Pnode)
+    internal static unsafe std.MemberEntry* GetMemberNodeValuePtr(std.MemberTreeBase._Node* _Pnode)
     {
-        return (std.vz*)((long)_Pnode + 16L);
+        return (std.MemberEntry*)((long)_Pnode + 16L);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsKeyLess(std.vw* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
+    internal static unsafe bool IsKeyLess(std.MemberLessCompare* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
     {
         return JsonKeyLess(_Left, _Right);
     }
-    internal static unsafe void DeallocateMemberNode(std.wh* self, std.MemberTreeBase._Node* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateMemberNode(std.MemberNodeAllocator* self, std.MemberTreeBase._Node* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -832,11 +832,11 @@ internal unsafe partial class Module1
     {
         return (std.MemberTreeBase._Node*)(*(int*)self);
     }
-    internal static unsafe std.vz* IdentityMemberValue(std.vz* _Val)
+    internal static unsafe std.MemberEntry* IdentityMemberValue(std.MemberEntry* _Val)
     {
         return _Val;
     }
-    internal static unsafe GrJson.Value.CZString* CastToCZString(std.vz* _Val)
+    internal static unsafe GrJson.Value.CZString* CastToCZString(std.MemberEntry* _Val)
     {
         return (GrJson.Value.CZString*)_Val;
     }

@@ -10,7 +10,7 @@ using AtRevitGuiWrapper;
 
 internal partial class Module1
 {
-	internal static unsafe void DeallocateListNode(std.sj* self, std.sg._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateListNode(std.sj* self, std.IntMapTreeBase64._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
@@ -21,7 +21,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe int* AsIntPointer(std.se* _Val)
+	internal static unsafe int* AsIntPointer(std.IntMapEntry64* _Val)
 	{
 		return (int*)_Val;
 	}
@@ -124,7 +124,7 @@ internal partial class Module1
 		DestroyException((std.exception*)self);
 	}
 
-	internal static unsafe void DeallocateElementPointers(std.uc* self, CGrElement** _Ptr, ulong count)
+	internal static unsafe void DeallocateElementPointers(std.ElementPtrAllocator64* self, CGrElement** _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
@@ -181,19 +181,19 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal static unsafe void DeallocateEventPointers(std.EventPtrAllocator* self, CTsEvent** _Ptr, ulong count)
+	internal static unsafe void DeallocateEventPointers(std.EventPtrAllocator64* self, CTsEvent** _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe void DestroyEventHandlerMap(std.ut* self)
+	internal static unsafe void DestroyEventHandlerMap(std.EventHandlerMap64* self)
 	{
 		DestroyTree((std.EventHandlerTree*)self);
 	}
 
 	internal static unsafe void DestroyCommandMap(std.CommandMap64* self)
 	{
-		DestroyTree((std.ut*)self);
+		DestroyTree((std.CommandTree*)self);
 	}
 
 	internal static unsafe std.vh._Node** GetNodeLink(std.vh._Node* _Pnode)
@@ -289,52 +289,52 @@ internal partial class Module1
 		return JsonAssignValue(JsonElementAt(self, JsonSize(self)), value);
 	}
 
-	internal static unsafe std.vw* IncrementMemberIterator(std.vw* self)
+	internal static unsafe std.MemberIterator64* IncrementMemberIterator(std.MemberIterator64* self)
 	{
 		IncrementTreeIterator((std.MemberIteratorBase*)self);
 		return self;
 	}
 
-	internal static unsafe std.vw* DecrementMemberIterator(std.vw* self)
+	internal static unsafe std.MemberIterator64* DecrementMemberIterator(std.MemberIterator64* self)
 	{
 		DecrementTreeIterator((std.MemberIteratorBase*)self);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IteratorsEqual(std.vw* self, std.vw* _Right)
+	internal static unsafe bool IteratorsEqual(std.MemberIterator64* self, std.MemberIterator64* _Right)
 	{
 		// Two iterators are equal exactly when they refer to the same node pointer.
 		return *(long*)self == *(long*)_Right;
 	}
 
-	internal static unsafe std.wh._Node** GetNodeLink(std.wh._Node* _Pnode)
+	internal static unsafe std.MemberTreeBase64._Node** GetNodeLink(std.MemberTreeBase64._Node* _Pnode)
 	{
-		return (std.wh._Node**)_Pnode;
+		return (std.MemberTreeBase64._Node**)_Pnode;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool CompareKeys(std.vy* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
+	internal unsafe static bool CompareKeys(std.MemberLessCompare64* self, GrJson.Value.CZString* _Left, GrJson.Value.CZString* _Right)
 	{
 		return JsonKeyLess(_Left, _Right);
 	}
 
-	internal static unsafe void DeallocateMapNode(std.MemberNodeAllocator* self, std.wh._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateMapNode(std.MemberNodeAllocator64* self, std.MemberTreeBase64._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static unsafe std.wh._Node* GetIteratorNode(std.vz* self)
+	internal static unsafe std.MemberTreeBase64._Node* GetIteratorNode(std.MemberIteratorBase64* self)
 	{
-		return (std.wh._Node*)*(long*)self;
+		return (std.MemberTreeBase64._Node*)*(long*)self;
 	}
 
-	internal static unsafe GrJson.Value.CZString* AsCZString(std.wb* _Val)
+	internal static unsafe GrJson.Value.CZString* AsCZString(std.MemberEntry64* _Val)
 	{
 		return (GrJson.Value.CZString*)_Val;
 	}
 
-	internal static unsafe void ConstructKey(std.MemberEntryAllocator* _Alval, std.wb* _Pdest, std.wb* _Src)
+	internal static unsafe void ConstructKey(std.MemberEntryAllocator* _Alval, std.MemberEntry64* _Pdest, std.MemberEntry64* _Src)
 	{
 		ConstructJsonMember(_Alval, _Pdest, _Src);
 	}

@@ -14,7 +14,7 @@ internal static unsafe partial class Module1
     internal static void GetHelpId(CAtRevitGuiPresenter* presenter, int* dialogId, int* helpId)
     {
         CAtRevitGuiView* view = (CAtRevitGuiView*)*((int*)presenter + 1);
-        *helpId = GetViewHandleTarget((std.sg*)((byte*)view + 8)).GetHelpTopicId(*dialogId);
+        *helpId = GetViewHandleTarget((GuiViewHandle*)((byte*)view + 8)).GetHelpTopicId(*dialogId);
     }
 
     /// <summary>The address of the page that the tag names (a setting of the plug-in's configuration) into strUrl.</summary>

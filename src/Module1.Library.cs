@@ -21,7 +21,7 @@ namespace AtRevitGuiNative
         public static CAtRevitGuiView* Create(AtRevitGuiWrapper.CAtRevitGuiViewRef view)
         {
             CAtRevitGuiView* pView = (CAtRevitGuiView*)Module1.@new(12);
-            Module1.SetViewHandleTarget(Module1.AllocateViewHandle((sg*)((byte*)pView + 8)), view);
+            Module1.SetViewHandleTarget(Module1.AllocateViewHandle((GuiViewHandle*)((byte*)pView + 8)), view);
             CAtRevitGuiPresenter* presenter = (CAtRevitGuiPresenter*)Module1.@new(8);
             *(int*)presenter = (int)Module1.CreateGuiModel();
             *((int*)presenter + 1) = (int)pView;
@@ -40,7 +40,7 @@ namespace AtRevitGuiNative
             Module1.DeleteStdString((StdString*)*((int*)model + 1));
             Module1.delete(model);
             Module1.delete(presenter);
-            Module1.FreeViewHandle((sg*)((byte*)pView + 8));
+            Module1.FreeViewHandle((GuiViewHandle*)((byte*)pView + 8));
             Module1.delete(pView);
         }
     }

@@ -593,7 +593,7 @@ internal partial class Module1
 		return (IntMapTreeBase._Node**)_Pnode + 2;
 	}
 
-	internal static unsafe void FreeSetNode([In] se* allocator, [In] IntMapTreeBase._Node* _Ptr, [In] uint count)
+	internal static unsafe void FreeSetNode([In] IntMapNodeAllocator* allocator, [In] IntMapTreeBase._Node* _Ptr, [In] uint count)
 	{
 		delete(_Ptr);
 	}
@@ -685,22 +685,22 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void SetViewGroupList(CAtRevitGuiView* view, TStringVector* inGroupList)
 	{
-		GetViewHandleTarget((sg*)((byte*)view + 8)).SetGroupListToDialog(inGroupList);
+		GetViewHandleTarget((GuiViewHandle*)((byte*)view + 8)).SetGroupListToDialog(inGroupList);
 	}
 
 	internal static unsafe void SetViewTypeIdList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)view + 8)).SetTypeIdListToDialog(inList);
+		GetViewHandleTarget((GuiViewHandle*)((byte*)view + 8)).SetTypeIdListToDialog(inList);
 	}
 
 	internal static unsafe void SetViewDisplayTypeList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeListToDialog(inList);
+		GetViewHandleTarget((GuiViewHandle*)((byte*)view + 8)).SetDisplayTypeListToDialog(inList);
 	}
 
 	internal static unsafe void SetViewDisplayTypeIdList(CAtRevitGuiView* view, TStringVector* inList)
 	{
-		GetViewHandleTarget((sg*)((byte*)view + 8)).SetDisplayTypeIdListToDialog(inList);
+		GetViewHandleTarget((GuiViewHandle*)((byte*)view + 8)).SetDisplayTypeIdListToDialog(inList);
 	}
 
 	internal static unsafe void ReadViewUnitLength(CAtRevitGuiView* view, StdString* vehicle, StdString* library, enumLengthUnitsType* unitCode)
@@ -755,7 +755,7 @@ internal partial class Module1
 
 	[System.Security.SecuritySafeCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe sg* AllocateViewHandle(sg* handle)
+	internal static unsafe GuiViewHandle* AllocateViewHandle(GuiViewHandle* handle)
 	{
 		IntPtr _VoidPtr = (IntPtr)GCHandle.Alloc(null);
 		*(int*)handle = (int)_VoidPtr.ToPointer();
@@ -764,7 +764,7 @@ internal partial class Module1
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe void FreeViewHandle(sg* handle)
+	internal static unsafe void FreeViewHandle(GuiViewHandle* handle)
 	{
 		// After Free the slot is zeroed so the stale handle value is not reused.
 		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
@@ -775,7 +775,7 @@ internal partial class Module1
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe sg* SetViewHandleTarget(sg* handle, AtRevitGuiWrapper.CAtRevitGuiViewRef view)
+	internal static unsafe GuiViewHandle* SetViewHandleTarget(GuiViewHandle* handle, AtRevitGuiWrapper.CAtRevitGuiViewRef view)
 	{
 		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;
@@ -784,7 +784,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(sg* handle)
+	internal static unsafe AtRevitGuiWrapper.CAtRevitGuiViewRef GetViewHandleTarget(GuiViewHandle* handle)
 	{
 		IntPtr _VoidPtr = (IntPtr)(*(int*)handle);
 		GCHandle _GcHandle = (GCHandle)_VoidPtr;

@@ -227,6 +227,8 @@ public unsafe partial struct IntMapTreeBase
 }
 public unsafe partial struct sc { }
 public unsafe partial struct IntMapIteratorBase { }
+public unsafe partial struct IntMapNodeAllocator { }
+public unsafe partial struct GuiViewHandle { }
 public unsafe partial struct GuiViewHandle64 { }
 public unsafe partial struct tagPOINT { }
 public unsafe partial struct SchemaHandle64 { }

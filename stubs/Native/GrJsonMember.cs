@@ -4,7 +4,7 @@
 
 internal static unsafe partial class Module1
 {
-    internal static void ConstructJsonMember(std.MemberEntryAllocator* _Alval, std.wb* _Pdest, std.wb* _Src)
+    internal static void ConstructJsonMember(std.MemberEntryAllocator* _Alval, std.MemberEntry64* _Pdest, std.MemberEntry64* _Src)
     {
         const int noDuplication = 0, duplicate = 1;
         char* text = (char*)*(int*)_Src;

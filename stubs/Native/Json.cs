@@ -125,7 +125,7 @@ internal static unsafe partial class Module1
     {
         *((byte*)self + 8) = type;
         *(int*)((byte*)self + 8) &= -257;
-        *(int*)self = (int)ConstructMemberMap((std.vy*)@new(16));
+        *(int*)self = (int)ConstructMemberMap((std.MemberMap*)@new(16));
     }
 
     /// <summary>Value's copy constructor into raw storage.</summary>
@@ -142,7 +142,7 @@ internal static unsafe partial class Module1
         }
         else if (type == JsonArray || type == JsonObject)
         {
-            uint* map = (uint*)ConstructMemberMap((std.vy*)@new(16));
+            uint* map = (uint*)ConstructMemberMap((std.MemberMap*)@new(16));
             NativeTree.CopyAll(map, JsonMap(source), MemberNodes, &CopyJsonMemberNode);
             *(int*)target = (int)map;
         }

@@ -264,13 +264,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~map for the command tree: each node's value is destroyed (DestroyCommandValue) before the node is freed.</summary>
-    internal static void DestroyTree(std.ut* p0)
+    internal static void DestroyTree(std.CommandTree* p0)
     {
         EraseCommandNodes(p0, (std.CommandTreeBase._Node*)*(int*)GetCommandTreeRootPtr(p0));
         NativeTree.FreeHead(p0);
     }
 
-    private static void EraseCommandNodes(std.ut* tree, std.CommandTreeBase._Node* node)
+    private static void EraseCommandNodes(std.CommandTree* tree, std.CommandTreeBase._Node* node)
     {
         while (*GetCommandNodeIsNilPtr(node) == 0)
         {
@@ -286,7 +286,7 @@ internal static unsafe partial class Module1
     internal static void DestroyCommandValue(std.CommandEntry* p0) => ClearStringBuffer(null, (NameValueEntry*)p0);
 
     /// <summary>The JSON member map's constructor: an empty tree (head at 4, size 0 at 8).</summary>
-    internal static std.vy* ConstructMemberMap(std.vy* p0)
+    internal static std.MemberMap* ConstructMemberMap(std.MemberMap* p0)
     {
         *(int*)((byte*)p0 + 4) = (int)NativeTree.CreateHead(MemberNodes);
         *(int*)((byte*)p0 + 8) = 0;

@@ -130,14 +130,15 @@ namespace std
     public unsafe partial struct jx { }
     public unsafe partial struct ErrorInfoAllocator64 { }
     public unsafe partial struct sa { }
-    public unsafe partial struct se { }
-    public unsafe partial struct sg
+    public unsafe partial struct IntMapEntry64 { }
+    public unsafe partial struct IntMapTreeBase64
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct sj { }
     public unsafe partial struct tw { }
     public unsafe partial struct ElementPtrAllocator { }
+    public unsafe partial struct ElementPtrAllocator64 { }
     public unsafe partial struct uc { }
     public unsafe partial struct ud { }
     public unsafe partial struct ue
@@ -150,9 +151,11 @@ namespace std
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct EventPtrAllocator { }
+    public unsafe partial struct EventPtrAllocator64 { }
     public unsafe partial struct EventHandlerMap { }
+    public unsafe partial struct EventHandlerMap64 { }
     public unsafe partial struct CommandMap { }
-    public unsafe partial struct ut { }
+    public unsafe partial struct CommandTree { }
     public unsafe partial struct CommandMap64 { }
     public unsafe partial struct EventHandlerTree { }
     public unsafe partial struct EventHandlerEntry { }
@@ -180,23 +183,28 @@ namespace std
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct MemberIterator { }
+    public unsafe partial struct MemberIterator64 { }
     public unsafe partial struct vv { }
-    public unsafe partial struct vw { }
+    public unsafe partial struct MemberLessCompare { }
+    public unsafe partial struct MemberLessCompare64 { }
     public unsafe partial struct MemberIteratorBase { }
-    public unsafe partial struct vy { }
-    public unsafe partial struct vz { }
-    public unsafe partial struct wb { }
+    public unsafe partial struct MemberIteratorBase64 { }
+    public unsafe partial struct MemberMap { }
+    public unsafe partial struct MemberEntry { }
+    public unsafe partial struct MemberEntry64 { }
+    public unsafe partial struct MemberTree { }
     public unsafe partial struct MemberEntryAllocator { }
     public unsafe partial struct MemberTreeBase
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct wg { }
-    public unsafe partial struct wh
+    public unsafe partial struct MemberTreeBase64
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct MemberNodeAllocator { }
+    public unsafe partial struct MemberNodeAllocator64 { }
     public unsafe partial struct wy { }
     public unsafe partial struct wz { }
     public unsafe partial struct GrCurvePtrAllocator { }
