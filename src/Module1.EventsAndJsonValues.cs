@@ -758,7 +758,7 @@ internal unsafe partial class Module1
         }
         JsonSetComment(self, commentText, placement);
     }
-    internal static unsafe std.vv* GetMemberMapEnd(std.MemberTree* self, std.vv* result)
+    internal static unsafe std.MemberTreeIterator* GetMemberMapEnd(std.MemberTree* self, std.MemberTreeIterator* result)
     {
         // The iterator is the head node at offset 4, which is end().
         *(int*)result = *(int*)((long)self + 4L);

@@ -10,7 +10,7 @@ using AtRevitGuiWrapper;
 
 internal partial class Module1
 {
-	internal static unsafe void DeallocateListNode(std.sj* self, std.IntMapTreeBase64._Node* _Ptr, ulong count)
+	internal static unsafe void DeallocateListNode(std.IntMapNodeAllocator64* self, std.IntMapTreeBase64._Node* _Ptr, ulong count)
 	{
 		delete(_Ptr);
 	}

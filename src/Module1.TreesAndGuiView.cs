@@ -279,7 +279,7 @@ internal partial class Module1
 		DestroyTree((NameTree*)(tree));
 	}
 
-	internal static unsafe rl* GetNameTreeEnd([In] NameTree* tree, [In] rl* iterator)
+	internal static unsafe NameTreeIterator* GetNameTreeEnd([In] NameTree* tree, [In] NameTreeIterator* iterator)
 	{
 		*(int*)iterator = *((int*)tree + 1);
 		return iterator;
@@ -511,7 +511,7 @@ internal partial class Module1
 		return AppendToString(text, 1, _Ch);
 	}
 
-	internal static unsafe ry* GetSetTreeEnd([In] IntMapTree* tree, [In] ry* iterator)
+	internal static unsafe IntMapTreeIterator* GetSetTreeEnd([In] IntMapTree* tree, [In] IntMapTreeIterator* iterator)
 	{
 		*(int*)(iterator) = *((int*)(tree) + 1);
 		return iterator;

@@ -207,7 +207,7 @@ public unsafe partial struct NameValueIteratorBase { }
 public unsafe partial struct NameIterator { }
 public unsafe partial struct NameMap { }
 public unsafe partial struct NameTree { }
-public unsafe partial struct rl { }
+public unsafe partial struct NameTreeIterator { }
 public unsafe partial struct NameEntry { }
 public unsafe partial struct NameTreeBase
 {
@@ -219,7 +219,7 @@ public unsafe partial struct NameNodeAllocator { }
 public unsafe partial struct IntMapIterator { }
 public unsafe partial struct IntMap { }
 public unsafe partial struct IntMapTree { }
-public unsafe partial struct ry { }
+public unsafe partial struct IntMapTreeIterator { }
 public unsafe partial struct IntMapEntry { }
 public unsafe partial struct IntMapTreeBase
 {

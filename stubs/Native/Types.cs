@@ -135,7 +135,7 @@ namespace std
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct sj { }
+    public unsafe partial struct IntMapNodeAllocator64 { }
     public unsafe partial struct tw { }
     public unsafe partial struct ElementPtrAllocator { }
     public unsafe partial struct ElementPtrAllocator64 { }
@@ -184,7 +184,7 @@ namespace std
     }
     public unsafe partial struct MemberIterator { }
     public unsafe partial struct MemberIterator64 { }
-    public unsafe partial struct vv { }
+    public unsafe partial struct MemberTreeIterator { }
     public unsafe partial struct MemberLessCompare { }
     public unsafe partial struct MemberLessCompare64 { }
     public unsafe partial struct MemberIteratorBase { }
