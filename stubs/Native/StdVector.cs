@@ -193,7 +193,7 @@ internal static unsafe partial class Module1
     internal static void ReserveErrors(std.ErrorListBase* vector, uint count) =>
         ReserveElements(vector, count, 36,
             (first, last, dest) => (int)MoveErrors(vector, (Ts.CError*)first, (Ts.CError*)last, (Ts.CError*)dest),
-            (first, last) => DestroyErrorRange((Ts.CError*)first, (Ts.CError*)last, (std.StreamState*)((byte*)vector + 12), default(std._Nonscalar_ptr_iterator_tag)));
+            (first, last) => DestroyErrorRange((Ts.CError*)first, (Ts.CError*)last, (std.ErrorAllocator*)((byte*)vector + 12), default(std._Nonscalar_ptr_iterator_tag)));
 
     /// <summary>Room for more 28-byte polylines; each is copied and the old ones destroyed.</summary>
     internal static void ReservePolylines(std.PolylineVector* vector, uint count) =>
@@ -292,7 +292,7 @@ internal static unsafe partial class Module1
         CopyPoint2dRecords(first, last, dest, tag);
 
     /// <summary>The same copy, from a range given by two iterators.</summary>
-    internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(std.PointAllocator first, std.PointAllocator last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Engine.CPoint2d* CopyPoint2dUninitialized(std.Point2dIterator first, std.Point2dIterator last, Ts.Engine.CPoint2d* dest, std.Point2dAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
         CopyPoint2dRecords((Ts.Engine.CPoint2d*)*(int*)&first, (Ts.Engine.CPoint2d*)*(int*)&last, dest, tag);
 
     internal static Ts.Engine._tagGeometryObjectPosition2D* CopyGeometryPositionsUninitialized(Ts.Engine._tagGeometryObjectPosition2D* first, Ts.Engine._tagGeometryObjectPosition2D* last, Ts.Engine._tagGeometryObjectPosition2D* dest, std.GeometryPositionAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) =>
@@ -332,7 +332,7 @@ internal static unsafe partial class Module1
         (Ts.Engine.CAssemblyUnitPosition*)ConstructElements((int)first, (int)last, (int)dest, 56, (d, s) => ConstructPositionElement(allocator, (Ts.Engine.CAssemblyUnitPosition*)d, (Ts.Engine.CAssemblyUnitPosition*)s));
 
     /// <summary>Copies 36-byte errors, each with a string of its own.</summary>
-    internal static Ts.CError* CopyErrorsUninitialized(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.StreamState* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.CError* CopyErrorsUninitialized(Ts.CError* first, Ts.CError* last, Ts.CError* dest, std.ErrorAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.CError*)ConstructElements((int)first, (int)last, (int)dest, 36, (d, s) => ConstructError(allocator, (Ts.CError*)d, (Ts.CError*)s));
 
     /// <summary>Copies 496-byte unit records.</summary>
@@ -340,14 +340,14 @@ internal static unsafe partial class Module1
         (CAsmUnitData*)ConstructElements((int)first, (int)last, (int)dest, 496, (d, s) => ConstructVehicleUnitData(allocator, (CAsmUnitData*)d, (CAsmUnitData*)s));
 
     /// <summary>Moves thread records, each a plain pair of 32-bit words.</summary>
-    internal static Ts.Thread._tagInfo* MoveThreadInfoUninitialized(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.PairBox* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static Ts.Thread._tagInfo* MoveThreadInfoUninitialized(Ts.Thread._tagInfo* first, Ts.Thread._tagInfo* last, Ts.Thread._tagInfo* dest, std.ThreadInfoAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (Ts.Thread._tagInfo*)ConstructElements((int)first, (int)last, (int)dest, 8, (d, s) => *(long*)d = *(long*)s);
 }
 
 namespace std
 {
     /// <summary>A vector iterator passed by value: the element's address.</summary>
-    public unsafe partial struct PointAllocator
+    public unsafe partial struct Point2dIterator
     {
         private int _Ptr;
     }

@@ -48,7 +48,7 @@ namespace boost.detail.function
 
 namespace std
 {
-    public unsafe partial struct BufferHandle { }
+    public unsafe partial struct EnvelopePathPositionListAllocator { }
     public unsafe partial struct ByteAllocator { }
     public unsafe partial struct ByteVector { }
     public unsafe partial struct ColorList { }
@@ -67,19 +67,19 @@ namespace std
     public unsafe partial struct GeometryPositionAllocator { }
     public unsafe partial struct GeometryPositionVector { }
     public unsafe partial struct IntAllocator { }
-    public unsafe partial struct ListNode { }
-    public unsafe partial struct MapEntry { }
-    public unsafe partial struct MapHead { }
+    public unsafe partial struct EnvelopePathPositionAllocator { }
+    public unsafe partial struct ErrorInfoAllocator { }
     public unsafe partial struct MapIteratorBase { }
-    public unsafe partial struct MapKey { }
+    public unsafe partial struct MapTreeIterator { }
+    public unsafe partial struct MapIterator { }
     public unsafe partial struct MapLessCompare { }
     public unsafe partial struct MapNodeAllocator { }
     public unsafe partial struct MapValue { }
     public unsafe partial struct NestedContainer { }
     public unsafe partial struct NodeAllocator { }
-    public unsafe partial struct OptionalValue { }
+    public unsafe partial struct MapValueAllocator { }
     public unsafe partial struct OutputStream { }
-    public unsafe partial struct PairBox { }
+    public unsafe partial struct ThreadInfoAllocator { }
     public unsafe partial struct PathFragment { }
     public unsafe partial struct Point2dAllocator { }
     public unsafe partial struct PointAllocator { }
@@ -91,11 +91,11 @@ namespace std
     public unsafe partial struct PolylineVector { }
     public unsafe partial struct PositionListAllocator { }
     public unsafe partial struct PositionListVector { }
-    public unsafe partial struct QueueSlot { }
-    public unsafe partial struct RefHolder { }
+    public unsafe partial struct LongAllocator { }
+    public unsafe partial struct EnvelopePtrAllocator { }
     public unsafe partial struct StdString { }
     public unsafe partial struct StreamBase { }
-    public unsafe partial struct StreamState { }
+    public unsafe partial struct ErrorAllocator { }
     public unsafe partial struct StringAllocator { }
     public unsafe partial struct StringBase { }
     public unsafe partial struct StringIterator { }
@@ -109,7 +109,7 @@ namespace std
     }
     public unsafe partial struct TreeHeadBase { }
     public unsafe partial struct TurnSectionPtrVector { }
-    public unsafe partial struct ValueHolder { }
+    public unsafe partial struct TurnSectionPtrAllocator { }
     public unsafe partial struct VehiclePositionAllocator { }
     public unsafe partial struct VehiclePositionVector { }
     public unsafe partial struct WideStringIterator { }
@@ -128,16 +128,17 @@ namespace std
     public unsafe partial struct EnvelopePathPositionListVector { }
     public unsafe partial struct EnvelopePathPositionVector { }
     public unsafe partial struct jx { }
-    public unsafe partial struct ErrorInfoAllocator { }
+    public unsafe partial struct ErrorInfoAllocator64 { }
     public unsafe partial struct sa { }
-    public unsafe partial struct se { }
-    public unsafe partial struct sg
+    public unsafe partial struct IntMapEntry64 { }
+    public unsafe partial struct IntMapTreeBase64
     {
         public unsafe partial struct _Node { }
     }
-    public unsafe partial struct sj { }
+    public unsafe partial struct IntMapNodeAllocator64 { }
     public unsafe partial struct tw { }
     public unsafe partial struct ElementPtrAllocator { }
+    public unsafe partial struct ElementPtrAllocator64 { }
     public unsafe partial struct uc { }
     public unsafe partial struct ud { }
     public unsafe partial struct ue
@@ -150,9 +151,11 @@ namespace std
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct EventPtrAllocator { }
+    public unsafe partial struct EventPtrAllocator64 { }
     public unsafe partial struct EventHandlerMap { }
+    public unsafe partial struct EventHandlerMap64 { }
     public unsafe partial struct CommandMap { }
-    public unsafe partial struct ut { }
+    public unsafe partial struct CommandTree { }
     public unsafe partial struct CommandMap64 { }
     public unsafe partial struct EventHandlerTree { }
     public unsafe partial struct EventHandlerEntry { }
@@ -180,25 +183,30 @@ namespace std
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct MemberIterator { }
-    public unsafe partial struct vv { }
-    public unsafe partial struct vw { }
+    public unsafe partial struct MemberIterator64 { }
+    public unsafe partial struct MemberTreeIterator { }
+    public unsafe partial struct MemberLessCompare { }
+    public unsafe partial struct MemberLessCompare64 { }
     public unsafe partial struct MemberIteratorBase { }
-    public unsafe partial struct vy { }
-    public unsafe partial struct vz { }
-    public unsafe partial struct wb { }
+    public unsafe partial struct MemberIteratorBase64 { }
+    public unsafe partial struct MemberMap { }
+    public unsafe partial struct MemberEntry { }
+    public unsafe partial struct MemberEntry64 { }
+    public unsafe partial struct MemberTree { }
     public unsafe partial struct MemberEntryAllocator { }
     public unsafe partial struct MemberTreeBase
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct wg { }
-    public unsafe partial struct wh
+    public unsafe partial struct MemberTreeBase64
     {
         public unsafe partial struct _Node { }
     }
     public unsafe partial struct MemberNodeAllocator { }
+    public unsafe partial struct MemberNodeAllocator64 { }
     public unsafe partial struct wy { }
     public unsafe partial struct wz { }
     public unsafe partial struct GrCurvePtrAllocator { }
-    public unsafe partial struct LineStylePtr { }
+    public unsafe partial struct LineStylePtr64 { }
 }
