@@ -128,30 +128,30 @@ partial class Module1
         *(short*)_Pdest = 0;
     }
 
-    internal static unsafe void TidyTable(std.TableBase* table)
+    internal static unsafe void TidyLongVector(std.LongVector* vector)
     {
         // The block is freed only if it was allocated. The three pointers are zeroed in every
         // case, so a second call does nothing.
-        if (*(int*)table != 0)
+        if (*(int*)vector != 0)
         {
-            OrphanAllIterators((std._Container_base0*)table);
-            delete((void*)*(int*)table);
+            OrphanAllIterators((std._Container_base0*)vector);
+            delete((void*)*(int*)vector);
         }
-        *(int*)table = 0;
-        *(int*)((nint)table + 4) = 0;
-        *(int*)((nint)table + 8) = 0;
+        *(int*)vector = 0;
+        *(int*)((nint)vector + 4) = 0;
+        *(int*)((nint)vector + 8) = 0;
     }
 
-    internal static unsafe void TidyView(std.TableView* view)
+    internal static unsafe void TidyThreadInfoVector(std.ThreadInfoVector* vector)
     {
-        if (*(int*)view != 0)
+        if (*(int*)vector != 0)
         {
-            OrphanAllIterators((std._Container_base0*)view);
-            delete((void*)*(int*)view);
+            OrphanAllIterators((std._Container_base0*)vector);
+            delete((void*)*(int*)vector);
         }
-        *(int*)view = 0;
-        *(int*)((nint)view + 4) = 0;
-        *(int*)((nint)view + 8) = 0;
+        *(int*)vector = 0;
+        *(int*)((nint)vector + 4) = 0;
+        *(int*)((nint)vector + 8) = 0;
     }
 
     internal static unsafe void DeallocateLongs(std.LongAllocator* allocator, long* _Ptr, uint count)
@@ -164,12 +164,12 @@ partial class Module1
         delete((void*)_Ptr);
     }
 
-    internal static unsafe Ts.Thread._tagInfo* MoveThreadInfos(std.TableView* view, Ts.Thread._tagInfo* _First, Ts.Thread._tagInfo* _Last, Ts.Thread._tagInfo* _Ptr)
+    internal static unsafe Ts.Thread._tagInfo* MoveThreadInfos(std.ThreadInfoVector* vector, Ts.Thread._tagInfo* _First, Ts.Thread._tagInfo* _Last, Ts.Thread._tagInfo* _Ptr)
     {
-        return MoveThreadInfoUninitialized(_First, _Last, _Ptr, (std.ThreadInfoAllocator*)((nint)view + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+        return MoveThreadInfoUninitialized(_First, _Last, _Ptr, (std.ThreadInfoAllocator*)((nint)vector + 12), 0, new std._Nonscalar_ptr_iterator_tag());
     }
 
-    internal static unsafe long* MoveLongs(std.TableBase* table, long* _First, long* _Last, long* _Ptr)
+    internal static unsafe long* MoveLongs(std.LongVector* vector, long* _First, long* _Last, long* _Ptr)
     {
         // The byte count is rounded down to whole longs. For 24 bytes between _First and _Last it
         // is 3 longs, or 24 bytes. The return value points just past the last long moved.

@@ -134,7 +134,7 @@ internal static partial class Module1
         return AppendToString(text, _Right, 0U, uint.MaxValue);
     }
 
-    internal static unsafe void ResetBuffer(std.ContainerProxy* buffer)
+    internal static unsafe void ResetBuffer(std.TurnSectionList* buffer)
     {
         if (*(int*)buffer != 0)
         {
@@ -216,7 +216,7 @@ internal static partial class Module1
         return CompareString(_Left, 0U, (uint)(*(int*)((nint)_Left + 16)), rightData, rightSize) != 0;
     }
 
-    internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.ContainerProxy* container, std.TurnSectionIterator _First, std.TurnSectionIterator _Last, Ts.Engine.ITurnSection** _Ptr)
+    internal static unsafe Ts.Engine.ITurnSection** CopyTurnSections(std.TurnSectionList* container, std.TurnSectionIterator _First, std.TurnSectionIterator _Last, Ts.Engine.ITurnSection** _Ptr)
     {
         return CopyTurnSectionsUninitialized(_First, _Last, _Ptr, (std.TurnSectionPtrAllocator*)((nint)container + 12), default(std._Nonscalar_ptr_iterator_tag));
     }
@@ -289,7 +289,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe Ts.Engine.ITurnSection** CopyTurnSectionRange(std.ContainerProxy* container, Ts.Engine.ITurnSection** _First, Ts.Engine.ITurnSection** _Last, Ts.Engine.ITurnSection** _Ptr)
+    internal static unsafe Ts.Engine.ITurnSection** CopyTurnSectionRange(std.TurnSectionList* container, Ts.Engine.ITurnSection** _First, Ts.Engine.ITurnSection** _Last, Ts.Engine.ITurnSection** _Ptr)
     {
         // The byte count is rounded down to whole 4-byte pointers, and memmove keeps overlapping
         // ranges correct.

@@ -217,7 +217,7 @@ internal unsafe partial class Module1
         ConstructPathPolyline(TurnSteeringPath((Ts.Engine.CTurnSectionSteering*)section), path.Points);
         SetTurnSteeringIndex((Ts.Engine.CTurnSectionSteering*)section, TurnSimulationFirstCount(simulation));
         SimReserve(section + 112, steps, 8);
-        PushBackTurnSection((std.ContainerProxy*)((byte*)simulation + 32), (Ts.Engine.ITurnSection**)&section);
+        PushBackTurnSection((std.TurnSectionList*)((byte*)simulation + 32), (Ts.Engine.ITurnSection**)&section);
 
         // The start: the vehicle straight along the path's first direction, the led point on the path's start.
         double[] fx = new double[units], fy = new double[units], rx = new double[units], ry = new double[units], heading = new double[units];
@@ -249,7 +249,7 @@ internal unsafe partial class Module1
         }
         *(double*)(first + 88) = step;
         *(double*)(first + 120) = startHeading;
-        PushBackTurnSection((std.ContainerProxy*)((byte*)simulation + 48), (Ts.Engine.ITurnSection**)&first);
+        PushBackTurnSection((std.TurnSectionList*)((byte*)simulation + 48), (Ts.Engine.ITurnSection**)&first);
 
         byte* front = stackalloc byte[24], rear = stackalloc byte[24], position = stackalloc byte[56];
         for (int i = 0; i < steps; i++)
@@ -334,7 +334,7 @@ internal unsafe partial class Module1
             SetPoint3((CTsPoint*)(section + 88), reverse ? rx[leader] : fx[leader], reverse ? ry[leader] : fy[leader], 0.0);
         }
         Ts.Engine.CSweepEnvelope2d* envelope = BuildSweepEnvelope((Ts.Engine.CTurnSectionSteering*)section, sweep);
-        PushBackTurnSection((std.ContainerProxy*)((byte*)simulation + 64), (Ts.Engine.ITurnSection**)&envelope);
+        PushBackTurnSection((std.TurnSectionList*)((byte*)simulation + 64), (Ts.Engine.ITurnSection**)&envelope);
         return !HasErrors(TurnSimulationErrorHandler(simulation));
     }
 

@@ -1,6 +1,6 @@
 using CError = Ts.CError;
 using ErrorAllocator = std.ErrorAllocator;
-using ContainerProxy = std.ContainerProxy;
+using TurnSectionList = std.TurnSectionList;
 using PolylineVector = std.PolylineVector;
 using StdString = std.StdString;
 using System.Runtime.InteropServices;
@@ -561,7 +561,7 @@ internal partial class Module1 {
         *(int*)((nint)self + 4) = 0;
         *(int*)((nint)self + 8) = 0;
     }
-    unsafe internal static void ReleaseTurnSectionList(ContainerProxy* self) {
+    unsafe internal static void ReleaseTurnSectionList(TurnSectionList* self) {
         if (*(int*)self != 0) {
             OrphanAll((std._Container_base0*)self);
             delete((void*)(*(int*)self));
@@ -574,7 +574,7 @@ internal partial class Module1 {
     /// Same grow-and-copy rules as PushBackCurve: only the pointer is stored, and a value inside
     /// the list is found again by index after a reserve.
     /// </summary>
-    unsafe internal static void PushBackTurnSection(ContainerProxy* self, Ts.Engine.ITurnSection** _Val) {
+    unsafe internal static void PushBackTurnSection(TurnSectionList* self, Ts.Engine.ITurnSection** _Val) {
         uint last = (uint)(*(int*)((nint)self + 4));
         bool inside = !((nuint)(nint)_Val >= last) && !((uint)(*(int*)self) > (nuint)(nint)_Val);
         if (inside) {

@@ -145,7 +145,7 @@ internal static unsafe partial class Module1
     internal static void ReserveCurves(std.CurveVector* vector, uint count) =>
         ReserveElements(vector, count, 4, (first, last, dest) => (int)CopyCurvePointers(vector, (ITsCurve**)first, (ITsCurve**)last, (ITsCurve**)dest), null);
 
-    internal static void ReserveTurnSections(std.ContainerProxy* vector, uint count) =>
+    internal static void ReserveTurnSections(std.TurnSectionList* vector, uint count) =>
         ReserveElements(vector, count, 4, (first, last, dest) => (int)CopyTurnSectionRange(vector, (Ts.Engine.ITurnSection**)first, (Ts.Engine.ITurnSection**)last, (Ts.Engine.ITurnSection**)dest), null);
 
     /// <summary>Room for more unit pointers in an assembly's unit list.</summary>

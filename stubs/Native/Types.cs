@@ -54,7 +54,7 @@ namespace std
     public unsafe partial struct ColorList { }
     public unsafe partial struct ConstStringIterator { }
     public unsafe partial struct ContainerBase { }
-    public unsafe partial struct ContainerProxy { }
+    public unsafe partial struct TurnSectionList { }
     public unsafe partial struct CurveAllocator { }
     public unsafe partial struct CurveVector { }
     public unsafe partial struct DoubleAllocator { }
@@ -101,8 +101,8 @@ namespace std
     public unsafe partial struct StringIterator { }
     public unsafe partial struct StringStorage { }
     public unsafe partial struct TStringVector { }
-    public unsafe partial struct TableBase { }
-    public unsafe partial struct TableView { }
+    public unsafe partial struct LongVector { }
+    public unsafe partial struct ThreadInfoVector { }
     public unsafe partial struct TreeBase
     {
         public unsafe partial struct _Node { }
