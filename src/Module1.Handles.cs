@@ -91,29 +91,29 @@ internal partial class Module1
 		// The block size must match the native object size, and the same holds for every raw
 		// allocation in this file. A null from the allocator yields a null result rather than an
 		// exception.
-		CDirectorPathFollowReverse* ptr = (CDirectorPathFollowReverse*)@new(64uL);
-		bool flag = false;
+		CDirectorPathFollowReverse* memory = (CDirectorPathFollowReverse*)@new(64uL);
+		bool constructed = false;
 		CDirectorPathFollowReverse* result;
 		try
 		{
-			if (ptr != null)
+			if (memory != null)
 			{
-				// The constructor result becomes the owned object. If the constructor throws, flag
+				// The constructor result becomes the owned object. If the constructor throws, constructed
 				// stays false and the raw block is deleted below.
-				result = ConstructDirectorPathFollowReverse(ptr);
-				flag = true;
+				result = ConstructDirectorPathFollowReverse(memory);
+				constructed = true;
 			}
 			else
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				delete(ptr);
+				delete(memory);
 			}
 		}
 		return result;
@@ -350,33 +350,33 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static CGrElement* CloneBlock(CGrElementBlock* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
 	{
-		CGrElementBlock* ptr = (CGrElementBlock*)@new(264uL);
-		bool flag = false;
-		CGrElementBlock* ptr2;
+		CGrElementBlock* memory = (CGrElementBlock*)@new(264uL);
+		bool constructed = false;
+		CGrElementBlock* created;
 		try
 		{
-			if (ptr != null)
+			if (memory != null)
 			{
-				ptr2 = ConstructElementBlock(ptr, self);
-				flag = true;
+				created = ConstructElementBlock(memory, self);
+				constructed = true;
 			}
 			else
 			{
-				ptr2 = null;
-				flag = true;
+				created = null;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				delete(ptr);
+				delete(memory);
 			}
 		}
 		// This runs even when allocation returned null, so the id copy receives a null target in
 		// that case.
-		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)ptr2);
-		return (CGrElement*)ptr2;
+		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)created);
+		return (CGrElement*)created;
 	}
 
 	internal unsafe static CTsElement* GetBlockTsElement(CGrElementBlock* self)
@@ -404,32 +404,32 @@ internal partial class Module1
 			{
 				CurveElement ce = (CurveElement)pElement;
 				Curve geometryCurve = ce.GeometryCurve;
-				CGrLine* ptr = (CGrLine*)@new(192uL);
-				bool flag = false;
-				CGrLine* ptr2;
+				CGrLine* memory = (CGrLine*)@new(192uL);
+				bool constructed = false;
+				CGrLine* created;
 				try
 				{
-					if (ptr != null)
+					if (memory != null)
 					{
-						ptr2 = ConstructLine(ptr, pElement, geometryCurve);
+						created = ConstructLine(memory, pElement, geometryCurve);
 					}
 					else
 					{
-						ptr2 = null;
+						created = null;
 					}
-					// The flag is set on both branches. The finally block then frees the raw block
+					// The flag constructed is set on both branches. The finally block then frees the raw block
 					// only when the constructor call threw, so a half-built object is not leaked
 					// and a built one is not freed.
-					flag = true;
+					constructed = true;
 				}
 				finally
 				{
-					if (!flag)
+					if (!constructed)
 					{
-						delete(ptr);
+						delete(memory);
 					}
 				}
-				result = (CGrElement*)ptr2;
+				result = (CGrElement*)created;
 			}
 			else if (type.Equals(typeof(DetailArc)))
 			{
@@ -439,110 +439,110 @@ internal partial class Module1
 				// a circle instead, although both come from the same host detail-arc type.
 				if (geometryCurve.IsBound)
 				{
-					CGrArc* ptr = (CGrArc*)@new(192uL);
-					bool flag = false;
-					CGrArc* ptr2;
+					CGrArc* memory = (CGrArc*)@new(192uL);
+					bool constructed = false;
+					CGrArc* created;
 					try
 					{
-						if (ptr != null)
+						if (memory != null)
 						{
-							ptr2 = (CGrArc*)ConstructArc((ArcElement*)ptr, pElement, geometryCurve);
+							created = (CGrArc*)ConstructArc((ArcElement*)memory, pElement, geometryCurve);
 						}
 						else
 						{
-							ptr2 = null;
+							created = null;
 						}
-						flag = true;
+						constructed = true;
 					}
 					finally
 					{
-						if (!flag)
+						if (!constructed)
 						{
-							delete(ptr);
+							delete(memory);
 						}
 					}
-					result = (CGrElement*)ptr2;
+					result = (CGrElement*)created;
 				}
 				else
 				{
-					CGrCircle* ptr = (CGrCircle*)@new(192uL);
-					bool flag = false;
-					CGrCircle* ptr2;
+					CGrCircle* memory = (CGrCircle*)@new(192uL);
+					bool constructed = false;
+					CGrCircle* created;
 					try
 					{
-						if (ptr != null)
+						if (memory != null)
 						{
-							ptr2 = ConstructCircle(ptr, pElement, geometryCurve);
+							created = ConstructCircle(memory, pElement, geometryCurve);
 						}
 						else
 						{
-							ptr2 = null;
+							created = null;
 						}
-						flag = true;
+						constructed = true;
 					}
 					finally
 					{
-						if (!flag)
+						if (!constructed)
 						{
-							delete(ptr);
+							delete(memory);
 						}
 					}
-					result = (CGrElement*)ptr2;
+					result = (CGrElement*)created;
 				}
 			}
 			else if (type.Equals(typeof(Group)))
 			{
 				Group group = (Group)pElement;
-				CGrElementBlock* ptr = (CGrElementBlock*)@new(264uL);
-				bool flag = false;
-				CGrElementBlock* ptr2;
+				CGrElementBlock* memory = (CGrElementBlock*)@new(264uL);
+				bool constructed = false;
+				CGrElementBlock* created;
 				try
 				{
-					if (ptr != null)
+					if (memory != null)
 					{
-						ptr2 = ConstructElementBlock(ptr, group);
+						created = ConstructElementBlock(memory, group);
 					}
 					else
 					{
-						ptr2 = null;
+						created = null;
 					}
-					flag = true;
+					constructed = true;
 				}
 				finally
 				{
-					if (!flag)
+					if (!constructed)
 					{
-						delete(ptr);
+						delete(memory);
 					}
 				}
-				result = (CGrElement*)ptr2;
+				result = (CGrElement*)created;
 			}
 			else if (type.Equals(typeof(TextNote)))
 			{
 				TextNote textNote = (TextNote)pElement;
-				CGrText* ptr = (CGrText*)@new(192uL);
-				bool flag = false;
-				CGrText* ptr2;
+				CGrText* memory = (CGrText*)@new(192uL);
+				bool constructed = false;
+				CGrText* created;
 				try
 				{
-					if (ptr != null)
+					if (memory != null)
 					{
-						ptr2 = ConstructText(ptr, textNote);
+						created = ConstructText(memory, textNote);
 					}
 					else
 					{
-						ptr2 = null;
+						created = null;
 					}
-					flag = true;
+					constructed = true;
 				}
 				finally
 				{
-					if (!flag)
+					if (!constructed)
 					{
-						delete(ptr);
+						delete(memory);
 					}
 				}
-				result = (CGrElement*)ptr2;
+				result = (CGrElement*)created;
 			}
 		}
 		catch (Exception ex)
@@ -556,30 +556,30 @@ internal partial class Module1
 
 	internal unsafe static CGrUnits* CreateUnits(CGrRevitFactory* self)
 	{
-		CGrRevitUnits* ptr = (CGrRevitUnits*)@new(16uL);
-		bool flag = false;
-		CGrRevitUnits* ptr2;
+		CGrRevitUnits* memory = (CGrRevitUnits*)@new(16uL);
+		bool constructed = false;
+		CGrRevitUnits* created;
 		try
 		{
-			if (ptr != null)
+			if (memory != null)
 			{
-				ptr2 = ConstructRevitUnits(ptr);
-				flag = true;
+				created = ConstructRevitUnits(memory);
+				constructed = true;
 			}
 			else
 			{
-				ptr2 = null;
-				flag = true;
+				created = null;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				delete(ptr);
+				delete(memory);
 			}
 		}
-		return (CGrUnits*)ptr2;
+		return (CGrUnits*)created;
 	}
 
 	[DebuggerStepThrough]
@@ -728,31 +728,31 @@ internal partial class Module1
 
 	internal unsafe static CGrElement* CloneArc(CGrArc* self, [MarshalAs(UnmanagedType.U1)] bool copyId)
 	{
-		CGrArc* ptr = (CGrArc*)@new(192uL);
-		bool flag = false;
-		CGrArc* ptr2;
+		CGrArc* memory = (CGrArc*)@new(192uL);
+		bool constructed = false;
+		CGrArc* created;
 		try
 		{
-			if (ptr != null)
+			if (memory != null)
 			{
-				ptr2 = (CGrArc*)ConstructArc((ArcElement*)ptr, (ArcElement*)self);
-				flag = true;
+				created = (CGrArc*)ConstructArc((ArcElement*)memory, (ArcElement*)self);
+				constructed = true;
 			}
 			else
 			{
-				ptr2 = null;
-				flag = true;
+				created = null;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				delete(ptr);
+				delete(memory);
 			}
 		}
-		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)ptr2);
-		return (CGrElement*)ptr2;
+		CopyIdIfRequested((CGrElement*)self, copyId, (CGrElement*)created);
+		return (CGrElement*)created;
 	}
 
 	/// <summary>
@@ -882,11 +882,11 @@ internal partial class Module1
 	{
 		// The slot holds an owned line-style pointer. It is torn down by DestroyRevitLineStyle before its memory is
 		// released, and a null slot is skipped.
-		CGrRevitLineStyle* ptr = (CGrRevitLineStyle*)*(long*)self;
-		if (ptr != null)
+		CGrRevitLineStyle* memory = (CGrRevitLineStyle*)*(long*)self;
+		if (memory != null)
 		{
-			DestroyRevitLineStyle(ptr);
-			delete(ptr);
+			DestroyRevitLineStyle(memory);
+			delete(memory);
 		}
 	}
 
