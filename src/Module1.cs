@@ -920,7 +920,7 @@ internal partial class Module1
         fields[2] = 0;
     }
 
-    internal static unsafe void DeallocatePointBuffer(std.PointAllocator2* allocator, CPoint* ptr, uint count)
+    internal static unsafe void DeallocatePointBuffer(std.CPointAllocator* allocator, CPoint* ptr, uint count)
     {
         delete((void*)ptr);
     }
@@ -932,7 +932,7 @@ internal partial class Module1
 
     internal static unsafe CPoint* InsertPointRange(std.PointVector* pathExt, CPoint* first, CPoint* last, CPoint* dest)
     {
-        return CopyPointsUninitialized(first, last, dest, (std.PointAllocator2*)((byte*)pathExt + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
+        return CopyPointsUninitialized(first, last, dest, (std.CPointAllocator*)((byte*)pathExt + 12), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void ConstructPolyline(std.PolylineAllocator* allocator, CTsPolyline* destination, CTsPolyline* source)

@@ -302,7 +302,7 @@ internal static unsafe partial class Module1
         CopyGeometryPositionRecords(first, last, dest, tag);
 
     /// <summary>Copies 8-byte device points (two ints).</summary>
-    internal static CPoint* CopyPointsUninitialized(CPoint* first, CPoint* last, CPoint* dest, std.PointAllocator2* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
+    internal static CPoint* CopyPointsUninitialized(CPoint* first, CPoint* last, CPoint* dest, std.CPointAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>
         (CPoint*)ConstructElements((int)first, (int)last, (int)dest, 8, (d, s) => *(long*)d = *(long*)s);
 
     internal static CTsPoint* UninitializedCopyPoints(CTsPoint* first, CTsPoint* last, CTsPoint* dest, std.PointAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) =>

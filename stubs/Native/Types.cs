@@ -83,7 +83,7 @@ namespace std
     public unsafe partial struct PathFragment { }
     public unsafe partial struct Point2dAllocator { }
     public unsafe partial struct PointAllocator { }
-    public unsafe partial struct PointAllocator2 { }
+    public unsafe partial struct CPointAllocator { }
     public unsafe partial struct PointVector { }
     public unsafe partial struct PointerAllocator { }
     public unsafe partial struct PointerVector { }
