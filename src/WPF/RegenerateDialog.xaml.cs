@@ -25,11 +25,7 @@ namespace WPF
 
             // Upgrade pulls user settings forward from an earlier application version once, so it
             // runs before any saved setting is read.
-            if (Properties.Settings.Default.UpgradeRequired)
-            {
-                Properties.Settings.Default.Upgrade();
-                Properties.Settings.Default.UpgradeRequired = false;
-            }
+            Properties.Settings.Default.UpgradeOnce();
             this.InitializeComponent();
 
             // The fields are set before the check boxes, because setting IsChecked to true raises

@@ -1575,11 +1575,7 @@ namespace WPF
 			this.Icon = BitmapFrame.Create(iconUri);
 			// Upgrade carries an earlier version's saved settings forward once; after that the
 			// position restored at the end of the constructor is the last one saved.
-			if (WPF.Properties.Settings.Default.UpgradeRequired)
-			{
-				WPF.Properties.Settings.Default.Upgrade();
-				WPF.Properties.Settings.Default.UpgradeRequired = false;
-			}
+			WPF.Properties.Settings.Default.UpgradeOnce();
 			this.InitializeComponent();
 			
 			this.m_vehicleName = vehicle;

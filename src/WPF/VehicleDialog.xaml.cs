@@ -71,11 +71,7 @@ namespace WPF
 		{
   			Uri iconUri = new Uri(RevitApp.m_imagePath + "ATicon.ico", UriKind.RelativeOrAbsolute);
     		this.Icon = BitmapFrame.Create(iconUri);
-			if (Settings.Default.UpgradeRequired)
-			{
-				Settings.Default.Upgrade();
-				Settings.Default.UpgradeRequired = false;
-			}
+			Settings.Default.UpgradeOnce();
 			this.InitializeComponent();
 			// This must come after InitializeComponent because it indexes vehicleGrid.Columns;
 			// passing 1 applies the grouped layout with the extra columns hidden.
